@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ALRARO.VeldaRia
+{
+    /// <summary>
+    /// Empty component.
+    /// </summary>
+    public class HyDebugger : MonoBehaviour
+    {
+    }
+}

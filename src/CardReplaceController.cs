@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[HideMonoScript]
+public class CardReplaceController : MonoBehaviour
+{
+    public Transform IconContainer;
+}

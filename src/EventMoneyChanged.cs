@@ -1,0 +1,1 @@
+public delegate void EventMoneyChanged(ALRARO.VeldaRia.StaticDataMoney money, int before, int after);

@@ -1,0 +1,35 @@
+using UnityEngine;
+using ALRARO;
+using ALRARO.VeldaRia;
+
+public class FriendPawnMusicMen : MonoBehaviour
+{
+    public GameObject QinWeaponGo;
+    
+    /// <summary>
+    /// Sets the Wwise state every frame; the title screen always uses the same state as when the
+    /// Qin is shown.
+    /// </summary>
+    void Update()
+    {
+        if (BattleLogic.Instance.IsStateTitleState())
+        {
+            this.QinWeaponGo.SetActive(true);
+            HyAudio.SetState(2693177681u, 1100754030u);
+            return;
+        }
+        
+        // With weapon Id 4 held, the musician's own instrument is hidden and the other music state
+        // is used.
+        if (BattleLogic.Instance.HuangLaoBing.HandleWeapon.CurrentWeaponCommon.StaticData.Id == 4)
+        {
+            this.QinWeaponGo.SetActive(false);
+            HyAudio.SetState(2693177681u, 3537977474u);
+        }
+        else
+        {
+            this.QinWeaponGo.SetActive(true);
+            HyAudio.SetState(2693177681u, 1100754030u);
+        }
+    }
+}

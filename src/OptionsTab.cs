@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class OptionsTab : MonoBehaviour
+{
+    /// <summary>
+    /// Plays the tab sound only when showing, never when hiding.
+    /// </summary>
+    public void Show(bool show)
+    {
+        if (show)
+        {
+            HyAudio.PostEvent(2756643284u, gameObject);
+        }
+        gameObject.SetActive(show);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class PerkMoreCoin : MonoBehaviour
+{
+    
+}

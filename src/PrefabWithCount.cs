@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct PrefabWithCount
+{
+    public GameObject Prefab;
+    public int Count;
+}

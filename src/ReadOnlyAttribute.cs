@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute with no members; used on ReorderPrefabVariant.Children.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute { }

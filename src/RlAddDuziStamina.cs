@@ -1,0 +1,12 @@
+using UnityEngine;
+using ALRARO.VeldaRia;
+
+public class RlAddDuziStamina : MonoBehaviour
+{
+    public LittleDuzi Target;
+
+    public void Execute()
+    {
+        Debug.LogError("未实现");
+    }
+}
