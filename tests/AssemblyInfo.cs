@@ -1,0 +1,4 @@
+using Xunit;
+
+// The engine stand-in is one static world: tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
