@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// IMGUI debug buttons that set statistics or unlock content to push achievement progress.

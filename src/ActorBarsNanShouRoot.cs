@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using ALRARO.VeldaRia;
 using DG.Tweening;
+using EvroVel.Tool;
 
 /// <summary>
 /// Shows the execution prompt while the enemy can be executed; once it dies, _over blocks every

@@ -2,6 +2,7 @@ using _01_ALRARO.Scripts.Common.Lib;
 using UnityEngine;
 using UnityEngine.Serialization;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 [DisallowMultipleComponent]
 public class ActorComponentBase : MonoBehaviour
@@ -95,23 +96,23 @@ public class ActorComponentBase : MonoBehaviour
         if (_acBuff)
         {
             //减速计算
-            if (_acBuff.HasBuff(BuffType.性能下降_减速))
+            if (_acBuff.HasBuff(StaticDataPkBuff.性能下降_减速))
             {
                 localTimeScale = 0.75f;
                 // The slow is 0.75, or 0.5 when the perk and its matching buff are both present.
-                if (PerkSystem.Instance.HasPerk(PerkType.快速且死亡) && _acBuff.HasBuff(BuffType.快速且死亡))
+                if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.快速且死亡) && _acBuff.HasBuff(StaticDataPkBuff.快速且死亡))
                 {
                     localTimeScale = 0.5f;
                 }
             }
 
-            if (PerkSystem.Instance.HasPerk(PerkType.癫) && _acBuff.HasBuff(BuffType.性能下降_癫))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.癫) && _acBuff.HasBuff(StaticDataPkBuff.性能下降_癫))
             {
                 // Stacks multiplicatively; e.g. a slow of 0.75 combined with this gives 0.525.
                 localTimeScale *= 0.7f;
             }
             var acEnemy = GetComponent<ActorComponentEnemy>();
-            if (acEnemy && acEnemy.IgnoreParalysed == false && _acBuff.HasBuff(BuffType.麻痹))
+            if (acEnemy && acEnemy.IgnoreParalysed == false && _acBuff.HasBuff(StaticDataPkBuff.Paralysed))
             {
                 // Paralysis overrides all slows with a full stop unless the enemy ignores it.
                 localTimeScale = 0;

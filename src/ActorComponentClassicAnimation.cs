@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Squashes and stretches a transform according to vertical speed.

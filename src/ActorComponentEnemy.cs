@@ -160,7 +160,7 @@ public class ActorComponentEnemy : MonoBehaviour
         DamageType damageType = eventData.DamageType;
         if (damageType == DamageType.Default|| damageType == DamageType.Throw)
         {
-            float modifyCoefficient = AttributeSystem.Instance.GetInstance(AttributeType.Attack).GetModifiedValue()/ 100;
+            float modifyCoefficient = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierWeapon).GetModifiedValue()/ 100;
             eventData.ModifyDamage(modifyCoefficient);
         }
     }
@@ -253,7 +253,7 @@ public class ActorComponentEnemy : MonoBehaviour
         }
         else
         {
-            yield return WbtTree.WaitForSeconds(0.35f);
+            yield return WbtTree.WaitForSeconds(0.35f, WbtTree.ScaleType.General);
         }
         GameObject.Destroy(gameObject);
     }

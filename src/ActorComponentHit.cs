@@ -83,7 +83,7 @@ public class ActorComponentHit : MonoBehaviour
         _ignoreHurtList.Clear();
     }
     
-    public void Overlap(Action<HitBox,HurtBox> callback, bool clearIgnoreHurtList,bool record = true)
+    public void Overlap(Action<HitBox,HurtBox> callback, bool clearIgnoreHurtList = false,bool record = true)
     {
         if (!EnableHit)
         {

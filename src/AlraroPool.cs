@@ -23,7 +23,7 @@ public static class AlraroPool
 	/// <returns>
 	/// go 是否由 Pool 生成
 	/// </returns>
-	public static bool IsPoolSpawnedActiveGo(GameObject go)
+	public static bool IsPoolSpawnedActiveGo(this GameObject go)
 	{
 		// Only objects currently listed in the pool's links count; despawned ones do not.
 		if (LeanPool.Links.TryGetValue(go, out var pool))

@@ -51,14 +51,14 @@ public class BigFoot:MonoBehaviour,IPoolable
         Vector2 contact = other.transform.position;
         // Damage is the attribute multiplier times DamageMultiplier, floored, e.g. 1.6 * 4 = 6.4
         // gives 6.
-        int damage = Mathf.FloorToInt(AttributeSystem.Instance.GetInstance(AttributeType.大脚踩人倍率).GetModifiedValue() * DamageMultiplier);
+        int damage = Mathf.FloorToInt(AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageFoot).GetModifiedValue() * DamageMultiplier);
         HitHurtEventData hitHurtData = HitHurtEventData.Create(self).SetContact(contact,knockback).SetDamage(damage,DamageType.Foot);
         other.GetHurt(hitHurtData);
         
         // Only flesh surfaces trigger the melee-hit moment effect.
         if (other.BoxSurfaceType == BoxSurfaceType.Flesh)
         {
-            MomentController.Instance.StateMeleeHit(other);
+            MomentController.Instance.StateMeleeHit(other, 1f);
         }
     }
 

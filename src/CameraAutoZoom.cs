@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Cinemachine;
 using UnityEngine;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// 自动调整相机，起始游戏时直接加入一个 cam，放在主角物体的下面

@@ -21,7 +21,7 @@ public class CanStallPanel : MonoBehaviour
         RandomSequence<StaticDataPerk> deck = GenerateCanStallDeck();
         _availableCount = MaxCards;
         // This combat event cuts the offer down to a single card.
-        if (CombatEventSystem.Instance.IsExist(CombatEventType.JiangHuangHuXiao, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
             _availableCount = 1;
         }

@@ -422,7 +422,7 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
             yield return tw.WaitForCompletion();
 
             HyAudio.PostEventGlobal(2239353853);
-            CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, isSmall: true);
+            CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, lightOrHeavy: true);
             tw = WbtDOTween.DOScale(WbtTree.ScaleType.Moment, Context.transform, jumpScale, 0.07f)
                 .SetEase(Ease.OutCubic);
             yield return tw.WaitForCompletion();

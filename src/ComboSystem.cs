@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Counts consecutive skill uses; the combo ends when the bar decays to zero, spawning flag

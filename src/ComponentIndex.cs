@@ -36,10 +36,10 @@ public class ComponentIndex : Dictionary<Type, HashSet<object>>
         }
     }
 
-    public IEnumerable<T> GetComponents<T>()
+    public List<T> GetComponents<T>()
     {
-        if (!TryGetValue(typeof(T), out var objects)) return Enumerable.Empty<T>();
-        return objects.Cast<T>();
+        if (!TryGetValue(typeof(T), out var objects)) return new List<T>();
+        return objects.Cast<T>().ToList();
     }
 
     public T GetComponent<T>()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Costume browser panel: keeps one toggle icon per costume and assigns the selected costume into
@@ -175,12 +176,12 @@ public class CosplayPanel : MonoBehaviour, IHyPanel
         StaticDataLock data = DataStoreLock.GetLock(_currentCostume);
         StaticDataQuest quest = DataStoreLock.GetUnlockQuest(data);
         
-        int amount = MoneySystem.Instance.GetMoneyAmount(ValueType.Token);
+        int amount = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
         int cost = data.CostToken;
         // Equal amount is enough; e.g. 50 tokens against a cost of 50 leaves 0.
         if (amount >= cost)
         {
-            MoneySystem.Instance.SetMoneyAmount(ValueType.Token, amount - cost);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, amount - cost);
             Ceremony.Execute(UnlockButtonGo.transform, () =>
             {
                 QuestSystem.Instance.CollectReward(quest);
@@ -207,10 +208,10 @@ public class CosplayPanel : MonoBehaviour, IHyPanel
         int curLevel = InventorySystem.Instance.GetCostumeLevel(_currentCostume);
         int cost = _currentCostume.LevelEntries[curLevel].UpgradeCostToken;
         
-        int amount = MoneySystem.Instance.GetMoneyAmount(ValueType.Token);
+        int amount = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
         if (amount >= cost)
         {
-            MoneySystem.Instance.SetMoneyAmount(ValueType.Token, amount - cost);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, amount - cost);
             Ceremony.Execute(UpgradeButtonGo.transform, () =>
             {
                 InventorySystem.Instance.UpgradeCostume(_currentCostume);

@@ -3,7 +3,6 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using ALRARO;
-using ALRARO.Utility;
 
 /// <summary>
 /// Boss helper that picks the next attack from the pool matching HasBian, skipping actions still

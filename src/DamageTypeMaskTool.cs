@@ -1,6 +1,6 @@
 public static class DamageTypeMaskTool
 {
-    public static bool Check(DamageType damageType, DamageTypeMask damageTypeMask)
+    public static bool Check(this DamageType damageType, DamageTypeMask damageTypeMask)
     {
         // Each DamageType value selects one bit, so enum value 3 tests mask bit 8; values of 32 or
         // more wrap, because C# masks the shift count.

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WheelzitProject;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// Buff registry singleton. Lookups go through the last instance to run Awake.

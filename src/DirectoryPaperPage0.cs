@@ -3,6 +3,7 @@ using _VeldaRia.Scripts;
 using EvroVel.Tool;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Page 0 builds one row of nodes per run path, with arrows between them, two final nodes and three

@@ -21,14 +21,14 @@ public class DonationPanel : MonoBehaviour, IHyPanel
     /// </summary>
     private int DonationProgress
     {
-        get { return MoneySystem.Instance.GetMoneyAmount(MoneySystem.MoneyIndex.DonationProgress); }
-        set { MoneySystem.Instance.SetMoneyAmount(MoneySystem.MoneyIndex.DonationProgress, value); }
+        get { return MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.DonationProgress); }
+        set { MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.DonationProgress, value); }
     }
 
     private int DonationRewardCount
     {
-        get { return MoneySystem.Instance.GetMoneyAmount(MoneySystem.MoneyIndex.RewardCount); }
-        set { MoneySystem.Instance.SetMoneyAmount(MoneySystem.MoneyIndex.RewardCount, value); }
+        get { return MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.DonationRewardCount); }
+        set { MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.DonationRewardCount, value); }
     }
 
     [Header("Incident Parameters")] public StaticDataPick[] PicksToBeDrop;

@@ -8,8 +8,7 @@ using Random = UnityEngine.Random;
 public partial class DongYuBossController : MonoBehaviour
 {
     /// <summary>
-    /// Update dispatches on the current state; entering Spawning and the Ramming and Shooting
-    /// states are handled elsewhere in this partial class.
+    /// Update dispatches on the current state. The boss starts in Spawning, the default value.
     /// </summary>
     private enum DongYuBossState
     {
@@ -56,7 +55,7 @@ public partial class DongYuBossController : MonoBehaviour
         if (_elapsedTime > OutsideTime)
         {
             // When OutsideTime is exceeded, a random check chooses between shooting and ramming.
-            if (RandomUtil.Check())
+            if (RandomUtil.Check(0.5f))
             {
                 OutsideToShooting();
             }
@@ -92,6 +91,65 @@ public partial class DongYuBossController : MonoBehaviour
         _spawnDirection = Random.value > 0.5f ? Vector2.right : Vector2.left;
         _elapsedTime = 0;
         _state = DongYuBossState.Outside;
+    }
+
+    private void OutsideToRamming()
+    {
+        // The charge heads from the side the boss waits on toward the other side.
+        _spawnDirection = TowardOtherSide();
+        _state = DongYuBossState.Ramming;
+    }
+
+    private void UpdateRamming()
+    {
+        // Like a spawn run, the charge ends once the boss passes the boundary it heads toward.
+        AcGamepad.LeftStick = _spawnDirection;
+        float x = AcMovement.Position.x;
+        if ((_spawnDirection.x > 0 && x > BoundaryRight) || (_spawnDirection.x < 0 && x < BoundaryLeft))
+        {
+            AttackToNextState();
+        }
+    }
+
+    private void OutsideToShooting()
+    {
+        _state = DongYuBossState.Shooting;
+    }
+
+    private void UpdateShooting()
+    {
+        // The boss walks to TargetPoint's x and holds Button0 (its shot) there for one frame; the
+        // next frame releases it and ends the state.
+        if (AcGamepad.Button0)
+        {
+            AcGamepad.Button0 = false;
+            AttackToNextState();
+            return;
+        }
+
+        float dx = TargetPoint.x - AcMovement.Position.x;
+        AcGamepad.LeftStick = Mathf.Abs(dx) > 0.5f ? new Vector2(Mathf.Sign(dx), 0) : Vector2.zero;
+        AcGamepad.Button0 = AcGamepad.LeftStick == Vector2.zero;
+    }
+
+    private void AttackToNextState()
+    {
+        // While fewer than MaxYu live, the boss makes another spawn run across the arena;
+        // otherwise it waits outside again.
+        if (AbleToSpawn())
+        {
+            _spawnDirection = TowardOtherSide();
+            _state = DongYuBossState.Spawning;
+        }
+        else
+        {
+            SpawningToOutside();
+        }
+    }
+
+    private Vector2 TowardOtherSide()
+    {
+        return AcMovement.Position.x > (BoundaryLeft + BoundaryRight) / 2 ? Vector2.left : Vector2.right;
     }
 
     private bool AbleToSpawn()

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Color = UnityEngine.Color;
 using Random = UnityEngine.Random;
+using ALRARO;
 
 public class DrawCircle : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Color = UnityEngine.Color;
+using ALRARO;
 
 public class DrawLine : MonoBehaviour
 {

@@ -86,7 +86,7 @@ public class DrugCard : MonoBehaviour
 
     public void TryPurchaseWithHuangBi()
     {
-        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(MoneyArchetype.Guid.HuangBi);
+        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
         // The coin balance is read before the pay callback runs and the new amount is computed
         // from that stored value.
         if (currentHuangBi >= RuntimeLogic.Price)
@@ -94,7 +94,7 @@ public class DrugCard : MonoBehaviour
             _cardHelper.HandlePayHuangBi(
                 () =>
                 {
-                    MoneySystem.Instance.SetMoneyAmount(MoneyArchetype.Guid.HuangBi, currentHuangBi - RuntimeLogic.Price);
+                    MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, currentHuangBi - RuntimeLogic.Price);
                     EventChannelBus.Lib.OnHlbBuy.Trigger();
                 });
 

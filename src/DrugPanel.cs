@@ -22,7 +22,7 @@ public class DrugPanel : MonoBehaviour
     {
         // 药剂的牌都是 3 个三个摆在桌面上
         var arch = DrugArchetypes.Take(3);
-        if (CombatEventSystem.Instance.IsExist(CombatEventArchetype.Guid.FatalChoice, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
             // When the FatalChoice combat event is active, only one archetype, picked at random,
             // is shown.

@@ -2,7 +2,7 @@ using EvroVel.Tool;
 using DG.Tweening;
 using UnityEngine;
 using ALRARO;
-using ALRARO.WbtTree;
+using static ALRARO.WbtTree;
 
 public class EffectController : MonoBehaviour
 {

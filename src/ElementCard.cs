@@ -39,13 +39,13 @@ public class ElementCard : MonoBehaviour
 
     public void TryPurchaseWithHuangBi()
     {
-        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(MoneyArchetype.Guid.HuangBi);
+        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
         // Coins are read before the pay callback and the new balance is computed from that stored
         // value.
         if (currentHuangBi >= Element.Price)
         {
             _cardHelper.HandlePayHuangBi(
-                () => { MoneySystem.Instance.SetMoneyAmount(MoneyArchetype.Guid.HuangBi, currentHuangBi - Element.Price); });
+                () => { MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, currentHuangBi - Element.Price); });
 
             return;
         }

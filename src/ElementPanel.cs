@@ -24,7 +24,7 @@ public class ElementPanel : MonoBehaviour
         _currentDeck = GenerateUpgradeDeck();
 
         var maxCardCount = MaxCardCount;
-        if (CombatEventSystem.Instance.IsExist(CombatEventArchetype.Guid.FatalChoice, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
             maxCardCount = 1;
         }

@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Single preview card; Perk being null means the card shows its placeholder.
@@ -77,7 +78,7 @@ public class EscPerkPreview : MonoBehaviour
 
         LocalizationManager.Apply(Title, _perk.TitleKey);
         // The prefix is added after localization because Apply overwrites Title.text.
-        Title.text = DataStorePerk.GetPrefixIconToItemTitle(_perk) + Title.text;
+        Title.text = DataStorePerk.GetPrefixIconToItemTitle(_perk, true) + Title.text;
 
         if (Perk.ExclusiveGroupKey == "Ult")
         {
@@ -138,7 +139,7 @@ public class EscPerkPreview : MonoBehaviour
 
     private void RefreshUlt()
     {
-        var ultAttribute = AttributeSystem.Instance.GetInstance((int)AttributeKey.UltimateMain);
+        var ultAttribute = AttributeSystem.Instance.GetInstance((int)StaticDataPkAttribute.UltLevel);
         var modifiedValue = ultAttribute.GetModifiedValue();
         // Only the upper bound applies; a value of 5 with a max of 3 becomes 3 and yields the key
         // "ult_level_3".

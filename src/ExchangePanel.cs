@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Offers item perks that have prerequisites; exchanging removes those prerequisites and grants the
@@ -47,7 +48,7 @@ public class ExchangePanel : MonoBehaviour
     {
         var maxCardSpawn = MaxExchangeCards;
 
-        if (CombatEventSystem.Instance.IsExist((int)CombatEventKey.OneTimeBuyback))
+        if (CombatEventSystem.Instance.IsExist((int)StaticDataPkCombatEvent.Bad_Nochoice))
         {
             maxCardSpawn = 1;
         }

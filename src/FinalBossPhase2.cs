@@ -1,12 +1,6 @@
 using System.Linq;
 using UnityEngine;
 
-public interface IFindHouse
-{
-    Animator GetAnimator();
-    Vector2 GetSpawnPoint();
-}
-
 /// <summary>
 /// Finds the gate animator and spawn point through scene tags, so both tagged objects must exist
 /// before Awake.

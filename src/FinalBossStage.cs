@@ -20,7 +20,7 @@ public class FinalBossStage : MonoBehaviour
 
     public void ToPhase2()
     {
-        LobbyGateController.OpenTheDoor();
+        LobbyGateController.OpenTheDoor(null);
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public class ForeheadController : MonoBehaviour, IPoolable
         
         // OnHit listeners may change ActualDamage, and the damage event is built after them with
         // the final value.
-        var actualDamage = AttributeSystem.Instance.GetInstance(BasicAttributeType.J_9).GetModifiedValue();
+        var actualDamage = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageForehead).GetModifiedValue();
         ActualDamage = actualDamage;
         
         // HitActor is non-null only while OnHit runs.

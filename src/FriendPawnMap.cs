@@ -1,4 +1,5 @@
 using UnityEngine;
+using ALRARO.VeldaRia;
 
 public class FriendPawnMap : MonoBehaviour
 {

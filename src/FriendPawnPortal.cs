@@ -1,6 +1,5 @@
 using System;
 using EvroVel.EventChannelBus.Runtime;
-using EventChannelBus;
 using UnityEngine;
 using ALRARO;
 using ALRARO.VeldaRia;

@@ -51,6 +51,8 @@ public enum DamageType
     WeaponSecondary,
     HlbBody,
     HlbHat,
+    Direct,
+    Throw,
 }
 
 [Flags]

@@ -24,13 +24,13 @@ public class HeatSystem : MonoBehaviour
     /// </summary>
     public int GetTotalHeat()
     {
-        var blackFireRatioAdd = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatBlackFireRatioAdd); ;
-        var enemyCountAddPercent = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyCountAddPercent);
-        var enemyHpAddPercent = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyHpAddPercent);
-        var proBoss = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatProBoss);
-        var wbWithBoss = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatWbWithBoss);
-        var executeInjury = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatExecuteInjury);
-        var enemyDamage = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyDamage);
+        var blackFireRatioAdd = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatBlackFire); ;
+        var enemyCountAddPercent = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyCount);
+        var enemyHpAddPercent = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatHp);
+        var proBoss = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatProBoss);
+        var wbWithBoss = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatWbBoss);
+        var executeInjury = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatExecuteInjury);
+        var enemyDamage = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyDamage);
 
         return blackFireRatioAdd
             + enemyCountAddPercent
@@ -48,49 +48,49 @@ public class HeatSystem : MonoBehaviour
     /// </summary>
     public float GetBlackFireRatioAdd()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatBlackFireRatioAdd);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatBlackFire);
         return BlackFireRatioAdd[level];
     }
 
     public float[] EnemyCountAddPercent;
     public float GetEnemyCountAddPercentLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyCountAddPercent);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyCount);
         return EnemyCountAddPercent[level];
     }
 
     public float[] EnemyHpAddPercent;
     public float GetEnemyHpAddPercentLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyHpAddPercent);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatHp);
         return EnemyHpAddPercent[level];
     }
 
     public int[] ProBoss;
     public int GetProBossLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatProBoss);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatProBoss);
         return ProBoss[level];
     }
 
     public int[] WbWithBoss;
     public int GetWbWithBossLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatWbWithBoss);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatWbBoss);
         return WbWithBoss[level];
     }
 
     public int[] ExecuteInjury;
     public int GetExecuteInjuryLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatExecuteInjury);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatExecuteInjury);
         return ExecuteInjury[level];
     }
 
     public float[] EnemyDamage;
     public float GetEnemyDamageLevel()
     {
-        var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyDamage);
+        var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyDamage);
         return EnemyDamage[level];
     }
 
@@ -137,23 +137,23 @@ public class HeatSystem : MonoBehaviour
     public int GetRemainHeat()
     {
         //获取剩余di加的难度，每拿一次都会减
-        var remainHeat = MoneySystem.Instance.GetMoneyAmount(MoneyType.CurrentNewRound)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatBlackFireRatioAdd)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyCountAddPercent)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyHpAddPercent)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatProBoss)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatWbWithBoss)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatExecuteInjury)
-            - MoneySystem.Instance.GetMoneyAmount(MoneyType.HeatEnemyDamage);
+        var remainHeat = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatMax)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatBlackFire)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyCount)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatHp)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatProBoss)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatWbBoss)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatExecuteInjury)
+            - MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatEnemyDamage);
         return remainHeat;
     }
     public void ChangeHeat(int delta)
     {
-        var value = MoneySystem.Instance.GetMoneyAmount(MoneyType.CurrentNewRound);
+        var value = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatMax);
         // Kept between 1 and the sum of the highest levels. For example, seven tables of 4 entries
         // each give a maximum of 21.
         value = Mathf.Clamp(value + delta, 1, GetMaxHeat());
-        MoneySystem.Instance.SetMoneyAmount(MoneyType.CurrentNewRound, value);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HeatMax, value);
     }
     /// <summary>
     /// Each table contributes its length minus one, because index 0 is the no-heat level.

@@ -407,18 +407,18 @@ public class HlbHandleSkill : MonoBehaviour
     public float SpecialCdMultiplier()
     {
         var mul = 1.0f;
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.Renjian26, out var rl))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Renjian26, out var rl))
         {
             mul -= rl.FloatValue;
         }
         
         
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.Renjian22, out rl))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Renjian22, out rl))
         {
             mul -= rl.FloatValue;
         }
         
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.Renjian25, out rl))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Renjian25, out rl))
         {
             mul -= rl.FloatValue;
         }
@@ -432,7 +432,7 @@ public class HlbHandleSkill : MonoBehaviour
     public float PrimaryCdMultiplier()
     {
         var mul = 1.0f;
-        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.StartFsHaveZb, out var rl))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.StartFsHaveZb, out var rl))
         {
             mul *= rl.GetValue("CdMul");
         }
@@ -443,10 +443,10 @@ public class HlbHandleSkill : MonoBehaviour
     public static bool HasAutoExecutePerk(out RlCostumeExecute rl)
     {
         // The first perk found in this order fills rl.
-        return PerkSystem.Instance.TryGetPerkLogic(PerkId.CostumeComp1MBirth3, out rl)
-               || PerkSystem.Instance.TryGetPerkLogic(PerkId.CostumeCompJsFh2MBirth2,
+        return PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Execute_3, out rl)
+               || PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Execute_2,
                    out rl)
-               || PerkSystem.Instance.TryGetPerkLogic(PerkId.CostumeCompJsFh2MBirth,
+               || PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Execute_1,
                    out rl);
     }
 }

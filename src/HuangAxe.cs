@@ -86,14 +86,14 @@ public class HuangAxe : MonoBehaviour , IPoolable
 
       // Crit adds half of base damage on top of the multiplier, e.g. 250 becomes 375 before other
       // bonuses.
-      if (PerkSystem.Instance.HasPerk(PerkType.WeaponOut3AddCrit)
+      if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.WeaponOut3AddCrit)
           && RandomUtil.Check(0.2f))
       {
          isCritic = true;
          dmgValue += 0.5f;
       }
       
-      if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkType.HlbBiOut0Dmg, out var biDmg))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.HlbBiOut0Dmg, out var biDmg))
       {
          dmgValue += biDmg.FloatValue;
       }
@@ -105,7 +105,7 @@ public class HuangAxe : MonoBehaviour , IPoolable
       // after the multiplier so crits do not scale it.
       var passedTime = WbtTree.GeneralTimeSinceLoad - _spawnPassedTime;
 
-      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkType.Entry, out RlMultiFloat flyDamage))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Entry, out RlMultiFloat flyDamage))
       {
          passedTime = Mathf.Clamp(passedTime, 0, flyDamage.GetValue("MaxTime"));
          dmg += (int)(flyDamage.GetValue("Damage") * passedTime);
@@ -134,7 +134,7 @@ public class HuangAxe : MonoBehaviour , IPoolable
    {
       var passedTime = WbtTree.GeneralTimeSinceLoad - _spawnPassedTime;
 
-      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkType.Entry, out RlMultiFloat flyDamage))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Entry, out RlMultiFloat flyDamage))
       {
          passedTime = Mathf.Clamp(passedTime, 0, flyDamage.GetValue("MaxTime"));
          // Scale grows from the perk-adjusted spawn scale by the same capped flight time used for
@@ -165,7 +165,7 @@ public class HuangAxe : MonoBehaviour , IPoolable
             var trackSpeed = TrackSpeed;
             var trackAcc = TrackAcc;
 
-            if (PerkSystem.Instance.HasPerk(PerkType.HlbBiOut0Dmg))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.HlbBiOut0Dmg))
             {
                trackSpeed *= 2;
                trackAcc *= 6;
@@ -270,21 +270,21 @@ public class HuangAxe : MonoBehaviour , IPoolable
       var hitInterval = 0f;
       _spawnScale = 1;
       
-      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkType.Out1GetStory0, out RlMultiFloat out1Get0))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Out1GetStory0, out RlMultiFloat out1Get0))
       {
          rotFactor += out1Get0.GetValue("RotateSpeed");
          hitInterval += out1Get0.GetValue("HitInterval");
          _spawnScale += out1Get0.GetValue("Scale");
       }
 
-      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkType.Out2GetStory1, out RlMultiFloat out2Get1))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Out2GetStory1, out RlMultiFloat out2Get1))
       {
          rotFactor += out2Get1.GetValue("RotateSpeed");
          hitInterval += out2Get1.GetValue("HitInterval");
          _spawnScale += out2Get1.GetValue("Scale");
       }
 
-      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkType.WeaponOut3AddCrit, out var out3AddCrit))
+      if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.WeaponOut3AddCrit, out var out3AddCrit))
       {
          rotFactor += out3AddCrit.GetValue("RotateSpeed");
          hitInterval += out3AddCrit.GetValue("HitInterval");

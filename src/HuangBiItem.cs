@@ -69,7 +69,7 @@ public class HuangBiItem : MonoBehaviour
 
          // With either perk the coin never expires here, though the warning state and event still
          // fire.
-         if (PerkSystem.Instance.HasPerk(PerkType.PickJuanZhou) || PerkSystem.Instance.HasPerk(PerkType.Story0Skill2GetWeapon))
+         if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.PickJuanZhou) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Story0Skill2GetWeapon))
          {
             return;
          }
@@ -97,13 +97,13 @@ public class HuangBiItem : MonoBehaviour
          // later perks are not consulted.
          if (
             PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(
-               PerkType.EntryHmlForbidTask, out RlMultiFloat logic) 
+               StaticDataPkPerk.EntryHmlForbidTask, out RlMultiFloat logic) 
             || // 拾取-转化-掏空-禁术
             PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(
-               PerkType.EntrySkill, out logic) 
+               StaticDataPkPerk.EntrySkill, out logic) 
             || // 拾取-转化-掏空-招式
             PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(
-               PerkType.EntryForbidPerk, out logic) // 拾取-转化-掏空-特质
+               StaticDataPkPerk.EntryForbidPerk, out logic) // 拾取-转化-掏空-特质
            ) 
          {
             if (RandomUtil.Check(logic.GetValue("Random")))

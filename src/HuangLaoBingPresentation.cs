@@ -127,8 +127,8 @@ public class HuangLaoBingPresentation : MonoBehaviour
 
         bool keepExpression = HyInputManager.GetSkillKey(HlbHandleSkill.SkillSlot.Primary, GetKeyTypeEnum.Stay);
         _facePresentation.SetLayer0(keepExpression
-            ? FacePresentation.PawnFaceTypeLayer0.FaceWhileShooting
-            : FacePresentation.PawnFaceTypeLayer0.Normal);
+            ? FacePresentation.PawnFaceTypeLayer0.Angry
+            : FacePresentation.PawnFaceTypeLayer0.Fine);
 
         // The state checks run in this order; a state that passes an earlier check never reaches a
         // later branch.
@@ -331,7 +331,7 @@ public class HuangLaoBingPresentation : MonoBehaviour
         _bodyRenderDataSetter.SetRuntimeMultiplier("_TintColor", targetBodyMultiplier);
 
         // While this combat event exists the hat stays hidden whatever _showHat says.
-        if (CombatEventSystem.Instance.IsExist(CombatEventSystem.EventName.ForceToWearHat))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.ForceToWearHat))
         {
             EvroVel.Tool.Utility.SetActive(HatRenderer.gameObject, false);
         }

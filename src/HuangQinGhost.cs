@@ -86,12 +86,12 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
             // hits are only checked while speed is positive.
             _speed = -HitBounceSpeed;
 
-            if (PerkSystem.Instance.HasPerk(PerkSystem.PerkId.TearInto2WithMoreNoteAndMusicNote))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.TearInto2WithMoreNoteAndMusicNote))
             {
                 ActorComponentEnemy enemy = hurtBox.AcHurt.GetComponent<ActorComponentEnemy>();
                 if (hurtBox.ReceiveDamage && enemy)
                 {
-                    _hlb.AcBuff.AddBuff(HlbBuff.Id.GenerateMusicNote)
+                    _hlb.AcBuff.AddBuff(StaticDataPkBuff.MusicNoteTrackForHlb)
                         .ComponentIndex.GetComponent<RlMusicNoteTrackForHlb>().SetTarget(enemy, hurtBox);
                 }
             }
@@ -127,11 +127,11 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
                 });
                 Over();
 
-                if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.SpeedUpWhenTearWithMoreNoteAndMusicNote,
+                if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.SpeedUpWhenTearWithMoreNoteAndMusicNote,
                         out RlMultiFloat rlMultiFloat))
                 {
                     BattleLogic.Instance.HuangLaoBing.AcBuff.AddBuffWithOverrideDuration(
-                        HlbBuff.Id.IncreaseMoveSpeedWhenTear,
+                        StaticDataPkBuff.IncreaseMoveSpeedWhenTear,
                         rlMultiFloat.GetValue("SpeedUpTime"));
                 }
             }
@@ -141,7 +141,7 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
             // The perk lengthens the wait before splitting. Example: 5 s with a value of 0.4 gives
             // 7 s.
             float t = BeforeSplitTime;
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.EasierToTearInto2WithMoreNoteAndMusicNote,
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.EasierToTearInto2WithMoreNoteAndMusicNote,
                     out RlSimpleFloat rlSimpleFloat))
             {
                 t *= 1f + rlSimpleFloat.FloatValue;
@@ -154,7 +154,7 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
             }
         }
 
-        if (PerkSystem.Instance.HasPerk(PerkSystem.PerkId.GhostAIWithMoreNoteAndMusicNote))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.GhostAIWithMoreNoteAndMusicNote))
         {
             TrackLogicExecutor.Execute(delegate(Vector2 newDir)
             {
@@ -222,19 +222,19 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
 
             // Knockback bonuses from the perks add up. Example: two bonuses of 0.5 each give 2x
             // force.
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto5WithMoreNoteAndMusicNote,
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto5WithMoreNoteAndMusicNote,
                     out RlMultiFloat rlMultiFloat))
             {
                 knockBackMultiplier += rlMultiFloat.GetValue("KnockBackMultiplier");
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto10WithMoreNoteAndMusicNote,
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto10WithMoreNoteAndMusicNote,
                     out rlMultiFloat))
             {
                 knockBackMultiplier += rlMultiFloat.GetValue("KnockBackMultiplier");
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto15WithMoreNoteAndMusicNote,
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto15WithMoreNoteAndMusicNote,
                     out rlMultiFloat))
             {
                 knockBackMultiplier += rlMultiFloat.GetValue("KnockBackMultiplier");
@@ -318,7 +318,7 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
         _verticalBoundary.x -= 5f;
         _verticalBoundary.y += 5f;
 
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.BiggerTearEatingRange, out RlSimpleFloat rlSimpleFloat))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.BiggerTearEatingRange, out RlSimpleFloat rlSimpleFloat))
         {
             EatBox.transform.localScale = Vector3.one * rlSimpleFloat.FloatValue;
         }
@@ -346,19 +346,19 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
 
         // Counter state is reset here, at creation, not in OnSpawn.
         _currentHitCounter = DefaultHitCounter;
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto5WithMoreNoteAndMusicNote,
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto5WithMoreNoteAndMusicNote,
                 out RlMultiFloat rlMultiFloat))
         {
             _currentHitCounter += (int)rlMultiFloat.GetValue("Counter");
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto10WithMoreNoteAndMusicNote,
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto10WithMoreNoteAndMusicNote,
                 out rlMultiFloat))
         {
             _currentHitCounter += (int)rlMultiFloat.GetValue("Counter");
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkSystem.PerkId.TearInto15WithMoreNoteAndMusicNote,
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.TearInto15WithMoreNoteAndMusicNote,
                 out rlMultiFloat))
         {
             _currentHitCounter += (int)rlMultiFloat.GetValue("Counter");

@@ -58,7 +58,7 @@ public class HuoDao : MonoBehaviour, Lean.Pool.IPoolable
         // damage do not burn.
         if (other.ReceiveDamage)
         {
-            other.AcHurt.GetComponent<ActorComponentBuff>().AddBuff(DataStoreBuff.GetBuff(BuffIndex.HuoDaoDuo));
+            other.AcHurt.GetComponent<ActorComponentBuff>().AddBuff(DataStoreBuff.GetBuff(StaticDataPkBuff.Ignition));
         }
     }
     /// <summary>

@@ -230,7 +230,7 @@ public class HyPlatformController : MonoBehaviour
         }
 
         // Assumes an ActorComponentBuff is on this object; Awake only tries to fetch it.
-        if (_acBuff.HasBuff(BuffId.EnforceReverseMove))
+        if (_acBuff.HasBuff(StaticDataPkBuff.Reverse))
         {
             input *= -1f;
         }
@@ -264,12 +264,12 @@ public class HyPlatformController : MonoBehaviour
     {
         void DoJump(float height, int jumpCount)
         {
-            if (CombatEventSystem.Instance.IsExist(BuffId.CobblestoneRoadII))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.CobblestoneRoadII))
             {
                 height *= 0.8f;
             }
 
-            if (CombatEventSystem.Instance.IsExist(BuffId.HydrangeaTimeII))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.HydrangeaTimeII))
             {
                 height *= 1.3f;
             }

@@ -5,6 +5,7 @@ using VeldaRia.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 // 总槽位UI
 public class HyUiWidgets : MonoBehaviour

@@ -33,7 +33,7 @@ public class InitialCanController : MonoBehaviour
 
     public void Execute()
     {
-        int money = MoneySystem.Instance.GetMoneyAmount(MoneyTypeId.GlobalMoney);
+        int money = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing);
 
         // 检查金额
         if (money < Price)
@@ -43,7 +43,7 @@ public class InitialCanController : MonoBehaviour
         }
 
         //扣钱
-        MoneySystem.Instance.SetMoneyAmount(MoneyTypeId.GlobalMoney, money - Price);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, money - Price);
 
         // 移除罐子
         var can = InventorySystem.Instance.CanSlots.GetAt(0);

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// 库存里的物品道具的显示

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Serialization;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Registers as a saver in Awake, so the slots and persona data must be ready before any load

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Tracks a shame meter in 0..100; each overflow raises hate and queues combat events.

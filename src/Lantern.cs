@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using ALRARO;
 using ALRARO.VeldaRia;
-using ALRARO.WbtTree;
+using static ALRARO.WbtTree;
 
 /// <summary>
 /// Swinging lantern that takes hit impulses and stretches a line sprite toward its spring anchor.

@@ -241,7 +241,7 @@ public class Laser : MonoBehaviour, IPoolable
 
     private ChainEffect Create(GameObject prefab, float fadeSpeed)
     {
-        var chain = AlraroPool.Spawn(prefab, Vector2.zero).GetComponent<ChainEffect>();
+        var chain = AlraroPool.Spawn(prefab, Vector2.zero, Quaternion.identity).GetComponent<ChainEffect>();
         chain.ShowLoop(true, fadeSpeed);
         return chain;
     }

@@ -178,7 +178,7 @@ public class LevelPaper : MonoBehaviour
         // 建立与赫老冰的关系
         foreach (var controller in _allNodeController)
         {
-            if (controller.MapNode.State != MapNodeState.Activated) continue;
+            if (controller.MapNode.State != MapNodeState.Enabled) continue;
             CreateLine(HlbRt.transform, controller.transform, false);
         }
         

@@ -58,7 +58,7 @@ public class LightningItem : MonoBehaviour
     
     private void MoveTowardColor(AlraroRenderDataSetter setter, Color targetColor)
     {
-        setter.GetRuntimeMultiplier("_TintColor", out var color);
+        setter.GetRuntimeMultiplier("_TintColor", out Color color);
         // Moves all four channels at 0.4 per second, so a fade from white to clear takes about 2.5
         // seconds; with a zero-magnitude step the color holds.
         color = Vector4.MoveTowards(color, targetColor, ColorMoveTowardSpeed * ALRARO.WbtTree.GeneralDeltaTime);

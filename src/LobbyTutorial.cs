@@ -322,7 +322,7 @@ public class LobbyTutorial : MonoBehaviour, ISaver<HySaveDataV1>
             if (!TutorialDone)
             {
                 Vector2 receiveWorldPos = PickSystem.Instance.SpawnInSkyPoint();
-                StaticDataPick ammoPick = DataStorePick.GetPick(PickId.Ammo);
+                StaticDataPick ammoPick = DataStorePick.GetPick(StaticDataPkPick.Ammo);
                 PickSystem.Instance.SpawnPick(ammoPick, receiveWorldPos);
 
                 // Persisted via RecordData, so a finished tutorial never awards ammo again.

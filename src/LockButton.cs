@@ -28,7 +28,7 @@ public class LockButton : MonoBehaviour, Choice.IChoiceCost
 
     public string CostTextTemplate = "{0}<sprite name=token>";
 
-    public int CurrentToken => MoneySystem.Instance.GetMoneyAmount(PropId.Token);
+    public int CurrentToken => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
     
     /// <summary>
     /// 刷新界面, 展示是 "奖励预告" 事件 还是 "解锁按钮"
@@ -105,7 +105,7 @@ public class LockButton : MonoBehaviour, Choice.IChoiceCost
         var currentToken = CurrentToken;
         var newToken = currentToken - _tokenCost;
 
-        MoneySystem.Instance.SetMoneyAmount(PropId.Token, newToken);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, newToken);
     }
 
     /// <summary>

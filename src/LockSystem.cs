@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 public class LockSystem : MonoBehaviour, ISaver<HySaveDataV1>
 {

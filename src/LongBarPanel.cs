@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 public class LongBarPanel : MonoBehaviour, IHyPanel
 {

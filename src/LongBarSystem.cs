@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Keeps one upgrade level per bar key, mirrors each level onto a buff on the hero, and writes the
@@ -184,14 +185,14 @@ public class LongBarSystem : MonoBehaviour, ISaver<HySaveDataV1>
 
     #region 货币管理
 
-    public int CurrentBingAmount => MoneySystem.Instance.GetMoneyAmount(MoneyTypeEnum.Bing);
+    public int CurrentBingAmount => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing);
 
     /// <summary>
     /// Held currency plus everything spent on bars, which is what a full reset would give back.
     /// </summary>
     public int TotalBingAmount =>
-        MoneySystem.Instance.GetMoneyAmount(MoneyTypeEnum.Bing) +
-        MoneySystem.Instance.GetMoneyAmount(MoneyTypeEnum.HistoryPaid);
+        MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing) +
+        MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.SpendBing);
 
     /// <summary>
     /// Moves the price from Bing into HistoryPaid. A negative price from a refund lowers
@@ -200,11 +201,11 @@ public class LongBarSystem : MonoBehaviour, ISaver<HySaveDataV1>
     public void SpendBing(int price)
     {
         var currentBing = CurrentBingAmount;
-        var paidHistory = MoneySystem.Instance.GetMoneyAmount(MoneyTypeEnum.HistoryPaid);
+        var paidHistory = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.SpendBing);
         currentBing -= price;
         paidHistory += price;
-        MoneySystem.Instance.SetMoneyAmount(MoneyTypeEnum.HistoryPaid, paidHistory);
-        MoneySystem.Instance.SetMoneyAmount(MoneyTypeEnum.Bing, currentBing);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.SpendBing, paidHistory);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, currentBing);
     }
     
     /// <summary>
@@ -213,11 +214,11 @@ public class LongBarSystem : MonoBehaviour, ISaver<HySaveDataV1>
     public void ResetBing()
     {
         var currentBing = CurrentBingAmount;
-        var paidHistory = MoneySystem.Instance.GetMoneyAmount(MoneyTypeEnum.HistoryPaid);
+        var paidHistory = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.SpendBing);
         currentBing += paidHistory;
         paidHistory = 0;
-        MoneySystem.Instance.SetMoneyAmount(MoneyTypeEnum.HistoryPaid, paidHistory);
-        MoneySystem.Instance.SetMoneyAmount(MoneyTypeEnum.Bing, currentBing);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.SpendBing, paidHistory);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, currentBing);
         
     }
 

@@ -148,7 +148,7 @@ public class MapNodeFiller
             }
             else
             {
-                mapNode.WbChallengeHero = wbPool.PickAndRemove();
+                mapNode.WbChallengeHero = wbPool.PickAndRemove(0);
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Registered with the save system at priority 0; reads fail with -1 until InitProgress sets

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Shop card that shows a perk's price in coins and, optionally, in begging cost, and handles both
@@ -48,7 +49,7 @@ public class PerkCard : MonoBehaviour
     void Awake()
     {
         TryGetComponent<CardFsmHelper>(out _cardHelper);
-        _ultLevelAttr = AttributeSystem.Instance.GetInstance(AttributeType.UltLevel);
+        _ultLevelAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel);
         // Ult level changes redraw the card; the handler is removed in OnDestroy.
         _ultLevelAttr.OnValueChanged += HandleUltLevelChange;
     }
@@ -200,7 +201,7 @@ public class PerkCard : MonoBehaviour
 
     void RefreshUltLevel()
     {
-        RuntimeAttribute ultLevelAttr = AttributeSystem.Instance.GetInstance(AttributeType.UltLevel);
+        RuntimeAttribute ultLevelAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel);
         int curLv = ultLevelAttr.GetModifiedValue();
         // Level 2 with a maximum of 3 shows 3; at 3 it stays at 3.
         int nextLv = Mathf.Clamp(curLv + 1, curLv, ultLevelAttr.StaticData.MaxValue);

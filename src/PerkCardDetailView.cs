@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Wiki view of the selected perk; a null perk hides the card.

@@ -74,7 +74,7 @@ public class PerkIcon : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler,
         if (Perk.IsUlt())
         {
             CornerText.gameObject.SetActive(true);
-            int ultLevel = AttributeSystem.Instance.GetInstance(Attribute.ULT).GetModifiedValue();
+            int ultLevel = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel).GetModifiedValue();
             LocalizationManager.Apply(CornerText,$"ult_level_{ultLevel}");
         }
     }

@@ -57,7 +57,7 @@ public class PickCard : MonoBehaviour
         }
         var pick = BlackBoard.Pick;
         MoneySystem moneySystem = MoneySystem.Instance;
-        int currentHuangBi = moneySystem.GetMoneyAmount(Money.HUANG_BI);
+        int currentHuangBi = moneySystem.GetMoneyAmount(StaticDataPkMoney.HuangBi);
         if (currentHuangBi < pick.Price)
         {
             BarkSystem.Instance.Bark("huanglaobing","bark_hlb_poor_hb");
@@ -68,7 +68,7 @@ public class PickCard : MonoBehaviour
         // Payment is deferred to the card helper's callback. The new balance comes from the amount
         // read now: 10 coins at price 3 sets 7.
         CardHelper.HandlePayHuangBi(() => {
-            moneySystem.SetMoneyAmount(Money.HUANG_BI, currentHuangBi - pick.Price);
+            moneySystem.SetMoneyAmount(StaticDataPkMoney.HuangBi, currentHuangBi - pick.Price);
         });
     }
 }

@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using static ALRARO.WbtDOTween;
 using static ALRARO.WbtTree;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// End-of-run result screen: sets the title, freezes the counters, then plays the score animation
@@ -46,7 +47,7 @@ public class ProgressPanel : MonoBehaviour
         }
 
         // This combat event overrides any win or lose title.
-        if (CombatEventSystem.Instance.IsExist(CombatEventKeys.EnemyInjuryValue))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.EnemyInjuryValue))
         {
             titleKey = "progress_type_diarrhea";
         }
@@ -73,9 +74,9 @@ public class ProgressPanel : MonoBehaviour
     private IEnumerator Show_Co()
     {
         _showing = true;
-        ScaleType.Moment.CanvasGroupFadeIn(DurationBgGroupIn, BgGroup, CanvasFadeInType.Normal);
+        CanvasGroupFadeIn(ScaleType.Moment, DurationBgGroupIn, BgGroup, CanvasFadeInType.Normal);
         // Score animation starts only after the background fade has finished.
-        yield return DurationBgGroupIn.WaitForSeconds(ScaleType.Moment);
+        yield return WaitForSeconds(DurationBgGroupIn, ScaleType.Moment);
         yield return ScoreController.ScoreAnimation();
         SpaceToRestartText.gameObject.SetActive(true);
         // Callback runs only after every score, level-up and experience step has played.

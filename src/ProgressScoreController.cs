@@ -124,16 +124,16 @@ public class ProgressScoreController : MonoBehaviour
         foreach (var board in _scoreByCounter.Values)
         {
             var score = board.GetReference<TextMeshProUGUI>("ScoreText");
-            var seq = ScaleType.Moment.Sequence();
+            var seq = Sequence(ScaleType.Moment);
             seq.Insert(0.0f, score.DOFade(1.0f, ScoreFadeTime).From(0.0f));
             seq.Insert(0.0f, score.transform.DOScale(1.0f, ScoreFadeTime).From(1.2f));
-            yield return ScoreInterval.WaitForSeconds(ScaleType.Moment);
+            yield return WaitForSeconds(ScoreInterval, ScaleType.Moment);
         }
 
         HyAudio.PostEventGlobal(936047053);
 
         {
-            var seq = ScaleType.Moment.Sequence();
+            var seq = Sequence(ScaleType.Moment);
             seq.Insert(0.0f, SumScoreText.DOFade(1.0f, 0.1f).From(0.0f));
             seq.Insert(0.0f, SumScoreText.transform.DOScale(1.0f, ScoreFadeTime).From(2.0f).SetEase(Ease.InCubic));
             // The extra "+sum" beside the experience bar appears only when there is something to
@@ -189,7 +189,7 @@ public class ProgressScoreController : MonoBehaviour
                     LayoutRebuilder.ForceRebuildLayoutImmediate(animationIcon.GetComponent<RectTransform>());
                     var icon = Instantiate(animationIcon, animationIcon.transform);
                     Instantiate(NewLabelPrefab, animationIcon.transform);
-                    var seq = ScaleType.Moment.Sequence();
+                    var seq = Sequence(ScaleType.Moment);
                     seq.Insert(0.0f, icon.DOFade(0.0f, IconFadeTime));
                     seq.Insert(0.0f, icon.transform.DOScale(2.0f, IconFadeTime));
                     seq.OnComplete(() => { Destroy(icon.gameObject); });
@@ -205,7 +205,7 @@ public class ProgressScoreController : MonoBehaviour
                     RefreshComingSoon(_currentProgressEntry);
                 }
 
-                yield return interval.WaitForSeconds(ScaleType.Moment);
+                yield return WaitForSeconds(interval, ScaleType.Moment);
             } while (acquiredValue > 0);
 
             if (_scoreValue > 0 && _currentProgressEntry)

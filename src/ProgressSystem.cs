@@ -28,14 +28,14 @@ public class ProgressSystem : MonoBehaviour
 
     public int Experience
     {
-        get => MoneySystem.Instance.GetMoneyAmount(MoneyType.ExperienceProgress);
+        get => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.ProgressPoint);
         // At max level (no tier for the stored level) experience is forced to 0 so nothing
         // accumulates past the last tier.
         set
         {
             var expValue = value;
 
-            if (!DataStoreProgress.GetProgressByLevel(MoneySystem.Instance.GetMoneyAmount(MoneyType.LevelProgress)))
+            if (!DataStoreProgress.GetProgressByLevel(MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.ProgressLevel)))
             {
                 if (expValue != 0)
                 {
@@ -44,7 +44,7 @@ public class ProgressSystem : MonoBehaviour
                 }
             }
 
-            MoneySystem.Instance.SetMoneyAmount(MoneyType.ExperienceProgress, expValue);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.ProgressPoint, expValue);
         }
     }
 
@@ -52,7 +52,7 @@ public class ProgressSystem : MonoBehaviour
     {
         get
         {
-            var level = MoneySystem.Instance.GetMoneyAmount(MoneyType.LevelProgress);
+            var level = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.ProgressLevel);
             var entry = DataStoreProgress.GetProgressCount();
             // Clamped to the tier count, which is the max level; that value has no tier, so
             // GetCurrentProgressEntry returns nothing there.
@@ -70,7 +70,7 @@ public class ProgressSystem : MonoBehaviour
                 Debug.LogWarning($"设置等级为 {value}。超出满级等级 {levelMax}");
             }
 
-            MoneySystem.Instance.SetMoneyAmount(MoneyType.LevelProgress, levelValue);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.ProgressLevel, levelValue);
         }
     }
 

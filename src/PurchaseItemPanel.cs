@@ -5,6 +5,7 @@ using ConditionalExpression;
 using JetBrains.Annotations;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Builds the shop's item cards from a deck of perks. BeforeCleanPreviousCards must run before
@@ -158,7 +159,7 @@ public class PurchaseItemPanel : MonoBehaviour
     {
         StaticDataWeapon weapon = BattleLogic.Instance.HuangLaoBing.HandleWeapon.CurrentWeaponCommon.StaticData;
         // Keeps perks tied to the equipped weapon, plus universal perks.
-        return perk.BelongsToWeapon == weapon || perk.BelongsToWeapon.Id == WeaponId.Uni;
+        return perk.BelongsToWeapon == weapon || perk.BelongsToWeapon.Id == StaticDataPkWeapon.Uni;
     }
 
     /// <summary>
@@ -185,8 +186,8 @@ public class PurchaseItemPanel : MonoBehaviour
 
         return selectType switch
         {
-            SelectType.Weapon => _storedDeck!.FindAndTake(data => data.BelongsToWeapon.Id != WeaponId.Uni),
-            SelectType.Uni => _storedDeck!.FindAndTake(data => data.BelongsToWeapon.Id == WeaponId.Uni),
+            SelectType.Weapon => _storedDeck!.FindAndTake(data => data.BelongsToWeapon.Id != StaticDataPkWeapon.Uni),
+            SelectType.Uni => _storedDeck!.FindAndTake(data => data.BelongsToWeapon.Id == StaticDataPkWeapon.Uni),
             SelectType.Any => _storedDeck!.Draw(),
             _ => throw new InvalidOperationException()
         };

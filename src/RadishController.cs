@@ -84,7 +84,7 @@ public class RadishController : MonoBehaviour, IPoolable
 
     private void Update()
     {
-        if (PerkSystem.Instance.HasPerk(PerkId.LBJDaShuaJiEr))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.LbJ))
         {
             // 1.5 turns per second, i.e. 540 degrees per second.
             transform.Rotate(0, 0, 360 * 1.5f * WbtTree.GeneralDeltaTime);
@@ -94,7 +94,7 @@ public class RadishController : MonoBehaviour, IPoolable
     public void OnSpawn()
     {
         Vector3 scale = Vector3.one;
-        if (PerkSystem.Instance.HasPerk(PerkId.XBR1))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.XBR1))
         {
             scale = Vector3.one * 1.5f;
         }
@@ -230,7 +230,7 @@ public class RadishController : MonoBehaviour, IPoolable
         {
             Vector3 to = _trackingTarget.position - position;
             float trackingSpeed = TrackingSpeed;
-            if (PerkSystem.Instance.HasPerk(PerkId.LBJDaShuaJiEr))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.LbJ))
             {
                 trackingSpeed = LbJTrackingSpeed;
             }
@@ -271,9 +271,9 @@ public class RadishController : MonoBehaviour, IPoolable
 
     private void OverrideExplosionDamage(GameObject spell)
     {
-        RuntimeAttribute bd = AttributeSystem.Instance.GetInstance(AttributeId.萝卜BD);
-        // The spawned explosion's damage is replaced by the modified value of AttributeId.萝卜BD at
-        // the moment of the explosion.
+        RuntimeAttribute bd = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageRadish);
+        // The spawned explosion's damage is replaced by the modified value of
+        // StaticDataPkAttribute.DamageRadish at the moment of the explosion.
         spell.GetComponent<Explosion>().OverrideDamage(bd.GetModifiedValue());
     }
 }

@@ -19,7 +19,7 @@ public class RlCostumeSports : MonoBehaviour
     private void OnDisable()
     {
         // Drops the modifier so disabling the costume leaves no bonus behind.
-        AttributeSystem.Instance.GetInstance(Attributes.CriticalRate).RemoveModifier(Key);
+        AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.CriticalRate).RemoveModifier(Key);
     }
 
     private void Update()
@@ -27,10 +27,10 @@ public class RlCostumeSports : MonoBehaviour
         if (_timer <= 0)
         {
             _timer = Interval;
-            var value = AttributeSystem.Instance.GetInstance(Attributes.Speed).GetModifiedValue() - 100;
+            float value = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierFineSpeed).GetModifiedValue() - 100;
             // Speed excess 0 to 100 maps to 0 to 50 crit and is clamped; e.g. speed 160 gives 30.
             value = EvroVel.Tool.Utility.ClampRemap(value, 0, 100, 0, 50);
-            AttributeSystem.Instance.GetInstance(Attributes.CriticalRate).SetModifier(Key, (int)value);
+            AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.CriticalRate).SetModifier(Key, (int)value);
         }
 
         _timer -= WbtTree.GeneralDeltaTime;

@@ -88,7 +88,7 @@ public class RlFootController : MonoBehaviour, IBuffCreateHandler, IBuffAddHandl
         // one spot.
         int currentAngle = Random.Range(0, 360);
         Vector3 pos = _spinCenter.position + (Vector3)Utility.AngleToVec2(currentAngle) * _spinRadius;
-        VfxObject vfx = VfxManager.SpawnEffect(VfxManager.PtrLib.Jiao, pos);
+        VfxObject vfx = VfxManager.SpawnEffect(VfxManager.PtrLib.Jiao, pos, Quaternion.identity);
         _spinTasks.Add(new SpinTask
         {
             Vfx = vfx,
@@ -174,7 +174,7 @@ public class RlFootController : MonoBehaviour, IBuffCreateHandler, IBuffAddHandl
 
         VfxManager.SpawnEffect(VfxManager.PtrLib.JiaoQi, vfxTrans.position, vfxTrans.rotation, _spinCenter);
 
-        int dmg = AttributeSystem.Instance.GetInstance(StaticDataAttribute.Foot).GetModifiedValue();
+        int dmg = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageFoot).GetModifiedValue();
         HitHurtEventData data = HitHurtEventData
             .Create(null)
             .SetDamage(dmg, DamageType.Foot)

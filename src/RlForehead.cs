@@ -58,7 +58,7 @@ public class RlForehead : MonoBehaviour, IBuffCreateHandler, IBuffAddHandler, IB
     {
         if (_defenceAttr == null)
         {
-            _defenceAttr = AttributeSystem.Instance.GetInstance(StaticDataAttribute.Defence);
+            _defenceAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDefense);
         }
 
         if (!_text)
@@ -66,12 +66,12 @@ public class RlForehead : MonoBehaviour, IBuffCreateHandler, IBuffAddHandler, IB
             _text = instance.Vfx.GetComponentInChildren<TextMeshPro>(true);
         }
 
-        bool upgraded = PerkSystem.Instance.HasPerk(StaticDataPerkIDs.ToughForehead);
+        bool upgraded = PerkSystem.Instance.HasPerk(StaticDataPkPerk.ToughForehead);
         // The perk raises the defence cap from 100 to 150.
         int maxValue = upgraded ? 150 : 100;
 
         int valueToBeAdded;
-        if (BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataBuff.JianFa))
+        if (BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.JianFa))
         {
             _defAdded = maxValue;
         }
@@ -124,7 +124,7 @@ public class RlForehead : MonoBehaviour, IBuffCreateHandler, IBuffAddHandler, IB
         }
 
         // ForeheadMemory is only removed once a target exists, so a miss keeps it.
-        hlb.AcBuff.RemoveBuff(StaticDataBuff.ForeheadMemory);
+        hlb.AcBuff.RemoveBuff(StaticDataPkBuff.ForeheadMemory);
         CreateLogicToBeRun.Run(hlb.AcBase, hlb.CenterPosition, Vector2.up, target =>
         {
             ForeheadController controller = target.GetComponent<ForeheadController>();

@@ -33,7 +33,7 @@ public class RlHlbCurse : MonoBehaviour
         // are dropped.
         for (int i = _resultList.Count - 1; i >= 0; i--)
         {
-            EnemyData data = _resultList[i].GetComponent<ActorComponentEnemy>().EnemyData;
+            StaticDataEnemy data = _resultList[i].GetComponent<ActorComponentEnemy>().EnemyData;
             if (!EnemyTagTool.Check(data, EnemyTagEnumMask))
             {
                 _resultList.RemoveAt(i);
@@ -52,9 +52,9 @@ public class RlHlbCurse : MonoBehaviour
 
         CreateLogic chosenLogic = CreateLogicNormal;
         // Only the first perk found supplies the chance for the long curse.
-        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPerkIDs.PearlMulticoloredChow, out RlSimpleFloat perkLogic) ||
-            PerkSystem.Instance.TryGetPerkLogic(StaticDataPerkIDs.LightColorExplosion1, out perkLogic) ||
-            PerkSystem.Instance.TryGetPerkLogic(StaticDataPerkIDs.LightColorExplosion2, out perkLogic))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.PearlMulticoloredChow, out RlSimpleFloat perkLogic) ||
+            PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.LightColorExplosion1, out perkLogic) ||
+            PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.LightColorExplosion2, out perkLogic))
         {
             if (RandomUtil.Check(perkLogic.FloatValue))
             {
@@ -72,7 +72,7 @@ public class RlHlbCurse : MonoBehaviour
     private void OnCreated(GameObject obj)
     {
         HuangLaoBing hlb = BattleLogic.Instance.HuangLaoBing;
-        VfxManager.SpawnEffect(VfxManager.PtrLib.BlackExplosionSmall, hlb.MouthSocket.position);
+        VfxManager.SpawnEffect(VfxManager.PtrLib.BlackExplosionSmall, hlb.MouthSocket.position, Quaternion.identity);
         HyAudio.PostEvent(4124635654, hlb.gameObject);
         
         HuangCurse hc = obj.GetComponent<HuangCurse>();

@@ -26,27 +26,27 @@ public class RlHlbDiarrhea : MonoBehaviour
         
         StaticDataPick pickClass;
         // Any one of the three perks upgrades the spawned pick.
-        if (PerkSystem.Instance.HasPerk(StaticDataPerkIDs.Mambo) ||
-            PerkSystem.Instance.HasPerk(StaticDataPerkIDs.Salsa) || 
-            PerkSystem.Instance.HasPerk(StaticDataPerkIDs.Cha))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Mambo) ||
+            PerkSystem.Instance.HasPerk(StaticDataPkPerk.Salsa) || 
+            PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cha))
         {
-            pickClass = DataStorePick.GetPick(StaticDataPickIDs.DiarrheaUp);
+            pickClass = DataStorePick.GetPick(StaticDataPkPick.HlbLightningPoop);
         }
         else
         {
-            pickClass = DataStorePick.GetPick(StaticDataPickIDs.Diarrhea);
+            pickClass = DataStorePick.GetPick(StaticDataPkPick.HlbPoop);
         }
         PickSystem.Instance.SpawnPick(pickClass, hlb.CenterPosition);
 
-        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPerkIDs.Rhumba, out RlMultiFloat rhumba))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Uni_Jhbd, out RlMultiFloat rhumba))
         {
-            AttributeSystem.Instance.GetInstance(StaticDataAttribute.Weapon)
+            AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierWeapon)
                 .SetModifier(KeyForAttr, (int)rhumba.GetValue("MultiplierWeapon"));
-            AttributeSystem.Instance.GetInstance(StaticDataAttribute.Defence)
+            AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDefense)
                 .SetModifier(KeyForAttr, (int)rhumba.GetValue("MultiplierDefense"));
-            AttributeSystem.Instance.GetInstance(StaticDataAttribute.VelocityUp)
+            AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierFineSpeed)
                 .SetModifier(KeyForAttr, (int)rhumba.GetValue("MultiplierFineSpeed"));
-            AttributeSystem.Instance.GetInstance(StaticDataAttribute.VelocityDown)
+            AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDownSpeed)
                 .SetModifier(KeyForAttr, (int)rhumba.GetValue("MultiplierDownSpeed"));
         }
     }
@@ -57,26 +57,26 @@ public class RlHlbDiarrhea : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPerkIDs.Rhumba, out RlMultiFloat rhumba))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Uni_Jhbd, out RlMultiFloat rhumba))
         {
-            RuntimeAttribute attr = AttributeSystem.Instance.GetInstance(StaticDataAttribute.Weapon);
+            RuntimeAttribute attr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierWeapon);
             if (attr.HasModifier(KeyForAttr))
             {
                 attr.RemoveModifier(KeyForAttr);
             }
-            attr = AttributeSystem.Instance.GetInstance(StaticDataAttribute.Defence);
-            if (attr.HasModifier(KeyForAttr))
-            {
-                attr.RemoveModifier(KeyForAttr);
-            }
-
-            attr = AttributeSystem.Instance.GetInstance(StaticDataAttribute.VelocityUp);
+            attr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDefense);
             if (attr.HasModifier(KeyForAttr))
             {
                 attr.RemoveModifier(KeyForAttr);
             }
 
-            attr = AttributeSystem.Instance.GetInstance(StaticDataAttribute.VelocityDown);
+            attr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierFineSpeed);
+            if (attr.HasModifier(KeyForAttr))
+            {
+                attr.RemoveModifier(KeyForAttr);
+            }
+
+            attr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDownSpeed);
             if (attr.HasModifier(KeyForAttr))
             {
                 attr.RemoveModifier(KeyForAttr);

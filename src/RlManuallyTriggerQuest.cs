@@ -12,7 +12,7 @@ public class RlManuallyTriggerQuest : MonoBehaviour
     {
         foreach (StaticDataQuest quest in Quests)
         {
-            QuestInstance questInstance = QuestSystem.Instance.GetQuestInstance(quest);
+            GameObject questInstance = QuestSystem.Instance.GetQuestInstance(quest);
 
             RlTriggerQuestComplete rc = questInstance.GetComponent<RlTriggerQuestComplete>();
 

@@ -93,7 +93,7 @@ public class RlRunCreateLogicOnActor : MonoBehaviour
         }
 
         CreateLogicToBeRun.Run(fromActorToCreate, createPos, dir,
-            onCreateOne: HandleCreate
+            onCreated: HandleCreate
         );
     }
 

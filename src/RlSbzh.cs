@@ -11,7 +11,7 @@ public class RlSbzh : MonoBehaviour
             int loss = (int)(hold * 0.3f);
             // All held coins are removed, and only the 30% share is dropped back as a burst.
             HuangBiSystem.Instance.LoseCoin(hold);
-            HuangBiSystem.Instance.CreateCoins(loss, HuangBiDropType.Burst, new Vector2(0, 24f));
+            HuangBiSystem.Instance.CreateCoins(loss, HuangBiDropType.Burst, new Vector2(0, 24f), true);
         }
     }
 }

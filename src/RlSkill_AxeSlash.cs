@@ -86,7 +86,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
 
         // The buff logic may be absent; the hit callback calls MeleeHit on it without a null
         // check, so hits that deal damage need this buff present.
-        Hlb.AcBuff.TryGetBuffLogic(BuffId.Rts_AxeReloading, out _weaponAxeReloadingBuff);
+        Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponAxeReloading, out _weaponAxeReloadingBuff);
         
         
         
@@ -111,7 +111,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
         var hit = eventChannelSO.GetFirstParaValue<ActorComponentEnemy>().GetComponent<ActorComponentHurt>().LastHurtParameters;
         if(hit!=null&&!hit.DamageType.Check(DamageTypeMask.Weapon))
             return;
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_SlashElitesCooldown, out RlSimpleFloat simpleFloat))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_SlashElitesCooldown, out RlSimpleFloat simpleFloat))
         {
             _nextSlashMoreDamage = true;
             _nextSlashMoreDamagePoint = simpleFloat.FloatValue;
@@ -121,11 +121,11 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
 
         // The returned roll failing only skips the speed buff; the slash bonus above is already
         // set by then.
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_TripleAttack, out RlMultiFloat multiFloat))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_TripleAttack, out RlMultiFloat multiFloat))
         {
             if (!multiFloat.GetValue("Random").Check())
                 return;
-            Hlb.AcBuff.AddBuffWithOverrideDuration(BuffId.Rts_MoveSpeedUp, multiFloat.GetValue("SpeedUpTime"));
+            Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.Rts_MoveSpeedUp, multiFloat.GetValue("SpeedUpTime"));
         }
 
         #endregion
@@ -222,7 +222,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
                 Context.Hlb.Controller.SetHorizontalInputMultiplier(Context.ChargeMoveSpeedDamp);
             }
 
-            if (PerkSystem.Instance.HasPerk(PerkId.Rts_NoBackswing))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Rts_NoBackswing))
             {
                 Context._acWeaponAnimator.PlayAnimationClip(Context.BuffedClipStartup);
                 _timer = Context.BuffedClipStartup.length;
@@ -286,7 +286,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
             HyAudio.PostEvent(1368102646u, Context.Hlb.gameObject);
 
             
-            if (PerkSystem.Instance.HasPerk(PerkId.Rts_NoBackswing))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Rts_NoBackswing))
             {
                 Context._acWeaponAnimator.PlayAnimationClip(Context.BuffedClipActive);
                 _timer = Context.BuffedClipActive.length;
@@ -350,13 +350,13 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
             damageMultiplier += Context._highLightSlashPoint;
             float forceMultiplier = 1f;
 
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_AxeThrow, out RlMultiFloat rlMultiFloat))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_AxeThrow, out RlMultiFloat rlMultiFloat))
             {
                 forceMultiplier += rlMultiFloat.GetValue("HitBack");
             }
 
             float criticalRate = 0;
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_AxeCritical, out rlMultiFloat))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_AxeCritical, out rlMultiFloat))
             {
                 criticalRate = rlMultiFloat.GetValue("CriticalRate");
                 forceMultiplier += rlMultiFloat.GetValue("HitBack");
@@ -403,7 +403,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
 
         public override void Enter()
         {
-            if (PerkSystem.Instance.HasPerk(PerkId.Rts_NoBackswing))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Rts_NoBackswing))
             {
                 Context._acWeaponAnimator.PlayAnimationClip(Context.BuffedClipRecovery);
                 _timer = Context.BuffedClipRecovery.length;

@@ -282,7 +282,7 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             var chargeFactor = Context._chargeTimer / bowDataStruct.MaxChargeTime;
 
             int maxChargeFactor = 1;
-            if (PerkSystem.Instance.HasPerk(PerkId.Rts100_TripleChargeShoot))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Rts100_TripleChargeShoot))
             {
                 maxChargeFactor = 2;
             }
@@ -294,12 +294,12 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             {
                 float highLightDuration = Context.DefaultHighLightDuration;
 
-                if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts100_LongHighLight, out RlSimpleFloat rlSimpleFloat))
+                if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_LongHighLight, out RlSimpleFloat rlSimpleFloat))
                 {
                     highLightDuration += rlSimpleFloat.FloatValue;
                 }
 
-                if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts100_TimeStop,
+                if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_TimeStop,
                         out RlMultiFloat rlMultiFloat))
                 {
                     highLightDuration += rlMultiFloat.GetValue("TimeScale");
@@ -307,8 +307,8 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
 
                 if (Context.Hlb.IsInDownState())
                 {
-                    if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts100_DownHighLight, out rlSimpleFloat) ||
-                        PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_DownHighLight, out rlSimpleFloat))
+                    if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_DownHighLight, out rlSimpleFloat) ||
+                        PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_DownHighLight, out rlSimpleFloat))
                     {
                         highLightDuration += rlSimpleFloat.FloatValue;
                     }
@@ -399,11 +399,11 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             HyAudio.PostEvent(1894362405u, hlb.gameObject);
             EventChannelBus.Lib.OnHlbSkillBowCritical.Trigger();
 
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts100_BigSpeedUp, out RlMultiFloat rlMultiFloat))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_BigSpeedUp, out RlMultiFloat rlMultiFloat))
             {
                 if (rlMultiFloat.GetValue("Random").Check())
                 {
-                    hlb.AcBuff.AddBuffWithOverrideDuration(BuffId.Rts_MoveSpeedUp, rlMultiFloat.GetValue("SpeedUpTime"));
+                    hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.Rts_MoveSpeedUp, rlMultiFloat.GetValue("SpeedUpTime"));
                 }
             }
         }
@@ -418,21 +418,21 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             // 强化箭矢
             int count = AdvanceCreateLogicDefaultCount;
             
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts100_AddOneAdjuvant, out RlSimpleInt simpleInt))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_AddOneAdjuvant, out RlSimpleInt simpleInt))
             {
                 count += simpleInt.IntValue;
             }
-            if(PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_ExAdjuvant, out simpleInt))
-            {
-                count += simpleInt.IntValue;
-            }
-
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_KeepTheAdjuvant, out simpleInt))
+            if(PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_ExAdjuvant, out simpleInt))
             {
                 count += simpleInt.IntValue;
             }
 
-            if (PerkSystem.Instance.HasPerk(PerkId.Rts_HjtAdjuvant))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_KeepTheAdjuvant, out simpleInt))
+            {
+                count += simpleInt.IntValue;
+            }
+
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Bow_Hjt))
             {
                 AdvancedCreateLogic_Hjt.OverrideItemCount(count);
                 RunCreateLogic(guid, speed, AdvancedCreateLogic_Hjt,_isCritical);
@@ -446,13 +446,13 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             // The empowering buff is consumed by one shot.
             hlb.AcBuff.RemoveBuff(Buff.Id, false);
 
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_ExSignal, out RlSimpleFloat simpleFloat)&&simpleFloat.FloatValue.Check())
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_ExSignal, out RlSimpleFloat simpleFloat)&&simpleFloat.FloatValue.Check())
             {
                 RunCreateLogic(guid, speed, SignalCreateLogic, _isCritical);
             }
         }
 
-        else if (PerkSystem.Instance.TryGetPerkLogic(PerkId.Rts_TripleReverseDivided, out RlSimpleInt simpleInt2))
+        else if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts_TripleReverseDivided, out RlSimpleInt simpleInt2))
         {
             _fcqReverseDividedDir = !_fcqReverseDividedDir;
             FcqCreateLogic.OverrideReverseDividedDir(_fcqReverseDividedDir);
@@ -475,11 +475,11 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
         bool huangExplosion = false;
         // Speedshooting buff is consumed per RunCreateLogic call, so a second volley in the same
         // shot does not get it.
-        if (BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(BuffId.Hlb_Speedshooting))
+        if (BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.Hlb_Speedshooting))
         {
             arrowScaleDelta += 1;
             damageMultiplier += 2.5f;
-            BattleLogic.Instance.HuangLaoBing.AcBuff.RemoveBuff(BuffId.Hlb_Speedshooting, false);
+            BattleLogic.Instance.HuangLaoBing.AcBuff.RemoveBuff(StaticDataPkBuff.Hlb_Speedshooting, false);
             huangExplosion = true;
         }
 

@@ -237,7 +237,7 @@ public class RlSkill_Execute : RuntimeLogicSkill
         UnlockCreateLogic.Run(_pendingExecuteTarget.AcBase,
             _pendingExecuteTarget.AcBase.EffectSocket.position,
             Vector2.down,
-            onCreateOne:  o =>
+            onCreated:  o =>
             {
                 o.GetComponent<Explosion>().SetFollow(_pendingExecuteTarget.AcBase.EffectSocket);
             });

@@ -149,7 +149,7 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
     private void ScatterLogic()
     {
         float ra;
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.付能_范围增加, out var logic))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.付能_范围增加, out var logic))
         {
             ra = logic.FloatValue * 0.5f;
         }
@@ -196,7 +196,7 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
 
             // The perk value multiplies the clip length. For example, a 0.4 s clip with a
             // multiplier of 0.5 waits 0.2 s.
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.付能_起始时间减少, out var logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.付能_起始时间减少, out var logic))
             {
                 _timer = _timer * logic.GetValue("StartUpTimeMul");
             }
@@ -225,23 +225,23 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
                 if (qi >= 1)
                 {
                     Context._multiShootCounter = MultiShootCount;
-                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(PerkId.撒网_增加射击次数, out var logic))
+                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.撒网_增加射击次数, out var logic))
                     {
                         Context._multiShootCounter += logic.IntValue;
                     }
 
-                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(PerkId.撒网_增加射击次数I, out logic))
+                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.撒网_增加射击次数I, out logic))
                     {
                         Context._multiShootCounter += logic.IntValue;
                     }
 
-                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(PerkId.撒网_增加射击次数II, out logic))
+                    if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.撒网_增加射击次数II, out logic))
                     {
                         Context._multiShootCounter += logic.IntValue;
                     }
 
                     // The perk value is truncated toward zero by the int cast, so 1.9 adds 1.
-                    if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.普攻, out var multiLogic))
+                    if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.普攻, out var multiLogic))
                     {
                         Context._multiShootCounter += (int) multiLogic.GetValue("TongTong");
                     }
@@ -253,7 +253,7 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
                     // Below one whole qi, only the single base shot fires. Unless downed with
                     // either stun perk, the fractional qi is also discarded, so 0.6 qi becomes 0.
                     var clearLeftQi = true;
-                    if (Context.Hlb.IsInDownState() && (PerkSystem.Instance.HasPerk(PerkId.暧昧_昏迷奇增益 )|| PerkSystem.Instance.HasPerk(PerkId.暧昧_昏迷奇增益I)))
+                    if (Context.Hlb.IsInDownState() && (PerkSystem.Instance.HasPerk(StaticDataPkPerk.暧昧_昏迷奇增益 )|| PerkSystem.Instance.HasPerk(StaticDataPkPerk.暧昧_昏迷奇增益I)))
                     {
                         clearLeftQi = false;
                     }

@@ -201,7 +201,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             Context.Hlb.Controller.SetGravityAble(false);
             Context._acWeaponAnimator.PlayAnimationClip(Context.ClipStartup);
             _timer = Context.ClipStartup.length;
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.付能_起始时间减少, out var logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.付能_起始时间减少, out var logic))
             {
                 _timer = _timer * logic.GetValue("StartUpTimeMul");
             }
@@ -244,7 +244,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             // extend it further. Example: ActiveTime 0.25 with a 0.2 s clip and a 0.1 perk gives
             // 0.35 s.
             _timer = Mathf.Max(Context.ActiveTime, Context.ClipActive.length);
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.突奇_攻击时间增加, out var logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.突奇_攻击时间增加, out var logic))
             {
                 _timer += logic.FloatValue;
             }
@@ -271,17 +271,17 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
 
             // Qi is recovered when the dash starts, and again on leaving Recovery. A full stab
             // grants each owned perk's Qi twice.
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气, out var qiRecoverLogic1))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气, out var qiRecoverLogic1))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic1.GetValue("Qi"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气I, out var qiRecoverLogic2))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气I, out var qiRecoverLogic2))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic2.GetValue("Qi"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气II, out var qiRecoverLogic3))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气II, out var qiRecoverLogic3))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic3.GetValue("Qi"));
             }
@@ -299,7 +299,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             Context.Hlb.SetEnableStomp(true);
             // The buff duration scales with the number of hits. Example: SpeedUpTime 0.5 with 3
             // hits gives 1.5 s. With no hits no buff is added.
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.补刀, out var logic) && _hitCount > 0)
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.补刀, out var logic) && _hitCount > 0)
             {
                 float time = logic.GetValue("SpeedUpTime") * _hitCount;
                 Context.Hlb.AcBuff.AddBuffWithOverrideDuration(22, time);
@@ -327,17 +327,17 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             // damage with +0.2 and +0.3 gives (int)(500 × 1.5) = 750.
             var damageMul = 1f;
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气, out var logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气, out var logic))
             {
                 damageMul += logic.GetValue("Damage");
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气I, out logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气I, out logic))
             {
                 damageMul += logic.GetValue("Damage");
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气II, out logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气II, out logic))
             {
                 damageMul += logic.GetValue("Damage");
             }
@@ -382,17 +382,17 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
         public override void Exit()
         {
             HyAudio.PostEvent(3569004186, Context.Hlb.gameObject);
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气, out var qiRecoverLogic1))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气, out var qiRecoverLogic1))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic1.GetValue("Qi"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气I, out var qiRecoverLogic2))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气I, out var qiRecoverLogic2))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic2.GetValue("Qi"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.攻击回气II, out var qiRecoverLogic3))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气II, out var qiRecoverLogic3))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic3.GetValue("Qi"));
             }

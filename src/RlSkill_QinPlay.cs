@@ -54,7 +54,7 @@ public class RlSkill_QinPlay : RuntimeLogicSkill
         _stateMachine.ChangeState<State_Empty>();
 
         // 使用劲气
-        Hlb.AcBuff.TryGetBuffLogic(PerkFlag.WeaponQinReloading, out _weaponQinReloadingBuff);
+        Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQinReloading, out _weaponQinReloadingBuff);
     }
 
     protected override void OnWashOff()
@@ -145,7 +145,7 @@ public class RlSkill_QinPlay : RuntimeLogicSkill
         float min = DefaultSpeedMin;
         float max = DefaultSpeedMax;
         // 璀璨今朝
-        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkFlag.WeaponQinExplode, out var delta))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.WeaponQinExplode, out var delta))
         {
             float value = delta.GetValue("Speed");
             min += value;
@@ -163,7 +163,7 @@ public class RlSkill_QinPlay : RuntimeLogicSkill
         CreateLogic_Active.Run(Hlb.AcBase, muzzle.position, muzzle.right, o =>
         {
             // 玉璧琤琮
-            if (Hlb.AcBuff.TryGetBuffLogic(PerkFlag.WeaponQinMusicNote, out RlMusicNoteTrackForHlb p) && p.TargetHurtBox)
+            if (Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.MusicNoteTrackForHlb, out RlMusicNoteTrackForHlb p) && p.TargetHurtBox)
             {
                 o.GetComponent<BulletMusicNote>().SetToHurtBoxAttractedState(p.TargetHurtBox);
             }

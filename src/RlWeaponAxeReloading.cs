@@ -47,7 +47,7 @@ public class RlWeaponAxeReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
     {
         var maxQiFactor = 1f;
         // 武器反射弧
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.ReflectionArc, out RlMultiFloat reflectionArc))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.ReflectionArc, out RlMultiFloat reflectionArc))
         {
             // The perk adds to the factor, so a Max value of 0.5 raises 80 to 120.
             maxQiFactor += reflectionArc.GetValue("Max");
@@ -65,7 +65,7 @@ public class RlWeaponAxeReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
     {
         var speed = DefaultQiRecoverSpeed;
         // 武器反射弧
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.ReflectionArc, out RlMultiFloat reflectionArc))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.ReflectionArc, out RlMultiFloat reflectionArc))
         {
             speed += reflectionArc.GetValue("Speed");
         }
@@ -86,13 +86,13 @@ public class RlWeaponAxeReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
     public void MeleeHit()
     {
         var delta = AddPerHit;
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.AxeAttackAddQi2R, out RlSimpleFloat axeAttackAdd2R))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.AxeAttackAddQi2R, out RlSimpleFloat axeAttackAdd2R))
         {
             // The two hit perks multiply: 10 with 0.2 and 0.5 gives 10 × 1.2 × 1.5 = 18.
             delta *= 1 + axeAttackAdd2R.FloatValue;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.AxeAttackAddQi9R, out RlSimpleFloat axeAttackAdd9R))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.AxeAttackAddQi9R, out RlSimpleFloat axeAttackAdd9R))
         {
             delta *= 1 + axeAttackAdd9R.FloatValue;
         }

@@ -66,7 +66,7 @@ public class RlWeaponCannonReloading : MonoBehaviour, IBuffCreateHandler, IBuffR
 
     public int CurrentMaxShellCount()
     {
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.CannonReloadCapacityUp, out RlSimpleInt addOnePerk))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.CannonReloadCapacityUp, out RlSimpleInt addOnePerk))
         {
             return DefaultMaxShellCount + addOnePerk.IntValue;
         }
@@ -81,8 +81,8 @@ public class RlWeaponCannonReloading : MonoBehaviour, IBuffCreateHandler, IBuffR
             // The speed bonus applies only in the down state; the second perk is checked first and
             // replaces the first rather than adding to it, and its value multiplies the base
             // speed.
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.CannonReloadSpeedUp2, out RlSimpleFloat upSpeed) ||
-                PerkSystem.Instance.TryGetPerkLogic(PerkFlag.CannonReloadSpeedUp1, out upSpeed))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.CannonReloadSpeedUp2, out RlSimpleFloat upSpeed) ||
+                PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.CannonReloadSpeedUp1, out upSpeed))
             {
                 return DefaultReloadSpeed * upSpeed.FloatValue;
             }

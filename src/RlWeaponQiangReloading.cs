@@ -44,12 +44,12 @@ public class RlWeaponQiangReloading : MonoBehaviour, IBuffCreateHandler, IBuffRe
     {
         _currentMaxQi = DefaultMaxQi;
         // 枪·一锤定音
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QiangMaxQiUp, out RlSimpleInt qiangMaxQiUp))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QiangMaxQiUp, out RlSimpleInt qiangMaxQiUp))
         {
             _currentMaxQi += qiangMaxQiUp.IntValue;
         }
         // 枪·通通有奖
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QiangTongTong, out RlMultiFloat qiangTongTong))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QiangTongTong, out RlMultiFloat qiangTongTong))
         {
             // The perk value is truncated, so 1.9 adds only 1 to the maximum.
             _currentMaxQi += (int)qiangTongTong.GetValue("TongTong");
@@ -61,7 +61,7 @@ public class RlWeaponQiangReloading : MonoBehaviour, IBuffCreateHandler, IBuffRe
     {
         float factor = 1;
         // 枪·盾攻回复
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QiangRecover, out RlMultiFloat recover))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QiangRecover, out RlMultiFloat recover))
         {
             factor *= recover.GetValue("Speed");
         }

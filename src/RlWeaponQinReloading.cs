@@ -54,17 +54,17 @@ public class RlWeaponQinReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
         // tick.
         _currentMaxQi = DefaultMaxQi;
         // 创作欲望
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax1, out RlMultiFloat max1))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax1, out RlMultiFloat max1))
         {
             _currentMaxQi += max1.GetValue("Qi");
         }
         // 理法和谐
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax2, out RlMultiFloat max2))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax2, out RlMultiFloat max2))
         {
             _currentMaxQi += max2.GetValue("Qi");
         }
         // Chat GPT 小子
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax3, out RlMultiFloat max3))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax3, out RlMultiFloat max3))
         {
             _currentMaxQi += max3.GetValue("Qi");
         }
@@ -92,17 +92,17 @@ public class RlWeaponQinReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
         // per second.
         float factor = 1;
         // 创作欲望
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax1, out RlMultiFloat factor1))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax1, out RlMultiFloat factor1))
         {
             factor += factor1.GetValue("Speed");
         }
         // 理法和谐
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax2, out RlMultiFloat factor2))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax2, out RlMultiFloat factor2))
         {
             factor += factor2.GetValue("Speed");
         }
         // Chat GPT 小子
-        if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinMax3, out RlMultiFloat factor3))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinMax3, out RlMultiFloat factor3))
         {
             factor += factor3.GetValue("Speed");
         }
@@ -110,8 +110,8 @@ public class RlWeaponQinReloading : MonoBehaviour, IBuffCreateHandler, IBuffRemo
         if (_hlb.IsInDownState())
         {
             // 杯中天
-            if (PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinBonusInDown2, out RlSimpleFloat bonus) ||
-                PerkSystem.Instance.TryGetPerkLogic(PerkFlag.QinBonusInDown1, out bonus))
+            if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinBonusInDown2, out RlSimpleFloat bonus) ||
+                PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.QinBonusInDown1, out bonus))
             {
                 factor += bonus.FloatValue;
             }

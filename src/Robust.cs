@@ -706,8 +706,8 @@ public class RlQuestRewardBing : MonoBehaviour, IQuestReward
     {
         // Reads then writes the total, so the reward adds to the existing balance and does not
         // replace it.
-        var m = MoneySystem.Instance.GetMoneyAmount(MoneyType.Bing) + RewardBingAmount;
-        MoneySystem.Instance.SetMoneyAmount(MoneyType.Bing, m);
+        var m = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing) + RewardBingAmount;
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, m);
     }
 }
 

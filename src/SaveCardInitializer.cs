@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
 using Debug = UnityEngine.Debug;
+using ALRARO;
 
 public class SaveCardInitializer : MonoBehaviour
 {

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ALRARO;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// Stage handler for combat nodes: runs the wave, adventure and challenge directors, then drives
@@ -427,7 +429,7 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
                 {
                     // 金库王
                     EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.Other,
-                        DataStoreEnemy.GetEnemy(EnemyTypeEnum.EnemyTypeEnemy_005), mainCampPoint.position, Quaternion.identity, false);
+                        DataStoreEnemy.GetEnemy(StaticDataPkEnemy.EnemyTypeEnemy_005), mainCampPoint.position, Quaternion.identity, false);
                 }
                 else if (Context._mainFriendType != FriendType.Null)
                 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// 英雄定义

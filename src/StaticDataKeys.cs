@@ -68,6 +68,8 @@ public static class StaticDataPkAttribute
     public const int MultiplierStomp = 11;
     public const int MultiplierWeapon = 12;
     public const int UltLevel = 13;
+    public const int PerkPoint = 14;
+    public const int CriticalRate = 15;
 }
 
 [Serializable]
@@ -160,6 +162,17 @@ public static class StaticDataPkBuff
     public const int LongBarWishHealth = 84;
     public const int LongBarWishRegrowth = 85;
     public const int LongBarWishWealth = 86;
+    public const int Rts_MoveSpeedUp = 87;
+    public const int Hlb_Speedshooting = 88;
+    public const int 冥顽骄兵 = 89;
+    public const int SneezingSpeedUpPerk = 90;
+    public const int JieyinSword = 91;
+    public const int IncreaseMoveSpeedWhenTear = 92;
+    public const int 性能下降_减速 = 93;
+    public const int 快速且死亡 = 94;
+    public const int 性能下降_癫 = 95;
+    public const int ForeheadMemory = 96;
+    public const int JianFa = 97;
 }
 
 [Serializable]
@@ -249,6 +262,14 @@ public static class StaticDataPkCombatEvent
     public const int LuckyBag_7 = 66;
     public const int LuckyBag_8 = 67;
     public const int LuckyBag_9 = 68;
+    public const int SHRINK_AIR_BURST = 69;
+    public const int EXPAND_AIR_BURST = 70;
+    public const int CUT_ONE_LEG = 71;
+    public const int TARGET_RECOVERY_NO_DELAY = 72;
+    public const int ForceToWearHat = 73;
+    public const int CobblestoneRoadII = 74;
+    public const int HydrangeaTimeII = 75;
+    public const int EnemyInjuryValue = 76;
 }
 
 [Serializable]

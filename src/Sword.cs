@@ -76,7 +76,7 @@ public class Sword : MonoBehaviour, IPoolable
             case BoxSurfaceType.Metal:
             case BoxSurfaceType.Wood:
             case BoxSurfaceType.Flesh:
-                var damage = AttributeSystem.Instance.GetInstance(AttributeKeyword.Damage).GetModifiedValue();
+                var damage = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageSword).GetModifiedValue();
                 var eventData = HitHurtEventData.Create(self).SetDamage(damage, DamageType.Sword)
                     .SetContact(contactPoint, knockBackVelocity);
                 other.GetHurt(eventData);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using ALRARO;
 
 public class TreePanel : MonoBehaviour
 {
@@ -23,7 +24,7 @@ public class TreePanel : MonoBehaviour
     {
         RandomSequence<ALRARO.VeldaRia.StaticDataPerk> seq = GenerateMutualDeck();
         int cardCount = MaxMutualCards;
-        if (CombatEventSystem.Instance.IsExist(ALRARO.VeldaRia.ProtectorEvents.NoRandomPerk))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice))
         {
             cardCount = 1;
         }
@@ -42,13 +43,13 @@ public class TreePanel : MonoBehaviour
 
         // With NoRandomPerk and a card spawned, the ult card is left out; with an empty deck it is
         // still offered.
-        if (cardToSpawn == 1 && CombatEventSystem.Instance.IsExist(ALRARO.VeldaRia.ProtectorEvents.NoRandomPerk))
+        if (cardToSpawn == 1 && CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice))
         {
             return;
         }
         
         ALRARO.VeldaRia.StaticDataPerk ultPerk = PerkSystem.Instance.AcquiredPerks.FirstOrDefault(perk => perk.IsUlt());
-        ALRARO.VeldaRia.RuntimeAttribute genericPoint = AttributeSystem.Instance.GetInstance(ALRARO.VeldaRia.AttributeType.PerkPoint);
+        ALRARO.VeldaRia.RuntimeAttribute genericPoint = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.PerkPoint);
         var genericPointValue = genericPoint.GetModifiedValue();
         // The ult card is only offered while PerkPoint is below its max, and its reroll is hidden.
         if (ultPerk && genericPointValue < genericPoint.StaticData.MaxValue)

@@ -11,7 +11,7 @@ public class UiAxe : MonoBehaviour
 
     private void Awake()
     {
-        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(RlWeaponAxeReloading.Id, out _buff);
+        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponAxeReloading, out _buff);
     }
 
     private void Update()

@@ -10,7 +10,7 @@ public class UiCannon : MonoBehaviour
 
     private void Awake()
     {
-        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(RlWeaponCannonReloading.Id, out _buff);
+        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.CannonShellReloading, out _buff);
         TryRebuild();
     }
 

@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 
 public class UiPersonaSlot : MonoBehaviour

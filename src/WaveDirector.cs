@@ -5,6 +5,7 @@ using EvroVel.Tool;
 using UnityEngine;
 using Utility = EvroVel.Tool.Utility;
 using ALRARO;
+using ALRARO.VeldaRia;
 
 /// <summary>
 /// Spreads a stage's enemy spawn tasks over time. Part of them spawns at the start, and the rest

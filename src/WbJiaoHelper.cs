@@ -1,5 +1,6 @@
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Enemy controller that presses Button0 to jump-attack on a randomized timer or as an anti-air

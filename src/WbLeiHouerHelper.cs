@@ -1,5 +1,6 @@
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 /// <summary>
 /// Enemy controller that aims the right stick at the target every frame and presses Button0 each

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 
 /// <summary>

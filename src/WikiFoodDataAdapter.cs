@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 public class WikiFoodDataAdapter : DataComponent<StaticDataPick>
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ALRARO.VeldaRia;
+using ALRARO;
 
 public class WikiHeroDataAdapter : DataComponent<StaticDataHero>
 {

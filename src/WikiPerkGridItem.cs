@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 using ALRARO.VeldaRia;
 using System.Linq;
+using ALRARO;
 
 public class WikiPerkGridItem : MonoBehaviour
 {

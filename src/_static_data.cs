@@ -3,7 +3,7 @@
 #region Misc
 
 /// <summary>
-/// Every constant is a fixed row identifier for the enemy table, numbered densely from 0 to 129 in
+/// Every constant is a fixed row identifier for the enemy table, numbered densely from 0 to 130 in
 /// declaration order. The values are compile-time constants, so callers bake them in. Renumbering
 /// an entry changes what already-compiled callers and stored data refer to.
 /// </summary>
@@ -12,7 +12,7 @@ public static class StaticDataPkEnemy
 {
     /// <summary>
     /// The first entry takes 0, so 0 is a real enemy id here and cannot stand for "no enemy". Code
-    /// needing an empty marker must use a value outside 0..129.
+    /// needing an empty marker must use a value outside 0..130.
     /// </summary>
     public const int BaiLuoBo_Child    = 0;
     public const int Bomber            = 1;
@@ -147,11 +147,13 @@ public static class StaticDataPkEnemy
     public const int YueHouerWeapon      = 126;
     public const int YueHouer_Melee      = 127;
     public const int YueHouer_Shoot      = 128;
-    /// <summary>
-    /// ZhenMou is the highest id at 129, so a table indexed by these ids needs 130 rows. An entry
-    /// added after it would take 130, and any size derived from the last id must move with it.
-    /// </summary>
     public const int ZhenMou          = 129;
+    /// <summary>
+    /// EnemyTypeEnemy_005 (the vault king of gold nodes) is the highest id at 130, so a table
+    /// indexed by these ids needs 131 rows. An entry added after it would take 131, and any size
+    /// derived from the last id must move with it.
+    /// </summary>
+    public const int EnemyTypeEnemy_005 = 130;
 }
 
 /// <summary>
@@ -321,9 +323,10 @@ public static class StaticDataPkMoney
 }
 
 /// <summary>
-/// Perk ids run densely from 0 to 256 in prefix groups: Uni_Wotou (0), Can (1-39), costumes (40-78,
+/// Perk ids run densely from 0 to 340 in prefix groups: Uni_Wotou (0), Can (1-39), costumes (40-78,
 /// three tiers each), weapon groups Axe, Bow, Cannon, Qiang and Qin (79-163), the remaining Uni
-/// entries (164-193), per-hero skills (194-228) and hero pair entries (229-256).
+/// entries (164-193), per-hero skills (194-228), hero pair entries (229-256) and the entries
+/// without a group (257-340).
 /// </summary>
 [System.Serializable]
 public static class StaticDataPkPerk
@@ -604,14 +607,102 @@ public static class StaticDataPkPerk
     public const int LlyLly  = 253;
     public const int LlySm  = 254;
     public const int SmLh  = 255;
-    /// <summary>
-    /// SmSm is the highest perk id at 256, so a table indexed by perk id needs 257 rows.
-    /// </summary>
     public const int SmSm  = 256;
+    /// <summary>
+    /// The perks the scripts name without a prefix group take 257 onward, in the order their
+    /// callers were first read.
+    /// </summary>
+    public const int RezaihatSneezeSpeedMultiplier  = 257;
+    public const int JyCurseAndAlphaStrike  = 258;
+    public const int MuYangWorld极致三式的阔剑  = 259;
+    public const int HuHanCao虎憨草  = 260;
+    public const int YaoShoutefei跃手chuan挞飞  = 261;
+    public const int SmCannonSpeedMultiplier  = 262;
+    public const int SmCannonReloadSpeed  = 263;
+    public const int Renjian22  = 264;
+    public const int Renjian25  = 265;
+    public const int Renjian26  = 266;
+    public const int StartFsHaveZb  = 267;
+    public const int XBR1  = 268;
+    public const int Rts_SlashElitesCooldown  = 269;
+    public const int Rts_TripleAttack  = 270;
+    public const int Rts_NoBackswing  = 271;
+    public const int Rts_AxeThrow  = 272;
+    public const int Rts_AxeCritical  = 273;
+    public const int Rts100_TripleChargeShoot  = 274;
+    public const int Rts100_LongHighLight  = 275;
+    public const int Rts100_TimeStop  = 276;
+    public const int Rts100_DownHighLight  = 277;
+    public const int Rts_DownHighLight  = 278;
+    public const int Rts100_BigSpeedUp  = 279;
+    public const int Rts100_AddOneAdjuvant  = 280;
+    public const int Rts_ExAdjuvant  = 281;
+    public const int Rts_KeepTheAdjuvant  = 282;
+    public const int Rts_ExSignal  = 283;
+    public const int Rts_TripleReverseDivided  = 284;
+    public const int 付能_范围增加  = 285;
+    public const int 付能_起始时间减少  = 286;
+    public const int 撒网_增加射击次数  = 287;
+    public const int 撒网_增加射击次数I  = 288;
+    public const int 撒网_增加射击次数II  = 289;
+    public const int 普攻  = 290;
+    public const int 暧昧_昏迷奇增益  = 291;
+    public const int 暧昧_昏迷奇增益I  = 292;
+    public const int 突奇_攻击时间增加  = 293;
+    public const int 攻击回气  = 294;
+    public const int 攻击回气I  = 295;
+    public const int 攻击回气II  = 296;
+    public const int 补刀  = 297;
+    public const int ReflectionArc  = 298;
+    public const int AxeAttackAddQi2R  = 299;
+    public const int AxeAttackAddQi9R  = 300;
+    public const int CannonReloadCapacityUp  = 301;
+    public const int CannonReloadSpeedUp1  = 302;
+    public const int CannonReloadSpeedUp2  = 303;
+    public const int QiangMaxQiUp  = 304;
+    public const int QiangTongTong  = 305;
+    public const int QiangRecover  = 306;
+    public const int QinMax1  = 307;
+    public const int QinMax2  = 308;
+    public const int QinMax3  = 309;
+    public const int QinBonusInDown1  = 310;
+    public const int QinBonusInDown2  = 311;
+    public const int WeaponQinExplode  = 312;
+    public const int Cha  = 313;
+    public const int Mambo  = 314;
+    public const int Salsa  = 315;
+    public const int ToughForehead  = 316;
+    public const int PearlMulticoloredChow  = 317;
+    public const int LightColorExplosion1  = 318;
+    public const int LightColorExplosion2  = 319;
+    public const int HlbSpearLength  = 320;
+    public const int TearInto2WithMoreNoteAndMusicNote  = 321;
+    public const int TearInto5WithMoreNoteAndMusicNote  = 322;
+    public const int TearInto10WithMoreNoteAndMusicNote  = 323;
+    public const int TearInto15WithMoreNoteAndMusicNote  = 324;
+    public const int SpeedUpWhenTearWithMoreNoteAndMusicNote  = 325;
+    public const int EasierToTearInto2WithMoreNoteAndMusicNote  = 326;
+    public const int GhostAIWithMoreNoteAndMusicNote  = 327;
+    public const int BiggerTearEatingRange  = 328;
+    public const int Entry  = 329;
+    public const int EntryForbidPerk  = 330;
+    public const int EntryHmlForbidTask  = 331;
+    public const int EntrySkill  = 332;
+    public const int HlbBiOut0Dmg  = 333;
+    public const int Out1GetStory0  = 334;
+    public const int Out2GetStory1  = 335;
+    public const int PickJuanZhou  = 336;
+    public const int Story0Skill2GetWeapon  = 337;
+    public const int WeaponOut3AddCrit  = 338;
+    public const int 快速且死亡  = 339;
+    /// <summary>
+    /// 癫 is the highest perk id at 340, so a table indexed by perk id needs 341 rows.
+    /// </summary>
+    public const int 癫  = 340;
 }
 
 /// <summary>
-/// Pickup ids run from 0 to 48. Element pickups ElementDk to ElementSm (5-11) follow the hero
+/// Pickup ids run from 0 to 49. Element pickups ElementDk to ElementSm (5-11) follow the hero
 /// order, but without Bh and Zld. Food entries take the contiguous range 19-48.
 /// </summary>
 [System.Serializable]
@@ -678,6 +769,7 @@ public static class StaticDataPkPick
     public const int Food_Ybs  = 46;
     public const int Food_Zxy  = 47;
     public const int Food_Zznc  = 48;
+    public const int Ammo  = 49;
 }
 
 #endregion

@@ -299,7 +299,7 @@ namespace ALRARO
             WbtTree.ScaleType scaleType,
             float duration,
             CanvasGroup group,
-            CanvasFadeInType type
+            CanvasFadeInType type = CanvasFadeInType.Normal
         )
         {
             Float(
@@ -342,7 +342,7 @@ namespace ALRARO
             WbtTree.ScaleType scaleType,
             float duration,
             CanvasGroup group,
-            CanvasFadeOutType type
+            CanvasFadeOutType type = CanvasFadeOutType.Normal
         )
         {
             Float(

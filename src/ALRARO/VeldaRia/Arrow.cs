@@ -1,4 +1,4 @@
-using BigMarch.Tool;
+using EvroVel.Tool;
 using JetBrains.Annotations;
 using Lean.Pool;
 using System;

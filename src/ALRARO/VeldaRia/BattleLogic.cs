@@ -146,7 +146,7 @@ namespace ALRARO.VeldaRia
             void LoadData()
             {
                 HyCursor.Instance.SetCursorConfine(false);
-                HySaveSystem.Instance.LoadCurrentData();
+                HySaveSystem.Instance.LoadCurrentData(true);
             }
 
             public override void Enter()
@@ -196,7 +196,7 @@ namespace ALRARO.VeldaRia
 
                 if (!HySaveSystem.Instance.IsBootable(out var e) && !_exceptionShown)
                 {
-                    TitlePanel.Instance.TriggerNotice(e);
+                    TitlePanel.Instance.TriggerNotice(e, false);
                     _exceptionShown = true;
                 }
 
@@ -277,7 +277,7 @@ namespace ALRARO.VeldaRia
 
                 if (BootLogic.Instance.SkipTitle)
                 {
-                    PureBlackPanel.Instance.ShowPureBlack(false);
+                    PureBlackPanel.Instance.ShowPureBlack(false, false);
                 }
 
                 var hlb = Context.HuangLaoBing;

@@ -119,7 +119,7 @@ namespace ALRARO.VeldaRia
 
             // Runs every step. Repeat hits on the same target depend on ActorComponentHit's ignore
             // list, which OnSpawn clears.
-            _acHit.Overlap(HitCallback, includeKineFightPair: false);
+            _acHit.Overlap(HitCallback, clearIgnoreHurtList: false);
 
             _frameCounter++;
         }

@@ -59,7 +59,7 @@ namespace ALRARO.VeldaRia
             this.Impact = impactMomentum;
             return this;
         }
-        public HitHurtEventData SetDamage(int damage,DamageType damageType)
+        public HitHurtEventData SetDamage(int damage,DamageType damageType = DamageType.Default)
         {
             this.Damage = damage;
             this.DamageType = damageType;

@@ -85,7 +85,7 @@ namespace ALRARO.VeldaRia
 			Vector2 mouseWorldPos = HyInputManager.CurrentMouseWorldPos;
 			_currentAimDir = (mouseWorldPos - (Vector2)_hlb.CenterPosition);
 			_currentAimDir.Normalize();
-			Quaternion rot = BigMarch.Tool.Utility.XLookRotation2D(_currentAimDir);
+			Quaternion rot = EvroVel.Tool.Utility.XLookRotation2D(_currentAimDir);
 			_currentAimAngle = rot.eulerAngles.z;
 			
 			// Shiver fades from 1 to 0 in about a third of a second, at 3 per second of the shared
@@ -94,7 +94,7 @@ namespace ALRARO.VeldaRia
 			float shiverAngle = ShiverAmp * Mathf.Cos(WbtTree.GeneralTimeSinceLoad * ShiverSpeed) * _shiverRatio;
 			if (enableAim)
 			{
-				Quaternion rotAim = BigMarch.Tool.Utility.XLookRotation2D(_currentAimDir);
+				Quaternion rotAim = EvroVel.Tool.Utility.XLookRotation2D(_currentAimDir);
 				rotAim *= Quaternion.Euler(0, 0, shiverAngle);
 
 				_currentWeaponCommon.transform.rotation = Quaternion.Lerp(_currentWeaponCommon.transform.rotation,

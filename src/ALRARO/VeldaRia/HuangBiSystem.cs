@@ -12,8 +12,8 @@ namespace ALRARO.VeldaRia
         /// its own.
         /// </summary>
         public int Coin { 
-            get => MoneySystem.Instance.GetMoneyAmount(MoneyType.Yellow);
-            set => MoneySystem.Instance.SetMoneyAmount(MoneyType.Yellow, value);
+            get => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
+            set => MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, value);
             }
 
         public GameObject HuangBiOnePrefab;

@@ -5,7 +5,6 @@ using UnityEngine.Serialization;
 using UnityEngine.AI;
 using UnityEngine.Experimental.AI;
 using VeldaRia.MecanimControl;
-using Perk;
 using ALRARO.APS;
 using ALRARO.Collections;
 using ALRARO.Common;
@@ -109,7 +108,7 @@ namespace ALRARO.VeldaRia
                 // Mathf.Sign(0) is 1.
                 float signX = Mathf.Sign(impact.normalized.x);
                 Vector2 newVel = new Vector2(signX * baseX, Context.HurtKnockBackSpeedY);
-                if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.MuYangWorld极致三式的阔剑,
+                if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.MuYangWorld极致三式的阔剑,
                         out var logic))
                 {
                     newVel.x *= logic.FloatValue;
@@ -399,13 +398,13 @@ namespace ALRARO.VeldaRia
             _enableStomp = true;
             StopAddGp = false;
             _hlbPresentation = GetComponent<HuangLaoBingPresentation>();
-            var hpAttribute = AttributeSystem.Instance.GetInstance(AttributeType.MaxHp);
+            var hpAttribute = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MaxHp);
             // Called once by hand so max HP matches the attribute before the first change event
             // arrives.
             OnAttributeMaxHpChanged(hpAttribute);
             hpAttribute.OnValueChanged += OnAttributeMaxHpChanged;
-            _findSpeedAttr = AttributeSystem.Instance.GetInstance(AttributeType.FindSpeedPercent);
-            _downSpeedAttr = AttributeSystem.Instance.GetInstance(AttributeType.DownSpeedPercent);
+            _findSpeedAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierFineSpeed);
+            _downSpeedAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDownSpeed);
         }
 
         private void OnDestroy() {
@@ -492,7 +491,7 @@ namespace ALRARO.VeldaRia
                 eventData.ModifyDamage(modifier);
             }
 
-            float percent = AttributeSystem.Instance.GetInstance(AttributeType.DamageTakenPercent).GetModifiedValue();
+            float percent = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDefense).GetModifiedValue();
             float damageTakenModifier = 100f / (100f + percent);
             eventData.ModifyDamage(damageTakenModifier);
             
@@ -501,7 +500,7 @@ namespace ALRARO.VeldaRia
             // For example, with Value 50 and max HP 1000 the hero gets 500. The buff is consumed.
             if (_acHp.CurrentHp + _acHp.CurrentSaiyanPoint - eventData.Damage <= 0)
             {
-                if (_acBuff.TryGetBuffLogic<RlUpgradeValue>(BuffId.XinFengBiaoHuoChe重凤飚火车, out var logic))
+                if (_acBuff.TryGetBuffLogic<RlUpgradeValue>(StaticDataPkBuff.Bhc, out var logic))
                 {
                     eventData.ModifyDamage(0f);
                     float v = logic.Value / 100f;
@@ -510,7 +509,7 @@ namespace ALRARO.VeldaRia
                     SetCurrentHp(1);
                     SetTargetRecoveryHp(1);
                     _acHp.ApplySaiyan(saiyanHp);
-                    _acBuff.RemoveBuff(BuffId.XinFengBiaoHuoChe重凤飚火车);
+                    _acBuff.RemoveBuff(StaticDataPkBuff.Bhc);
                     _rebornFlag = true;
                 }
             }
@@ -531,7 +530,7 @@ namespace ALRARO.VeldaRia
                     hp &&
                     hp.CurrentSaiyanPoint > 0)
                 {
-                    if (!PerkSystem.Instance.HasPerk(PerkId.HuHanCao虎憨草) && !_acBuff.HasBuff(BuffId.冥顽骄兵))
+                    if (!PerkSystem.Instance.HasPerk(StaticDataPkPerk.HuHanCao虎憨草) && !_acBuff.HasBuff(StaticDataPkBuff.冥顽骄兵))
                         return;
                 }
             }
@@ -568,7 +567,7 @@ namespace ALRARO.VeldaRia
             var damage = DefaultStompDamage;
             // Stomp damage scales with the attribute percentage: 250 at 100, 375 at 150, and 0 at
             // or below 0.
-            float saiyanPowerSum = AttributeSystem.Instance.GetInstance(AttributeType.炼血出力).GetModifiedValue() / 100f;
+            float saiyanPowerSum = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierStomp).GetModifiedValue() / 100f;
             saiyanPowerSum = Mathf.Clamp(saiyanPowerSum, 0, saiyanPowerSum);
             damage = Mathf.FloorToInt(damage * saiyanPowerSum);
             HitBox main = _acHit.GetMainHitBox();
@@ -578,7 +577,7 @@ namespace ALRARO.VeldaRia
             other.GetHurt(hurtData);
             if (other.ReceiveDamage) {
                 _barkSystem.Bark("huanglaobing", "bark_hlb_stomp");
-                if (PerkSystem.Instance.HasPerk(PerkId.HuoKuaiChe火快车))
+                if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Uni_Hkc))
                 {
                     HandleSkill.GetSkill(HlbHandleSkill.SkillSlot.Secondary).UpdateCdTimer(HkcCdUpdate);
                 }
@@ -621,12 +620,12 @@ namespace ALRARO.VeldaRia
             
             // Combat events stack: shrink and expand together give 0.5 × 2.5 = 1.25 times the
             // default radius.
-            if (CombatEventSystem.Instance.IsExist(CombatEvent.SHRINK_AIR_BURST)) {
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.SHRINK_AIR_BURST)) {
                 radiusMultiplier *= 0.5f;
             }
             
-            if (CombatEventSystem.Instance.IsExist(CombatEvent.EXPAND_AIR_BURST) ||
-                CombatEventSystem.Instance.IsExist(CombatEvent.CUT_ONE_LEG))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.EXPAND_AIR_BURST) ||
+                CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.CUT_ONE_LEG))
             {
                 radiusMultiplier *= 2.5f;
             }
@@ -788,12 +787,12 @@ namespace ALRARO.VeldaRia
         {
             // Waits 1 s before draining. A combat event removes the wait, and a perk scales it.
             _hpRecoveryTimer = HpRecoveryTargetLostWaitTime;
-            if (CombatEventSystem.Instance.IsExist(CombatEvent.TARGET_RECOVERY_NO_DELAY))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.TARGET_RECOVERY_NO_DELAY))
             {
                 _hpRecoveryTimer *= 0;
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.YaoShoutefei跃手chuan挞飞, out var logic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.YaoShoutefei跃手chuan挞飞, out var logic))
             {
                 _hpRecoveryTimer *= logic.FloatValue;
             }

@@ -10,6 +10,7 @@ namespace ALRARO.VeldaRia
 		Tree = 4,
 		Item = 3,
 		Costume = 5,
-		Can = 6
+		Can = 6,
+		Ult = 7
 	}
 }

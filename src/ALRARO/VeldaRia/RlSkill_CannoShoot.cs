@@ -59,7 +59,7 @@ namespace ALRARO.VeldaRia
             _stateMachine.AddState<State_Recoil>();
             _stateMachine.ChangeState<State_Empty>();
 
-            Hlb.AcBuff.TryGetBuffLogic(BuffEnum.CannonReloading, out _weaponCannonReloadingBuff);
+            Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.CannonShellReloading, out _weaponCannonReloadingBuff);
         }
         
         /// <summary>
@@ -248,7 +248,7 @@ namespace ALRARO.VeldaRia
             // Projectile speed and recoil speed use separate keys of the same perk. For example, a
             // "Normal" value of 2 and a "Recoil" value of 1 doubles the shell speed but keeps the
             // knockback at 5.
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.SmCannonSpeedMultiplier, out var rlSmCannonSpeedMultiplier))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.SmCannonSpeedMultiplier, out var rlSmCannonSpeedMultiplier))
             {
                 finalSpeed *= rlSmCannonSpeedMultiplier.GetValue(KeyForBuff);
                 finalRecoilSpeed *= rlSmCannonSpeedMultiplier.GetValue("Recoil");
@@ -268,16 +268,16 @@ namespace ALRARO.VeldaRia
             // This only triggers when the shot spends the last shell exactly. If the cost is above
             // 1 and overshoots below zero, it does not trigger.
             if (_weaponCannonReloadingBuff.CurrentShellCount == 0 && 
-                PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.SmCannonShootLastSpeedUpAndSeizeBuff, out var rl127Logic) &&
+                PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Tsme, out var rl127Logic) &&
                 RandomUtil.Check(rl127Logic.GetValue("Random")))
             {
-                Hlb.AcBuff.AddBuffWithOverrideDuration(BuffEnum.SneezingSpeedUpPerk, rl127Logic.GetValue("SpeedUpTime"));
+                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.SneezingSpeedUpPerk, rl127Logic.GetValue("SpeedUpTime"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.SmCannonShootMoneyBuff, out var rl118Logic) &&
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Hlj, out var rl118Logic) &&
                 RandomUtil.Check(rl118Logic.GetValue("Random")))
             {
-                Hlb.AcBuff.AddBuffWithOverrideDuration(BuffEnum.SmCannonShootMoneyBuff, rl118Logic.GetValue("Duration"));
+                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.Hlj, rl118Logic.GetValue("Duration"));
             }
         }
 
@@ -295,7 +295,7 @@ namespace ALRARO.VeldaRia
         
         private float GetCurrentShootDelay()
         {
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.SmCannonReloadSpeed, out var perk))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.SmCannonReloadSpeed, out var perk))
             {
                 // The perk value scales the charge time. For example, 0.5s × 0.6 gives a 0.3s
                 // charge.

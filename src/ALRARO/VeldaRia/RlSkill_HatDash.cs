@@ -172,12 +172,12 @@ namespace ALRARO.VeldaRia
             VfxManager.SpawnEffect(VfxManager.PtrLib.HatDashExplosion, Hlb.CenterPosition, Quaternion.identity, Hlb.CenterSocket);
             _vfxTrail = VfxManager.SpawnEffect(VfxManager.PtrLib.HatDashQi, Hlb.CenterPosition, Quaternion.identity, Hlb.CenterSocket);
 
-            if (PerkSystem.Instance.HasPerk(PerkId.FieldDash))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JDash))
             {
                 SpawnDashField(JDashFieldCreateLogic);
             }
 
-            if (PerkSystem.Instance.HasPerk(PerkId.HatDashTearHatToFields))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Uni_Jzgssc))
             {
                 SpawnDashField(JzgsscFieldCreateLogic);
             }
@@ -226,7 +226,7 @@ namespace ALRARO.VeldaRia
             // follows a moving hat at a constant speed.
             Hlb.Controller.InstantlyChangeVelocity(DashSpeed * normalDir);
             
-            if (PerkSystem.Instance.HasPerk(PerkId.HatDashTrail))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.SmDash))
             {
                 // This uses the global delta time rather than the tick argument.
                 _smDashTrailTimer -= WbtTree.GeneralDeltaTime;

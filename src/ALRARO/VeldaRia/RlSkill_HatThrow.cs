@@ -73,12 +73,12 @@ namespace ALRARO.VeldaRia
             // The multiplier is rebuilt on every activation from the default and the perks, so
             // perk changes never stack across throws.
             _sneezeSpeedMultiplier = DefaultSneezeSpeedMultiplier;
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(PerkId.RezaihatSneezeSpeedMultiplier, out var rlSimpleFloat))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.RezaihatSneezeSpeedMultiplier, out var rlSimpleFloat))
             {
                 _sneezeSpeedMultiplier *= rlSimpleFloat.FloatValue;
             }
             
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(PerkId.JzgsscSneezeSpeedMultiplier, out var jzgsscLogic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Uni_Jzgssc, out var jzgsscLogic))
             {
                 _sneezeSpeedMultiplier *= jzgsscLogic.GetValue("Jzkfzn");
             }
@@ -253,8 +253,8 @@ namespace ALRARO.VeldaRia
                 Hlb.HandleSkill.SetHat(_huangHat);
             });
 
-            if (PerkSystem.Instance.HasPerk(PerkId.JyCurseAndAlphaStrike) &&
-                Hlb.AcBuff.TryGetBuffLogic<RlSwordController>(BuffEnum.JieyinSword, out var rl))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JyCurseAndAlphaStrike) &&
+                Hlb.AcBuff.TryGetBuffLogic<RlSwordController>(StaticDataPkBuff.JieyinSword, out var rl))
             {
                 rl.AlphaStrike();
             }

@@ -5,6 +5,11 @@ using UnityEngine;
 namespace ALRARO.VeldaRia
 {
     /// <summary>
+    /// Signature for handlers notified when an attribute's value changes.
+    /// </summary>
+    public delegate void ValueChangedEvent(RuntimeAttribute attribute);
+
+    /// <summary>
     /// Attribute value built from InitialValue plus the sum of named modifiers, capped at MaxValue.
     /// </summary>
     public class RuntimeAttribute

@@ -19,7 +19,7 @@ namespace ALRARO.VeldaRia
         public GameObject RuntimeLogic;
 
         [Header("Meta")]
-        public PickType Type;
+        public global::PickType Type;
 
         public string TitleKey;
 

@@ -29,7 +29,7 @@ namespace ALRARO.VeldaRia
 
         private void Update()
         {
-            if (PerkSystem.Instance.HasPerk(Perk.HlbSpearLength))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.HlbSpearLength))
             {
                 SetAxeLengthScale(2f);
             }

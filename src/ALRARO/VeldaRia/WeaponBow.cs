@@ -18,7 +18,7 @@ namespace ALRARO.VeldaRia
             _presentation = GetComponentInChildren<WeaponBowPresentation>();
             _predictLine = GetComponentInChildren<PredictLine>();
 
-            var skillData = DataStoreSkill.GetRuntimeLogic(Skill.BowShoot) as RlSkill_BowShoot;
+            var skillData = DataStoreSkill.GetRuntimeLogic(StaticDataPkSkill.BowShoot) as RlSkill_BowShoot;
             // Without the skill's runtime data no fake arrow is created, so ShowFakeArrow only
             // logs a warning here.
             if (skillData)

@@ -1,5 +1,5 @@
 using System;
-using BigMarch.Tool;
+using EvroVel.Tool;
 using UnityEngine;
 using UnityEngine.UI;
 using ALRARO;

@@ -1,4 +1,4 @@
-using BigMarch.Tool;
+using EvroVel.Tool;
 using BigMarch.TweenExtension;
 using DG.Tweening;
 using TMPro;

@@ -1,4 +1,4 @@
-using BigMarch.Tool;
+using EvroVel.Tool;
 using UnityEngine;
 using ALRARO.VeldaRia;
 

@@ -1,5 +1,5 @@
 using System;
-using BigMarch.Tool;
+using EvroVel.Tool;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -197,7 +197,7 @@ namespace _VeldaRia.Scripts
                     throw new ArgumentOutOfRangeException();
             }
 
-            if (_mapNode.SideNodeType != MapSideNodeType.None)
+            if (_mapNode.SideNodeType != MapSideNodeType.Null)
             {
                 Utility.SetActive(SideIconRenderer.gameObject, true);
 

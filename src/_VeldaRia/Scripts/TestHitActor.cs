@@ -1,4 +1,4 @@
-using BigMarch.Tool;
+using EvroVel.Tool;
 using UnityEngine;
 using UnityEngine.Events;
 using GatherVillage;
@@ -20,8 +20,9 @@ namespace _VeldaRia.Scripts
         
         private void Update()
         {
-            // Checks overlaps every frame with blood effects and damage display turned on.
-            _acHit.Overlap(OnHitOther,isWbBloodFxOpen: true, isWbHitDamageOpen:true);
+            // Checks overlaps every frame, clearing the ignore list first, so a target is hit again
+            // each frame.
+            _acHit.Overlap(OnHitOther,clearIgnoreHurtList: true, record:true);
         }
 
         private void OnHitOther(HitBox self, HurtBox other)

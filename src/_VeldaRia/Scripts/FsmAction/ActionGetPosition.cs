@@ -1,5 +1,6 @@
 using HutongGames.PlayMaker;
 using UnityEngine;
+using ALRARO.VeldaRia;
 
 namespace _VeldaRia.Scripts.FsmAction
 {

@@ -47,7 +47,7 @@ namespace _VeldaRia.Scripts.FsmAction
         {
             var cosV = Mathf.Cos(_phaseOffset + Freq.Value * WbtTree.GeneralTimeSinceLoad);
 
-            StoreValue.Value = BigMarch.Tool.Utility.Remap(cosV, -1f, 1f, Min.Value, Max.Value);
+            StoreValue.Value = EvroVel.Tool.Utility.Remap(cosV, -1f, 1f, Min.Value, Max.Value);
         }
     }
 }

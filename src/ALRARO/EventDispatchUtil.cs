@@ -1,0 +1,9 @@
+namespace ALRARO
+{
+    /// <summary>
+    /// Imported with `using static` by HeatSystem; it holds nothing it uses.
+    /// </summary>
+    public static class EventDispatchUtil
+    {
+    }
+}
