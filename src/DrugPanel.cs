@@ -24,7 +24,7 @@ public class DrugPanel : MonoBehaviour
         var arch = DrugArchetypes.Take(3);
         if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
-            // When the FatalChoice combat event is active, only one archetype, picked at random,
+            // When the Bad_Nochoice combat event is active, only one archetype, picked at random,
             // is shown.
             arch = DrugArchetypes.OrderBy(_ => Random.value).Take(1);
         }

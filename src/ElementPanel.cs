@@ -29,7 +29,7 @@ public class ElementPanel : MonoBehaviour
             maxCardCount = 1;
         }
 
-        // Never draws more cards than the deck holds; only one card is drawn when FatalChoice is
+        // Never draws more cards than the deck holds; only one card is drawn when Bad_Nochoice is
         // active.
         int amount = Mathf.Clamp(_currentDeck.Count, 0, maxCardCount);
         for (int i = 0; i < amount; i++)

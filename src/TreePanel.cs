@@ -17,7 +17,7 @@ public class TreePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Offers up to MaxMutualCards tree perks, or one under NoRandomPerk, and then maybe the ult
+    /// Offers up to MaxMutualCards tree perks, or one under Bad_Nochoice, and then maybe the ult
     /// card.
     /// </summary>
     public void RefreshCards()
@@ -41,7 +41,7 @@ public class TreePanel : MonoBehaviour
             card.Deck = seq;
         }
 
-        // With NoRandomPerk and a card spawned, the ult card is left out; with an empty deck it is
+        // With Bad_Nochoice and a card spawned, the ult card is left out; with an empty deck it is
         // still offered.
         if (cardToSpawn == 1 && CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice))
         {
