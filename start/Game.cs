@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Start
+{
+    /// <summary>
+    /// What the player build holds: the scenes in build order and the assets under Resources. Program
+    /// and the tests both call Register, then Boot.
+    /// </summary>
+    public static class Game
+    {
+        public const string BootScene = "0Boot";
+        public const string SplashScene = "1Splash";
+        public const string PlayScene = "3Play";
+
+        public static void Register()
+        {
+            Prefabs.Clear();
+            Engine.RegisterScene(BootScene, Scenes.BuildBoot);
+            Engine.RegisterScene(SplashScene, Scenes.BuildSplash);
+            Engine.RegisterScene(PlayScene, Scenes.BuildPlay);
+            Data.Register();
+        }
+
+        /// <summary>
+        /// Loads the first scene in the build, as the player does at launch; it is built at the end of the
+        /// next frame.
+        /// </summary>
+        public static void Boot()
+        {
+            SceneManager.LoadScene(BootScene);
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The prefabs that BattleLogic instantiates, built once under an inactive kept root so they never
+    /// wake; Instantiate's clones come out active.
+    /// </summary>
+    public static partial class Prefabs
+    {
+        static GameObject s_Root;
+        static GameObject s_Systems;
+        static HuangLaoBing s_Hero;
+        static GameObject s_CameraRig;
+        static GameObject s_Ui;
+        static GameObject s_LobbyStage;
+
+        public static GameObject Systems => s_Systems ? s_Systems : s_Systems = BuildSystems();
+        public static HuangLaoBing Hero => s_Hero ? s_Hero : s_Hero = BuildHero();
+        public static GameObject CameraRig => s_CameraRig ? s_CameraRig : s_CameraRig = BuildCameraRig();
+        public static GameObject Ui => s_Ui ? s_Ui : s_Ui = BuildUi();
+        public static GameObject LobbyStage => s_LobbyStage ? s_LobbyStage : s_LobbyStage = BuildLobbyStage();
+
+        public static void Clear()
+        {
+            s_Root = null;
+            s_Systems = null;
+            s_Hero = null;
+            s_CameraRig = null;
+            s_Ui = null;
+            s_LobbyStage = null;
+        }
+
+        /// <summary>
+        /// The asset folder: inactive and kept across scene loads, so nothing under it ever wakes.
+        /// </summary>
+        static Transform Root
+        {
+            get
+            {
+                if (!s_Root)
+                {
+                    s_Root = Build.Go("Prefabs", null, false);
+                    UnityEngine.Object.DontDestroyOnLoad(s_Root);
+                }
+                return s_Root.transform;
+            }
+        }
+
+        static GameObject Prefab(string name) => Build.Go(name, Root);
+
+        /// <summary>
+        /// The systems prefab: the data stores first (the systems read them in their Awake), then the
+        /// systems in the order their callers need.
+        /// </summary>
+        static GameObject BuildSystems()
+        {
+            var go = Prefab("HySystems");
+            Type[] order =
+            {
+                typeof(WbtTree), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
+                typeof(DataStoreAttribute), typeof(DataStoreBuff), typeof(DataStorePick), typeof(DataStoreProgress),
+                typeof(DataStoreQuest), typeof(DataStoreSkill), typeof(DataStoreWeapon),
+                typeof(DataStoreAdventure), typeof(DataStoreCombatEvent), typeof(DataStoreCostume), typeof(DataStoreDrug),
+                typeof(DataStoreEnemy), typeof(DataStoreHero), typeof(DataStoreLock), typeof(DataStoreLongBar),
+                typeof(DataStoreMoney), typeof(DataStorePerk),
+                typeof(HySaveSystem),
+                typeof(AttributeSystem), typeof(PerkSystem), typeof(MoneySystem), typeof(HuangBiSystem),
+                typeof(LockSystem), typeof(LongBarSystem), typeof(InventorySystem), typeof(QuestSystem),
+                typeof(StatisticManager), typeof(WotouSystem), typeof(RunManager), typeof(EnemyManager),
+                typeof(PickSystem), typeof(CombatEventSystem), typeof(JiongSystem), typeof(ComboSystem),
+                typeof(HeatSystem), typeof(ProgressSystem), typeof(ElementSystem), typeof(FriendManager),
+                typeof(HitHurtManager), typeof(VfxManager), typeof(PopupTextSystem), typeof(BarkSystem),
+                typeof(BestTimeRecorder), typeof(TavernSystem), typeof(DiarrheaSystem), typeof(AlraroInkGlobal),
+            };
+            foreach (Type t in order)
+            {
+                go.AddComponent(t);
+            }
+
+            // The time tree: Pause at the top, Moment under it, General under Moment.
+            var tree = go.GetComponent<WbtTree>();
+            tree.Pause = Build.Child<WbtTreeNode>("Pause", go.transform);
+            tree.Moment = Build.Child<WbtTreeNode>("Moment", tree.Pause.transform);
+            tree.General = Build.Child<WbtTreeNode>("General", tree.Moment.transform);
+            return go;
+        }
+
+        /// <summary>
+        /// The camera rig: CameraManager with the main and UI cameras and its mixing tree.
+        /// </summary>
+        static GameObject BuildCameraRig()
+        {
+            var go = Prefab("CameraRig");
+            var cm = go.AddComponent<CameraManager>();
+            cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
+            cm.MainCam.orthographic = true;
+            cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
+            cm.UiCam.orthographic = true;
+            cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);
+            Build.Fill(cm.MixingTree);
+            Build.Fill(cm);
+            return go;
+        }
+
+        static GameObject BuildLobbyStage()
+        {
+            var go = Prefab("LobbyStage");
+            go.AddComponent<StageComponentLobby>();
+            go.AddComponent<StageConfig>();
+            go.AddComponent<StageSocketManager>();
+            return go;
+        }
+    }
+}
