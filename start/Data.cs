@@ -8,7 +8,7 @@ namespace Start
     /// The data assets under Resources that the code loads by path: a few entries each, as much as boot,
     /// title and lobby need.
     /// </summary>
-    public static class Data
+    public static partial class Data
     {
         // Skill key → the runtime logic asset that DataStoreSkill loads as "RuntimeLogicSkill/RuntimeLogicSkill_<key>".
         static readonly Dictionary<string, System.Type> s_SkillLogic = new Dictionary<string, System.Type>
@@ -28,6 +28,7 @@ namespace Start
         public static void Register()
         {
             s_Skills.Clear();
+            RegisterSave();
             Each(typeof(StaticDataPkAttribute), (key, id) =>
             {
                 var a = Asset<StaticDataAttribute>("StaticDataAttribute", key);
@@ -89,6 +90,10 @@ namespace Start
             Engine.RegisterResource("StaticDataSkill/" + skill.name, skill);
             var logic = (RuntimeLogicSkill)ScriptableObject.CreateInstance(s_SkillLogic[key]);
             logic.name = "RuntimeLogicSkill_" + key;
+            if (logic is RlSkill_Execute execute)
+            {
+                execute.GunSightPrefab = Prefabs.GunSight;
+            }
             Engine.RegisterResource("RuntimeLogicSkill/" + logic.name, logic);
             s_Skills[id] = skill;
             return skill;

@@ -32,6 +32,10 @@ namespace Start
             s_CameraRig = null;
             s_Ui = null;
             s_LobbyStage = null;
+            s_GunSight = null;
+            s_CampNear = null;
+            s_Weapon = null;
+            s_BlankPerkLogic = null;
         }
 
         /// <summary>
@@ -81,6 +85,10 @@ namespace Start
                 go.AddComponent(t);
             }
 
+            FillVfx(go.GetComponent<VfxManager>());
+            Data.FillInventory(go.GetComponent<InventorySystem>());
+            FillFriends(go.GetComponent<FriendManager>());
+
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
             tree.Pause = Build.Child<WbtTreeNode>("Pause", go.transform);
@@ -106,12 +114,36 @@ namespace Start
             return go;
         }
 
+        static void Socket(StageSocketManager sockets, string name, float x, float y) =>
+            Build.Go(name, sockets.SocketContainer).transform.localPosition = new Vector3(x, y, 0);
+
         static GameObject BuildLobbyStage()
         {
             var go = Prefab("LobbyStage");
-            go.AddComponent<StageComponentLobby>();
+            go.AddComponent<StageComponentBase>();
             go.AddComponent<StageConfig>();
-            go.AddComponent<StageSocketManager>();
+            // The floor: a normal platform whose top is at y = 0, across the stage's width.
+            var ground = Build.Child<BoxCollider2D>("Ground", go.transform);
+            ground.gameObject.layer = HyLayer.Layer_NormalPlatform;
+            ground.size = new Vector2(64, 2);
+            ground.transform.localPosition = new Vector3(0, -1, 0);
+            // The sockets, found by name (the part before any '.'): the hero's spawn point and the
+            // places of the lobby's vendors and scarecrow.
+            var sockets = go.AddComponent<StageSocketManager>();
+            sockets.SocketContainer = Build.Go("Sockets", go.transform).transform;
+            Socket(sockets, "Hlb", 0, 1);
+            Socket(sockets, "Friend_Main", -4, 0);
+            Socket(sockets, "Friend_LongBar", -8, 0);
+            Socket(sockets, "Friend_Wiki", -12, 0);
+            Socket(sockets, "Friend_Cosplay", 4, 0);
+            Socket(sockets, "Friend_Music", 8, 0);
+            Socket(sockets, "Friend_Progress", 12, 0);
+            Socket(sockets, "Friend_Gate", 14, 0);
+            Socket(sockets, "Friend_Scarecrow", 6, 1);
+            var lobby = go.AddComponent<StageComponentLobby>();
+            // The lobby's main vendor: the tavern, where the run's hero is chosen.
+            lobby.FriendType = FriendType.TavernMan;
+            lobby.ScarecrowData = BuildScarecrow();
             return go;
         }
     }

@@ -14,8 +14,15 @@ namespace Start
             var go = Prefab("HuangLaoBing");
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<BoxCollider2D>();
+            // The model (ActorComponentBase finds it by name) with the face; the hurt box that
+            // receives damage and that the stomp probe measures.
+            var model = Build.Go("Model", go.transform);
+            Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
+            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
+            // The one costume (the starting persona), art blank.
+            cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Default" } };
             cosplay.ScarfPrefab = BuildScarf();
             Build.AddFilled<ActorComponentBase>(go);
             Build.AddFilled<ActorComponentHit>(go);
@@ -37,18 +44,28 @@ namespace Start
             skills.UseCan4SkillData = Data.Skill(StaticDataPkSkill.Can4, "Can4");
 
             var weapon = Build.AddFilled<HlbHandleWeapon>(go);
-            weapon.DefaultWeaponPrefab = BuildWeapon();
+            weapon.DefaultWeaponPrefab = Weapon;
 
             // HuangLaoBing wakes before its presentation, which reads the hero's controller in Awake.
             var hlb = Build.AddFilled<HuangLaoBing>(go);
-            Build.AddFilled<HuangLaoBingPresentation>(go);
+            var presentation = Build.AddFilled<HuangLaoBingPresentation>(go);
+            // The head and body renderers carry their render data setters (blank).
+            foreach (var t in new[] { presentation.HeadRendererTrans, presentation.BodyRendererTrans })
+            {
+                t.gameObject.AddComponent<SpriteRenderer>();
+                t.gameObject.AddComponent<AlraroRenderDataSetter>();
+            }
             return hlb;
         }
 
         static GameObject BuildScarf()
         {
             var go = Prefab("Scarf");
-            Build.AddFilled<ScarfPhysics>(go);
+            var physics = Build.AddFilled<ScarfPhysics>(go);
+            // The stretched sprite between the scarf's root and tail.
+            var render = Build.Child<SpriteRenderer>("Render", go.transform).gameObject.AddComponent<ScarfRender>();
+            SetField(render, "ScarfRoot", GetField(physics, "ScarfRoot"));
+            SetField(render, "ScarfTail", GetField(physics, "ScarfTail"));
             return go;
         }
 
@@ -58,6 +75,11 @@ namespace Start
         static GameObject BuildWeapon()
         {
             var go = Prefab("WeaponDefault");
+            Build.Go("Model", go.transform);
+            // The weapon's own actor parts, which its Awake looks up.
+            Build.AddFilled<ActorComponentBase>(go);
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
             var common = Build.AddFilled<ActorComponentWeaponCommon>(go);
             common.BaseSkill = Data.Skill(StaticDataPkSkill.Null, "Null");
             common.SpecialSkill = Data.Skill(StaticDataPkSkill.Null, "Null");

@@ -25,11 +25,15 @@ namespace Start
             title.Version = Build.Text("Version", title.transform);
             title.SavePanel = Modal("SavePanel", go.transform);
             title.UnableBootNotice = Modal("UnableBootNotice", go.transform);
+            Blackboard(title.UnableBootNotice.gameObject,
+                ("MessageLabel", Build.Text("MessageLabel", title.UnableBootNotice.RootGo.transform)));
             var buttons = Build.Child<TitleButtonController>("TitleButtons", title.RootGo.transform);
             buttons.Buttons = new[] { Build.Button("StartButton", buttons.transform) };
             buttons.Panels = new[] { title.SavePanel };
             buttons.LunaNewYearMark = Build.Go("LunaNewYearMark", buttons.transform);
             title.TitleButtonController = buttons;
+
+            BuildWidgets(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);

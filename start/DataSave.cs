@@ -1,0 +1,65 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Data
+    {
+        /// <summary>
+        /// The entries the save subsystems read: the Wotou perk (id 0, which WotouSystem looks up).
+        /// </summary>
+        static void RegisterSave()
+        {
+            var wotou = Perk(StaticDataPkPerk.Uni_Wotou, "Uni_Wotou", PerkType.Tree);
+            wotou.RuntimeLogic = Prefabs.BlankPerkLogic;
+            Each(typeof(StaticDataPkMoney), (key, id) =>
+            {
+                var m = Asset<StaticDataMoney>("StaticDataMoney", key);
+                m.Id = id;
+                m.MoneyKey = key;
+            });
+        }
+
+        /// <summary>
+        /// A perk asset with empty key lists (DataStorePerk reads both lists of every perk).
+        /// </summary>
+        public static StaticDataPerk Perk(int id, string key, PerkType type)
+        {
+            var perk = Asset<StaticDataPerk>("StaticDataPerk", key);
+            perk.Id = id;
+            perk.PerkKey = key;
+            perk.Type = type;
+            perk.TitleKey = "perk_" + key;
+            perk.PrerequisiteKeys = new string[0];
+            perk.ProvideGroupKeys = new string[0];
+            perk.BypassKeys = new string[0];
+            return perk;
+        }
+
+        /// <summary>
+        /// The starting weapon and persona, registered with the data stores and given to
+        /// InventorySystem (its fallbacks for a new save), with two persona slots; the costume's
+        /// level-0 perk grants nothing.
+        /// </summary>
+        public static void FillInventory(InventorySystem inventory)
+        {
+            var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", "Default");
+            weapon.WeaponKey = "Default";
+            weapon.Title = "Default";
+            weapon.WeaponPrefab = Prefabs.Weapon;
+
+            var costumePerk = Perk(10000, "Costume_Default", PerkType.Costume);
+            costumePerk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            var costume = Asset<StaticDataCostume>("StaticDataCostume", "Default");
+            costume.CostumeKey = "Default";
+            costume.TitleKey = "costume_Default";
+            costume.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = costumePerk } };
+
+            inventory.DefaultWeapon = weapon;
+            inventory.DefaultPersona = costume;
+            inventory.ItemSlots ??= new InventorySlots();
+            inventory.CanSlots ??= new InventorySlots();
+            inventory.PersonaSlots = new[] { new InventorySystem.PersonaSlot(), new InventorySystem.PersonaSlot() };
+        }
+    }
+}
