@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// One run of the game through start/'s own builders, in temp persistent and player folders, with
+    /// every log line kept. Input goes through the start's own command reader.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Log = new List<string>();
+        readonly Action<string> _oldOutput = Engine.Output;
+
+        public GameRun()
+        {
+            Engine.Reset();
+            Engine.SetFolders(PersistentFolder, PlayerFolder);
+            Engine.Output = Log.Add;
+            Engine.PrintScreenText = true;
+        }
+
+        public string PersistentFolder => Path.Combine(Folder, "persistent");
+        public string PlayerFolder => Path.Combine(Folder, "player");
+        public string SavesFolder => Path.Combine(PersistentFolder, "Saves");
+
+        /// <summary>
+        /// Lines logged as errors or exceptions.
+        /// </summary>
+        public List<string> Errors => Log.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]")).ToList();
+
+        /// <summary>
+        /// Registers the scenes and data and boots to the title.
+        /// </summary>
+        public GameRun Boot()
+        {
+            Start.Game.Register();
+            Start.Game.Boot();
+            Engine.Run(120);
+            return this;
+        }
+
+        /// <summary>
+        /// Boots, presses Space at the title and waits until the hero stands in the lobby.
+        /// </summary>
+        public GameRun ToLobby()
+        {
+            Boot();
+            Input("Space", "wait 300");
+            return this;
+        }
+
+        /// <summary>
+        /// Start commands, one a string: a key name, "hold KEY N", "wait N", "click NAME", "hover NAME".
+        /// </summary>
+        public GameRun Input(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Start.Program.RunCommand(command);
+            }
+            return this;
+        }
+
+        /// <summary>
+        /// Ends this run's objects and starts the next run in the same folders, as a second launch.
+        /// </summary>
+        public GameRun Relaunch()
+        {
+            Engine.Reset();
+            Engine.SetFolders(PersistentFolder, PlayerFolder);
+            return this;
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Engine.Output = _oldOutput;
+            Engine.PrintScreenText = false;
+            try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+}
