@@ -89,6 +89,8 @@ namespace Start
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
 
+            // The quests' own container: QuestSystem clears its container's children at each load.
+            go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
             tree.Pause = Build.Child<WbtTreeNode>("Pause", go.transform);
