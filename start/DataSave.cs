@@ -46,7 +46,7 @@ namespace Start
             var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", "Default");
             weapon.WeaponKey = "Default";
             weapon.Title = "Default";
-            weapon.WeaponPrefab = Prefabs.Weapon;
+            weapon.WeaponPrefab = Prefabs.WeaponQiang;
 
             var costumePerk = Perk(10000, "Costume_Default", PerkType.Costume);
             costumePerk.RuntimeLogic = Prefabs.BlankPerkLogic;

@@ -88,6 +88,7 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            FitSystemsForFight(go);
 
             // The quests' own container: QuestSystem clears its container's children at each load.
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
@@ -108,6 +109,7 @@ namespace Start
             var cm = go.AddComponent<CameraManager>();
             cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
             cm.MainCam.orthographic = true;
+            cm.MainCam.tag = "MainCamera";
             cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);

@@ -6,13 +6,170 @@ namespace Start
     public static partial class Prefabs
     {
         /// <summary>
-        /// The hero's platform controller: it stands on both platform layers and drops through the
-        /// one-way ones, as the hero prefab's inspector sets.
+        /// The hero's fight parts as its prefab's inspector sets them: the platform controller stands
+        /// on both platform layers and drops through the one-way ones; the hurt box is on the hurt-box
+        /// layer; the actor is the hero.
         /// </summary>
-        static void FitHeroController(HyPlatformController controller)
+        static void FitHeroForFight(GameObject hero)
         {
+            var controller = hero.GetComponent<HyPlatformController>();
             controller.StaticLayerMask = HyLayer.LayerMask_Platform;
             controller.OneWayLayerMask = HyLayer.LayerMask_OnlyOneWayPlatform;
+            FitActor(hero, ActorType.Hlb);
+            // The controller moves the hero itself: its body is kinematic.
+            hero.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            // The hit box its stomp hits with.
+            Build.Child<BoxCollider2D>("HitBox", hero.transform).gameObject.AddComponent<HitBox>();
+            AddBarkSubject(hero.transform, "huanglaobing");
+            // The presentation's animator follows a time scale (the execute moment slows it).
+            ((Animator)GetField(hero.GetComponent<HuangLaoBingPresentation>(), "Animator")).gameObject.AddComponent<ALRARO.WbtAnimator>();
+        }
+
+        /// <summary>
+        /// A speaker of barks (BarkSystem's subject by name): its bubble with the line, the canvas and
+        /// the item template whose text shows each bark.
+        /// </summary>
+        static void AddBarkSubject(Transform parent, string name)
+        {
+            var subject = Build.AddFilled<BarkSubject>(Build.Go("Bark", parent));
+            subject.SubjectName = name;
+            // The bubble is the subject's sibling: the subject's Awake takes it out to the scene root.
+            var bubble = Build.Child<BubbleController>("Bubble", parent);
+            bubble.Line = Build.Child<LineRenderer>("Line", bubble.transform);
+            bubble.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
+            bubble.Canvas = Build.Child<Canvas>("Canvas", bubble.transform).gameObject;
+            var item = Build.Child<BubbleItem>("Item", bubble.Canvas.transform);
+            item.Group = item.gameObject.AddComponent<CanvasGroup>();
+            item.Tmp = Build.Text("BarkText", item.transform);
+            bubble.ItemTemplate = item.gameObject;
+            subject.Bubble = bubble;
+        }
+
+        /// <summary>An enemy's actor type and its hurt box (on the hurt-box layer, of flesh).</summary>
+        static void FitEnemyForFight(GameObject enemy) => FitActor(enemy, ActorType.Enemy);
+
+        static void FitActor(GameObject go, ActorType type)
+        {
+            go.GetComponent<ActorComponentBase>().ActorType = type;
+            foreach (var box in go.GetComponentsInChildren<HurtBox>(true))
+            {
+                box.gameObject.layer = HyLayer.Layer_HurtBox;
+                box.BoxSurfaceType = BoxSurfaceType.Flesh;
+            }
+        }
+
+        static GameObject s_WeaponQiang;
+
+        /// <summary>The spear: the save's starting weapon, with its shoot and stab skills and its qi buff.</summary>
+        public static GameObject WeaponQiang => s_WeaponQiang ? s_WeaponQiang : s_WeaponQiang = BuildWeaponQiang();
+
+        /// <summary>
+        /// The systems' fight parts: WbtPhysics, which steps the 2D physics on the general time, and
+        /// the damage numbers' prefab (PopupText with its text and icon, one blank skin per style).
+        /// </summary>
+        static void FitSystemsForFight(GameObject systems)
+        {
+            systems.AddComponent<ALRARO.WbtPhysics>();
+            // The moments' helper point, which the camera looks at during the execute moment.
+            systems.GetComponent<MomentController>().Helper = Build.Go("MomentHelper", systems.transform).transform;
+            var popups = systems.GetComponent<PopupTextSystem>();
+            var go = Prefab("PopupText");
+            var text = Build.AddFilled<PopupText>(go);
+            foreach (var f in typeof(PopupText).GetFields())
+            {
+                if (f.FieldType == typeof(PopupText.Skin))
+                {
+                    f.SetValue(text, new PopupText.Skin());
+                }
+            }
+            popups.Prefab = go;
+        }
+
+        static GameObject BuildWeaponQiang()
+        {
+            var go = Prefab("WeaponQiang");
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbWeapon;
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            var animator = go.AddComponent<ActorComponentWeaponAnimator>();
+            animator.MainAnimator = Build.Child<Animator>("Animator", go.transform);
+            animator.MainAnimator.gameObject.AddComponent<ALRARO.WbtAnimator>();
+            var qiang = Build.AddFilled<WeaponQiang>(go);
+            Build.Fill(Build.Child<WeaponQiangPresentation>("Presentation", go.transform));
+            qiang.SpawnSocket.localPosition = new Vector3(1, 0, 0);
+
+            var common = Build.AddFilled<ActorComponentWeaponCommon>(go);
+            common.BaseSkill = Data.QiangSkill(StaticDataPkSkill.QiangShoot, "QiangShoot", BuildBulletQiang());
+            common.SpecialSkill = Data.QiangSkill(StaticDataPkSkill.QiangStab, "QiangStab", null);
+            common.WeaponBuff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_WeaponQiangReloading");
+            var reloading = Prefab("RlWeaponQiangReloading");
+            reloading.AddComponent<RlWeaponQiangReloading>();
+            common.WeaponBuff.RuntimeLogic = reloading;
+            // A serialized sound field is never null in Unity: a blank event.
+            common.WeaponBuff.SfxOnAdd = new AK.Wwise.Event();
+            return go;
+        }
+
+        /// <summary>The spear's shot: a short-lived bullet with one hit box that hurts enemies.</summary>
+        static GameObject BuildBulletQiang()
+        {
+            var go = Prefab("BulletQiang");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.size = new Vector2(1, 0.5f);
+            box.gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            // The shot flies free of the floor's reset.
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var bullet = Build.AddFilled<Bullet>(go);
+            bullet.HitDamage = 300;
+            bullet.BreakOnHit = true;
+            bullet.StartSfx = new AK.Wwise.Event();
+            bullet.EndSfx = new AK.Wwise.Event();
+            Build.AddFilled<BulletQiang>(go);
+            return go;
+        }
+    }
+
+    public static partial class Data
+    {
+        /// <summary>
+        /// A spear skill: its runtime logic with short blank clips and, for the shot, the create logic
+        /// that fires the bullet.
+        /// </summary>
+        public static StaticDataSkill QiangSkill(int id, string key, GameObject bullet)
+        {
+            s_SkillLogic[key] = id == StaticDataPkSkill.QiangShoot ? typeof(RlSkill_QiangShoot) : typeof(RlSkill_QiangStab);
+            var skill = Skill(id, key);
+            skill.DefaultCd = 1;
+            var logic = Resources.Load<RuntimeLogicSkill>("RuntimeLogicSkill/RuntimeLogicSkill_" + key);
+            foreach (var name in new[] { "ClipIdle", "ClipStartup", "ClipActive", "ClipRecovery" })
+            {
+                logic.GetType().GetField(name).SetValue(logic, new AnimationClip { name = key + name, length = 0.1f });
+            }
+            // The skill's effects: the first blank effect of VfxManager's library.
+            var vfx = ScriptableObject.CreateInstance<VfxPtrSO>();
+            vfx.Id = 0;
+            foreach (var f in logic.GetType().GetFields())
+            {
+                if (f.FieldType == typeof(VfxPtrSO))
+                {
+                    f.SetValue(logic, vfx);
+                }
+            }
+            if (bullet)
+            {
+                var create = ScriptableObject.CreateInstance<CreateLogic>();
+                create.CreateList[0].SpellPrefab = bullet;
+                create.CreateList[0].MinSpeed = create.CreateList[0].MaxSpeed = 20;
+                ((RlSkill_QiangShoot)logic).CreateLogic_Active = create;
+            }
+            return skill;
         }
     }
 }

@@ -26,6 +26,7 @@ namespace Start
             Build.AddFilled<ActorComponentPresentation>(go);
             Build.AddFilled<ActorComponentNanShou>(go);
             var enemy = Build.AddFilled<ActorComponentEnemy>(go);
+            FitEnemyForFight(go);
 
             var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", "Scarecrow");
             data.Id = StaticDataPkEnemy.Scarecrow;
