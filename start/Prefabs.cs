@@ -109,7 +109,7 @@ namespace Start
             var cm = go.AddComponent<CameraManager>();
             cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
             cm.MainCam.orthographic = true;
-            cm.MainCam.tag = "MainCamera";
+            FitCameraForFight(cm);
             cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);

@@ -21,6 +21,12 @@ namespace Start
             // The hit box its stomp hits with.
             Build.Child<BoxCollider2D>("HitBox", hero.transform).gameObject.AddComponent<HitBox>();
             AddBarkSubject(hero.transform, "huanglaobing");
+            // The burst of air at the end of an execute or a stun.
+            var explosion = ScriptableObject.CreateInstance<CreateLogic>();
+            explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
+            hero.GetComponent<HuangLaoBing>().HuangExplosionCreateLogic = explosion;
+            // The execute's burst that breaks a lock.
+            Resources.Load<RlSkill_Execute>("RuntimeLogicSkill/RuntimeLogicSkill_Execute").UnlockCreateLogic = explosion;
             // The presentation's animator follows a time scale (the execute moment slows it).
             ((Animator)GetField(hero.GetComponent<HuangLaoBingPresentation>(), "Animator")).gameObject.AddComponent<ALRARO.WbtAnimator>();
         }
@@ -43,6 +49,28 @@ namespace Start
             item.Tmp = Build.Text("BarkText", item.transform);
             bubble.ItemTemplate = item.gameObject;
             subject.Bubble = bubble;
+        }
+
+        /// <summary>
+        /// The camera rig's fight parts: the main camera's tag (Camera.main, the on-screen checks) and
+        /// the effects of the execute moment (vignette, radial blur, shake) with their volume.
+        /// </summary>
+        static void FitCameraForFight(CameraManager cm)
+        {
+            cm.MainCam.tag = "MainCamera";
+            var volume = Build.Child<UnityEngine.Rendering.Volume>("Volume", cm.transform);
+            volume.sharedProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.VolumeProfile>();
+            volume.sharedProfile.Add<UnityEngine.Rendering.Universal.Vignette>();
+            volume.sharedProfile.Add<RadialBlur>();
+            cm.gameObject.AddComponent<CameraEffect_Vignette>();
+            cm.gameObject.AddComponent<CameraEffect_RadialBlur>();
+            cm.gameObject.AddComponent<CameraEffect_Shake>().VirtualCams = new Cinemachine.CinemachineVirtualCamera[0];
+        }
+
+        /// <summary>The HUD's fight widgets: the combo counter.</summary>
+        static void FitWidgetsForFight(HyUiWidgets widgets)
+        {
+            Build.Fill(Build.Child<UiComboWidget>("ComboWidget", widgets.transform));
         }
 
         /// <summary>An enemy's actor type and its hurt box (on the hurt-box layer, of flesh).</summary>
@@ -72,6 +100,8 @@ namespace Start
             systems.AddComponent<ALRARO.WbtPhysics>();
             // The moments' helper point, which the camera looks at during the execute moment.
             systems.GetComponent<MomentController>().Helper = Build.Go("MomentHelper", systems.transform).transform;
+            // The ink splats the dead leave (particles, blank).
+            Build.Fill(Build.Child<InkSplatManager>("InkSplatManager", systems.transform));
             var popups = systems.GetComponent<PopupTextSystem>();
             var go = Prefab("PopupText");
             var text = Build.AddFilled<PopupText>(go);
@@ -109,6 +139,32 @@ namespace Start
             // A serialized sound field is never null in Unity: a blank event.
             common.WeaponBuff.SfxOnAdd = new AK.Wwise.Event();
             return go;
+        }
+
+        /// <summary>The hero's burst: a round explosion that pushes and hurts what is near.</summary>
+        static GameObject BuildHuangExplosion()
+        {
+            var go = Prefab("HuangExplosion");
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var explosion = Build.AddFilled<Explosion>(go);
+            explosion.DefaultRadius = 1.5f;
+            explosion.DefaultDamage = 100;
+            explosion.DefaultForce = 5;
+            explosion.Vfx = BlankVfx();
+            explosion.Sfx = new AK.Wwise.Event();
+            return go;
+        }
+
+        /// <summary>The first blank effect of VfxManager's library.</summary>
+        internal static VfxPtrSO BlankVfx()
+        {
+            var vfx = ScriptableObject.CreateInstance<VfxPtrSO>();
+            vfx.Id = 0;
+            return vfx;
         }
 
         /// <summary>The spear's shot: a short-lived bullet with one hit box that hurts enemies.</summary>
@@ -153,8 +209,7 @@ namespace Start
                 logic.GetType().GetField(name).SetValue(logic, new AnimationClip { name = key + name, length = 0.1f });
             }
             // The skill's effects: the first blank effect of VfxManager's library.
-            var vfx = ScriptableObject.CreateInstance<VfxPtrSO>();
-            vfx.Id = 0;
+            var vfx = Prefabs.BlankVfx();
             foreach (var f in logic.GetType().GetFields())
             {
                 if (f.FieldType == typeof(VfxPtrSO))

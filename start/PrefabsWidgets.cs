@@ -57,6 +57,7 @@ namespace Start
             widgets.Skill = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("Skill", widgets.transform) };
             widgets.HpBar = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("HpBar", widgets.transform) };
             widgets.WeaponWidget = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("WeaponWidget", widgets.transform) };
+            FitWidgetsForFight(widgets);
             return widgets;
         }
 

@@ -7,8 +7,9 @@ using Xunit;
 namespace Game.Tests.Fight
 {
     /// <summary>
-    /// The spear's shot (J) in the lobby: its bullet flies at the aim, hits the scarecrow, the damage
-    /// number pops up and the stagger fills; the scarecrow's lock keeps its hp until it is executed.
+    /// The spear's shot (J) in the lobby: with whole qi it fires a volley whose bullets fly at the
+    /// aim and hit the scarecrow; each hit pops up its damage and fills the stagger, which opens the
+    /// execute window; the scarecrow's lock keeps its hp until it is executed.
     /// </summary>
     public class SkillHitTests
     {
@@ -22,34 +23,21 @@ namespace Game.Tests.Fight
         }
 
         [Fact]
-        public void SpearShotHitsTheScarecrowAndPopsUpItsDamage()
+        public void SpearVolleyHitsTheScarecrowPopsUpDamageAndOpensTheExecuteWindow()
         {
             using var run = new GameRun().ToLobby();
             var scarecrow = AimAtScarecrow(run);
             var stagger = scarecrow.GetComponent<ActorComponentNanShou>();
+            BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out RlWeaponQiangReloading qi);
+            Assert.Equal(2f, qi.CurrentQi);
 
             run.Input("J", "wait 60");
 
-            Assert.Contains("[screen] Text: 3.<size=70%>0", run.Log);
-            Assert.True(stagger.CurrentNp > 0, "no stagger");
-            Assert.False(stagger.IsNanShou);
-            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
-        }
-
-        [Fact]
-        public void SecondHitOpensTheExecuteWindowWhileTheLockKeepsTheHp()
-        {
-            using var run = new GameRun().ToLobby();
-            var scarecrow = AimAtScarecrow(run);
-            var stagger = scarecrow.GetComponent<ActorComponentNanShou>();
-            var hp = scarecrow.GetComponent<ActorComponentHp>();
-
-            run.Input("J", "wait 70", "J", "wait 40");
-            Assert.Equal(2, run.Log.Count(l => l.StartsWith("[screen] Text: ")));
-
+            Assert.Equal(3, run.Log.Count(l => l == "[screen] Text: 3.<size=70%>0"));
+            Assert.True(qi.CurrentQi < 2f, "no qi spent");
             Assert.True(stagger.IsNanShou, "no execute window at np " + stagger.CurrentNp);
-            Assert.Equal(1000, hp.CurrentHp);
-            Assert.True(hp.LockHpByExecution);
+            Assert.Equal(1000, stagger.AcHp.CurrentHp);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
     }
 }

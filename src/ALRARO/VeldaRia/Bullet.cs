@@ -388,6 +388,7 @@ namespace ALRARO.VeldaRia
         {
             _currentLifeTime = 0f;
             _acHit.EnableHit = true;
+            _acHit.ClearIgnoreHurtList();
 
             var trailSpawnTm = TrailSocket ? TrailSocket : transform;
             Vector3 pos = trailSpawnTm.position;

@@ -36,10 +36,15 @@ namespace UnityEngine
             set => _bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
         }
 
+        // A body taken out of the simulation leaves the physics world: a pending MovePosition is dropped.
         public bool simulated
         {
             get => _simulated;
-            set => _simulated = value;
+            set
+            {
+                _simulated = value;
+                _hasMoveTarget &= value;
+            }
         }
 
         public Vector2 velocity
