@@ -53,7 +53,7 @@ namespace Start
 
         /// <summary>
         /// The camera rig's fight parts: the main camera's tag (Camera.main, the on-screen checks) and
-        /// the effects of the execute moment (vignette, radial blur, shake) with their volume.
+        /// the effects of the execute and hurt moments (vignette, radial blur, shake, focus) with their volume.
         /// </summary>
         static void FitCameraForFight(CameraManager cm)
         {
@@ -65,6 +65,7 @@ namespace Start
             cm.gameObject.AddComponent<CameraEffect_Vignette>();
             cm.gameObject.AddComponent<CameraEffect_RadialBlur>();
             cm.gameObject.AddComponent<CameraEffect_Shake>().VirtualCams = new Cinemachine.CinemachineVirtualCamera[0];
+            Build.AddFilled<CameraEffect_CheapFocus>(cm.gameObject);
         }
 
         /// <summary>The HUD's fight widgets: the combo counter.</summary>
