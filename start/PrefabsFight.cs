@@ -93,8 +93,8 @@ namespace Start
         public static GameObject WeaponQiang => s_WeaponQiang ? s_WeaponQiang : s_WeaponQiang = BuildWeaponQiang();
 
         /// <summary>
-        /// The systems' fight parts: WbtPhysics, which steps the 2D physics on the general time, and
-        /// the damage numbers' prefab (PopupText with its text and icon, one blank skin per style).
+        /// The systems' fight parts: WbtPhysics, which steps the 2D physics on the general time, the
+        /// moments' helper, the ink splats, the progress counters and the damage numbers' prefab (PopupText with its text and icon, one blank skin per style).
         /// </summary>
         static void FitSystemsForFight(GameObject systems)
         {
@@ -103,6 +103,12 @@ namespace Start
             systems.GetComponent<MomentController>().Helper = Build.Go("MomentHelper", systems.transform).transform;
             // The ink splats the dead leave (particles, blank).
             Build.Fill(Build.Child<InkSplatManager>("InkSplatManager", systems.transform));
+            // The progress counters the death's progress panel scores: text key and points each.
+            var progress = systems.GetComponent<ProgressSystem>();
+            foreach (var (name, score) in new[] { ("EnemyCounter", 1f), ("BossCounter", 20f), ("HeroCounter", 10f), ("CombatCounter", 5f), ("ExecutionCounter", 2f) })
+            {
+                SetField(progress, name, new ScoreCounter { TextKey = "progress_score_" + name.Replace("Counter", "").ToLowerInvariant(), Score = score });
+            }
             var popups = systems.GetComponent<PopupTextSystem>();
             var go = Prefab("PopupText");
             var text = Build.AddFilled<PopupText>(go);

@@ -12,7 +12,7 @@ namespace Start
         /// A plain fighting enemy (registered as StaticDataEnemy "Bandit"): the scarecrow's actor parts,
         /// contact damage to the hero and a brain whose FSM acts (see AddBrain).
         /// </summary>
-        public static StaticDataEnemy Bandit => s_Bandit ? s_Bandit : s_Bandit = BuildBandit();
+        public static StaticDataEnemy Bandit => s_Bandit && s_Bandit.Prefab ? s_Bandit : s_Bandit = BuildBandit();
 
         static StaticDataEnemy BuildBandit()
         {
