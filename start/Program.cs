@@ -8,7 +8,8 @@ namespace Start
     /// <summary>
     /// The Unity player's part: sets up the engine stand-in, registers the scenes and assets the game
     /// loads by name, and runs the frame loop while reading commands from standard input, one a line:
-    /// a key name (pressed for one frame), "hold KEY N", "wait N", "click NAME", "hover NAME", "quit".
+    /// a key name (pressed for one frame), "hold KEY N", "wait N", "click NAME", "hover NAME", "aim NAME"
+    /// (the mouse on a world object), "quit".
     /// </summary>
     public static class Program
     {
@@ -70,6 +71,9 @@ namespace Start
                         break;
                     case "hover":
                         InputFeed.Hover(arg);
+                        break;
+                    case "aim":
+                        Aim.At(arg);
                         break;
                     case "hold":
                         string[] hold = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
