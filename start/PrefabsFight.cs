@@ -25,6 +25,12 @@ namespace Start
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
             hero.GetComponent<HuangLaoBing>().HuangExplosionCreateLogic = explosion;
+            // The hat (its sprite the costume's, blank) and the hat throw that flings it.
+            hero.GetComponent<HuangLaoBingCosplay>().All[0].Hat =
+                Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
+            var hat = ScriptableObject.CreateInstance<CreateLogic>();
+            hat.CreateList[0].SpellPrefab = BuildHuangHat();
+            Resources.Load<RlSkill_HatThrow>("RuntimeLogicSkill/RuntimeLogicSkill_HatThrow").HatCreateLogic = hat;
             // The execute's burst that breaks a lock.
             Resources.Load<RlSkill_Execute>("RuntimeLogicSkill/RuntimeLogicSkill_Execute").UnlockCreateLogic = explosion;
             // The presentation's animator follows a time scale (the execute moment slows it).
@@ -109,6 +115,9 @@ namespace Start
             {
                 SetField(progress, name, new ScoreCounter { TextKey = "progress_score_" + name.Replace("Counter", "").ToLowerInvariant(), Score = score });
             }
+            // The hat's trail takes the hat's texture.
+            var vfx = systems.GetComponent<VfxManager>();
+            vfx.VfxPrefabLib.Arr[vfx.VfxPtrLib.TrailHuangHat.Id].AddComponent<HuangHatTrail>().All = new ParticleSystemRenderer[0];
             var popups = systems.GetComponent<PopupTextSystem>();
             var go = Prefab("PopupText");
             var text = Build.AddFilled<PopupText>(go);
@@ -163,6 +172,23 @@ namespace Start
             explosion.DefaultForce = 5;
             explosion.Vfx = BlankVfx();
             explosion.Sfx = new AK.Wwise.Event();
+            return go;
+        }
+
+        /// <summary>The hero's hat: it flies out spinning, hits enemies, stays, then comes back.</summary>
+        static GameObject BuildHuangHat()
+        {
+            var go = Prefab("HuangHat");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.Child<_VeldaRia.Scripts.SimpleRotate>("Rotate", go.transform);
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            Build.AddFilled<HuangHat>(go);
             return go;
         }
 

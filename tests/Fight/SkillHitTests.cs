@@ -7,9 +7,10 @@ using Xunit;
 namespace Game.Tests.Fight
 {
     /// <summary>
-    /// The spear's shot (J) in the lobby: with whole qi it fires a volley whose bullets fly at the
-    /// aim and hit the scarecrow; each hit pops up its damage and fills the stagger, which opens the
-    /// execute window; the scarecrow's lock keeps its hp until it is executed.
+    /// The spear's shot (J) and the hat (L) in the lobby. With whole qi the shot is a volley whose
+    /// bullets fly at the aim and hit the scarecrow; each hit pops up its damage and fills the stagger,
+    /// which opens the execute window; the scarecrow's lock keeps its hp until it is executed. The hat
+    /// flies out, hits, stays, then comes back to the hero.
     /// </summary>
     public class SkillHitTests
     {
@@ -37,6 +38,25 @@ namespace Game.Tests.Fight
             Assert.True(qi.CurrentQi < 2f, "no qi spent");
             Assert.True(stagger.IsNanShou, "no execute window at np " + stagger.CurrentNp);
             Assert.Equal(1000, stagger.AcHp.CurrentHp);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+
+        [Fact]
+        public void HatFliesOutHitsTheScarecrowStaysAndComesBack()
+        {
+            using var run = new GameRun().ToLobby();
+            AimAtScarecrow(run, 2f);
+            var hero = BattleLogic.Instance.HuangLaoBing;
+
+            run.Input("L", "wait 40");
+            var hat = Object.FindObjectsOfType<HuangHat>().Single();
+            float x = hat.transform.position.x;
+            Assert.True(x > 8, "the hat is at " + x);
+            Assert.Contains("[screen] Text: 2.<size=70%>5", run.Log);
+            run.Input("wait 60");
+            Assert.Equal(x, hat.transform.position.x);
+            run.Input("wait 120");
+            Assert.Empty(Object.FindObjectsOfType<HuangHat>());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
     }
