@@ -74,10 +74,16 @@ namespace Start
             Build.AddFilled<CameraEffect_CheapFocus>(cm.gameObject);
         }
 
-        /// <summary>The HUD's fight widgets: the combo counter.</summary>
+        /// <summary>
+        /// The HUD's fight widgets: the combo counter, the special skill's icon with its cool-down
+        /// fill, and the weapon widget that shows the equipped weapon's own UI.
+        /// </summary>
         static void FitWidgetsForFight(HyUiWidgets widgets)
         {
             Build.Fill(Build.Child<UiComboWidget>("ComboWidget", widgets.transform));
+            var skill = Build.Child<UiSkillWidget>("SkillWidget", widgets.Skill.Ui);
+            skill.SkillIcon = Build.Fill(Build.Child<SkillIcon>("SkillIcon", skill.transform));
+            Build.Child<UiWeaponWidge>("WeaponWidge", widgets.WeaponWidget.Ui);
         }
 
         /// <summary>An enemy's actor type and its hurt box (on the hurt-box layer, of flesh).</summary>

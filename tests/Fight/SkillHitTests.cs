@@ -10,7 +10,7 @@ namespace Game.Tests.Fight
     /// The spear's shot (J) and the hat (L) in the lobby. With whole qi the shot is a volley whose
     /// bullets fly at the aim and hit the scarecrow; each hit pops up its damage and fills the stagger,
     /// which opens the execute window; the scarecrow's lock keeps its hp until it is executed. The hat
-    /// flies out, hits, stays, then comes back to the hero.
+    /// flies out, hits, stays, then comes back to the hero. The stab (K) dashes; the HUD shows its cool-down.
     /// </summary>
     public class SkillHitTests
     {
@@ -57,6 +57,23 @@ namespace Game.Tests.Fight
             Assert.Equal(x, hat.transform.position.x);
             run.Input("wait 120");
             Assert.Empty(Object.FindObjectsOfType<HuangHat>());
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+
+        [Fact]
+        public void StabDashesAndTheHudSkillIconFollowsItsCoolDown()
+        {
+            using var run = new GameRun().ToLobby();
+            AimAtScarecrow(run, 2f);
+            var icon = Object.FindObjectsOfType<SkillIcon>().Single();
+            Assert.True(icon.Icon.enabled, "the special skill's icon is hidden");
+            Assert.Equal(0f, icon.Fill.fillAmount);
+
+            run.Input("K", "wait 30");
+            Assert.True(BattleLogic.Instance.HuangLaoBing.transform.position.x > 3, "no dash");
+            Assert.True(icon.Fill.fillAmount > 0, "no cool-down shown");
+            run.Input("wait 300");
+            Assert.Equal(0f, icon.Fill.fillAmount);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
     }
