@@ -5,7 +5,8 @@ using Xunit;
 namespace Game.Tests.Fight
 {
     /// <summary>
-    /// The hero in the lobby: walks on the Move axis, jumps and air-jumps with Space, drops through a
+    /// The hero in the lobby: walks on the Move axis, jumps and air-jumps with Space (a press just before
+    /// landing is buffered, one just after leaving a ledge is a coyote jump), drops through a
     /// one-way platform with S, and is put back at y = 10 after falling below y = 0.
     /// </summary>
     public class HeroMoveTests
@@ -64,6 +65,49 @@ namespace Game.Tests.Fight
             Assert.True(hero.position.y > 8, "not put back: " + hero.position.y);
             run.Input("wait 120");
             Assert.Equal(0.5f, hero.position.y, 2);
+        }
+
+        [Fact]
+        public void BufferedJumpOnLandingAndCoyoteJumpOffALedge()
+        {
+            using var run = new GameRun().ToLobby();
+            var hero = BattleLogic.Instance.HuangLaoBing;
+
+            // Space pressed a few frames before landing is kept and jumps on touching the floor.
+            run.Input("hold Space 25", "wait 30");
+            while (hero.transform.position.y > 0.9f)
+            {
+                run.Input("wait 1");
+            }
+            run.Input("Space", "wait 6");
+            Assert.True(hero.transform.position.y > 1, "the buffered jump was lost: " + hero.transform.position.y);
+            run.Input("wait 90");
+
+            // Just after walking off a ledge the first press is still a ground jump (coyote time), so the
+            // air jump is left for a second press.
+            var ledge = new GameObject("Ledge").AddComponent<BoxCollider2D>();
+            ledge.gameObject.layer = HyLayer.Layer_NormalPlatform;
+            ledge.size = new Vector2(4, 0.5f);
+            ledge.transform.position = new Vector3(-10, 4.75f, 0);
+            hero.transform.position = new Vector3(-9, 5.6f, 0);
+            run.Input("wait 20");
+            Assert.True(hero.Controller.IsGrounded());
+            while (hero.Controller.IsGrounded())
+            {
+                run.Input("hold D 1");
+            }
+            float edge = hero.transform.position.y;
+            run.Input("Space", "wait 10");
+            Assert.True(hero.transform.position.y > edge + 0.5f, "no coyote jump");
+            run.Input("wait 25");
+            float top = hero.transform.position.y;
+            run.Input("Space", "wait 10");
+            Assert.True(hero.transform.position.y > top, "no air jump left after the coyote jump");
+            // With the air jump spent, a third press does nothing.
+            run.Input("wait 25");
+            top = hero.transform.position.y;
+            run.Input("Space", "wait 10");
+            Assert.True(hero.transform.position.y < top, "a third jump");
         }
     }
 }
