@@ -86,8 +86,15 @@ namespace Start
             Build.Child<UiWeaponWidge>("WeaponWidge", widgets.WeaponWidget.Ui);
         }
 
-        /// <summary>An enemy's actor type and its hurt box (on the hurt-box layer, of flesh).</summary>
-        static void FitEnemyForFight(GameObject enemy) => FitActor(enemy, ActorType.Enemy);
+        /// <summary>
+        /// An enemy's actor type, its hurt box (on the hurt-box layer, of flesh) and its body, which
+        /// its movement moves (kinematic).
+        /// </summary>
+        static void FitEnemyForFight(GameObject enemy)
+        {
+            FitActor(enemy, ActorType.Enemy);
+            enemy.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        }
 
         static void FitActor(GameObject go, ActorType type)
         {

@@ -17,7 +17,7 @@ namespace Start
         static StaticDataEnemy BuildBandit()
         {
             var go = Prefab("Bandit");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            go.AddComponent<Rigidbody2D>();
             go.AddComponent<BoxCollider2D>();
             Build.Go("Model", go.transform);
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
