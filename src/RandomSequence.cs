@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// A deck: Draw takes entries without replacement (the discard pile is shuffled back in when the
@@ -16,7 +15,7 @@ public class RandomSequence<T>
     public RandomSequence(IEnumerable<T> items)
     {
         _drawPile = items.ToList();
-        Shuffle(_drawPile);
+        _drawPile.Shuffle();
     }
 
     public int Count => _drawPile.Count + _discardPile.Count;
@@ -27,7 +26,7 @@ public class RandomSequence<T>
         {
             _drawPile.AddRange(_discardPile);
             _discardPile.Clear();
-            Shuffle(_drawPile);
+            _drawPile.Shuffle();
         }
         if (_drawPile.Count == 0)
         {
@@ -76,17 +75,8 @@ public class RandomSequence<T>
         _drawPile.RemoveAll(e => predicate(e));
         if (shuffle)
         {
-            Shuffle(top);
+            top.Shuffle();
         }
         _drawPile.InsertRange(0, top);
-    }
-
-    private static void Shuffle(List<T> list)
-    {
-        for (int i = list.Count - 1; i > 0; i--)
-        {
-            int j = Random.Range(0, i + 1);
-            (list[i], list[j]) = (list[j], list[i]);
-        }
     }
 }

@@ -197,7 +197,7 @@ namespace EvroVel.Tool
         /// </summary>
         public static bool Check(this float probability)
         {
-            return Random.value < probability;
+            return RandomUtil.Check(probability);
         }
     }
 }
