@@ -17,6 +17,7 @@ namespace Start
                 var m = Asset<StaticDataMoney>("StaticDataMoney", key);
                 m.Id = id;
                 m.MoneyKey = key;
+                m.Persistent = id == StaticDataPkMoney.Bing || id == StaticDataPkMoney.Token;
             });
         }
 

@@ -32,6 +32,7 @@ namespace Start
             buttons.Panels = new[] { title.SavePanel };
             buttons.LunaNewYearMark = Build.Go("LunaNewYearMark", buttons.transform);
             title.TitleButtonController = buttons;
+            BuildSavePanel(title, buttons);
 
             BuildWidgets(go.transform);
 
