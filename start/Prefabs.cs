@@ -36,6 +36,7 @@ namespace Start
             s_CampNear = null;
             s_Weapon = null;
             s_BlankPerkLogic = null;
+            s_PerkIcon = null;
         }
 
         /// <summary>

@@ -1,0 +1,101 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Menus
+{
+    /// <summary>
+    /// The pause menu, the options and the language, run from the start: Escape in the lobby stage pauses
+    /// and shows the owned perks; retry and main menu restart; options and language are kept across a
+    /// relaunch.
+    /// </summary>
+    public class MenuTests
+    {
+        [Fact]
+        public void EscapePausesAndShowsOwnedPerksThenRetrySkipsTheTitleAndMainMenuReturnsToIt()
+        {
+            using var run = new GameRun().ToLobby();
+
+            run.Input("Escape", "wait 30");
+            Assert.True(MomentController.Instance.GamePause);
+            Assert.True(EscPanel.Instance.RootGo.activeSelf);
+            Assert.Contains("[screen] Title: perk_Costume_Default", run.Log);
+
+            // Escape again closes the menu.
+            run.Input("Escape", "wait 5");
+            Assert.False(MomentController.Instance.GamePause);
+            Assert.False(EscPanel.Instance.RootGo.activeSelf);
+
+            // Retry needs a second click: the first only arms the question mark.
+            run.Input("Escape", "wait 5", "click ToggleSystem", "click RetryButton", "wait 5");
+            Assert.True(GameObject.Find("QuestionMark") != null);
+            Assert.Equal(1, run.Log.Count(l => l == "[screen] PressSpace: Space"));
+            run.Input("click RetryButton", "wait 300");
+            Assert.Equal(1, run.Log.Count(l => l == "[screen] PressSpace: Space"));
+            Assert.True(BattleLogic.Instance.HuangLaoBing, "no hero after retry");
+            Assert.False(MomentController.Instance.GamePause);
+
+            run.Input("Escape", "wait 5", "click ToggleSystem", "click MainMenuButton", "click MainMenuButton", "wait 200");
+            Assert.Equal(2, run.Log.Count(l => l == "[screen] PressSpace: Space"));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void OptionsAreKeptAcrossARelaunchAndTheKeyBindingIsSavedAsJsonAndReset()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("Escape", "wait 5", "click ToggleSystem", "click OptionsButton", "wait 5",
+                "click BgmButton", "click SfxButton", "click SfxButton",
+                "click GraphicsTabToggle", "click VsyncOnButton",
+                "click MiscTabToggle", "click AlphaButton", "click BlackButton", "click ExecuteGroup2",
+                "click InputTabToggle");
+            // The Input System's rebinding UI writes an override; closing the tab saves them all.
+            HyInputManager.Instance.GetComponent<UnityEngine.InputSystem.PlayerInput>().actions
+                .FindAction("ActionUlt").ApplyBindingOverride(0, "<Keyboard>/p");
+            run.Input("click AudioTabToggle", "Escape", "wait 5");
+            Assert.Contains("[screen] BgmPercentText: 80%", run.Log);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+            Assert.Contains("<Keyboard>/p", PlayerPrefs.GetString("rebinds"));
+
+            run.Relaunch().ToLobby();
+            Assert.Equal((80, 60), (HyAudio.Instance.CurrentBgmVolumePercent, HyAudio.Instance.CurrentSfxVolumePercent));
+            Assert.Equal(1, QualitySettings.vSyncCount);
+            Assert.Equal((60, 0), (HyCursor.Instance.CursorAlpha, HyCursor.Instance.CursorBlack));
+            Assert.Equal(2, MomentController.Instance.ExecuteFastLevel);
+            var ult = HyInputManager.Instance.GetComponent<UnityEngine.InputSystem.PlayerInput>().actions.FindAction("ActionUlt");
+            Assert.Equal("<Keyboard>/p", ult.bindings[0].effectivePath);
+
+            run.Input("Escape", "wait 5", "click ToggleSystem", "click OptionsButton", "click InputTabToggle",
+                "click ResetBindingsButton", "click MiscTabToggle", "click CursorResetButton");
+            Assert.NotEqual("<Keyboard>/p", ult.bindings[0].effectivePath);
+            Assert.DoesNotContain("<Keyboard>/p", PlayerPrefs.GetString("rebinds"));
+            Assert.Equal((80, 20), (HyCursor.Instance.CursorAlpha, HyCursor.Instance.CursorBlack));
+        }
+
+        [Fact]
+        public void ChoosingALanguageSavesAndRestartsWithTheTitleInThatLanguage()
+        {
+            using var run = new GameRun().ToLobby();
+            try
+            {
+                run.Input("Escape", "wait 5", "click ToggleSystem", "click LanguageButton", "wait 5",
+                    "click LanguageButton(Clone)", "click ApplyButton", "wait 200");
+                Assert.Contains("[screen] PressSpace: 空格", run.Log);
+                Assert.Equal("zh-CN", PlayerPrefs.GetString("Language"));
+
+                // Cancel leaves the language as it is.
+                run.Input("Space", "wait 300", "Escape", "wait 5", "click ToggleSystem", "click LanguageButton",
+                    "click CancelButton", "wait 5");
+                Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
+                Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+            }
+            finally
+            {
+                // The table is one per process, as in the player: the next test starts in English.
+                LocalizationManager.Instance.SetCurrentLanguage("en");
+            }
+        }
+    }
+}
