@@ -145,6 +145,7 @@ namespace Start
             // The lobby's main vendor: the tavern, where the run's hero is chosen.
             lobby.FriendType = FriendType.TavernMan;
             lobby.ScarecrowData = BuildScarecrow();
+            AddBulletMessages(go.transform);
             return go;
         }
     }

@@ -55,6 +55,7 @@ namespace Start
                 t.gameObject.AddComponent<SpriteRenderer>();
                 t.gameObject.AddComponent<AlraroRenderDataSetter>();
             }
+            AddBarkSubject(go);
             return hlb;
         }
 
