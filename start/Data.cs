@@ -29,6 +29,7 @@ namespace Start
         {
             s_Skills.Clear();
             RegisterSave();
+            RegisterCombatEvents();
             Each(typeof(StaticDataPkAttribute), (key, id) =>
             {
                 var a = Asset<StaticDataAttribute>("StaticDataAttribute", key);

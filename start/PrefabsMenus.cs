@@ -17,6 +17,8 @@ namespace Start
             // The title's prompt names the key to press, in the chosen language.
             canvas.GetComponentInChildren<TitlePanel>(true).Text.gameObject.AddComponent<LocalizationItem>().Key = "key_Space";
 
+            BuildJiongWidget(canvas);
+            BuildComboWidget(canvas);
             var options = BuildOptionsPanel(canvas);
             var language = BuildLanguagePanel(canvas);
 

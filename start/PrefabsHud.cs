@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        /// <summary>The HUD's combo counter: the count, its timer bar and the bing popup.</summary>
+        static void BuildComboWidget(Transform canvas)
+        {
+            Build.Fill(Build.Child<UiComboWidget>("UiComboWidget", canvas));
+        }
+
+        /// <summary>
+        /// The HUD's shame meter: its bar, three hate dots and the list of combat events (a row prefab).
+        /// </summary>
+        static void BuildJiongWidget(Transform canvas)
+        {
+            var widget = Build.Child<UiJiongWidget>("UiJiongWidget", canvas);
+            Build.Fill(widget);
+            widget.SliderFillColor = new Gradient();
+            widget.SliderHandleColor = new Gradient();
+            widget.TextColor = new Gradient();
+            widget.SliderHandleWidth = AnimationCurve.Constant(0, 1, 1);
+            widget.SliderHandleHeight = AnimationCurve.Constant(0, 1, 1);
+            widget.AllDot = new UiJiongDot[3];
+            for (int i = 0; i < 3; i++)
+            {
+                widget.AllDot[i] = Build.AddFilled<UiJiongDot>(Build.Go("Dot" + i, widget.transform));
+            }
+            var row = Prefab("UiCombatEventItem");
+            row.AddComponent<CanvasGroup>();
+            widget.EventPrefab = Build.AddFilled<UiCombatEventItem>(row);
+        }
+    }
+}

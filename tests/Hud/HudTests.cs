@@ -1,0 +1,71 @@
+using System.Linq;
+using ALRARO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Hud
+{
+    /// <summary>
+    /// The shame meter and its combat events, and the combo counter, on the HUD of the lobby.
+    /// </summary>
+    public class HudTests
+    {
+        [Fact]
+        public void TheShameMeterOverflowsIntoHateAndPreparesEventsThatRunAtTheNextStage()
+        {
+            using var run = new GameRun().ToLobby();
+            var jiong = JiongSystem.Instance;
+            var events = CombatEventSystem.Instance;
+
+            // Below 100 the meter only clamps: no hate, no event; a drop below 0 settles at 0.
+            jiong.ChangeJiongManually(-30);
+            Assert.Equal(0f, jiong.CurrentJiongPoint);
+            jiong.ChangeJiongManually(60);
+            run.Input("wait 30");
+            Assert.Contains("[screen] JiongPointText: 60%", run.Log);
+            Assert.Equal((0, 0), (jiong.CurrentHate, events.CurrentEvents.Count));
+
+            // Past 100: hate 1, one event prepared (not running), its row shown, the hero barks.
+            jiong.ChangeJiongManually(50);
+            run.Input("wait 5");
+            Assert.Equal((10f, 1, 1), (jiong.CurrentJiongPoint, jiong.CurrentHate, events.CurrentEvents.Count));
+            Assert.Contains(run.Log, l => l.StartsWith("[screen] Text: event_enemy"));
+            Assert.Equal("Uh oh. Trouble is coming.", GameObject.Find("BubbleText(Clone)").GetComponent<TMPro.TextMeshProUGUI>().text);
+            int id = events.CurrentEvents[0].StaticData.Id;
+            Assert.False(events.IsExist(id));
+            Assert.True(events.IsExist(id, false));
+
+            // One big gain overflows again: hate 2 adds two more events (the mutex keys keep them apart).
+            jiong.ChangeJiongManually(100);
+            Assert.Equal((2, 3), (jiong.CurrentHate, events.CurrentEvents.Count));
+            Assert.Equal(3, events.CurrentEvents.Select(e => e.StaticData.Id).Distinct().Count());
+
+            // The next stage runs them (their logic comes to life); its end uses up their one stage.
+            events.RunEvents();
+            run.Input("wait 2");
+            Assert.True(events.IsExist(id));
+            Assert.Equal(3, Object.FindObjectsOfType<RlEventCombatEvent>().Length);
+            events.EndEvents();
+            run.Input("wait 2");
+            Assert.Empty(events.CurrentEvents);
+            Assert.Empty(Object.FindObjectsOfType<RlEventCombatEvent>());
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void AComboCountsAndFadesWhenItsBarRunsOut()
+        {
+            using var run = new GameRun().ToLobby();
+            ComboSystem.Instance.AddComboManually();
+            run.Input("wait 2");
+            Assert.Contains("[screen] CountText: 1 Combo", run.Log);
+            Assert.True(ComboSystem.Instance.IsCountState());
+
+            // The bar empties in two seconds without a new hit.
+            run.Input("wait 130");
+            Assert.False(ComboSystem.Instance.IsCountState());
+            Assert.Equal(0, ComboSystem.Instance.CurrentCombo);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
