@@ -116,6 +116,8 @@ public class LanguagePanel : MonoBehaviour
         {
             Debug.Log("未加载存档，切换语言时不保存游戏进度");
         }
+        // Show(true) turned the game's input off; the restart keeps the input manager, so it is turned back on.
+        HyInputManager.Instance.SetAllActionEnable(true);
         BootLogic.Instance.Restart(false, BootLogic.RestartReasonEnum.Language);
     }
 

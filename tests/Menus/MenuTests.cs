@@ -87,9 +87,10 @@ namespace Game.Tests.Menus
                 Assert.Contains("[screen] PressSpace: 空格", run.Log);
                 Assert.Equal("zh-CN", PlayerPrefs.GetString("Language"));
 
-                // Cancel leaves the language as it is.
-                run.Input("Space", "wait 300", "Escape", "wait 5", "click ToggleSystem", "click LanguageButton",
-                    "click CancelButton", "wait 5");
+                // The game's input is back after the restart; cancel leaves the language as it is.
+                run.Input("Space", "wait 300", "Escape", "wait 5");
+                Assert.True(EscPanel.Instance.RootGo.activeSelf);
+                run.Input("click ToggleSystem", "click LanguageButton", "click CancelButton", "wait 5");
                 Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
                 Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
             }
