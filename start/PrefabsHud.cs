@@ -5,10 +5,12 @@ namespace Start
 {
     public static partial class Prefabs
     {
-        /// <summary>The HUD's combo counter: the count, its timer bar and the bing popup.</summary>
+        /// <summary>The HUD's combo counter (the count, its timer bar, the bing popup) and auto-execute mark.</summary>
         static void BuildComboWidget(Transform canvas)
         {
             Build.Fill(Build.Child<UiComboWidget>("UiComboWidget", canvas));
+            // The auto-execute mark, shown while a costume's auto-execute perk is owned.
+            Build.Fill(Build.Child<UiAutoExecuteWidget>("UiAutoExecuteWidget", canvas));
         }
 
         /// <summary>

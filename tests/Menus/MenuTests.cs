@@ -61,6 +61,8 @@ namespace Game.Tests.Menus
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
             Assert.Contains("<Keyboard>/p", PlayerPrefs.GetString("rebinds"));
 
+            // The music volume goes to Wwise as it changes.
+            Assert.Contains("[log] [Wwise] SetRTPCValue 3043206523 = 80 (global)", run.Log);
             run.Relaunch().ToLobby();
             Assert.Equal((80, 60), (HyAudio.Instance.CurrentBgmVolumePercent, HyAudio.Instance.CurrentSfxVolumePercent));
             Assert.Equal(1, QualitySettings.vSyncCount);
