@@ -14,6 +14,21 @@ namespace Start
         }
 
         /// <summary>
+        /// The end-of-game panel: two pages, the key art and credits (one line), one scrolling column.
+        /// </summary>
+        static void BuildGameClearedPanel(Transform canvas)
+        {
+            var panel = Build.AddFilled<GameClearedPanel>(Build.Go("GameClearedPanel", canvas));
+            panel.CreditsKeys = new[] { "system_portal2" };
+            var column = new GameClearedPanel.ScrollWrapper { RtList = new System.Collections.Generic.List<RectTransform>() };
+            for (int i = 0; i < 2; i++)
+            {
+                column.RtList.Add(Build.Child<RectTransform>("Scroll" + i, panel.RootGo.transform));
+            }
+            panel.AllScrollWrapper = new System.Collections.Generic.List<GameClearedPanel.ScrollWrapper> { column };
+        }
+
+        /// <summary>
         /// The HUD's shame meter: its bar, three hate dots and the list of combat events (a row prefab).
         /// </summary>
         static void BuildJiongWidget(Transform canvas)

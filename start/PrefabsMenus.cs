@@ -19,6 +19,7 @@ namespace Start
 
             BuildJiongWidget(canvas);
             BuildComboWidget(canvas);
+            BuildGameClearedPanel(canvas);
             var options = BuildOptionsPanel(canvas);
             var language = BuildLanguagePanel(canvas);
 

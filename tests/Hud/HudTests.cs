@@ -54,6 +54,19 @@ namespace Game.Tests.Hud
         }
 
         [Fact]
+        public void TheClearedPanelReturnsOnSpaceOnlyAfterItsFirstTwoSeconds()
+        {
+            using var run = new GameRun().ToLobby();
+            bool done = false;
+            GameClearedPanel.Instance.Show(() => done = true);
+            run.Input("wait 5", "Space", "wait 5");
+            Assert.False(done);
+            run.Input("wait 120", "Space", "wait 5");
+            Assert.True(done);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
         public void AComboCountsAndFadesWhenItsBarRunsOut()
         {
             using var run = new GameRun().ToLobby();
