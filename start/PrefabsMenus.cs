@@ -64,11 +64,24 @@ namespace Start
             Build.Fill(system);
             system.OptionsPanel = options;
             system.LanguagePanel = language;
-            system.AboutPanel = Modal("AboutPanel", canvas);
-            system.MiseryPanel = Modal("MiseryPanel", canvas);
-            system.WikiPanel = Modal("WikiPanel", canvas);
+            system.AboutPanel = MenuModal("AboutPanel", canvas);
+            system.MiseryPanel = MenuModal("MiseryPanel", canvas);
+            system.WikiPanel = MenuModal("WikiPanel", canvas);
+            // The about page: a part for Chinese and one for other languages, and the two links.
+            var about = Build.AddFilled<AboutContent>(Build.Go("AboutContent", system.AboutPanel.RootGo.transform));
+            UnityEventTools.AddPersistentListener(Build.Button("YoutubeButton", about.NonCnPart.transform).onClick, about.Youtube);
+            UnityEventTools.AddPersistentListener(Build.Button("DiscordButton", about.NonCnPart.transform).onClick, about.Discord);
             esc.TabState = state;
             esc.TabSystem = system;
+        }
+
+        /// <summary>A modal of the menu, closed until shown.</summary>
+        static ModalWindow MenuModal(string name, Transform canvas)
+        {
+            var modal = Modal(name, canvas);
+            modal.OnShow = new UnityEngine.Events.UnityEvent();
+            modal.RootGo.SetActive(false);
+            return modal;
         }
 
         static PerkIcon s_PerkIcon;

@@ -90,7 +90,7 @@ namespace Game.Tests.Hud
     public class BarkTests
     {
         [Fact]
-        public void AnEmptyCanSlotBarksInTheBubbleAndF1F2OpenTheLinks()
+        public void AnEmptyCanSlotBarksInTheBubbleAndF1F2AndTheAboutPageOpenTheLinks()
         {
             using var run = new GameRun().ToLobby();
 
@@ -105,7 +105,8 @@ namespace Game.Tests.Hud
             var message = GameObject.Find("Container").GetComponentInChildren<TextMeshPro>();
             Assert.Equal("Coming soon", message.text);
 
-            run.Input("F1", "F2");
+            run.Input("F1", "F2", "Escape", "wait 5", "click ToggleSystem", "click AboutButton", "click YoutubeButton");
+            Assert.Contains(run.Log, l => l.StartsWith("[open url] https://www.youtube.com/"));
             Assert.Contains(run.Log, l => l.StartsWith("[open url] https://store.steampowered.com/app/"));
             Assert.Contains("[open url] https://discord.gg/DISCORD_INVITE_CODE", run.Log);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
