@@ -15,7 +15,15 @@ namespace Start
         static void BuildMenus(Transform canvas)
         {
             // The title's prompt names the key to press, in the chosen language.
-            canvas.GetComponentInChildren<TitlePanel>(true).Text.gameObject.AddComponent<LocalizationItem>().Key = "key_Space";
+            var title = canvas.GetComponentInChildren<TitlePanel>(true);
+            title.Text.gameObject.AddComponent<LocalizationItem>().Key = "key_Space";
+            // The title's logo, one a language.
+            var logo = Build.Child<RegionHack>("Logo", title.RootGo.transform);
+            logo.IconByCode = new[]
+            {
+                new RegionHack.CodeIconPair { LanguageCode = "en", Icon = Build.Go("LogoEn", logo.transform) },
+                new RegionHack.CodeIconPair { LanguageCode = "zh-CN", Icon = Build.Go("LogoZhCn", logo.transform) },
+            };
 
             BuildJiongWidget(canvas);
             BuildComboWidget(canvas);

@@ -87,6 +87,7 @@ namespace Game.Tests.Menus
                 run.Input("Escape", "wait 5", "click ToggleSystem", "click LanguageButton", "wait 5",
                     "click LanguageButton(Clone)", "click ApplyButton", "wait 200");
                 Assert.Contains("[screen] PressSpace: 空格", run.Log);
+                Assert.True(GameObject.Find("LogoZhCn") && !GameObject.Find("LogoEn"), "the logo is not the Chinese one");
                 Assert.Equal("zh-CN", PlayerPrefs.GetString("Language"));
 
                 // The game's input is back after the restart; cancel leaves the language as it is.
