@@ -10,7 +10,8 @@ namespace Start
     {
         /// <summary>
         /// The pause menu and the panels it opens (options, language, about, misery, wiki), under the UI
-        /// canvas; the menu hides the HUD's perk rows and clones them into its state tab.
+        /// canvas; the menu hides the HUD's perk rows and clones them into its state tab. Also the HUD's
+        /// shame meter, combo counter and game-cleared panel, and the title's language-bound parts.
         /// </summary>
         static void BuildMenus(Transform canvas)
         {
