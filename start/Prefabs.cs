@@ -36,6 +36,7 @@ namespace Start
             s_CampNear = null;
             s_Weapon = null;
             s_BlankPerkLogic = null;
+            s_PerkIcon = null;
         }
 
         /// <summary>
@@ -144,6 +145,7 @@ namespace Start
             // The lobby's main vendor: the tavern, where the run's hero is chosen.
             lobby.FriendType = FriendType.TavernMan;
             lobby.ScarecrowData = BuildScarecrow();
+            AddBulletMessages(go.transform);
             return go;
         }
     }

@@ -35,6 +35,7 @@ namespace Start
             BuildSavePanel(title, buttons);
 
             BuildWidgets(go.transform);
+            BuildMenus(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);
