@@ -36,6 +36,7 @@ namespace Start
             s_CampNear = null;
             s_Weapon = null;
             s_BlankPerkLogic = null;
+            s_PerkIcon = null;
         }
 
         /// <summary>
@@ -66,7 +67,7 @@ namespace Start
             Type[] order =
             {
                 typeof(WbtTree), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
-                typeof(DataStoreAttribute), typeof(DataStoreBuff), typeof(DataStorePick), typeof(DataStoreProgress),
+                typeof(DataStoreAttribute), typeof(DataStorePick), typeof(DataStoreProgress),
                 typeof(DataStoreQuest), typeof(DataStoreSkill), typeof(DataStoreWeapon),
                 typeof(DataStoreAdventure), typeof(DataStoreCombatEvent), typeof(DataStoreCostume), typeof(DataStoreDrug),
                 typeof(DataStoreEnemy), typeof(DataStoreHero), typeof(DataStoreLock), typeof(DataStoreLongBar),

@@ -65,6 +65,7 @@ namespace Start
             var row = Build.Child<PerkWidget>(name, parent);
             row.gameObject.AddComponent<CanvasGroup>();
             row.ConcernedPerk = new List<PerkType>(concerned);
+            row.IconPrefab = PerkIconPrefab;
             return row;
         }
 

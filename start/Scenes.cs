@@ -35,6 +35,8 @@ namespace Start
             root.AddComponent<HyGraphics>();
             root.AddComponent<SkinSystem>();
             root.AddComponent<FpsManager>();
+            // The buff store is kept: it resets the buffs' lifetimes and capacities on every scene load.
+            root.AddComponent<DataStoreBuff>();
 
             var boot = root.AddComponent<BootLogic>();
             var canvas = Build.Go("BootCanvas", root.transform);
