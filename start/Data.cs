@@ -47,6 +47,7 @@ namespace Start
                 b.BuffKey = key;
             });
             RegisterPerks();
+            RegisterPicks();
         }
 
         /// <summary>

@@ -37,6 +37,7 @@ namespace Start
             s_Weapon = null;
             s_BlankPerkLogic = null;
             s_PerkIcon = null;
+            s_Pick = null;
         }
 
         /// <summary>
@@ -66,7 +67,7 @@ namespace Start
             var go = Prefab("HySystems");
             Type[] order =
             {
-                typeof(WbtTree), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
+                typeof(WbtTree), typeof(WbtPhysics), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
                 typeof(DataStoreAttribute), typeof(DataStorePick), typeof(DataStoreProgress),
                 typeof(DataStoreQuest), typeof(DataStoreSkill), typeof(DataStoreWeapon),
                 typeof(DataStoreAdventure), typeof(DataStoreCombatEvent), typeof(DataStoreCostume), typeof(DataStoreDrug),
@@ -89,6 +90,9 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
+            // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
+            go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();

@@ -12,25 +12,33 @@ namespace Start
         static HuangLaoBing BuildHero()
         {
             var go = Prefab("HuangLaoBing");
-            go.AddComponent<Rigidbody2D>();
+            // Moved by its scripts (MovePosition), not by gravity.
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             go.AddComponent<BoxCollider2D>();
             // The model (ActorComponentBase finds it by name) with the face; the hurt box that
             // receives damage and that the stomp probe measures.
             var model = Build.Go("Model", go.transform);
             Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
-            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            var hurtBox = Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            // Flesh, on the hurt box layer: picks touching it are collected.
+            hurtBox.BoxSurfaceType = BoxSurfaceType.Flesh;
+            hurtBox.gameObject.layer = HyLayer.Layer_HurtBox;
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
             // The one costume (the starting persona), art blank.
             cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Default" } };
             cosplay.ScarfPrefab = BuildScarf();
-            Build.AddFilled<ActorComponentBase>(go);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Hlb;
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);
             Build.AddFilled<ActorComponentBuff>(go);
             Build.AddFilled<FriendChecker>(go);
-            Build.AddFilled<HyPlatformController>(go);
+            AddBark(go, "huanglaobing");
+            var controller = Build.AddFilled<HyPlatformController>(go);
+            // The ground it stands on: normal platforms, and one-way platforms from above.
+            controller.StaticLayerMask = HyLayer.LayerMask_OnlyNormalPlatform;
+            controller.OneWayLayerMask = HyLayer.LayerMask_OnlyOneWayPlatform;
 
             var skills = Build.AddFilled<HlbHandleSkill>(go);
             // The ult slot starts empty (the Null skill): the hero's ult comes with the hero chosen later.

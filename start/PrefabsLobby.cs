@@ -12,11 +12,12 @@ namespace Start
         static StaticDataEnemy BuildScarecrow()
         {
             var go = Prefab("Scarecrow");
-            go.AddComponent<Rigidbody2D>();
+            // Moved by its scripts (MovePosition), not by gravity.
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             go.AddComponent<BoxCollider2D>();
             Build.Go("Model", go.transform);
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
-            Build.AddFilled<ActorComponentBase>(go);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Enemy;
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);
