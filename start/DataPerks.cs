@@ -27,6 +27,11 @@ namespace Start
             buff.RuntimeLogic = Prefabs.BlankPerkLogic;
             buff.DefaultLifeTime = 2f;
             buff.SfxOnAdd = new AK.Wwise.Event();
+            // The item shop's reroll charge (the long bar gives it): a stack per reroll.
+            var reroll = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_LongBarUnsatisfactory");
+            reroll.RuntimeLogic = Prefabs.BlankPerkLogic;
+            reroll.SfxOnAdd = new AK.Wwise.Event();
+            reroll.DefaultStackCapacity = 3;
             var maxHp = Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_MaxHp");
 
             StaticDataPerk Item(int id, string key, int price)

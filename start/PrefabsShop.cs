@@ -1,0 +1,160 @@
+using System;
+using ALRARO.VeldaRia;
+using HutongGames.PlayMaker;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// A PlayMaker action of the vendors' FSMs: runs one call on the FSM's owner, then finishes.
+    /// </summary>
+    public class FsmDo : FsmStateAction
+    {
+        public Action<GameObject> Run;
+
+        public override void OnEnter()
+        {
+            Run(Owner);
+            Finish();
+        }
+    }
+
+    /// <summary>A PlayMaker wait: finishes after this many seconds of unscaled frames.</summary>
+    public class FsmWaitSeconds : FsmStateAction
+    {
+        public float Seconds;
+        float _elapsed;
+
+        public override void OnEnter() => _elapsed = 0;
+
+        public override void OnUpdate()
+        {
+            _elapsed += Time.unscaledDeltaTime;
+            if (_elapsed >= Seconds)
+            {
+                Finish();
+            }
+        }
+    }
+
+    public static partial class Prefabs
+    {
+        static FsmDo Do(Action<GameObject> run) => FsmStateAction.Create<FsmDo>(a => a.Run = run);
+
+        /// <summary>
+        /// A vendor's figure (a pawn with its presentation, art blank).
+        /// </summary>
+        static GameObject BuildPawn(string name)
+        {
+            var go = Prefab(name + "Pawn");
+            go.AddComponent<FriendPawn>();
+            var presentation = Build.Child<FriendPawnPresentation>("Presentation", go.transform);
+            presentation.Animators = new Animator[0];
+            return go;
+        }
+
+        /// <summary>
+        /// A vendor's panel: the trigger the hero's FriendChecker finds (a body with a box on the
+        /// friend panel trigger layer), FriendPanel with its bubble and panel groups, the card
+        /// container and PanelFsmHelper with its FSM; the caller adds the vendor's own panel script.
+        /// </summary>
+        static GameObject BuildPanel(string name)
+        {
+            var go = Prefab(name + "Panel");
+            go.layer = HyLayer.Layer_FriendPanelTrigger;
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            go.AddComponent<BoxCollider2D>().size = new Vector2(2, 3);
+            go.AddComponent<PlayMakerFSM>();
+            var panel = go.AddComponent<FriendPanel>();
+            panel.BubbleCg = Build.Group("Bubble", go.transform);
+            panel.BubbleCg.gameObject.AddComponent<RectTransform>();
+            panel.PanelCg = Build.Group(name + "Cards", go.transform);
+            panel.PanelBlack = Build.Go("PanelBlack", go.transform);
+            panel.OnBeforeShow = new UnityEngine.Events.UnityEvent();
+            var helper = go.AddComponent<PanelFsmHelper>();
+            helper.CardContainer = Build.Go("CardContainer", panel.PanelCg.transform).transform;
+            helper.BeforeClean = new UnityEngine.Events.UnityEvent();
+            var ceremony = go.AddComponent<CeremonyClickCardTool>();
+            ceremony.PanelCanvasGroup = panel.PanelCg;
+            ceremony.MaskCanvasGroup = Build.Group("Mask", go.transform, false);
+            return go;
+        }
+
+        /// <summary>
+        /// A perk card: PerkCard's texts and icons, CardFsmHelper with the card FSM, the tweener the
+        /// reroll shakes, a "Buy" button (coins) and a "Reroll" button. The card FSM refreshes on
+        /// INITIALIZE (and names its buttons after the perk, Buy_KEY / Reroll_KEY, for the start's
+        /// click command); on PAY it tells the panel, waits out its stamp and completes.
+        /// </summary>
+        static GameObject BuildPerkCard(string name)
+        {
+            var go = Prefab(name);
+            go.AddComponent<RectTransform>();
+            var fsm = go.AddComponent<PlayMakerFSM>();
+            go.AddComponent<CardFsmHelper>();
+            var card = Build.AddFilled<PerkCard>(go);
+            card.ReplaceIconPrefab = Build.Image("ReplaceIcon", go.transform, false);
+            Build.AddFilled<CardTweener>(go);
+            var buy = Build.Button("Buy", go.transform);
+            UnityEventTools.AddPersistentListener(buy.onClick, card.TryPurchaseWithHuangBi);
+            var reroll = Build.Button("Reroll", go.transform);
+            var rerollItem = reroll.gameObject.AddComponent<CardRerollItem>();
+            UnityEventTools.AddPersistentListener(reroll.onClick, rerollItem.HandleClick);
+
+            fsm.AddState("Wait");
+            fsm.AddState("Init", Do(o =>
+            {
+                var c = o.GetComponent<PerkCard>();
+                c.Refresh();
+                o.transform.Find("Buy").name = "Buy_" + c.Perk.PerkKey;
+                o.transform.Find("Reroll").name = "Reroll_" + c.Perk.PerkKey;
+            }));
+            fsm.AddTransition("Init", "FINISHED", "Wait");
+            fsm.AddState("Pay", Do(o => o.GetComponent<CardFsmHelper>().NotifyCardPay()),
+                FsmStateAction.Create<FsmWaitSeconds>(a => a.Seconds = 0.3f));
+            fsm.AddState("Sold", Do(o =>
+            {
+                o.GetComponent<CardFsmHelper>().NotifyCardStartupCompleted();
+                o.SetActive(false);
+            }));
+            fsm.AddTransition("Pay", "FINISHED", "Sold");
+            fsm.AddGlobalTransition("INITIALIZE", "Init");
+            fsm.AddGlobalTransition("PAY HUANG BI", "Pay");
+            fsm.AddGlobalTransition("PAY FACE", "Pay");
+            return go;
+        }
+
+        /// <summary>
+        /// The item shop's vendor (FriendManager's weapon slot, FriendType.ItemMan): its figure and its
+        /// panel, a PurchaseItemPanel that deals three item cards. The panel FSM deals on INITIALIZE,
+        /// holds the ceremony while a card pays and acquires the card's perk when it completes.
+        /// </summary>
+        static void FillItemShop(Friend friend)
+        {
+            friend.FriendPawnPrefab = BuildPawn("ItemShop");
+            var go = BuildPanel("ItemShop");
+            var shop = go.AddComponent<PurchaseItemPanel>();
+            shop.CardPrefab = BuildPerkCard("ItemCard");
+            UnityEventTools.AddPersistentListener(go.GetComponent<PanelFsmHelper>().BeforeClean, shop.BeforeCleanPreviousCards);
+            var fsm = go.GetComponent<PlayMakerFSM>();
+            fsm.AddState("Idle");
+            fsm.AddState("Deal", Do(o => o.GetComponent<PurchaseItemPanel>().RefreshCards()));
+            fsm.AddState("Ceremony", Do(o => o.GetComponent<PanelFsmHelper>().PanelCeremonyStartup()));
+            fsm.AddState("Acquire", Do(o =>
+            {
+                PerkSystem.Instance.AcquirePerk(o.GetComponent<PurchaseItemPanel>().CurrentPerk);
+                o.GetComponent<PanelFsmHelper>().PanelCeremonyRecovery();
+            }));
+            foreach (var state in new[] { "Deal", "Ceremony", "Acquire" })
+            {
+                fsm.AddTransition(state, "FINISHED", "Idle");
+            }
+            fsm.AddGlobalTransition("INITIALIZE", "Deal");
+            fsm.AddGlobalTransition("CARD PAY", "Ceremony");
+            fsm.AddGlobalTransition("CARD STARTUP COMPLETED", "Acquire");
+            friend.FriendPanelPrefab = go;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Vendors
+{
+    /// <summary>
+    /// The item shop, set out beside the hero as a shop node sets it out: walking up opens its panel
+    /// with three of the four item perks on sale; a card he can pay for is bought (coins down, perk
+    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge and
+    /// draws the perk that was left out.
+    /// </summary>
+    public class ItemShopTests
+    {
+        static int Coins => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
+
+        static PerkCard[] OpenShop(GameRun run, int coins)
+        {
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, coins);
+            var shop = FriendManager.Instance.GetFriend(FriendType.ItemMan);
+            shop.TurnOnFriendPawn(new Vector3(3, 0, 0), Quaternion.identity, true, false);
+            shop.TurnOnFriendPanel();
+            run.Input("hold D 36", "wait 60");
+            return Object.FindObjectsOfType<PerkCard>();
+        }
+
+        [Fact]
+        public void WalkingUpOpensTheShopAPayableCardIsBoughtAnUnpayableOneIsNot()
+        {
+            using var run = new GameRun().ToLobby();
+            var cards = OpenShop(run, 25);
+            Assert.Equal("ItemShopPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
+            Assert.Equal(3, cards.Length);
+
+            var dear = cards.First(c => c.Perk.Price > 25).Perk;
+            run.Input("click Buy_" + dear.PerkKey, "wait 60");
+            Assert.False(PerkSystem.Instance.HasPerk(dear));
+            Assert.Equal(25, Coins);
+            // The hero says he is too poor.
+            Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
+
+            var cheap = cards.First(c => c.Perk.Price <= 25).Perk;
+            run.Input("click Buy_" + cheap.PerkKey, "wait 60");
+            Assert.True(PerkSystem.Instance.HasPerk(cheap));
+            Assert.Equal(25 - cheap.Price, Coins);
+            Assert.Equal(1, InventorySystem.Instance.ItemSlots.Capacity - InventorySystem.Instance.ItemSlots.GetEmptySlotCount());
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void ARerollSpendsAChargeAndDrawsThePerkLeftOut()
+        {
+            using var run = new GameRun().ToLobby();
+            var hero = BattleLogic.Instance.HuangLaoBing.AcBuff;
+            var cards = OpenShop(run, 0);
+            var onSale = cards.Select(c => c.Perk).ToList();
+            var card = cards[0];
+
+            // No charge: the card stays.
+            run.Input("click Reroll_" + card.Perk.PerkKey, "wait 60");
+            Assert.Same(onSale[0], card.Perk);
+
+            hero.AddBuff(StaticDataPkBuff.LongBarUnsatisfactory);
+            run.Input("wait 2", "click Reroll_" + card.Perk.PerkKey, "wait 90");
+            Assert.DoesNotContain(card.Perk, onSale);
+            Assert.Equal(PerkType.Item, card.Perk.Type);
+            Assert.False(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
