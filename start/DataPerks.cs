@@ -16,6 +16,7 @@ namespace Start
         public const int PerkHatRed = 902;
         public const int PerkHatBlue = 903;
         public const int PerkSturdier = 904;
+        public const int PerkTavern = 910;
 
         static void RegisterPerks()
         {
@@ -49,6 +50,23 @@ namespace Start
             {
                 hat.Exclusive = true;
                 hat.ExclusiveGroupKey = "Hat";
+            }
+            // Two heroes of the tavern, two tavern perks each (the hero's key in ProvideGroupKeys).
+            foreach (var (heroId, heroKey) in new[] { (900, "Duzi"), (901, "DongYu") })
+            {
+                var hero = Asset<StaticDataHero>("StaticDataHero", heroKey);
+                hero.Id = heroId;
+                hero.HeroKey = heroKey;
+                hero.TitleKey = "hero_" + heroKey;
+                for (int i = 0; i < 2; i++)
+                {
+                    var perk = Perk(PerkTavern + (heroId - 900) * 2 + i, heroKey + "_" + (char)('A' + i), PerkType.Tavern);
+                    perk.Price = 10;
+                    perk.BelongsToHero = hero;
+                    perk.BelongsToWeapon = uni;
+                    perk.ProvideGroupKeys = new[] { heroKey };
+                    perk.RuntimeLogic = Prefabs.BlankPerkLogic;
+                }
             }
             var sturdier = Item(PerkSturdier, "Sturdier", 40);
             sturdier.PrerequisiteKeys = new[] { "Sturdy" };

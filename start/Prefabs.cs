@@ -91,6 +91,7 @@ namespace Start
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
+            FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;

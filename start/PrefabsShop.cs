@@ -138,13 +138,32 @@ namespace Start
             var shop = go.AddComponent<PurchaseItemPanel>();
             shop.CardPrefab = BuildPerkCard("ItemCard");
             UnityEventTools.AddPersistentListener(go.GetComponent<PanelFsmHelper>().BeforeClean, shop.BeforeCleanPreviousCards);
+            AddPerkPanelFsm(go, o => o.GetComponent<PurchaseItemPanel>().RefreshCards(), o => o.GetComponent<PurchaseItemPanel>().CurrentPerk);
+            friend.FriendPanelPrefab = go;
+        }
+
+        /// <summary>
+        /// The tavern's vendor (the lobby's main vendor): its figure and its panel, a TavernPanel
+        /// that deals one perk card for each hero of the confirmed group, with the same FSMs.
+        /// </summary>
+        static void FillTavern(Friend friend)
+        {
+            friend.FriendPawnPrefab = BuildPawn("Tavern");
+            var go = BuildPanel("Tavern");
+            go.AddComponent<TavernPanel>().CardPrefab = BuildPerkCard("TavernCard");
+            AddPerkPanelFsm(go, o => o.GetComponent<TavernPanel>().RefreshCards(), o => o.GetComponent<TavernPanel>().CurrentPerk);
+            friend.FriendPanelPrefab = go;
+        }
+
+        static void AddPerkPanelFsm(GameObject go, Action<GameObject> deal, Func<GameObject, StaticDataPerk> currentPerk)
+        {
             var fsm = go.GetComponent<PlayMakerFSM>();
             fsm.AddState("Idle");
-            fsm.AddState("Deal", Do(o => o.GetComponent<PurchaseItemPanel>().RefreshCards()));
+            fsm.AddState("Deal", Do(deal));
             fsm.AddState("Ceremony", Do(o => o.GetComponent<PanelFsmHelper>().PanelCeremonyStartup()));
             fsm.AddState("Acquire", Do(o =>
             {
-                PerkSystem.Instance.AcquirePerk(o.GetComponent<PurchaseItemPanel>().CurrentPerk);
+                PerkSystem.Instance.AcquirePerk(currentPerk(o));
                 o.GetComponent<PanelFsmHelper>().PanelCeremonyRecovery();
             }));
             foreach (var state in new[] { "Deal", "Ceremony", "Acquire" })
@@ -154,7 +173,6 @@ namespace Start
             fsm.AddGlobalTransition("INITIALIZE", "Deal");
             fsm.AddGlobalTransition("CARD PAY", "Ceremony");
             fsm.AddGlobalTransition("CARD STARTUP COMPLETED", "Acquire");
-            friend.FriendPanelPrefab = go;
         }
     }
 }

@@ -1,0 +1,39 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Vendors
+{
+    /// <summary>
+    /// The tavern, the lobby's main vendor: walking up opens its panel, empty while no hero group is
+    /// confirmed; once a tavern node's group is confirmed it offers one perk of each hero, and a
+    /// paid card gives its perk.
+    /// </summary>
+    public class TavernTests
+    {
+        [Fact]
+        public void TheTavernOffersOnePerkPerConfirmedHeroAndAPaidCardGivesIt()
+        {
+            using var run = new GameRun().ToLobby();
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 10);
+            run.Input("hold A 48", "wait 60");
+            Assert.Equal("TavernPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
+            Assert.Empty(Object.FindObjectsOfType<PerkCard>());
+
+            run.Input("hold D 48", "wait 30");
+            TavernSystem.Instance.ConfirmHeroGroup(0);
+            FriendManager.Instance.GetFriend(FriendType.TavernMan).TurnOnFriendPanel();
+            run.Input("hold A 48", "wait 60");
+            var cards = Object.FindObjectsOfType<PerkCard>();
+            Assert.Equal(new[] { "DongYu", "Duzi" }, cards.Select(c => c.Perk.BelongsToHero.HeroKey).OrderBy(k => k));
+
+            var perk = cards[0].Perk;
+            run.Input("click Buy_" + perk.PerkKey, "wait 60");
+            Assert.True(PerkSystem.Instance.HasPerk(perk));
+            Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
