@@ -92,6 +92,7 @@ namespace Start
             FillFriends(go.GetComponent<FriendManager>());
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
             FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
+            FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
