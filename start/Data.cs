@@ -47,6 +47,8 @@ namespace Start
                 b.Id = id;
                 b.BuffKey = key;
             });
+            RegisterPerks();
+            RegisterPicks();
         }
 
         /// <summary>

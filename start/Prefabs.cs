@@ -37,6 +37,7 @@ namespace Start
             s_Weapon = null;
             s_BlankPerkLogic = null;
             s_PerkIcon = null;
+            s_Pick = null;
         }
 
         /// <summary>
@@ -66,8 +67,8 @@ namespace Start
             var go = Prefab("HySystems");
             Type[] order =
             {
-                typeof(WbtTree), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
-                typeof(DataStoreAttribute), typeof(DataStoreBuff), typeof(DataStorePick), typeof(DataStoreProgress),
+                typeof(WbtTree), typeof(WbtPhysics), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
+                typeof(DataStoreAttribute), typeof(DataStorePick), typeof(DataStoreProgress),
                 typeof(DataStoreQuest), typeof(DataStoreSkill), typeof(DataStoreWeapon),
                 typeof(DataStoreAdventure), typeof(DataStoreCombatEvent), typeof(DataStoreCostume), typeof(DataStoreDrug),
                 typeof(DataStoreEnemy), typeof(DataStoreHero), typeof(DataStoreLock), typeof(DataStoreLongBar),
@@ -89,6 +90,12 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
+            FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
+            FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
+            go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
+            // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
+            go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();

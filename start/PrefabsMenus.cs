@@ -93,18 +93,6 @@ namespace Start
             return modal;
         }
 
-        static PerkIcon s_PerkIcon;
-
-        /// <summary>A perk's icon in the HUD rows (art blank).</summary>
-        static PerkIcon PerkIconPrefab => s_PerkIcon ? s_PerkIcon : s_PerkIcon = BuildPerkIcon();
-
-        static PerkIcon BuildPerkIcon()
-        {
-            var go = Prefab("PerkIcon");
-            go.AddComponent<CanvasGroup>();
-            return Build.AddFilled<PerkIcon>(go);
-        }
-
         /// <summary>
         /// The options panel: four tabs behind toggles (audio, graphics, input, miscellaneous), their
         /// buttons wired as the prefab's inspector wires them.
