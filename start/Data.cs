@@ -46,6 +46,7 @@ namespace Start
                 b.Id = id;
                 b.BuffKey = key;
             });
+            RegisterProgress();
         }
 
         /// <summary>

@@ -88,6 +88,7 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            FillProgressFriends(go.GetComponent<FriendManager>());
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();

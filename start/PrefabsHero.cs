@@ -30,7 +30,7 @@ namespace Start
             Build.AddFilled<ActorComponentHp>(go);
             Build.AddFilled<ActorComponentBuff>(go);
             Build.AddFilled<FriendChecker>(go);
-            Build.AddFilled<HyPlatformController>(go);
+            Build.AddFilled<HyPlatformController>(go).StaticLayerMask = HyLayer.LayerMask_OnlyNormalPlatform;
 
             var skills = Build.AddFilled<HlbHandleSkill>(go);
             // The ult slot starts empty (the Null skill): the hero's ult comes with the hero chosen later.
@@ -55,6 +55,7 @@ namespace Start
                 t.gameObject.AddComponent<SpriteRenderer>();
                 t.gameObject.AddComponent<AlraroRenderDataSetter>();
             }
+            AddHeroBark(go);
             return hlb;
         }
 

@@ -1,0 +1,109 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The lobby's progression data: two long bars (WishHealth, and HaveStrength behind a lock whose quest is met from
+    /// the start), a wiki quest for the scarecrow, and three progress tiers (the second grants the market stall).
+    /// </summary>
+    public static partial class Data
+    {
+        public static StaticDataLongBar BarHp, BarAttack;
+        public static StaticDataLock LockAttack;
+        public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
+
+        static void RegisterProgress()
+        {
+            // The account's currencies are kept in the save: bing (held and spent on bars), tokens,
+            // progress level and experience.
+            foreach (var money in Resources.LoadAll<StaticDataMoney>("StaticDataMoney"))
+            {
+                int id = money.Id;
+                money.Persistent |= id == StaticDataPkMoney.Bing || id == StaticDataPkMoney.SpendBing || id == StaticDataPkMoney.Token
+                    || id == StaticDataPkMoney.ProgressLevel || id == StaticDataPkMoney.ProgressPoint;
+            }
+
+            BarHp = LongBar(1, "WishHealth", new[] { 5, 8, 12 });
+            BarAttack = LongBar(2, "HaveStrength", new[] { 10, 20 });
+
+            LockAttack = Asset<StaticDataLock>("StaticDataLock", "Attack");
+            LockAttack.Id = 1;
+            LockAttack.LockKey = "Lock_Attack";
+            LockAttack.CostToken = 0;
+            LockAttack.RelatedEntity = new Object[] { BarAttack };
+
+            // Unlocking the attack bar: its condition (hurt at least 0 times) holds from the start.
+            var unlock = QuestLogic("Unlock_Attack");
+            unlock.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
+            unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
+            QuestUnlockAttack = Quest("StaticDataQuest", 1, "Unlock_Attack", unlock);
+
+            // Progress tiers: the second one's reward key opens the market stall.
+            Tier("Tier1", "Progress_1", 10);
+            Tier("Tier2", "MarketStall", 20);
+            Tier("Tier3", "Progress_3", 30);
+        }
+
+        /// <summary>
+        /// A long bar and its buff's runtime logic (RlUpgradeValue, +10 a level); the buff is the
+        /// game's LongBar&lt;key&gt; entry.
+        /// </summary>
+        static StaticDataLongBar LongBar(int id, string key, int[] prices)
+        {
+            var logic = Prefabs.ProgressPrefab("RuntimeLogicBuff_LongBar" + key);
+            var upgrade = logic.AddComponent<RlUpgradeValue>();
+            upgrade.TextTemplate = "+{0}";
+            upgrade.DeltaValue = 10;
+            upgrade.OnChange = new UnityEngine.Events.UnityEvent();
+            var buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_LongBar" + key);
+            buff.RuntimeLogic = logic;
+            buff.ShowIcon = false;
+            buff.SfxOnAdd = new AK.Wwise.Event();
+
+            var bar = Asset<StaticDataLongBar>("StaticDataLongBar", key);
+            bar.Id = id;
+            bar.LongBarKey = key;
+            bar.DisplayOrder = id;
+            bar.TitleKey = "longbar_" + key;
+            bar.DescKey = "longbar_" + key + "_desc";
+            bar.BuffToBeAdd = buff;
+            bar.PriceByLevel = prices;
+            return bar;
+        }
+
+        /// <summary>
+        /// The scarecrow's wiki quest (20 bing once one is killed), made with the lobby stage that
+        /// holds the scarecrow's data.
+        /// </summary>
+        public static void RegisterWikiQuests(StaticDataEnemy scarecrow)
+        {
+            var kill = QuestLogic("Wiki_Scarecrow");
+            kill.AddComponent<RlQuestRequireStatisticKillEnemy>().Target = scarecrow;
+            kill.AddComponent<RlQuestRewardBing>().RewardBingAmount = 20;
+            QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
+        }
+
+        static GameObject QuestLogic(string key) => Prefabs.ProgressPrefab("RuntimeLogicQuest_" + key);
+
+        static StaticDataQuest Quest(string folder, int id, string key, GameObject logic)
+        {
+            var quest = Asset<StaticDataQuest>(folder, key);
+            quest.Id = id;
+            quest.QuestKey = key;
+            quest.DescKey = "quest_" + key;
+            quest.RuntimeLogic = logic;
+            return quest;
+        }
+
+        static void Tier(string key, string reward, int experience)
+        {
+            var tier = Asset<StaticDataProgress>("StaticDataProgress", key);
+            tier.ProgressKey = key;
+            tier.TitleKey = "progress_" + key;
+            tier.RewardKey = reward;
+            tier.RewardType = "Stall";
+            tier.ExperienceDelta = experience;
+        }
+    }
+}
