@@ -39,6 +39,7 @@ namespace Start
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);
             cursor.ReticleSprites = new Sprite[1];
             Build.Fill(cursor);
+            AddAssistMode(go);
             return go;
         }
 
