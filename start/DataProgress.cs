@@ -12,6 +12,7 @@ namespace Start
         public static StaticDataLongBar BarHp, BarAttack;
         public static StaticDataLock LockAttack;
         public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
+        public static StaticDataEnemy QuestWikiScarecrowTarget;
 
         static void RegisterProgress()
         {
@@ -73,14 +74,17 @@ namespace Start
         }
 
         /// <summary>
-        /// The scarecrow's wiki quest (20 bing once one is killed), made with the lobby stage that
+        /// The scarecrow's wiki entry (number 1) and quest (20 bing once one is killed), made with the lobby stage that
         /// holds the scarecrow's data.
         /// </summary>
         public static void RegisterWikiQuests(StaticDataEnemy scarecrow)
         {
+            scarecrow.ShowEnemyInWiki = true;
+            scarecrow.WikiNumber = 1;
             var kill = QuestLogic("Wiki_Scarecrow");
             kill.AddComponent<RlQuestRequireStatisticKillEnemy>().Target = scarecrow;
             kill.AddComponent<RlQuestRewardBing>().RewardBingAmount = 20;
+            QuestWikiScarecrowTarget = scarecrow;
             QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
         }
 

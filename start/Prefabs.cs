@@ -135,7 +135,7 @@ namespace Start
             Socket(sockets, "Hlb", 0, 1);
             Socket(sockets, "Friend_Main", -4, 0);
             Socket(sockets, "Friend_LongBar", -8, 0);
-            Socket(sockets, "Friend_Wiki", -12, 0);
+            Socket(sockets, "Friend_Wiki", -10.5f, 0);
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
             Socket(sockets, "Friend_Progress", 12, 0);

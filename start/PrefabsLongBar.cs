@@ -23,6 +23,8 @@ namespace Start
             friends.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", friends.transform).transform;
             friends.FriendLongBarPrefab.FriendPawnPrefab = FriendPawn("LongBarPawn");
             friends.FriendLongBarPrefab.FriendPanelPrefab = BuildLongBarPanel();
+            friends.FriendWikiPrefab.FriendPawnPrefab = FriendPawn("WikiPawn");
+            friends.FriendWikiPrefab.FriendPanelPrefab = BuildWikiPanel();
         }
 
         /// <summary>
@@ -69,7 +71,7 @@ namespace Start
         }
 
         /// <summary>
-        /// A vendor's panel root: FriendPanel with its trigger body (a 3×3 box standing on the
+        /// A vendor's panel root: FriendPanel with its trigger body (a 2×3 box standing on the
         /// ground, on the FriendPanelTrigger layer), its bubble and its panel group (inactive until shown).
         /// </summary>
         static FriendPanel FriendPanelRoot(string name)
@@ -79,7 +81,7 @@ namespace Start
             var body = go.AddComponent<Rigidbody2D>();
             body.bodyType = RigidbodyType2D.Kinematic;
             var box = go.AddComponent<BoxCollider2D>();
-            box.size = new Vector2(3, 3);
+            box.size = new Vector2(2, 3);
             box.offset = new Vector2(0, 1.5f);
             var panel = go.AddComponent<FriendPanel>();
             panel.BubbleCg = Build.Child<RectTransform>("Bubble", go.transform).gameObject.AddComponent<CanvasGroup>();

@@ -12,7 +12,7 @@ namespace Game.Tests.Progress
     public class UnlockTests
     {
         // The hero walks from the lobby's spawn to the long bar vendor and stands until its panel opens.
-        static readonly string[] ToLongBar = { "hold A 75", "wait 60" };
+        static readonly string[] ToLongBar = { "hold A 90", "wait 60" };
 
         [Fact]
         public void BuyingTheLockOpensTheBarAndStaysAfterRelaunch()
