@@ -18,6 +18,7 @@ namespace Start
         {
             Data.RegisterWikiQuests(LobbyStage.GetComponent<StageComponentLobby>().ScarecrowData);
             FillStatistics(friends.GetComponent<StatisticManager>());
+            FillScoreCounters(friends.GetComponent<ProgressSystem>());
             // The quests' instances get their own container: QuestSystem clears its container's
             // children, and left unset that is the systems object itself with the time tree under it.
             friends.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", friends.transform).transform;
@@ -59,6 +60,20 @@ namespace Start
                 go.AddComponent(t);
             }
             go.GetComponent<StatisticRuntimeAcquireMoney>().MoneyToBeStatistic = new[] { DataStoreMoneyAsset(StaticDataPkMoney.Bing) };
+        }
+
+        /// <summary>
+        /// ProgressSystem's run counters (its serialized fields), each with its text key and the
+        /// score one count is worth at the run's end.
+        /// </summary>
+        static void FillScoreCounters(ProgressSystem progress)
+        {
+            ScoreCounter Counter(string key, float score) => new ScoreCounter { TextKey = "progress_rule_" + key, Score = score };
+            SetField(progress, "EnemyCounter", Counter("enemy", 1));
+            SetField(progress, "BossCounter", Counter("boss", 10));
+            SetField(progress, "HeroCounter", Counter("hero", 20));
+            SetField(progress, "CombatCounter", Counter("combat", 2));
+            SetField(progress, "ExecutionCounter", Counter("execution", 1.5f));
         }
 
         /// <summary>A vendor's figure: FriendPawn with its presentation (no animators), nothing drawn.</summary>
