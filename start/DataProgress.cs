@@ -13,6 +13,7 @@ namespace Start
         public static StaticDataLock LockAttack;
         public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
         public static StaticDataEnemy QuestWikiScarecrowTarget;
+        public static StaticDataCostume Ninja;
 
         static void RegisterProgress()
         {
@@ -39,6 +40,18 @@ namespace Start
             unlock.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
             unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
             QuestUnlockAttack = Quest("StaticDataQuest", 1, "Unlock_Attack", unlock);
+
+            // A second costume, open from the start; its perk grants nothing.
+            var ninjaPerk = Perk(10001, "Costume_Ninja", PerkType.Costume);
+            ninjaPerk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            ninjaPerk.DescKey = "perk_Costume_Ninja_desc";
+            Ninja = Asset<StaticDataCostume>("StaticDataCostume", "Ninja");
+            Ninja.Id = 1;
+            Ninja.CostumeKey = "Ninja";
+            Ninja.DisplayOrder = 1;
+            Ninja.TitleKey = "costume_Ninja";
+            Ninja.DescKey = "costume_Ninja_desc";
+            Ninja.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = ninjaPerk, UpgradeDescKey = "costume_Ninja_level1" } };
 
             // Progress tiers: the second one's reward key opens the market stall.
             Tier("Tier1", "Progress_1", 10);

@@ -26,6 +26,8 @@ namespace Start
             friends.FriendLongBarPrefab.FriendPanelPrefab = BuildLongBarPanel();
             friends.FriendWikiPrefab.FriendPawnPrefab = FriendPawn("WikiPawn");
             friends.FriendWikiPrefab.FriendPanelPrefab = BuildWikiPanel();
+            friends.FriendCosplayPrefab.FriendPawnPrefab = FriendPawn("CosplayPawn");
+            friends.FriendCosplayPrefab.FriendPanelPrefab = BuildCosplayPanel();
         }
 
         /// <summary>
