@@ -14,6 +14,7 @@ namespace Start
         public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
         public static StaticDataEnemy QuestWikiScarecrowTarget;
         public static StaticDataCostume Ninja;
+        public static StaticDataQuest QuestAchievement;
 
         static void RegisterProgress()
         {
@@ -87,10 +88,11 @@ namespace Start
         }
 
         /// <summary>
-        /// The scarecrow's wiki entry (number 1) and quest (20 bing once one is killed), made with the lobby stage that
+        /// The scarecrow's wiki entry (number 1) and quest (20 bing once one is killed) and an
+        /// achievement quest (three killed), made with the lobby stage that
         /// holds the scarecrow's data.
         /// </summary>
-        public static void RegisterWikiQuests(StaticDataEnemy scarecrow)
+        public static void RegisterScarecrowQuests(StaticDataEnemy scarecrow)
         {
             scarecrow.ShowEnemyInWiki = true;
             scarecrow.WikiNumber = 1;
@@ -98,6 +100,19 @@ namespace Start
             kill.AddComponent<RlQuestRequireStatisticKillEnemy>().Target = scarecrow;
             kill.AddComponent<RlQuestRewardBing>().RewardBingAmount = 20;
             QuestWikiScarecrowTarget = scarecrow;
+
+            // An achievement for three scarecrows: the kill count's change completes it at once.
+            var achievement = QuestLogic("Achievement_Scarecrow3");
+            var onKill = achievement.AddComponent<RlEventStatisticChanged>();
+            onKill.Schemas = new[] { StatisticRuntimeEnemy.GetKillSchema(scarecrow) };
+            onKill.Next = new UnityEngine.Events.UnityEvent();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(onKill.Next, achievement.AddComponent<RlTriggerQuestComplete>().Execute);
+            var kills = achievement.AddComponent<RlQuestRequireStatisticKillEnemy>();
+            kills.Target = scarecrow;
+            kills.RequireKillAmount = 3;
+            achievement.AddComponent<RlQuestRewardSteamAchievement>().APIName = "ACH_SCARECROW_3";
+            QuestAchievement = Quest("StaticDataQuest", 3, "Achievement_Scarecrow3", achievement);
+
             QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
         }
 

@@ -16,7 +16,7 @@ namespace Start
         /// </summary>
         static void FillProgressFriends(FriendManager friends)
         {
-            Data.RegisterWikiQuests(LobbyStage.GetComponent<StageComponentLobby>().ScarecrowData);
+            Data.RegisterScarecrowQuests(LobbyStage.GetComponent<StageComponentLobby>().ScarecrowData);
             FillStatistics(friends.GetComponent<StatisticManager>());
             FillScoreCounters(friends.GetComponent<ProgressSystem>());
             // The quests' instances get their own container: QuestSystem clears its container's
