@@ -138,7 +138,7 @@ namespace Start
             Socket(sockets, "Friend_Wiki", -10.5f, 0);
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
-            Socket(sockets, "Friend_Progress", 12, 0);
+            Socket(sockets, "Friend_Progress", 10.5f, 0);
             Socket(sockets, "Friend_Gate", 14, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();

@@ -28,6 +28,8 @@ namespace Start
             friends.FriendWikiPrefab.FriendPanelPrefab = BuildWikiPanel();
             friends.FriendCosplayPrefab.FriendPawnPrefab = FriendPawn("CosplayPawn");
             friends.FriendCosplayPrefab.FriendPanelPrefab = BuildCosplayPanel();
+            friends.FriendProgressPrefab.FriendPawnPrefab = FriendPawn("ProgressPawn");
+            friends.FriendProgressPrefab.FriendPanelPrefab = BuildProgressOverviewPanel();
         }
 
         /// <summary>

@@ -70,6 +70,10 @@ namespace Game.Tests.Progress
             progress = ProgressSystem.Instance;
             Assert.Equal(1, progress.Level);
             Assert.Equal(2, progress.Experience);
+            // The progress vendor shows one tier earned of three; the last one is locked.
+            run.Input("hold D 125", "wait 60", "hover Icon", "wait 3");
+            Assert.Contains("[screen] ProgressAchievement: Achievements: 1/3", run.Log);
+            Assert.Contains("[screen] TooltipState: Locked", run.Log);
 
             progress.Experience = 30;
             ApplyRunScore(progress);
