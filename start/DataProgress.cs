@@ -15,6 +15,7 @@ namespace Start
         public static StaticDataEnemy QuestWikiScarecrowTarget;
         public static StaticDataCostume Ninja;
         public static StaticDataQuest QuestAchievement;
+        public static StaticDataWeapon Spear;
 
         static void RegisterProgress()
         {
@@ -114,6 +115,21 @@ namespace Start
             QuestAchievement = Quest("StaticDataQuest", 3, "Achievement_Scarecrow3", achievement);
 
             QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
+        }
+
+        /// <summary>
+        /// A second weapon (the same blank weapon prefab); both it and the starting one can be swapped.
+        /// </summary>
+        public static void RegisterSwapWeapons(StaticDataWeapon first)
+        {
+            first.Swappable = true;
+            Spear = Asset<StaticDataWeapon>("StaticDataWeapon", "Spear");
+            Spear.Id = 1;
+            Spear.WeaponKey = "Spear";
+            Spear.Title = "weapon_Spear";
+            Spear.DisplayOrder = 1;
+            Spear.Swappable = true;
+            Spear.WeaponPrefab = first.WeaponPrefab;
         }
 
         static GameObject QuestLogic(string key) => Prefabs.ProgressPrefab("RuntimeLogicQuest_" + key);

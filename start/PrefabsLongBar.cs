@@ -30,6 +30,9 @@ namespace Start
             friends.FriendCosplayPrefab.FriendPanelPrefab = BuildCosplayPanel();
             friends.FriendProgressPrefab.FriendPawnPrefab = FriendPawn("ProgressPawn");
             friends.FriendProgressPrefab.FriendPanelPrefab = BuildProgressOverviewPanel();
+            friends.FriendWeaponSwapper.FriendPawnPrefab = FriendPawn("WeaponSwapPawn");
+            friends.FriendWeaponSwapper.FriendPanelPrefab = BuildWeaponSwapPanel();
+            Data.RegisterSwapWeapons(friends.GetComponent<InventorySystem>().DefaultWeapon);
         }
 
         /// <summary>
