@@ -19,10 +19,14 @@ namespace Game.Tests.Progress
         {
             using var run = new GameRun().ToLobby();
             Assert.True(LockSystem.Instance.IsEntityLocked(Data.BarAttack));
+            // Its quest's condition holds, so the lock shows its price; a bar without a lock is open.
+            Assert.Equal(LockState.RevealedButLocked, LockUtil.GetLockState(Data.BarAttack));
+            Assert.Equal(LockState.Normal, LockUtil.GetLockState(Data.BarHp));
 
             run.Input(ToLongBar).Input("click PayToUnlock", "wait 30");
             Assert.True(QuestSystem.Instance.IsCompleted(Data.QuestUnlockAttack));
             Assert.False(LockSystem.Instance.IsEntityLocked(Data.BarAttack));
+            Assert.Equal(LockState.Normal, LockUtil.GetLockState(Data.BarAttack));
 
             run.Relaunch().ToLobby();
             Assert.False(LockSystem.Instance.IsEntityLocked(Data.BarAttack));
