@@ -17,7 +17,10 @@ namespace Start
                 var m = Asset<StaticDataMoney>("StaticDataMoney", key);
                 m.Id = id;
                 m.MoneyKey = key;
-                m.Persistent = id == StaticDataPkMoney.Bing || id == StaticDataPkMoney.Token;
+                // The account's currencies are kept in the save: bing (held and spent), tokens,
+                // progress level and experience.
+                m.Persistent = id is StaticDataPkMoney.Bing or StaticDataPkMoney.SpendBing or StaticDataPkMoney.Token
+                    or StaticDataPkMoney.ProgressLevel or StaticDataPkMoney.ProgressPoint;
             });
         }
 

@@ -96,6 +96,7 @@ namespace Start
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
+            FillProgressFriends(go.GetComponent<FriendManager>());
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
@@ -142,10 +143,10 @@ namespace Start
             Socket(sockets, "Hlb", 0, 1);
             Socket(sockets, "Friend_Main", -4, 0);
             Socket(sockets, "Friend_LongBar", -8, 0);
-            Socket(sockets, "Friend_Wiki", -12, 0);
+            Socket(sockets, "Friend_Wiki", -10.5f, 0);
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
-            Socket(sockets, "Friend_Progress", 12, 0);
+            Socket(sockets, "Friend_Progress", 10.5f, 0);
             Socket(sockets, "Friend_Gate", 14, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();

@@ -1,0 +1,148 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The lobby's progression data: two long bars (WishHealth, and HaveStrength behind a lock whose quest is met from
+    /// the start), a wiki quest for the scarecrow, and three progress tiers (the second grants the market stall).
+    /// </summary>
+    public static partial class Data
+    {
+        public static StaticDataLongBar BarHp, BarAttack;
+        public static StaticDataLock LockAttack;
+        public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
+        public static StaticDataEnemy QuestWikiScarecrowTarget;
+        public static StaticDataCostume Ninja;
+        public static StaticDataQuest QuestAchievement;
+        public static StaticDataWeapon Spear;
+
+        static void RegisterProgress()
+        {
+            BarHp = LongBar(1, "WishHealth", new[] { 5, 8, 12 });
+            BarAttack = LongBar(2, "HaveStrength", new[] { 10, 20 });
+
+            LockAttack = Asset<StaticDataLock>("StaticDataLock", "Attack");
+            LockAttack.Id = 1;
+            LockAttack.LockKey = "Lock_Attack";
+            LockAttack.CostToken = 0;
+            LockAttack.RelatedEntity = new Object[] { BarAttack };
+
+            // Unlocking the attack bar: its condition (hurt at least 0 times) holds from the start.
+            var unlock = QuestLogic("Unlock_Attack");
+            unlock.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
+            unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
+            QuestUnlockAttack = Quest("StaticDataQuest", 1, "Unlock_Attack", unlock);
+
+            // A second costume, open from the start; its perk grants nothing.
+            var ninjaPerk = Perk(10001, "Costume_Ninja", PerkType.Costume);
+            ninjaPerk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            ninjaPerk.DescKey = "perk_Costume_Ninja_desc";
+            Ninja = Asset<StaticDataCostume>("StaticDataCostume", "Ninja");
+            Ninja.Id = 1;
+            Ninja.CostumeKey = "Ninja";
+            Ninja.DisplayOrder = 1;
+            Ninja.TitleKey = "costume_Ninja";
+            Ninja.DescKey = "costume_Ninja_desc";
+            Ninja.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = ninjaPerk, UpgradeDescKey = "costume_Ninja_level1" } };
+
+            // Progress tiers: the second one's reward key opens the market stall.
+            Tier("Tier1", "Progress_1", 10);
+            Tier("Tier2", "MarketStall", 20);
+            Tier("Tier3", "Progress_3", 30);
+        }
+
+        /// <summary>
+        /// A long bar and its buff's runtime logic (RlUpgradeValue, +10 a level); the buff is the
+        /// game's LongBar&lt;key&gt; entry.
+        /// </summary>
+        static StaticDataLongBar LongBar(int id, string key, int[] prices)
+        {
+            var logic = Prefabs.ProgressPrefab("RuntimeLogicBuff_LongBar" + key);
+            var upgrade = logic.AddComponent<RlUpgradeValue>();
+            upgrade.TextTemplate = "+{0}";
+            upgrade.DeltaValue = 10;
+            upgrade.OnChange = new UnityEngine.Events.UnityEvent();
+            var buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_LongBar" + key);
+            buff.RuntimeLogic = logic;
+            buff.ShowIcon = false;
+            buff.SfxOnAdd = new AK.Wwise.Event();
+
+            var bar = Asset<StaticDataLongBar>("StaticDataLongBar", key);
+            bar.Id = id;
+            bar.LongBarKey = key;
+            bar.DisplayOrder = id;
+            bar.TitleKey = "longbar_" + key;
+            bar.DescKey = "longbar_" + key + "_desc";
+            bar.BuffToBeAdd = buff;
+            bar.PriceByLevel = prices;
+            return bar;
+        }
+
+        /// <summary>
+        /// The scarecrow's wiki entry (number 1) and quest (20 bing once one is killed) and an
+        /// achievement quest (three killed), made with the lobby stage that
+        /// holds the scarecrow's data.
+        /// </summary>
+        public static void RegisterScarecrowQuests(StaticDataEnemy scarecrow)
+        {
+            scarecrow.ShowEnemyInWiki = true;
+            scarecrow.WikiNumber = 1;
+            var kill = QuestLogic("Wiki_Scarecrow");
+            kill.AddComponent<RlQuestRequireStatisticKillEnemy>().Target = scarecrow;
+            kill.AddComponent<RlQuestRewardBing>().RewardBingAmount = 20;
+            QuestWikiScarecrowTarget = scarecrow;
+
+            // An achievement for three scarecrows: the kill count's change completes it at once.
+            var achievement = QuestLogic("Achievement_Scarecrow3");
+            var onKill = achievement.AddComponent<RlEventStatisticChanged>();
+            onKill.Schemas = new[] { StatisticRuntimeEnemy.GetKillSchema(scarecrow) };
+            onKill.Next = new UnityEngine.Events.UnityEvent();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(onKill.Next, achievement.AddComponent<RlTriggerQuestComplete>().Execute);
+            var kills = achievement.AddComponent<RlQuestRequireStatisticKillEnemy>();
+            kills.Target = scarecrow;
+            kills.RequireKillAmount = 3;
+            achievement.AddComponent<RlQuestRewardSteamAchievement>().APIName = "ACH_SCARECROW_3";
+            QuestAchievement = Quest("StaticDataQuest", 3, "Achievement_Scarecrow3", achievement);
+
+            QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
+        }
+
+        /// <summary>
+        /// A second weapon (the same blank weapon prefab); both it and the starting one can be swapped.
+        /// </summary>
+        public static void RegisterSwapWeapons(StaticDataWeapon first)
+        {
+            first.Swappable = true;
+            Spear = Asset<StaticDataWeapon>("StaticDataWeapon", "Spear");
+            Spear.Id = 1;
+            Spear.WeaponKey = "Spear";
+            Spear.Title = "weapon_Spear";
+            Spear.DisplayOrder = 1;
+            Spear.Swappable = true;
+            Spear.WeaponPrefab = first.WeaponPrefab;
+        }
+
+        static GameObject QuestLogic(string key) => Prefabs.ProgressPrefab("RuntimeLogicQuest_" + key);
+
+        static StaticDataQuest Quest(string folder, int id, string key, GameObject logic)
+        {
+            var quest = Asset<StaticDataQuest>(folder, key);
+            quest.Id = id;
+            quest.QuestKey = key;
+            quest.DescKey = "quest_" + key;
+            quest.RuntimeLogic = logic;
+            return quest;
+        }
+
+        static void Tier(string key, string reward, int experience)
+        {
+            var tier = Asset<StaticDataProgress>("StaticDataProgress", key);
+            tier.ProgressKey = key;
+            tier.TitleKey = "progress_" + key;
+            tier.RewardKey = reward;
+            tier.RewardType = "Stall";
+            tier.ExperienceDelta = experience;
+        }
+    }
+}
