@@ -36,6 +36,8 @@ namespace Start
             s_CampNear = null;
             s_Weapon = null;
             s_BlankPerkLogic = null;
+            s_PerkIcon = null;
+            s_Pick = null;
         }
 
         /// <summary>
@@ -65,8 +67,8 @@ namespace Start
             var go = Prefab("HySystems");
             Type[] order =
             {
-                typeof(WbtTree), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
-                typeof(DataStoreAttribute), typeof(DataStoreBuff), typeof(DataStorePick), typeof(DataStoreProgress),
+                typeof(WbtTree), typeof(WbtPhysics), typeof(WbtDOTween), typeof(CoroutineRunner), typeof(MomentController),
+                typeof(DataStoreAttribute), typeof(DataStorePick), typeof(DataStoreProgress),
                 typeof(DataStoreQuest), typeof(DataStoreSkill), typeof(DataStoreWeapon),
                 typeof(DataStoreAdventure), typeof(DataStoreCombatEvent), typeof(DataStoreCostume), typeof(DataStoreDrug),
                 typeof(DataStoreEnemy), typeof(DataStoreHero), typeof(DataStoreLock), typeof(DataStoreLongBar),
@@ -88,10 +90,15 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
+            FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
+            FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
+            go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
+            // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
+            go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
+            FillProgressFriends(go.GetComponent<FriendManager>());
             FitSystemsForFight(go);
 
-            // The quests' own container: QuestSystem clears its container's children at each load.
-            go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
             tree.Pause = Build.Child<WbtTreeNode>("Pause", go.transform);
@@ -138,16 +145,17 @@ namespace Start
             Socket(sockets, "Hlb", 0, 1);
             Socket(sockets, "Friend_Main", -4, 0);
             Socket(sockets, "Friend_LongBar", -8, 0);
-            Socket(sockets, "Friend_Wiki", -12, 0);
+            Socket(sockets, "Friend_Wiki", -10.5f, 0);
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
-            Socket(sockets, "Friend_Progress", 12, 0);
+            Socket(sockets, "Friend_Progress", 10.5f, 0);
             Socket(sockets, "Friend_Gate", 14, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();
             // The lobby's main vendor: the tavern, where the run's hero is chosen.
             lobby.FriendType = FriendType.TavernMan;
             lobby.ScarecrowData = BuildScarecrow();
+            AddBulletMessages(go.transform);
             return go;
         }
     }

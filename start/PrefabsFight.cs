@@ -20,7 +20,6 @@ namespace Start
             hero.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             // The hit box its stomp hits with.
             Build.Child<BoxCollider2D>("HitBox", hero.transform).gameObject.AddComponent<HitBox>();
-            AddBarkSubject(hero.transform, "huanglaobing");
             // The burst of air at the end of an execute or a stun.
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
@@ -35,26 +34,6 @@ namespace Start
             Resources.Load<RlSkill_Execute>("RuntimeLogicSkill/RuntimeLogicSkill_Execute").UnlockCreateLogic = explosion;
             // The presentation's animator follows a time scale (the execute moment slows it).
             ((Animator)GetField(hero.GetComponent<HuangLaoBingPresentation>(), "Animator")).gameObject.AddComponent<ALRARO.WbtAnimator>();
-        }
-
-        /// <summary>
-        /// A speaker of barks (BarkSystem's subject by name): its bubble with the line, the canvas and
-        /// the item template whose text shows each bark.
-        /// </summary>
-        static void AddBarkSubject(Transform parent, string name)
-        {
-            var subject = Build.AddFilled<BarkSubject>(Build.Go("Bark", parent));
-            subject.SubjectName = name;
-            // The bubble is the subject's sibling: the subject's Awake takes it out to the scene root.
-            var bubble = Build.Child<BubbleController>("Bubble", parent);
-            bubble.Line = Build.Child<LineRenderer>("Line", bubble.transform);
-            bubble.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
-            bubble.Canvas = Build.Child<Canvas>("Canvas", bubble.transform).gameObject;
-            var item = Build.Child<BubbleItem>("Item", bubble.Canvas.transform);
-            item.Group = item.gameObject.AddComponent<CanvasGroup>();
-            item.Tmp = Build.Text("BarkText", item.transform);
-            bubble.ItemTemplate = item.gameObject;
-            subject.Bubble = bubble;
         }
 
         /// <summary>
@@ -75,12 +54,11 @@ namespace Start
         }
 
         /// <summary>
-        /// The HUD's fight widgets: the combo counter, the special skill's icon with its cool-down
-        /// fill, and the weapon widget that shows the equipped weapon's own UI.
+        /// The HUD's fight widgets: the special skill's icon with its cool-down fill, and the weapon
+        /// widget that shows the equipped weapon's own UI.
         /// </summary>
         static void FitWidgetsForFight(HyUiWidgets widgets)
         {
-            Build.Fill(Build.Child<UiComboWidget>("ComboWidget", widgets.transform));
             var skill = Build.Child<UiSkillWidget>("SkillWidget", widgets.Skill.Ui);
             skill.SkillIcon = Build.Fill(Build.Child<SkillIcon>("SkillIcon", skill.transform));
             Build.Child<UiWeaponWidge>("WeaponWidge", widgets.WeaponWidget.Ui);
@@ -112,22 +90,15 @@ namespace Start
         public static GameObject WeaponQiang => s_WeaponQiang ? s_WeaponQiang : s_WeaponQiang = BuildWeaponQiang();
 
         /// <summary>
-        /// The systems' fight parts: WbtPhysics, which steps the 2D physics on the general time, the
-        /// moments' helper, the ink splats, the progress counters and the damage numbers' prefab (PopupText with its text and icon, one blank skin per style).
+        /// The systems' fight parts: the moments' helper, the ink splats, the hat's trail and the damage
+        /// numbers' prefab (PopupText with its text and icon, one blank skin per style).
         /// </summary>
         static void FitSystemsForFight(GameObject systems)
         {
-            systems.AddComponent<ALRARO.WbtPhysics>();
             // The moments' helper point, which the camera looks at during the execute moment.
             systems.GetComponent<MomentController>().Helper = Build.Go("MomentHelper", systems.transform).transform;
             // The ink splats the dead leave (particles, blank).
             Build.Fill(Build.Child<InkSplatManager>("InkSplatManager", systems.transform));
-            // The progress counters the death's progress panel scores: text key and points each.
-            var progress = systems.GetComponent<ProgressSystem>();
-            foreach (var (name, score) in new[] { ("EnemyCounter", 1f), ("BossCounter", 20f), ("HeroCounter", 10f), ("CombatCounter", 5f), ("ExecutionCounter", 2f) })
-            {
-                SetField(progress, name, new ScoreCounter { TextKey = "progress_score_" + name.Replace("Counter", "").ToLowerInvariant(), Score = score });
-            }
             // The hat's trail takes the hat's texture.
             var vfx = systems.GetComponent<VfxManager>();
             vfx.VfxPrefabLib.Arr[vfx.VfxPtrLib.TrailHuangHat.Id].AddComponent<HuangHatTrail>().All = new ParticleSystemRenderer[0];

@@ -32,14 +32,17 @@ namespace Start
             buttons.Panels = new[] { title.SavePanel };
             buttons.LunaNewYearMark = Build.Go("LunaNewYearMark", buttons.transform);
             title.TitleButtonController = buttons;
+            BuildSavePanel(title, buttons);
 
             BuildWidgets(go.transform);
+            BuildMenus(go.transform);
             FitUiForFight(go);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);
             cursor.ReticleSprites = new Sprite[1];
             Build.Fill(cursor);
+            AddAssistMode(go);
             return go;
         }
 

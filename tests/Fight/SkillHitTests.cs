@@ -14,10 +14,12 @@ namespace Game.Tests.Fight
     /// </summary>
     public class SkillHitTests
     {
-        internal static ActorComponentEnemy AimAtScarecrow(GameRun run, float heroX = 3.5f)
+        // The hero stands clear of the vendors (a vendor's panel in reach keeps the skills from running)
+        // and within the execute's reach of the scarecrow.
+        internal static ActorComponentEnemy AimAtScarecrow(GameRun run)
         {
             var scarecrow = Object.FindObjectsOfType<ActorComponentEnemy>().Single();
-            BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(heroX, 0.5f, 0);
+            BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(2.2f, 0.5f, 0);
             InputFeed.MoveMouse(CameraManager.Instance.MainCam.WorldToScreenPoint(scarecrow.transform.position));
             run.Input("wait 30");
             return scarecrow;
@@ -45,7 +47,7 @@ namespace Game.Tests.Fight
         public void HatFliesOutHitsTheScarecrowStaysAndComesBack()
         {
             using var run = new GameRun().ToLobby();
-            AimAtScarecrow(run, 2f);
+            AimAtScarecrow(run);
             var hero = BattleLogic.Instance.HuangLaoBing;
 
             run.Input("L", "wait 40");
@@ -64,7 +66,7 @@ namespace Game.Tests.Fight
         public void StabDashesAndTheHudSkillIconFollowsItsCoolDown()
         {
             using var run = new GameRun().ToLobby();
-            AimAtScarecrow(run, 2f);
+            AimAtScarecrow(run);
             var icon = Object.FindObjectsOfType<SkillIcon>().Single();
             Assert.True(icon.Icon.enabled, "the special skill's icon is hidden");
             Assert.Equal(0f, icon.Fill.fillAmount);
