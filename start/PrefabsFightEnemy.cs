@@ -16,24 +16,10 @@ namespace Start
 
         static StaticDataEnemy BuildBandit()
         {
-            var go = Prefab("Bandit");
-            go.AddComponent<Rigidbody2D>();
-            go.AddComponent<BoxCollider2D>();
-            Build.Go("Model", go.transform);
-            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            var enemy = EnemyActor("Bandit");
+            var go = enemy.gameObject;
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
-            Build.AddFilled<ActorComponentBase>(go);
-            Build.AddFilled<ActorComponentHit>(go);
-            Build.AddFilled<ActorComponentHurt>(go);
-            Build.AddFilled<ActorComponentHp>(go);
-            Build.AddFilled<ActorComponentBuff>(go);
-            Build.AddFilled<ActorComponentMovement>(go);
-            Build.AddFilled<ActorComponentPlayMaker>(go);
-            Build.AddFilled<ActorComponentPresentation>(go);
-            Build.AddFilled<ActorComponentNanShou>(go);
             go.AddComponent<ActorComponentDamageHlb>();
-            var enemy = Build.AddFilled<ActorComponentEnemy>(go);
-            FitEnemyForFight(go);
             AddBrain(go);
 
             var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", "Bandit");

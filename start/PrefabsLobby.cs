@@ -6,18 +6,17 @@ namespace Start
     public static partial class Prefabs
     {
         /// <summary>
-        /// The lobby's scarecrow: an enemy with the actor parts its scripts look up (model, hurt box,
-        /// hp, movement, presentation, its nan-shou lock), no brain; registered as StaticDataEnemy.
+        /// An enemy with the actor parts its scripts look up: a body moved by its scripts (MovePosition),
+        /// not by gravity, the model, a hurt box, hp, movement, presentation and its nan-shou lock.
         /// </summary>
-        static StaticDataEnemy BuildScarecrow()
+        static ActorComponentEnemy EnemyActor(string name)
         {
-            var go = Prefab("Scarecrow");
-            // Moved by its scripts (MovePosition), not by gravity.
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var go = Prefab(name);
+            go.AddComponent<Rigidbody2D>();
             go.AddComponent<BoxCollider2D>();
             Build.Go("Model", go.transform);
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Enemy;
+            Build.AddFilled<ActorComponentBase>(go);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);
@@ -28,6 +27,15 @@ namespace Start
             Build.AddFilled<ActorComponentNanShou>(go);
             var enemy = Build.AddFilled<ActorComponentEnemy>(go);
             FitEnemyForFight(go);
+            return enemy;
+        }
+
+        /// <summary>
+        /// The lobby's scarecrow: an enemy with no brain; registered as StaticDataEnemy.
+        /// </summary>
+        static StaticDataEnemy BuildScarecrow()
+        {
+            var enemy = EnemyActor("Scarecrow");
 
             var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", "Scarecrow");
             data.Id = StaticDataPkEnemy.Scarecrow;
