@@ -36,6 +36,7 @@ namespace Start
             s_CampNear = null;
             s_Weapon = null;
             s_BlankPerkLogic = null;
+            ClearRun();
         }
 
         /// <summary>
@@ -88,6 +89,7 @@ namespace Start
             FillVfx(go.GetComponent<VfxManager>());
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
+            FillRun(go);
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
@@ -138,12 +140,13 @@ namespace Start
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
             Socket(sockets, "Friend_Progress", 12, 0);
-            Socket(sockets, "Friend_Gate", 14, 0);
+            Socket(sockets, "Friend_Gate", 10, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();
             // The lobby's main vendor: the tavern, where the run's hero is chosen.
             lobby.FriendType = FriendType.TavernMan;
             lobby.ScarecrowData = BuildScarecrow();
+            lobby.LobbyGate = BuildLobbyGate(go.transform);
             return go;
         }
     }

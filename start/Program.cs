@@ -63,7 +63,7 @@ namespace Start
                         Application.Quit();
                         return;
                     case "click":
-                        if (!InputFeed.Click(arg))
+                        if (!InputFeed.Click(arg) && !Pointer.ClickCollider(arg))
                         {
                             Engine.Output("[input] nothing to click: " + arg);
                         }

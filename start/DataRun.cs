@@ -1,0 +1,94 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The runs: two run paths (the second locked), the final and difficulty runs; each run two levels
+    /// of one theme, whose steps follow its difficulty configs and whose combat stages spawn the
+    /// grunt's tribe. The bing pick that each combat node hands out.
+    /// </summary>
+    public static partial class Data
+    {
+        /// <summary>The run that a new player picks first (the first run path's first run).</summary>
+        public static HyRun FirstRun { get; private set; }
+
+        /// <summary>RunManager's run paths and runs; the lock on the second path.</summary>
+        public static void FillRuns(RunManager runs)
+        {
+            var theme = Theme("Forest");
+            FirstRun = Run("Forest1", theme, theme);
+            var locked = Run("Forest2", theme, theme);
+            runs.AllRunPath = new[]
+            {
+                new RunManager.RunPath { AllRun = new[] { FirstRun } },
+                new RunManager.RunPath { AllRun = new[] { locked } },
+            };
+            runs.FinalRun1 = Run("Final1", theme, theme);
+            runs.FinalRun2 = Run("Final2", theme, theme);
+            runs.DifficultyRun = Run("Difficulty", theme, theme);
+            runs.DifficultyProRun = Run("DifficultyPro", theme, theme);
+
+            var runLock = Asset<StaticDataLock>("StaticDataLock", "Forest2");
+            runLock.Id = 1;
+            runLock.LockKey = "Forest2";
+            runLock.RelatedEntity = new Object[] { locked };
+
+            var bing = Asset<StaticDataPick>("StaticDataPick", "Bing");
+            bing.Id = 1;
+            bing.PickKey = "Bing";
+        }
+
+        /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
+        static HyRun Run(string key, params HyTheme[] levels)
+        {
+            var run = ScriptableObject.CreateInstance<HyRun>();
+            run.name = "HyRun_" + key;
+            run.Key = key;
+            run.AllWrapper = new HyRun.Wrapper[levels.Length];
+            for (int i = 0; i < levels.Length; i++)
+            {
+                run.AllWrapper[i] = new HyRun.Wrapper { Theme = levels[i], HpTier = i, StepDifficultyIndexArr = new[] { 0, 1 } };
+            }
+            return run;
+        }
+
+        /// <summary>
+        /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
+        /// wave tribe, no guest, no locks), and a boss adventure on the same stage.
+        /// </summary>
+        static HyTheme Theme(string key)
+        {
+            var theme = ScriptableObject.CreateInstance<HyTheme>();
+            theme.name = "HyTheme_" + key;
+            theme.Key = key;
+            theme.NameKey = "theme_" + key;
+            theme.BgmEvent = new AK.Wwise.Event();
+            theme.NormalCombatStagePrefabs = new[] { Prefabs.CombatStage };
+
+            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
+            tribe.name = "CombatTribe_Grunt";
+            tribe.Enemy = Prefabs.EnemyData;
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "OnPlatform" };
+            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
+            theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = new[] { tribe }, GuestTribes = new[] { tribe } };
+
+            theme.StepDifficultyConfigGroup = ScriptableObject.CreateInstance<StepDifficultyConfigGroup>();
+            theme.StepDifficultyConfigGroup.AllStep = new[]
+            {
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0 },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, BingCount = 2 },
+            };
+
+            var boss = ScriptableObject.CreateInstance<StaticDataAdventure>();
+            boss.name = "StaticDataAdventure_Boss" + key;
+            boss.StagePrefab = Prefabs.CombatStage;
+            boss.IsBossAdventure = true;
+            boss.Picks = new PickSpawnWrapper[0];
+            boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } } };
+            theme.BossAdventures = boss;
+            theme.StrangeAdventures = new StaticDataAdventure[0];
+            return theme;
+        }
+    }
+}

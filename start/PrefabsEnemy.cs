@@ -1,0 +1,48 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        static StaticDataEnemy s_EnemyData;
+
+        /// <summary>The grunt that the run's combat nodes spawn (registered as StaticDataEnemy).</summary>
+        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100);
+
+        /// <summary>
+        /// An enemy prefab: the actor parts its scripts look up (body, model, hurt box, hp, movement,
+        /// presentation, lock) and a PlayMaker brain with one waiting state; registered as
+        /// StaticDataEnemy with its hp. The returned data's Prefab is the enemy, whose FSM
+        /// (GetComponent&lt;PlayMakerFSM&gt;) a caller may give more states.
+        /// </summary>
+        public static StaticDataEnemy BuildEnemy(string key, int id, int hp)
+        {
+            var go = Prefab("Enemy_" + key);
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<BoxCollider2D>();
+            Build.Go("Model", go.transform);
+            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            Build.AddFilled<ActorComponentBase>(go);
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentHp>(go);
+            Build.AddFilled<ActorComponentBuff>(go);
+            Build.AddFilled<ActorComponentMovement>(go);
+            Build.AddFilled<ActorComponentPlayMaker>(go);
+            Build.AddFilled<ActorComponentPresentation>(go);
+            Build.AddFilled<ActorComponentNanShou>(go);
+            var fsm = go.AddComponent<PlayMakerFSM>();
+            fsm.AddState("Wait");
+            var enemy = Build.AddFilled<ActorComponentEnemy>(go);
+
+            var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", key);
+            data.Id = id;
+            data.EnemyKey = key;
+            data.TitleKey = "enemy_" + key;
+            data.LevelHpArr = new System.Collections.Generic.List<int> { hp, hp * 2, hp * 3 };
+            data.Prefab = enemy;
+            return data;
+        }
+    }
+}
