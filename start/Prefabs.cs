@@ -112,6 +112,7 @@ namespace Start
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);
             Build.Fill(cm.MixingTree);
+            cm.Intermission = BuildIntermission(go.transform);
             Build.Fill(cm);
             return go;
         }
@@ -140,7 +141,7 @@ namespace Start
             Socket(sockets, "Friend_Cosplay", 4, 0);
             Socket(sockets, "Friend_Music", 8, 0);
             Socket(sockets, "Friend_Progress", 12, 0);
-            Socket(sockets, "Friend_Gate", 10, 0);
+            Socket(sockets, "Friend_Gate", 14, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();
             // The lobby's main vendor: the tavern, where the run's hero is chosen.

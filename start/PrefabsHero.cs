@@ -30,7 +30,8 @@ namespace Start
             Build.AddFilled<ActorComponentHp>(go);
             Build.AddFilled<ActorComponentBuff>(go);
             Build.AddFilled<FriendChecker>(go);
-            Build.AddFilled<HyPlatformController>(go);
+            var platformer = Build.AddFilled<HyPlatformController>(go);
+            (platformer.StaticLayerMask, platformer.OneWayLayerMask) = (HyLayer.LayerMask_Platform, HyLayer.LayerMask_OnlyOneWayPlatform);
 
             var skills = Build.AddFilled<HlbHandleSkill>(go);
             // The ult slot starts empty (the Null skill): the hero's ult comes with the hero chosen later.

@@ -28,6 +28,9 @@ namespace Start
         static void FillRun(GameObject systems)
         {
             Data.FillRuns(systems.GetComponent<RunManager>());
+            // The quests' own container: without it QuestSystem clears the systems root's children
+            // (the time tree and the statistics) when it starts its quests.
+            systems.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", systems.transform).transform;
             // The kill counts that the run directory's locks read.
             Build.Child<StatisticRuntimeEnemy>("StatisticRuntimeEnemy", systems.transform);
             // The final boss, whose first kill opens the directory's difficulty tab.
@@ -47,6 +50,7 @@ namespace Start
             friends.FriendPortalPrefab = RunFriend("FriendPortal", null);
             // The node vendors whose far camp a combat stage shows while the fight lasts.
             var camp = Prefab("FriendCampFar");
+            camp.AddComponent<UnityEngine.Animations.ParentConstraint>();
             camp.AddComponent<FriendCampFar>();
             foreach (var f in new[] { friends.FriendTavernPrefab, friends.FriendWeaponPrefab, friends.FriendDrugPrefab, friends.FriendTreePrefab })
             {
@@ -76,7 +80,7 @@ namespace Start
             go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             var trigger = go.AddComponent<BoxCollider2D>();
             trigger.isTrigger = true;
-            trigger.size = new Vector2(3, 3);
+            trigger.size = new Vector2(4, 3);
             trigger.offset = new Vector2(0, 1.5f);
             go.layer = HyLayer.Layer_FriendPanelTrigger;
             var panel = go.AddComponent<FriendPanel>();
@@ -216,8 +220,24 @@ namespace Start
             paper.PreviewPanel = Build.Child<MapNodePreviewPanel>("PreviewPanel", paper.transform);
             paper.PreviewPanel.gameObject.AddComponent<CanvasGroup>();
             Build.Fill(paper.PreviewPanel);
-            paper.PreviewPanel.TavernIcon = new HeroIcon[0];
+            paper.PreviewPanel.TavernIcon = new[] { Build.AddFilled<HeroIcon>(Build.Go("TavernIcon", paper.PreviewPanel.transform)) };
+            paper.PreviewPanel.ChallengeIcon = Build.AddFilled<HeroIcon>(Build.Go("ChallengeIcon", paper.PreviewPanel.transform));
             return paper;
+        }
+
+        /// <summary>The camera's cover between stages: its root, flow and black (blank).</summary>
+        static IntermissionEffect BuildIntermission(Transform rig)
+        {
+            var effect = Build.Child<IntermissionEffect>("Intermission", rig);
+            effect.RootGo = Build.Go("Root", effect.transform);
+            effect.Flow = Build.Child<SpriteRenderer>("Flow", effect.RootGo.transform).gameObject.AddComponent<AlraroRenderDataSetter>();
+            effect.Black = Build.Child<SpriteRenderer>("Black", effect.RootGo.transform);
+            // The colour grading that a strange adventure's stage turns on, with its volume.
+            var volume = Build.Child<UnityEngine.Rendering.Volume>("ColorLutVolume", rig);
+            volume.sharedProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.VolumeProfile>();
+            volume.sharedProfile.Add<UnityEngine.Rendering.Universal.ColorLookup>();
+            rig.gameObject.AddComponent<CameraEffect_ColorLut>();
+            return effect;
         }
 
         /// <summary>The lobby's door, which opens when a run is chosen.</summary>
