@@ -55,7 +55,7 @@ namespace Start
 
         /// <summary>
         /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
-        /// wave tribe, no guest, no locks), and a boss adventure on the same stage.
+        /// wave tribe, no guest, no locks, no coins or bing picks dropped), and a boss adventure on the same stage.
         /// </summary>
         static HyTheme Theme(string key)
         {
@@ -69,15 +69,16 @@ namespace Start
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
             tribe.name = "CombatTribe_Grunt";
             tribe.Enemy = Prefabs.EnemyData;
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "OnPlatform" };
+            // The grunts stand on the terrain's ground sockets.
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "OnGround", Offset = Vector2.zero, Size = Vector2.zero };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
             theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = new[] { tribe }, GuestTribes = new[] { tribe } };
 
             theme.StepDifficultyConfigGroup = ScriptableObject.CreateInstance<StepDifficultyConfigGroup>();
             theme.StepDifficultyConfigGroup.AllStep = new[]
             {
-                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0 },
-                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, BingCount = 2 },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 0, BingCount = 0 },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 0, BingCount = 0, NativeRatio01 = 0.5f },
             };
 
             var boss = ScriptableObject.CreateInstance<StaticDataAdventure>();

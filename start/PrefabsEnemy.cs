@@ -19,11 +19,16 @@ namespace Start
         public static StaticDataEnemy BuildEnemy(string key, int id, int hp)
         {
             var go = Prefab("Enemy_" + key);
-            go.AddComponent<Rigidbody2D>();
+            // The body stays where it is put (its brain moves it); the hurt box, a unit square on
+            // the HurtBox layer, takes hits and stomps.
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             go.AddComponent<BoxCollider2D>();
             Build.Go("Model", go.transform);
-            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
-            Build.AddFilled<ActorComponentBase>(go);
+            var hurtBox = Build.Child<BoxCollider2D>("HurtBox", go.transform);
+            hurtBox.gameObject.layer = HyLayer.Layer_HurtBox;
+            hurtBox.offset = new Vector2(0, 0.5f);
+            hurtBox.gameObject.AddComponent<HurtBox>();
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Enemy;
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);

@@ -19,12 +19,15 @@ namespace Start
             var model = Build.Go("Model", go.transform);
             Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            BarkSubject(go.transform, "huanglaobing");
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
             // The one costume (the starting persona), art blank.
             cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Default" } };
             cosplay.ScarfPrefab = BuildScarf();
-            Build.AddFilled<ActorComponentBase>(go);
+            var acBase = Build.AddFilled<ActorComponentBase>(go);
+            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.Hlb, false);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);
@@ -78,7 +81,8 @@ namespace Start
             var go = Prefab("WeaponDefault");
             Build.Go("Model", go.transform);
             // The weapon's own actor parts, which its Awake looks up.
-            Build.AddFilled<ActorComponentBase>(go);
+            var acBase = Build.AddFilled<ActorComponentBase>(go);
+            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.HlbWeapon, false);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             var common = Build.AddFilled<ActorComponentWeaponCommon>(go);

@@ -31,10 +31,18 @@ namespace Start
             // The quests' own container: without it QuestSystem clears the systems root's children
             // (the time tree and the statistics) when it starts its quests.
             systems.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", systems.transform).transform;
+            // The ink a dying enemy splatters on the stage.
+            Build.AddFilled<InkSplatManager>(Build.Go("InkSplatManager", systems.transform));
+            // The damage numbers that pop up over a hit enemy.
+            var popup = Prefab("PopupText");
+            Build.AddFilled<PopupText>(popup);
+            systems.GetComponent<PopupTextSystem>().Prefab = popup;
             // The kill counts that the run directory's locks read.
             Build.Child<StatisticRuntimeEnemy>("StatisticRuntimeEnemy", systems.transform);
             // The final boss, whose first kill opens the directory's difficulty tab.
             BuildEnemy("FinalBoss3", StaticDataPkEnemy.FinalBoss3, 3000);
+            // The vault king that a gold node's clear brings out.
+            BuildEnemy("VaultKing", StaticDataPkEnemy.EnemyTypeEnemy_005, 300);
             // Heat: each level's added effect, level 0 adding nothing.
             var heat = systems.GetComponent<HeatSystem>();
             heat.BlackFireRatioAdd = new[] { 0, 0.1f, 0.2f };
@@ -225,19 +233,55 @@ namespace Start
             return paper;
         }
 
-        /// <summary>The camera's cover between stages: its root, flow and black (blank).</summary>
+        /// <summary>The camera's cover between stages (its root, flow and black) and its effects (blank).</summary>
         static IntermissionEffect BuildIntermission(Transform rig)
         {
             var effect = Build.Child<IntermissionEffect>("Intermission", rig);
             effect.RootGo = Build.Go("Root", effect.transform);
             effect.Flow = Build.Child<SpriteRenderer>("Flow", effect.RootGo.transform).gameObject.AddComponent<AlraroRenderDataSetter>();
             effect.Black = Build.Child<SpriteRenderer>("Black", effect.RootGo.transform);
-            // The colour grading that a strange adventure's stage turns on, with its volume.
-            var volume = Build.Child<UnityEngine.Rendering.Volume>("ColorLutVolume", rig);
+            // The effects a stage and its clear turn on: colour grading, vignette (their volume) and
+            // the focus mask.
+            var volume = Build.Child<UnityEngine.Rendering.Volume>("EffectVolume", rig);
             volume.sharedProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.VolumeProfile>();
             volume.sharedProfile.Add<UnityEngine.Rendering.Universal.ColorLookup>();
+            volume.sharedProfile.Add<UnityEngine.Rendering.Universal.Vignette>();
             rig.gameObject.AddComponent<CameraEffect_ColorLut>();
+            rig.gameObject.AddComponent<CameraEffect_Vignette>();
+            Build.AddFilled<CameraEffect_CheapFocus>(rig.gameObject);
             return effect;
+        }
+
+        /// <summary>
+        /// A speaker's bubble for BarkSystem under this name: the line, a canvas with one item template
+        /// (its text), the place it starts from.
+        /// </summary>
+        public static BarkSubject BarkSubject(Transform owner, string subjectName)
+        {
+            // The bubble comes first, so it wakes before the subject detaches it.
+            var bubble = Build.Child<BubbleController>("Bubble", owner);
+            bubble.Line = Build.Child<LineRenderer>("Line", bubble.transform);
+            bubble.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
+            bubble.Canvas = Build.Go("BubbleCanvas", bubble.transform);
+            var item = Build.Child<BubbleItem>("BarkText", bubble.Canvas.transform);
+            item.Group = item.gameObject.AddComponent<CanvasGroup>();
+            item.Tmp = item.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            bubble.ItemTemplate = item.gameObject;
+            var subject = Build.Child<BarkSubject>("Bark", owner);
+            subject.SubjectName = subjectName;
+            subject.StartLocation = Build.Go("BarkStart", owner).transform;
+            subject.Bubble = bubble;
+            return subject;
+        }
+
+        /// <summary>The clear screen ("Sekiro") shown when a stage's last enemy dies.</summary>
+        static SekiroPanel BuildSekiroPanel(Transform canvas)
+        {
+            var panel = Build.Child<SekiroPanel>("SekiroPanel", canvas);
+            panel.RootGo = Build.Go("Root", panel.transform);
+            panel.BgGroup = Build.Group("Bg", panel.RootGo.transform);
+            panel.TitleTextGroup = Build.Group("Title", panel.RootGo.transform);
+            return panel;
         }
 
         /// <summary>The lobby's door, which opens when a run is chosen.</summary>

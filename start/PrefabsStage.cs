@@ -40,8 +40,8 @@ namespace Start
             for (int i = 0; i < 2; i++)
             {
                 var placer = Build.Child<PlatformPlacer>("PlatformPlacer" + i, go.transform);
-                placer.transform.localPosition = new Vector3(i == 0 ? -13 : 13, 4, 0);
-                placer.LocationBounds = new Bounds(Vector3.zero, new Vector3(6, 1, 0));
+                placer.transform.localPosition = new Vector3(i == 0 ? -6 : 6, 4, 0);
+                placer.LocationBounds = new Bounds(Vector3.zero, new Vector3(4, 1, 0));
             }
 
             var sockets = go.AddComponent<StageSocketManager>();

@@ -34,6 +34,7 @@ namespace Start
             title.TitleButtonController = buttons;
 
             BuildWidgets(go.transform);
+            BuildSekiroPanel(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);

@@ -1,6 +1,7 @@
 using System.Linq;
 using ALRARO;
 using ALRARO.VeldaRia;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Run
@@ -8,28 +9,67 @@ namespace Game.Tests.Run
     public class RunTests
     {
         /// <summary>
-        /// In the lobby the gate vendor stands at its socket with its panel; a run started from the
-        /// first path holds its two levels, and its first step offers two nodes of the first step's
-        /// main types, with no side vendor while in the lobby; the second path is locked.
+        /// Stomps each live enemy as the code offers it: the hero drops onto it from just above.
+        /// </summary>
+        static void StompAll(GameRun run)
+        {
+            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
+            {
+                if (enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0)
+                {
+                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
+                    run.Input("wait 60");
+                }
+            }
+        }
+
+        /// <summary>
+        /// From the lobby: walk to the gate, pick the first run (the door opens, the map shows the
+        /// first step), pick a node (the stage is laid out with its platforms, the wave spawns and
+        /// the save is written), stomp the enemies: the stage clears, the next step is generated,
+        /// the save is written again and the map friend stands ready.
         /// </summary>
         [Fact]
-        public void LobbyGateStartsARunWithItsLevelsAndFirstStep()
+        public void GateToAClearedFirstNode()
         {
             using var run = new GameRun().ToLobby();
-            var gate = FriendManager.Instance.GetFriend(FriendType.Gate);
-            Assert.True(gate.FriendPawn.gameObject.activeInHierarchy);
-            Assert.NotNull(gate.GetComponentInChildren<GatePanel>(true));
-
-            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
             var current = RunManager.Instance.CurrentRun;
+            Assert.Same(Start.Data.FirstRun, current.RunSO);
             Assert.Equal(2, current.AllLevel.Count);
-            Assert.Equal(0, current.CurrentLevelIndex);
-            Assert.False(current.IsInLastLevel());
-            var step = current.GetCurrentLevel().AllStep.Single();
+            Assert.Contains(run.Log, l => l.Contains("PostEvent 2083656143 on LobbyGate"));
+            Assert.Equal(2, Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().Length);
+
+            int saves = run.Log.Count(l => l.Contains("写入存档结束"));
+            run.Input("click MapNode", "wait 400");
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            Assert.Equal(2, Object.FindObjectsOfType<Platform>().Length);
+            Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe));
+            Assert.Equal(saves + 1, run.Log.Count(l => l.Contains("写入存档结束")));
+
+            StompAll(run);
+            run.Input("wait 600");
+            Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
+            Assert.Equal(2, current.GetCurrentLevel().AllStep.Count);
+            Assert.Equal(MapNodeState.DisabledPassed, current.GetCurrentLevel().PassedNodes.Single().State);
+            Assert.Equal(saves + 2, run.Log.Count(l => l.Contains("写入存档结束")));
+            Assert.True(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
+            Assert.Empty(run.Errors);
+        }
+
+        /// <summary>
+        /// Started from the lobby, a run's first step offers two nodes of the first step's main types
+        /// with no side vendor; the second run path is locked.
+        /// </summary>
+        [Fact]
+        public void FirstStepFromTheLobbyAndLockedPath()
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var step = RunManager.Instance.CurrentRun.GetCurrentLevel().AllStep.Single();
             Assert.Equal(2, step.AllNode.Count);
             Assert.All(step.AllNode, n => Assert.Contains(n.MainNodeType, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold }));
             Assert.All(step.AllNode, n => Assert.Equal(MapSideNodeType.Null, n.SideNodeType));
-            Assert.All(step.AllNode, n => Assert.Same(Start.Prefabs.CombatStage, n.StagePrefab));
 
             var locked = RunManager.Instance.AllRunPath[1].AllRun[0];
             Assert.True(LockSystem.Instance.IsEntityLocked(locked));
