@@ -13,6 +13,9 @@ namespace Start
         /// <summary>The run that a new player picks first (the first run path's first run).</summary>
         public static HyRun FirstRun { get; private set; }
 
+        /// <summary>A debug combat start (HyDebugCombatSO.DebugStart) into the final run's last node.</summary>
+        public static HyDebugCombatSO DebugCombat { get; private set; }
+
         /// <summary>RunManager's run paths and runs; the lock on the second path.</summary>
         public static void FillRuns(RunManager runs)
         {
@@ -24,8 +27,11 @@ namespace Start
                 new RunManager.RunPath { AllRun = new[] { FirstRun } },
                 new RunManager.RunPath { AllRun = new[] { locked } },
             };
-            runs.FinalRun1 = Run("Final1", theme, theme);
-            runs.FinalRun2 = Run("Final2", theme, theme);
+            // The final runs end in the final theme, whose one step is its boss.
+            var final = Theme("Final");
+            final.IsFinal = true;
+            runs.FinalRun1 = Run("Final1", theme, final);
+            runs.FinalRun2 = Run("Final2", theme, final);
             runs.DifficultyRun = Run("Difficulty", theme, theme);
             runs.DifficultyProRun = Run("DifficultyPro", theme, theme);
 
@@ -33,6 +39,16 @@ namespace Start
             runLock.Id = 1;
             runLock.LockKey = "Forest2";
             runLock.RelatedEntity = new Object[] { locked };
+
+            // The editor's debug start: the final run's last level, its one node entered as an item
+            // node that fights the theme's boss tribe.
+            DebugCombat = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            DebugCombat.name = "HyDebugCombat_FinalItem";
+            DebugCombat.Override = HyDebugCombatSO.OverrideType.AsAdventure;
+            DebugCombat.RunSO = runs.FinalRun1;
+            DebugCombat.LevelIndex = 1;
+            DebugCombat.MapMainNodeType = MapMainNodeType.Item;
+            DebugCombat.Adventure = final.BossAdventures;
 
             var bing = Asset<StaticDataPick>("StaticDataPick", "Bing");
             bing.Id = 1;
@@ -69,8 +85,8 @@ namespace Start
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
             tribe.name = "CombatTribe_Grunt";
             tribe.Enemy = Prefabs.EnemyData;
-            // The grunts stand on the terrain's ground sockets.
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "OnGround", Offset = Vector2.zero, Size = Vector2.zero };
+            // The grunts stand at the stage's enemy sockets.
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
             theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = new[] { tribe }, GuestTribes = new[] { tribe } };
 

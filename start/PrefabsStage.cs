@@ -15,7 +15,7 @@ namespace Start
         /// <summary>
         /// A combat stage, laid out by StageRandomizerStandard: the terrain that TerrainGenerator shapes
         /// (its OnGround sockets), two placers that each put one platform group (a one-way platform with
-        /// an OnPlatform socket), the fixed sockets (hero, map friend, main and side vendors), the
+        /// an OnPlatform socket), the fixed sockets (hero, map friend, main and side vendors, grunts), the
         /// parallax root that holds the far camps; StageComponentCombat runs the fight.
         /// </summary>
         static GameObject BuildCombatStage()
@@ -50,6 +50,9 @@ namespace Start
             Socket(sockets, "Friend_Teleport", 0, 2);
             Socket(sockets, "Friend_Main", -4, 2);
             Socket(sockets, "Friend_Side", 4, 2);
+            // Where the grunts appear: on the ground, out of the hero's safe radius.
+            Socket(sockets, "Enemy.0", 12, 0.5f);
+            Socket(sockets, "Enemy.1", -12, 0.5f);
 
             var parallax = Build.Child<ParallaxScrolling>("Parallax", go.transform);
             parallax.FriendFarCampParent = Build.Go("FarCamps", parallax.transform).transform;

@@ -54,6 +54,42 @@ namespace Game.Tests.Run
             Assert.Equal(MapNodeState.DisabledPassed, current.GetCurrentLevel().PassedNodes.Single().State);
             Assert.Equal(saves + 2, run.Log.Count(l => l.Contains("写入存档结束")));
             Assert.True(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
+            Assert.False(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
+
+            // The map friend at the stage's middle: its route map travels on to the next node.
+            var hero = BattleLogic.Instance.HuangLaoBing.transform;
+            run.Input(hero.position.x > 0 ? "hold A " + (int)(hero.position.x * 12) : "hold D " + (int)(-hero.position.x * 12), "wait 60", "click MapNode", "wait 400");
+            Assert.DoesNotContain(run.Log, l => l.StartsWith("[input]"));
+            Assert.Equal(1, current.GetCurrentLevel().CurrentStepIndex);
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            // The second step's wave: three grunts, half of them at once, the rest as the first fall.
+            var waves = BattleLogic.Instance.CurrentStage.GetComponent<StageComponentCombat>().WaveDirector;
+            Assert.Equal(3, waves.AllTaskCount);
+            Assert.InRange(EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe), 1, 3);
+            Assert.Empty(run.Errors);
+        }
+
+        /// <summary>
+        /// The debug start enters the final run's last node directly; its clear ends the run: nothing
+        /// more is generated and the portal friend comes instead of the map friend.
+        /// </summary>
+        [Fact]
+        public void DebugStartIntoTheLastLevelEndsAtThePortal()
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugCombat.DebugStart();
+            run.Input("wait 400");
+            var current = RunManager.Instance.CurrentRun;
+            Assert.True(current.IsInLastLevel());
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.BossAdventureTribe));
+
+            StompAll(run);
+            run.Input("wait 600");
+            Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
+            Assert.Single(current.GetCurrentLevel().AllStep);
+            Assert.True(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
+            Assert.False(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
             Assert.Empty(run.Errors);
         }
 
