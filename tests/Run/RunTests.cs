@@ -94,6 +94,35 @@ namespace Game.Tests.Run
         }
 
         /// <summary>
+        /// StepGenerator's main node types by step: two nodes of item, tavern and gold at the first
+        /// step, drug joining from the second and gold leaving from the third; the level's last step
+        /// is one boss node.
+        /// </summary>
+        [Theory]
+        [InlineData(0, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold })]
+        [InlineData(1, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold, MapMainNodeType.Drug })]
+        [InlineData(2, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Drug })]
+        [InlineData(2, true, new[] { MapMainNodeType.Boss })]
+        public void StepGeneratorNodeTypesByStep(int stepIndex, bool isBoss, MapMainNodeType[] allowed)
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var seen = new System.Collections.Generic.HashSet<MapMainNodeType>();
+            for (int i = 0; i < 40; i++)
+            {
+                var nodes = StepGenerator.GenerateStepData(stepIndex, new System.Collections.Generic.List<RuntimeStep>(),
+                    new System.Collections.Generic.List<RuntimeMapNode>(), null, 1, isBoss);
+                Assert.Equal(isBoss ? 1 : 2, nodes.Count);
+                if (!isBoss)
+                {
+                    Assert.NotEqual(nodes[0].Main, nodes[1].Main);
+                }
+                seen.UnionWith(nodes.Select(n => n.Main));
+            }
+            Assert.Equal(allowed.OrderBy(t => t), seen.OrderBy(t => t));
+        }
+
+        /// <summary>
         /// Started from the lobby, a run's first step offers two nodes of the first step's main types
         /// with no side vendor; the second run path is locked.
         /// </summary>
@@ -111,6 +140,13 @@ namespace Game.Tests.Run
             Assert.True(LockSystem.Instance.IsEntityLocked(locked));
             Assert.False(LockSystem.Instance.IsEntityLocked(Start.Data.FirstRun));
             Assert.Empty(run.Errors);
+
+            // At the gate the locked path's node shows its lock and takes no click.
+            RunManager.Instance.DestroyRun();
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 1", "wait 120");
+            Assert.Equal(_VeldaRia.Scripts.DirectoryNodeController.StateEnum.Lock,
+                Object.FindObjectsOfType<_VeldaRia.Scripts.DirectoryNodeController>().Where(n => n.name.EndsWith("(Clone)")).ElementAt(1).State);
+            Assert.Null(RunManager.Instance.CurrentRun);
         }
     }
 }
