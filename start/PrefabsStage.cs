@@ -50,9 +50,8 @@ namespace Start
             Socket(sockets, "Friend_Teleport", 0, 2);
             Socket(sockets, "Friend_Main", -4, 2);
             Socket(sockets, "Friend_Side", 4, 2);
-            // Where the grunts appear: on the ground, out of the hero's safe radius.
-            Socket(sockets, "Enemy.0", 12, 0.5f);
-            Socket(sockets, "Enemy.1", -12, 0.5f);
+            // Where the grunts appear: on the ground to the right, out of the hero's safe radius.
+            Socket(sockets, "Enemy", 12, 0.5f);
 
             var parallax = Build.Child<ParallaxScrolling>("Parallax", go.transform);
             parallax.FriendFarCampParent = Build.Go("FarCamps", parallax.transform).transform;
