@@ -29,6 +29,7 @@ namespace Start
         {
             s_Skills.Clear();
             RegisterSave();
+            RegisterCombatEvents();
             Each(typeof(StaticDataPkAttribute), (key, id) =>
             {
                 var a = Asset<StaticDataAttribute>("StaticDataAttribute", key);
@@ -46,6 +47,9 @@ namespace Start
                 b.Id = id;
                 b.BuffKey = key;
             });
+            RegisterPerks();
+            RegisterPicks();
+            RegisterProgress();
         }
 
         /// <summary>

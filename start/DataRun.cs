@@ -6,7 +6,7 @@ namespace Start
     /// <summary>
     /// The runs: two run paths (the second locked), the final and difficulty runs; each run two levels
     /// of one theme, whose steps follow its difficulty configs and whose combat stages spawn the
-    /// grunt's tribe. The bing pick that each combat node hands out.
+    /// grunt's tribe.
     /// </summary>
     public static partial class Data
     {
@@ -49,10 +49,6 @@ namespace Start
             DebugCombat.LevelIndex = 1;
             DebugCombat.MapMainNodeType = MapMainNodeType.Item;
             DebugCombat.Adventure = final.BossAdventures;
-
-            var bing = Asset<StaticDataPick>("StaticDataPick", "Bing");
-            bing.Id = 1;
-            bing.PickKey = "Bing";
         }
 
         /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
@@ -71,7 +67,8 @@ namespace Start
 
         /// <summary>
         /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
-        /// wave tribe, no guest, no locks, no coins or bing picks dropped), and a boss adventure on the same stage.
+        /// wave tribe, no guest, no locks, no coins or bing picks dropped), a boss adventure and a strange
+        /// adventure on the same stage.
         /// </summary>
         static HyTheme Theme(string key)
         {
@@ -85,8 +82,8 @@ namespace Start
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
             tribe.name = "CombatTribe_Grunt";
             tribe.Enemy = Prefabs.EnemyData;
-            // The grunts stand at the stage's enemy sockets.
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
+            // The grunts stand about the stage's enemy socket, a little apart.
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = new Vector2(3, 0) };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
             theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = new[] { tribe }, GuestTribes = new[] { tribe } };
 
@@ -104,7 +101,15 @@ namespace Start
             boss.Picks = new PickSpawnWrapper[0];
             boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } } };
             theme.BossAdventures = boss;
-            theme.StrangeAdventures = new StaticDataAdventure[0];
+            // A strange adventure: a titled fight against the grunts, on the same stage.
+            var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
+            ambush.name = "StaticDataAdventure_Ambush" + key;
+            ambush.AdventureKey = "Ambush";
+            ambush.TitleKey = "adventure_Ambush";
+            ambush.StagePrefab = Prefabs.CombatStage;
+            ambush.Picks = new PickSpawnWrapper[0];
+            ambush.TribePairs = boss.TribePairs;
+            theme.StrangeAdventures = new[] { ambush };
             return theme;
         }
     }

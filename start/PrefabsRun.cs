@@ -28,17 +28,12 @@ namespace Start
         static void FillRun(GameObject systems)
         {
             Data.FillRuns(systems.GetComponent<RunManager>());
-            // The quests' own container: without it QuestSystem clears the systems root's children
-            // (the time tree and the statistics) when it starts its quests.
-            systems.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", systems.transform).transform;
             // The ink a dying enemy splatters on the stage.
             Build.AddFilled<InkSplatManager>(Build.Go("InkSplatManager", systems.transform));
             // The damage numbers that pop up over a hit enemy.
             var popup = Prefab("PopupText");
             Build.AddFilled<PopupText>(popup);
             systems.GetComponent<PopupTextSystem>().Prefab = popup;
-            // The kill counts that the run directory's locks read.
-            Build.Child<StatisticRuntimeEnemy>("StatisticRuntimeEnemy", systems.transform);
             // The final boss, whose first kill opens the directory's difficulty tab.
             BuildEnemy("FinalBoss3", StaticDataPkEnemy.FinalBoss3, 3000);
             // The vault king that a gold node's clear brings out.
@@ -253,35 +248,22 @@ namespace Start
         }
 
         /// <summary>
-        /// A speaker's bubble for BarkSystem under this name: the line, a canvas with one item template
-        /// (its text), the place it starts from.
+        /// The combat screens: the clear ("Sekiro") shown when a stage's last enemy dies, and the
+        /// strange adventure's title with its level.
         /// </summary>
-        public static BarkSubject BarkSubject(Transform owner, string subjectName)
-        {
-            // The bubble comes first, so it wakes before the subject detaches it.
-            var bubble = Build.Child<BubbleController>("Bubble", owner);
-            bubble.Line = Build.Child<LineRenderer>("Line", bubble.transform);
-            bubble.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
-            bubble.Canvas = Build.Go("BubbleCanvas", bubble.transform);
-            var item = Build.Child<BubbleItem>("BarkText", bubble.Canvas.transform);
-            item.Group = item.gameObject.AddComponent<CanvasGroup>();
-            item.Tmp = item.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-            bubble.ItemTemplate = item.gameObject;
-            var subject = Build.Child<BarkSubject>("Bark", owner);
-            subject.SubjectName = subjectName;
-            subject.StartLocation = Build.Go("BarkStart", owner).transform;
-            subject.Bubble = bubble;
-            return subject;
-        }
-
-        /// <summary>The clear screen ("Sekiro") shown when a stage's last enemy dies.</summary>
-        static SekiroPanel BuildSekiroPanel(Transform canvas)
+        static void BuildSekiroPanel(Transform canvas)
         {
             var panel = Build.Child<SekiroPanel>("SekiroPanel", canvas);
             panel.RootGo = Build.Go("Root", panel.transform);
             panel.BgGroup = Build.Group("Bg", panel.RootGo.transform);
             panel.TitleTextGroup = Build.Group("Title", panel.RootGo.transform);
-            return panel;
+
+            var adventure = Build.Child<StrangeAdventurePanel>("StrangeAdventurePanel", canvas);
+            adventure.RootGo = Build.Go("Root", adventure.transform);
+            adventure.BgGroup = Build.Group("Bg", adventure.RootGo.transform);
+            adventure.TextGroup = Build.Group("Texts", adventure.RootGo.transform);
+            adventure.TextName = Build.Child<Text>("AdventureName", adventure.TextGroup.transform);
+            adventure.TextLv = Build.Child<Text>("AdventureLevel", adventure.TextGroup.transform);
         }
 
         /// <summary>The lobby's door, which opens when a run is chosen.</summary>

@@ -61,11 +61,9 @@ namespace Game.Tests.Run
             run.Input(hero.position.x > 0 ? "hold A " + (int)(hero.position.x * 12) : "hold D " + (int)(-hero.position.x * 12), "wait 60", "click MapNode", "wait 400");
             Assert.DoesNotContain(run.Log, l => l.StartsWith("[input]"));
             Assert.Equal(1, current.GetCurrentLevel().CurrentStepIndex);
-            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
-            // The second step's wave: three grunts, half of them at once, the rest as the first fall.
-            var waves = BattleLogic.Instance.CurrentStage.GetComponent<StageComponentCombat>().WaveDirector;
-            Assert.Equal(3, waves.AllTaskCount);
-            Assert.InRange(EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe), 1, 3);
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting(), string.Join("\n", run.Errors.Take(3)));
+            // The second step's fight: its grunts (a wave of three, or a strange adventure's) are out.
+            Assert.False(EnemyManager.Instance.AllDone());
             Assert.Empty(run.Errors);
         }
 
