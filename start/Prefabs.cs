@@ -38,6 +38,7 @@ namespace Start
             s_BlankPerkLogic = null;
             s_PerkIcon = null;
             s_Pick = null;
+            ClearRun();
         }
 
         /// <summary>
@@ -98,6 +99,7 @@ namespace Start
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
             FillProgressFriends(go.GetComponent<FriendManager>());
             FitSystemsForFight(go);
+            FillRun(go);
 
             // The time tree: Pause at the top, Moment under it, General under Moment.
             var tree = go.GetComponent<WbtTree>();
@@ -121,6 +123,7 @@ namespace Start
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);
             Build.Fill(cm.MixingTree);
+            cm.Intermission = BuildIntermission(go.transform);
             Build.Fill(cm);
             return go;
         }
@@ -156,6 +159,7 @@ namespace Start
             lobby.FriendType = FriendType.TavernMan;
             lobby.ScarecrowData = BuildScarecrow();
             AddBulletMessages(go.transform);
+            lobby.LobbyGate = BuildLobbyGate(go.transform);
             return go;
         }
     }

@@ -46,8 +46,10 @@ namespace Start
             var volume = Build.Child<UnityEngine.Rendering.Volume>("Volume", cm.transform);
             volume.sharedProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.VolumeProfile>();
             volume.sharedProfile.Add<UnityEngine.Rendering.Universal.Vignette>();
+            volume.sharedProfile.Add<UnityEngine.Rendering.Universal.ColorLookup>();
             volume.sharedProfile.Add<RadialBlur>();
             cm.gameObject.AddComponent<CameraEffect_Vignette>();
+            cm.gameObject.AddComponent<CameraEffect_ColorLut>();
             cm.gameObject.AddComponent<CameraEffect_RadialBlur>();
             cm.gameObject.AddComponent<CameraEffect_Shake>().VirtualCams = new Cinemachine.CinemachineVirtualCamera[0];
             Build.AddFilled<CameraEffect_CheapFocus>(cm.gameObject);

@@ -19,26 +19,22 @@ namespace Start
             // receives damage and that the stomp probe measures.
             var model = Build.Go("Model", go.transform);
             Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
-            var hurtBox = Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
-            // Flesh, on the hurt box layer: picks touching it are collected.
-            hurtBox.BoxSurfaceType = BoxSurfaceType.Flesh;
-            hurtBox.gameObject.layer = HyLayer.Layer_HurtBox;
+            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
             // The one costume (the starting persona), art blank.
             cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Default" } };
             cosplay.ScarfPrefab = BuildScarf();
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Hlb;
+            var acBase = Build.AddFilled<ActorComponentBase>(go);
+            // Kept across stages: the stage's teardown destroys only the actors that belong to it.
+            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.Hlb, false);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             Build.AddFilled<ActorComponentHp>(go);
             Build.AddFilled<ActorComponentBuff>(go);
             Build.AddFilled<FriendChecker>(go);
             AddBark(go, "huanglaobing");
-            var controller = Build.AddFilled<HyPlatformController>(go);
-            // The ground it stands on: normal platforms, and one-way platforms from above.
-            controller.StaticLayerMask = HyLayer.LayerMask_OnlyNormalPlatform;
-            controller.OneWayLayerMask = HyLayer.LayerMask_OnlyOneWayPlatform;
+            Build.AddFilled<HyPlatformController>(go);
 
             var skills = Build.AddFilled<HlbHandleSkill>(go);
             // The ult slot starts empty (the Null skill): the hero's ult comes with the hero chosen later.
@@ -86,7 +82,8 @@ namespace Start
             var go = Prefab("WeaponDefault");
             Build.Go("Model", go.transform);
             // The weapon's own actor parts, which its Awake looks up.
-            Build.AddFilled<ActorComponentBase>(go);
+            var acBase = Build.AddFilled<ActorComponentBase>(go);
+            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.HlbWeapon, false);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             var common = Build.AddFilled<ActorComponentWeaponCommon>(go);

@@ -37,6 +37,7 @@ namespace Start
             BuildWidgets(go.transform);
             BuildMenus(go.transform);
             FitUiForFight(go);
+            BuildSekiroPanel(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);

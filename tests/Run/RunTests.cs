@@ -1,0 +1,150 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Run
+{
+    public class RunTests
+    {
+        /// <summary>
+        /// Stomps each live enemy as the code offers it: the hero drops onto it from just above.
+        /// </summary>
+        static void StompAll(GameRun run)
+        {
+            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
+            {
+                if (enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0)
+                {
+                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
+                    run.Input("wait 60");
+                }
+            }
+        }
+
+        /// <summary>
+        /// From the lobby: walk to the gate, pick the first run (the door opens, the map shows the
+        /// first step), pick a node (the stage is laid out with its platforms, the wave spawns and
+        /// the save is written), stomp the enemies: the stage clears, the next step is generated,
+        /// the save is written again and the map friend stands ready.
+        /// </summary>
+        [Fact]
+        public void GateToAClearedFirstNode()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
+            var current = RunManager.Instance.CurrentRun;
+            Assert.Same(Start.Data.FirstRun, current.RunSO);
+            Assert.Equal(2, current.AllLevel.Count);
+            Assert.Contains(run.Log, l => l.Contains("PostEvent 2083656143 on LobbyGate"));
+            Assert.Equal(2, Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().Length);
+
+            int saves = run.Log.Count(l => l.Contains("写入存档结束"));
+            run.Input("click MapNode", "wait 400");
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            Assert.Equal(2, Object.FindObjectsOfType<Platform>().Length);
+            Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe));
+            Assert.Equal(saves + 1, run.Log.Count(l => l.Contains("写入存档结束")));
+
+            StompAll(run);
+            run.Input("wait 600");
+            Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
+            Assert.Equal(2, current.GetCurrentLevel().AllStep.Count);
+            Assert.Equal(MapNodeState.DisabledPassed, current.GetCurrentLevel().PassedNodes.Single().State);
+            Assert.Equal(saves + 2, run.Log.Count(l => l.Contains("写入存档结束")));
+            Assert.True(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
+            Assert.False(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
+
+            // The map friend at the stage's middle: its route map travels on to the next node.
+            var hero = BattleLogic.Instance.HuangLaoBing.transform;
+            run.Input(hero.position.x > 0 ? "hold A " + (int)(hero.position.x * 12) : "hold D " + (int)(-hero.position.x * 12), "wait 60", "click MapNode", "wait 400");
+            Assert.DoesNotContain(run.Log, l => l.StartsWith("[input]"));
+            Assert.Equal(1, current.GetCurrentLevel().CurrentStepIndex);
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting(), string.Join("\n", run.Errors.Take(3)));
+            // The second step's fight: its grunts (a wave of three, or a strange adventure's) are out.
+            Assert.False(EnemyManager.Instance.AllDone());
+            Assert.Empty(run.Errors);
+        }
+
+        /// <summary>
+        /// The debug start enters the final run's last node directly; its clear ends the run: nothing
+        /// more is generated and the portal friend comes instead of the map friend.
+        /// </summary>
+        [Fact]
+        public void DebugStartIntoTheLastLevelEndsAtThePortal()
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugCombat.DebugStart();
+            run.Input("wait 400");
+            var current = RunManager.Instance.CurrentRun;
+            Assert.True(current.IsInLastLevel());
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.BossAdventureTribe));
+
+            StompAll(run);
+            run.Input("wait 600");
+            Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
+            Assert.Single(current.GetCurrentLevel().AllStep);
+            Assert.True(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
+            Assert.False(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
+            Assert.Empty(run.Errors);
+        }
+
+        /// <summary>
+        /// StepGenerator's main node types by step: two nodes of item, tavern and gold at the first
+        /// step, drug joining from the second and gold leaving from the third; the level's last step
+        /// is one boss node.
+        /// </summary>
+        [Theory]
+        [InlineData(0, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold })]
+        [InlineData(1, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold, MapMainNodeType.Drug })]
+        [InlineData(2, false, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Drug })]
+        [InlineData(2, true, new[] { MapMainNodeType.Boss })]
+        public void StepGeneratorNodeTypesByStep(int stepIndex, bool isBoss, MapMainNodeType[] allowed)
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var seen = new System.Collections.Generic.HashSet<MapMainNodeType>();
+            for (int i = 0; i < 40; i++)
+            {
+                var nodes = StepGenerator.GenerateStepData(stepIndex, new System.Collections.Generic.List<RuntimeStep>(),
+                    new System.Collections.Generic.List<RuntimeMapNode>(), null, 1, isBoss);
+                Assert.Equal(isBoss ? 1 : 2, nodes.Count);
+                if (!isBoss)
+                {
+                    Assert.NotEqual(nodes[0].Main, nodes[1].Main);
+                }
+                seen.UnionWith(nodes.Select(n => n.Main));
+            }
+            Assert.Equal(allowed.OrderBy(t => t), seen.OrderBy(t => t));
+        }
+
+        /// <summary>
+        /// Started from the lobby, a run's first step offers two nodes of the first step's main types
+        /// with no side vendor; the second run path is locked.
+        /// </summary>
+        [Fact]
+        public void FirstStepFromTheLobbyAndLockedPath()
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var step = RunManager.Instance.CurrentRun.GetCurrentLevel().AllStep.Single();
+            Assert.Equal(2, step.AllNode.Count);
+            Assert.All(step.AllNode, n => Assert.Contains(n.MainNodeType, new[] { MapMainNodeType.Item, MapMainNodeType.Tavern, MapMainNodeType.Gold }));
+            Assert.All(step.AllNode, n => Assert.Equal(MapSideNodeType.Null, n.SideNodeType));
+
+            var locked = RunManager.Instance.AllRunPath[1].AllRun[0];
+            Assert.True(LockSystem.Instance.IsEntityLocked(locked));
+            Assert.False(LockSystem.Instance.IsEntityLocked(Start.Data.FirstRun));
+            Assert.Empty(run.Errors);
+
+            // At the gate the locked path's node shows its lock and takes no click.
+            RunManager.Instance.DestroyRun();
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 1", "wait 120");
+            Assert.Equal(_VeldaRia.Scripts.DirectoryNodeController.StateEnum.Lock,
+                Object.FindObjectsOfType<_VeldaRia.Scripts.DirectoryNodeController>().Where(n => n.name.EndsWith("(Clone)")).ElementAt(1).State);
+            Assert.Null(RunManager.Instance.CurrentRun);
+        }
+    }
+}
