@@ -20,6 +20,7 @@ namespace Start
             var add = logic.AddComponent<RlAddMoney>();
             add.Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Bing");
             bing.RuntimeLogic = logic;
+            RegisterDropPicks();
         }
     }
 }

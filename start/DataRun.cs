@@ -40,15 +40,13 @@ namespace Start
             runLock.LockKey = "Forest2";
             runLock.RelatedEntity = new Object[] { locked };
 
-            // The editor's debug start: the final run's last level, its one node entered as an item
-            // node that fights the theme's boss tribe.
+            // The editor's debug start: the final run's last level, its one node, the boss node, as
+            // the level generates it.
             DebugCombat = ScriptableObject.CreateInstance<HyDebugCombatSO>();
-            DebugCombat.name = "HyDebugCombat_FinalItem";
-            DebugCombat.Override = HyDebugCombatSO.OverrideType.AsAdventure;
+            DebugCombat.name = "HyDebugCombat_FinalBoss";
+            DebugCombat.Override = HyDebugCombatSO.OverrideType.None;
             DebugCombat.RunSO = runs.FinalRun1;
             DebugCombat.LevelIndex = 1;
-            DebugCombat.MapMainNodeType = MapMainNodeType.Item;
-            DebugCombat.Adventure = final.BossAdventures;
         }
 
         /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
@@ -99,7 +97,7 @@ namespace Start
             boss.StagePrefab = Prefabs.CombatStage;
             boss.IsBossAdventure = true;
             boss.Picks = new PickSpawnWrapper[0];
-            boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } } };
+            boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = Prefabs.BossTribe, Count = 1 } } } };
             theme.BossAdventures = boss;
             // A strange adventure: a titled fight against the grunts, on the same stage.
             var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
@@ -108,7 +106,7 @@ namespace Start
             ambush.TitleKey = "adventure_Ambush";
             ambush.StagePrefab = Prefabs.CombatStage;
             ambush.Picks = new PickSpawnWrapper[0];
-            ambush.TribePairs = boss.TribePairs;
+            ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
             return theme;
         }

@@ -8,15 +8,15 @@ namespace Start
         static StaticDataEnemy s_EnemyData;
 
         /// <summary>The grunt that the run's combat nodes spawn (registered as StaticDataEnemy).</summary>
-        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100);
+        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100, true);
 
         /// <summary>
         /// An enemy prefab: the actor parts its scripts look up (body, model, hurt box, hp, movement,
-        /// presentation, lock) and a PlayMaker brain with one waiting state; registered as
-        /// StaticDataEnemy with its hp. The returned data's Prefab is the enemy, whose FSM
-        /// (GetComponent&lt;PlayMakerFSM&gt;) a caller may give more states.
+        /// presentation, lock) and, if it fights, contact damage to the hero and the fighting brain
+        /// (AddBrain), else a PlayMaker FSM with one waiting state; registered as StaticDataEnemy
+        /// with its hp.
         /// </summary>
-        public static StaticDataEnemy BuildEnemy(string key, int id, int hp)
+        public static StaticDataEnemy BuildEnemy(string key, int id, int hp, bool fights = false)
         {
             var go = Prefab("Enemy_" + key);
             // The body stays where it is put (its brain moves it); the hurt box, a unit square on
@@ -37,8 +37,16 @@ namespace Start
             Build.AddFilled<ActorComponentPlayMaker>(go);
             Build.AddFilled<ActorComponentPresentation>(go);
             Build.AddFilled<ActorComponentNanShou>(go);
-            var fsm = go.AddComponent<PlayMakerFSM>();
-            fsm.AddState("Wait");
+            if (fights)
+            {
+                Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+                go.AddComponent<ActorComponentDamageHlb>();
+                AddBrain(go);
+            }
+            else
+            {
+                go.AddComponent<PlayMakerFSM>().AddState("Wait");
+            }
             var enemy = Build.AddFilled<ActorComponentEnemy>(go);
 
             var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", key);

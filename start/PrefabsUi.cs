@@ -38,6 +38,7 @@ namespace Start
             BuildMenus(go.transform);
             FitUiForFight(go);
             BuildSekiroPanel(go.transform);
+            BuildBossPanel(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);

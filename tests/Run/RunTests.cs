@@ -9,16 +9,17 @@ namespace Game.Tests.Run
     public class RunTests
     {
         /// <summary>
-        /// Stomps each live enemy as the code offers it: the hero drops onto it from just above.
+        /// Stomps each live enemy as the code offers it: the hero drops onto it from just above,
+        /// again while it lives (the grunts move about).
         /// </summary>
         static void StompAll(GameRun run)
         {
             foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
             {
-                if (enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0)
+                for (int i = 0; i < 20 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
                 {
-                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
-                    run.Input("wait 60");
+                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 1.5f;
+                    run.Input("wait 20");
                 }
             }
         }
@@ -41,7 +42,7 @@ namespace Game.Tests.Run
             Assert.Equal(2, Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().Length);
 
             int saves = run.Log.Count(l => l.Contains("写入存档结束"));
-            run.Input("click MapNode", "wait 400");
+            run.Input("click MapNode", "wait 200");
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
             Assert.Equal(2, Object.FindObjectsOfType<Platform>().Length);
             Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe));
@@ -64,31 +65,40 @@ namespace Game.Tests.Run
             Assert.True(BattleLogic.Instance.IsCombatStateFighting(), string.Join("\n", run.Errors.Take(3)));
             // The second step's fight: its grunts (a wave of three, or a strange adventure's) are out.
             Assert.False(EnemyManager.Instance.AllDone());
-            Assert.Empty(run.Errors);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(2)));
         }
 
         /// <summary>
-        /// The debug start enters the final run's last node directly; its clear ends the run: nothing
-        /// more is generated and the portal friend comes instead of the map friend.
+        /// The debug start enters the final run's last node, its boss node: the boss greets (the boss
+        /// panel's hello), walks at its controller's stick and hurts by touch; stomped to death it
+        /// bids farewell (the bye), the stage clears, nothing more is generated and the portal
+        /// friend comes instead of the map friend.
         /// </summary>
         [Fact]
-        public void DebugStartIntoTheLastLevelEndsAtThePortal()
+        public void DebugStartIntoTheBossNodeEndsAtThePortal()
         {
             using var run = new GameRun().ToLobby();
             Start.Data.DebugCombat.DebugStart();
             run.Input("wait 400");
             var current = RunManager.Instance.CurrentRun;
             Assert.True(current.IsInLastLevel());
+            Assert.Equal(MapMainNodeType.Boss, RunManager.Instance.GetCurrentMapNode().MainNodeType);
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
-            Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.BossAdventureTribe));
+            var boss = Object.FindObjectsOfType<ActorComponentEnemy>().Single(e => e.EnemyData.IsBoss);
+            Assert.Equal(1, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.BossAdventureTribe));
+            Assert.Contains("[screen] BossEnterText1: enemy_DongYuBoss", run.Log);
+            Assert.Equal("Fight", boss.GetComponentInChildren<PlayMakerFSM>().ActiveStateName);
+            Assert.NotEqual(Vector2.zero, boss.GetComponent<ActorComponentGamepad>().LeftStick);
 
             StompAll(run);
             run.Input("wait 600");
+            Assert.Contains(run.Log, l => l.Contains("OnBossBye"));
+            Assert.Contains("[screen] BossDieText0: Victory!", run.Log);
             Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
             Assert.Single(current.GetCurrentLevel().AllStep);
             Assert.True(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
             Assert.False(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
-            Assert.Empty(run.Errors);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(2)));
         }
 
         /// <summary>
