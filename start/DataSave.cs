@@ -59,6 +59,7 @@ namespace Start
             costume.TitleKey = "costume_Default";
             costume.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = costumePerk } };
 
+            RegisterWeapons();
             inventory.DefaultWeapon = weapon;
             inventory.DefaultPersona = costume;
             inventory.ItemSlots ??= new InventorySlots();

@@ -1,0 +1,60 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Data
+    {
+        /// <summary>
+        /// The weapons besides the spear that the swapper or the save can equip, each with its prefab
+        /// (its skills, projectiles and reload buff); swappable, shown before the spear.
+        /// </summary>
+        static void RegisterWeapons()
+        {
+            Weapon(StaticDataPkWeapon.Axe, "Axe", -4, Prefabs.WeaponAxe);
+        }
+
+        static StaticDataWeapon Weapon(int id, string key, int order, GameObject prefab)
+        {
+            var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", key);
+            weapon.Id = id;
+            weapon.WeaponKey = key;
+            weapon.Title = "weapon_" + key;
+            weapon.DisplayOrder = order;
+            weapon.Swappable = true;
+            weapon.WeaponPrefab = prefab;
+            return weapon;
+        }
+
+        /// <summary>
+        /// A weapon's skill: its runtime logic of the given type with short blank clips and blank
+        /// effects, and the create logics named (field name, the prefab it spawns, its speed).
+        /// </summary>
+        public static StaticDataSkill WeaponSkill(int id, string key, System.Type logicType, params (string field, GameObject prefab, float speed)[] creates)
+        {
+            s_SkillLogic[key] = logicType;
+            var skill = Skill(id, key);
+            var logic = Resources.Load<RuntimeLogicSkill>("RuntimeLogicSkill/RuntimeLogicSkill_" + key);
+            var vfx = Prefabs.BlankVfx();
+            foreach (var f in logic.GetType().GetFields())
+            {
+                if (f.FieldType == typeof(AnimationClip))
+                {
+                    f.SetValue(logic, new AnimationClip { name = key + f.Name, length = 0.1f });
+                }
+                else if (f.FieldType == typeof(VfxPtrSO))
+                {
+                    f.SetValue(logic, vfx);
+                }
+            }
+            foreach (var (field, prefab, speed) in creates)
+            {
+                var create = ScriptableObject.CreateInstance<CreateLogic>();
+                create.CreateList[0].SpellPrefab = prefab;
+                create.CreateList[0].MinSpeed = create.CreateList[0].MaxSpeed = speed;
+                logic.GetType().GetField(field).SetValue(logic, create);
+            }
+            return skill;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        static GameObject s_WeaponAxe;
+
+        /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>
+        public static GameObject WeaponAxe => s_WeaponAxe ? s_WeaponAxe : s_WeaponAxe = BuildWeaponAxe();
+
+        /// <summary>
+        /// A weapon's common parts: its model, actor (the hero's weapon), hit and hurt, its animator,
+        /// the weapon component of type T, and its reload buff with the buff's logic prefab.
+        /// </summary>
+        static (GameObject go, T weapon, ActorComponentWeaponCommon common) WeaponBase<T>(string name)
+            where T : MonoBehaviour
+        {
+            var go = Prefab(name);
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbWeapon;
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            var animator = go.AddComponent<ActorComponentWeaponAnimator>();
+            animator.MainAnimator = Build.Child<Animator>("Animator", go.transform);
+            animator.MainAnimator.gameObject.AddComponent<ALRARO.WbtAnimator>();
+            var weapon = Build.AddFilled<T>(go);
+            var common = Build.AddFilled<ActorComponentWeaponCommon>(go);
+            return (go, weapon, common);
+        }
+
+        /// <summary>The weapon's reload buff (the buff asset of this key) with its logic prefab.</summary>
+        static TBuff WeaponBuff<TBuff>(ActorComponentWeaponCommon common, string key) where TBuff : Component
+        {
+            var buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_" + key);
+            var logic = Prefab(typeof(TBuff).Name);
+            buff.RuntimeLogic = logic;
+            // A serialized sound field is never null in Unity: a blank event.
+            buff.SfxOnAdd = new AK.Wwise.Event();
+            common.WeaponBuff = buff;
+            return logic.AddComponent<TBuff>();
+        }
+
+        static GameObject BuildWeaponAxe()
+        {
+            var (go, axe, common) = WeaponBase<WeaponAxe>("WeaponAxe");
+            WeaponBuff<RlWeaponAxeReloading>(common, "WeaponAxeReloading");
+            axe.SpawnSocket.localPosition = new Vector3(1, 0, 0);
+            // The slash's reach: a hit box in front of the hero.
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.size = new Vector2(4, 1.5f);
+            box.transform.localPosition = new Vector3(2, 0, 0);
+            box.gameObject.AddComponent<HitBox>();
+            common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.AxeSlash, "AxeSlash", typeof(RlSkill_AxeSlash));
+            common.SpecialSkill = Data.WeaponSkill(StaticDataPkSkill.AxeShoot, "AxeShoot", typeof(RlSkill_AxeShoot),
+                ("CreateLogic_Active", BuildHuangAxe(), 8));
+            return go;
+        }
+
+        /// <summary>The thrown axe: it flies, follows the mouse, comes back; it hurts enemies it passes.</summary>
+        static GameObject BuildHuangAxe()
+        {
+            var go = Prefab("HuangAxe");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.Child<_VeldaRia.Scripts.SimpleRotate>("Rotate", go.transform);
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var huangAxe = Build.AddFilled<HuangAxe>(go);
+            huangAxe.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
+            return go;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Linq;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests.Fight
+{
+    /// <summary>
+    /// The other weapons, equipped as the swapper equips them (InventorySystem.ChangeWeapon), in the
+    /// lobby before the scarecrow: each main skill spawns its projectile or swings, hits the
+    /// scarecrow and pops up its damage.
+    /// </summary>
+    public class WeaponTests
+    {
+        readonly ITestOutputHelper _out;
+        public WeaponTests(ITestOutputHelper o) => _out = o;
+
+        static GameRun Equip(string key)
+        {
+            var run = new GameRun().ToLobby();
+            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon(key));
+            SkillHitTests.AimAtScarecrow(run);
+            return run;
+        }
+
+        [Fact]
+        public void AxeSlashHitsTheScarecrowAndTheThrownAxeHitsAndComesBack()
+        {
+            using var run = Equip("Axe");
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            hero.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponAxeReloading, out RlWeaponAxeReloading qi);
+
+            run.Input("J", "wait 60");
+            Assert.Contains("[screen] Text: 11.<size=70%>0", run.Log);
+            Assert.True(qi.CurrentQi >= qi.AddPerHit, "no qi for the hit: " + qi.CurrentQi);
+
+            run.Input("K", "wait 60");
+            var axe = Object.FindObjectsOfType<HuangAxe>().Single();
+            Assert.Contains("[screen] Text: 2.<size=70%>5", run.Log);
+            Assert.False(hero.HandleWeapon.CurrentWeaponCommon.GetComponent<WeaponAxe>().AxeHeadOn);
+            run.Input("K", "wait 120");
+            Assert.False(axe.gameObject.activeSelf, "the axe did not come back");
+            Assert.True(hero.HandleWeapon.CurrentWeaponCommon.GetComponent<WeaponAxe>().AxeHeadOn);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+    }
+}
