@@ -12,6 +12,7 @@ namespace Start
         static void RegisterWeapons()
         {
             Weapon(StaticDataPkWeapon.Axe, "Axe", -4, Prefabs.WeaponAxe);
+            Weapon(StaticDataPkWeapon.Bow, "Bow", -3, Prefabs.WeaponBow);
         }
 
         static StaticDataWeapon Weapon(int id, string key, int order, GameObject prefab)

@@ -10,6 +10,11 @@ namespace Start
         /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>
         public static GameObject WeaponAxe => s_WeaponAxe ? s_WeaponAxe : s_WeaponAxe = BuildWeaponAxe();
 
+        static GameObject s_WeaponBow;
+
+        /// <summary>The bow: held to charge, released to shoot an arrow that falls as it flies.</summary>
+        public static GameObject WeaponBow => s_WeaponBow ? s_WeaponBow : s_WeaponBow = BuildWeaponBow();
+
         /// <summary>
         /// A weapon's common parts: its model, actor (the hero's weapon), hit and hurt, its animator,
         /// the weapon component of type T, and its reload buff with the buff's logic prefab.
@@ -74,6 +79,43 @@ namespace Start
             Build.AddFilled<ActorComponentCreatable>(go);
             var huangAxe = Build.AddFilled<HuangAxe>(go);
             huangAxe.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
+            return go;
+        }
+
+        static GameObject BuildWeaponBow()
+        {
+            var (go, bow, common) = WeaponBase<WeaponBow>("WeaponBow");
+            bow.SpawnSocket.localPosition = new Vector3(1, 0, 0);
+            // The aim's predicted arc (a line) and the bow's presentation with its string.
+            Build.Child<LineRenderer>("PredictLine", go.transform).gameObject.AddComponent<PredictLine>();
+            var presentation = Build.Fill(Build.Child<WeaponBowPresentation>("Presentation", go.transform));
+            presentation.BowString = Build.Child<LineRenderer>("BowString", presentation.transform).gameObject.AddComponent<BowString>();
+            Build.Fill(presentation.BowString);
+            presentation.HighLightSetter = Build.Go("HighLight", presentation.transform).AddComponent<AlraroRenderDataSetter>();
+            common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.BowShoot, "BowShoot", typeof(RlSkill_BowShoot),
+                ("DefaultCreateLogic", BuildArrow(), 24));
+            var shoot = Resources.Load<RlSkill_BowShoot>("RuntimeLogicSkill/RuntimeLogicSkill_BowShoot");
+            shoot.FakeArrowPrefab = Build.Go("FakeArrow", go.transform, false);
+            // The empowering buff (the bow's debris) that turns the next shot into a volley.
+            shoot.Buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_BowDebris");
+            common.SpecialSkill = Data.Skill(StaticDataPkSkill.Null, "Null");
+            return go;
+        }
+
+        /// <summary>The bow's arrow: it flies under gravity and hurts what it meets, harder the faster it was shot.</summary>
+        static GameObject BuildArrow()
+        {
+            var go = Prefab("Arrow");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            Build.AddFilled<Arrow>(go);
             return go;
         }
     }

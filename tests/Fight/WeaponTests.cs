@@ -2,7 +2,6 @@ using System.Linq;
 using ALRARO.VeldaRia;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests.Fight
 {
@@ -13,9 +12,6 @@ namespace Game.Tests.Fight
     /// </summary>
     public class WeaponTests
     {
-        readonly ITestOutputHelper _out;
-        public WeaponTests(ITestOutputHelper o) => _out = o;
-
         static GameRun Equip(string key)
         {
             var run = new GameRun().ToLobby();
@@ -42,6 +38,21 @@ namespace Game.Tests.Fight
             run.Input("K", "wait 120");
             Assert.False(axe.gameObject.activeSelf, "the axe did not come back");
             Assert.True(hero.HandleWeapon.CurrentWeaponCommon.GetComponent<WeaponAxe>().AxeHeadOn);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+
+        [Fact]
+        public void BowHeldAndReleasedShootsAnArrowThatHitsTheScarecrow()
+        {
+            using var run = Equip("Bow");
+            // A tap shorter than the least charge shoots nothing.
+            run.Input("J", "wait 30");
+            Assert.Empty(Object.FindObjectsOfType<Arrow>());
+            // Held to full charge, the arrow leaves at full speed and deals full damage.
+            run.Input("hold J 40", "wait 2");
+            Assert.Single(Object.FindObjectsOfType<Arrow>());
+            run.Input("wait 60");
+            Assert.Contains("[screen] Text: 11.<size=70%>0", run.Log);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
     }
