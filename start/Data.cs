@@ -94,6 +94,11 @@ namespace Start
             Engine.RegisterResource("StaticDataSkill/" + skill.name, skill);
             var logic = (RuntimeLogicSkill)ScriptableObject.CreateInstance(s_SkillLogic[key]);
             logic.name = "RuntimeLogicSkill_" + key;
+            if (logic is RlSkill_Can can)
+            {
+                // Can1–4 use the can slots 0–3.
+                can.Index = id - StaticDataPkSkill.Can1;
+            }
             if (logic is RlSkill_Execute execute)
             {
                 execute.GunSightPrefab = Prefabs.GunSight;

@@ -13,7 +13,30 @@ namespace Start
         {
             Weapon(StaticDataPkWeapon.Axe, "Axe", -4, Prefabs.WeaponAxe);
             Weapon(StaticDataPkWeapon.Bow, "Bow", -3, Prefabs.WeaponBow);
+            RegisterCans();
         }
+
+        /// <summary>
+        /// A can (a perk of the Can type, kept in the hero's can slots, used by keys 1–4): its logic
+        /// checks nothing and heals the hero.
+        /// </summary>
+        static void RegisterCans()
+        {
+            var can = Perk(StaticDataPkPerk.Can_Tszh0, "Can_Tszh0", PerkType.Can);
+            can.Icon = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
+            var logic = Prefabs.ProgressPrefab("RuntimeLogicPerk_Can_Tszh0");
+            var use = logic.AddComponent<RlEventCan>();
+            use.Check = new UnityEngine.Events.UnityEvent();
+            use.Next = new UnityEngine.Events.UnityEvent();
+            var heal = logic.AddComponent<RlRestoreHlbHp>();
+            heal.RestorationAmount = 300;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(use.Next, heal.Execute);
+            can.RuntimeLogic = logic;
+            Can = can;
+        }
+
+        /// <summary>The can that heals.</summary>
+        public static StaticDataPerk Can;
 
         static StaticDataWeapon Weapon(int id, string key, int order, GameObject prefab)
         {

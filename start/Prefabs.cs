@@ -119,6 +119,7 @@ namespace Start
             cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
             cm.MainCam.orthographic = true;
             FitCameraForFight(cm);
+            FitCameraForCans(cm);
             cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);

@@ -5,6 +5,16 @@ namespace Start
 {
     public static partial class Prefabs
     {
+        /// <summary>The camera's flash and lens bend when the hero eats a can.</summary>
+        static void FitCameraForCans(CameraManager cm)
+        {
+            var profile = cm.GetComponentInChildren<UnityEngine.Rendering.Volume>(true).sharedProfile;
+            profile.Add<UnityEngine.Rendering.Universal.Bloom>();
+            profile.Add<UnityEngine.Rendering.Universal.LensDistortion>();
+            cm.gameObject.AddComponent<CameraEffect_LensDistortion>();
+            cm.gameObject.AddComponent<CameraEffect_Bloom>();
+        }
+
         static GameObject s_WeaponAxe;
 
         /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>

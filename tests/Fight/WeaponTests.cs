@@ -55,5 +55,38 @@ namespace Game.Tests.Fight
             Assert.Contains("[screen] Text: 11.<size=70%>0", run.Log);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
+
+        /// <summary>
+        /// A can bought into the second slot: its icon shows on the HUD; key 2 (the second slot's)
+        /// uses it in a fight — the hero heals, the slot empties; key 1 on the empty first slot does nothing.
+        /// In the lobby a can is refused.
+        /// </summary>
+        [Fact]
+        public void KeyTwoUsesTheCanInTheSecondSlotInAFight()
+        {
+            using var run = new GameRun().ToLobby();
+            var slots = InventorySystem.Instance.CanSlots;
+            PerkSystem.Instance.AcquirePerk(Start.Data.Can);
+            PerkSystem.Instance.AcquirePerk(Start.Data.Can);
+            slots.RemoveAt(0);
+            var icon = Object.FindObjectsOfType<CanWidget>().Single().SlotContainer.GetChild(1).GetComponentsInChildren<UnityEngine.UI.Image>()
+                .Single(i => i.name == "Icon");
+            Assert.True(icon.gameObject.activeSelf, "no can icon");
+
+            run.Input("2", "wait 10");
+            Assert.False(slots.IsEmpty(1), "a can was used in the lobby");
+
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            hero.SetCurrentHp(100);
+            run.Input("1", "wait 10");
+            Assert.Equal(100, hero.AcHp.CurrentHp);
+            Assert.False(slots.IsEmpty(1));
+            run.Input("2", "wait 10");
+            Assert.True(slots.IsEmpty(1), "the can was not used");
+            Assert.Equal(400, hero.AcHp.CurrentHp);
+            Assert.False(icon.gameObject.activeSelf, "the used can's icon stays");
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
     }
 }
