@@ -43,7 +43,7 @@ namespace Start
         /// <summary>
         /// The starting weapon and persona, registered with the data stores and given to
         /// InventorySystem (its fallbacks for a new save), with two persona slots; the costume's
-        /// level-0 perk grants nothing.
+        /// level-0 perk gives the hero its ult.
         /// </summary>
         public static void FillInventory(InventorySystem inventory)
         {
@@ -53,7 +53,7 @@ namespace Start
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
 
             var costumePerk = Perk(10000, "Costume_Default", PerkType.Costume);
-            costumePerk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            costumePerk.RuntimeLogic = UltPerkLogic();
             var costume = Asset<StaticDataCostume>("StaticDataCostume", "Default");
             costume.CostumeKey = "Default";
             costume.TitleKey = "costume_Default";

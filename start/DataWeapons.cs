@@ -35,6 +35,30 @@ namespace Start
             Can = can;
         }
 
+        /// <summary>
+        /// The persona's ult (UltJ): the hero crouches through the ult moment, then leaps and bursts
+        /// (the hero's explosion); the perk that sets it in the ult slot.
+        /// </summary>
+        static GameObject UltPerkLogic()
+        {
+            var ult = WeaponSkill(StaticDataPkSkill.UltJ, "UltJ", typeof(RlSkill_Ult));
+            ult.CostGp = true;
+            var logic = Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_UltJ");
+            logic.SpellCreateLogicOnActive = Prefabs.UltBurst();
+            var go = Prefabs.ProgressPrefab("RuntimeLogicPerk_UltJ");
+            var events = go.AddComponent<RlEventAcquireThisPerk>();
+            events.OnAcquire = new UnityEngine.Events.UnityEvent();
+            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            var set = go.AddComponent<RlSetUlt>();
+            set.SkillToBeSet = ult;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.OnAcquire, set.Execute);
+            // Taken off, the slot goes back to the Null skill.
+            var unset = go.AddComponent<RlSetUlt>();
+            unset.SkillToBeSet = Skill(StaticDataPkSkill.Null, "Null");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.OnRemove, unset.Execute);
+            return go;
+        }
+
         /// <summary>The can that heals.</summary>
         public static StaticDataPerk Can;
 

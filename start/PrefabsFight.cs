@@ -34,6 +34,7 @@ namespace Start
             Resources.Load<RlSkill_Execute>("RuntimeLogicSkill/RuntimeLogicSkill_Execute").UnlockCreateLogic = explosion;
             // The presentation's animator follows a time scale (the execute moment slows it).
             ((Animator)GetField(hero.GetComponent<HuangLaoBingPresentation>(), "Animator")).gameObject.AddComponent<ALRARO.WbtAnimator>();
+            FitHeroForUlt(hero);
         }
 
         /// <summary>

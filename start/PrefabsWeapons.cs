@@ -15,6 +15,24 @@ namespace Start
             cm.gameObject.AddComponent<CameraEffect_Bloom>();
         }
 
+        /// <summary>The hero's animation events (the ult's crouch sound) on its presentation's animator.</summary>
+        static void FitHeroForUlt(GameObject hero)
+        {
+            ((Animator)GetField(hero.GetComponent<HuangLaoBingPresentation>(), "Animator")).gameObject.AddComponent<HlbAnimationEvent>();
+        }
+
+        /// <summary>The ult's burst as the hero leaps: a larger, harder explosion of the hero's.</summary>
+        public static CreateLogic UltBurst()
+        {
+            var create = ScriptableObject.CreateInstance<CreateLogic>();
+            var prefab = BuildHuangExplosion();
+            var explosion = prefab.GetComponent<Explosion>();
+            explosion.DefaultRadius = 5;
+            explosion.DefaultDamage = 2000;
+            create.CreateList[0].SpellPrefab = prefab;
+            return create;
+        }
+
         static GameObject s_WeaponAxe;
 
         /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>

@@ -88,5 +88,26 @@ namespace Game.Tests.Fight
             Assert.False(icon.gameObject.activeSelf, "the used can's icon stays");
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
+
+        /// <summary>
+        /// The persona's ult: without a full gauge U does nothing; with it the hero crouches through
+        /// the ult moment, then leaps with a burst that hits the scarecrow; the gauge empties.
+        /// </summary>
+        [Fact]
+        public void UltWithAFullGaugeBurstsAndHitsTheScarecrow()
+        {
+            using var run = new GameRun().ToLobby();
+            SkillHitTests.AimAtScarecrow(run);
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            Assert.IsType<RlSkill_Ult>(hero.HandleSkill.GetSkill(HlbHandleSkill.SkillSlot.Ult));
+            run.Input("U", "wait 60");
+            Assert.DoesNotContain("[screen] Text: 20.<size=70%>0", run.Log);
+
+            hero.AddGp(hero.MaxGp);
+            run.Input("U", "wait 200");
+            Assert.Contains("[screen] Text: 20.<size=70%>0", run.Log);
+            Assert.Equal(0, hero.CurrentGp);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
     }
 }
