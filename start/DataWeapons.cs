@@ -13,6 +13,7 @@ namespace Start
         {
             Weapon(StaticDataPkWeapon.Axe, "Axe", -4, Prefabs.WeaponAxe);
             Weapon(StaticDataPkWeapon.Bow, "Bow", -3, Prefabs.WeaponBow);
+            Weapon(StaticDataPkWeapon.Cannon, "Cannon", -2, Prefabs.WeaponCannon);
             RegisterCans();
         }
 

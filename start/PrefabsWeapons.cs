@@ -33,6 +33,11 @@ namespace Start
             return create;
         }
 
+        static GameObject s_WeaponCannon;
+
+        /// <summary>The cannon: it charges, fires a shell that bursts where it ends, and kicks the hero back.</summary>
+        public static GameObject WeaponCannon => s_WeaponCannon ? s_WeaponCannon : s_WeaponCannon = BuildWeaponCannon();
+
         static GameObject s_WeaponAxe;
 
         /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>
@@ -144,6 +149,68 @@ namespace Start
             Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
             Build.AddFilled<ActorComponentCreatable>(go);
             Build.AddFilled<Arrow>(go);
+            return go;
+        }
+
+        static GameObject BuildWeaponCannon()
+        {
+            var (go, cannon, common) = WeaponBase<WeaponCannon>("WeaponCannon");
+            cannon.SpawnSocket.localPosition = new Vector3(1, 0, 0);
+            var presentation = Build.Fill(Build.Child<WeaponCannonPresentation>("Presentation", go.transform));
+            presentation.Setter = Build.Go("Setter", presentation.transform).AddComponent<AlraroRenderDataSetter>();
+            WeaponBuff<RlWeaponCannonReloading>(common, "CannonShellReloading");
+            var shell = BuildBulletShell();
+            var flame = BlankSpell("CannonFlame");
+            common.BaseSkill = CannonSkill(StaticDataPkSkill.CannonShootShellNormal, "CannonShootShellNormal", shell, flame, 1);
+            // The special shot: two shells' worth, one harder shell.
+            common.SpecialSkill = CannonSkill(StaticDataPkSkill.CannonShootShellAdv, "CannonShootShellAdv", shell, flame, 2);
+            return go;
+        }
+
+        static StaticDataSkill CannonSkill(int id, string key, GameObject shell, GameObject flame, int cost)
+        {
+            var skill = Data.WeaponSkill(id, key, typeof(RlSkill_CannoShoot), ("DefaultCreateLogic", shell, 15), ("FlameCreateLogic", flame, 0));
+            var logic = Resources.Load<RlSkill_CannoShoot>("RuntimeLogicSkill/RuntimeLogicSkill_" + key);
+            logic.CostShellCount = cost;
+            logic.KeyForBuff = cost == 1 ? "Normal" : "Adv";
+            logic.EventChannelSO = ScriptableObject.CreateInstance<EventChannelSO>();
+            logic.EventChannelSO.name = "OnHlbSkillCannon" + logic.KeyForBuff;
+            logic.EventChannelSO.Init();
+            return skill;
+        }
+
+        /// <summary>A spell that only shows (the cannon's empty-click puff): it goes at once.</summary>
+        static GameObject BlankSpell(string name)
+        {
+            var go = Prefab(name);
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            return go;
+        }
+
+        /// <summary>The cannon's shell: a bullet that bursts (the hero's explosion) where it breaks.</summary>
+        static GameObject BuildBulletShell()
+        {
+            var go = Prefab("BulletShell");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.size = new Vector2(0.5f, 0.5f);
+            box.gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var bullet = Build.AddFilled<Bullet>(go);
+            bullet.HitDamage = 500;
+            bullet.BreakOnHit = true;
+            bullet.StartSfx = new AK.Wwise.Event();
+            bullet.EndSfx = new AK.Wwise.Event();
+            var explosion = ScriptableObject.CreateInstance<CreateLogic>();
+            explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
+            Build.AddFilled<BulletShell>(go).ExplosionCreateLogic = explosion;
             return go;
         }
     }

@@ -109,5 +109,25 @@ namespace Game.Tests.Fight
             Assert.Equal(0, hero.CurrentGp);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
+
+        /// <summary>
+        /// The cannon: J charges, then fires a shell that hits the scarecrow (500) and bursts (100);
+        /// the spent shell reloads.
+        /// </summary>
+        [Fact]
+        public void CannonShellHitsTheScarecrowAndBursts()
+        {
+            using var run = Equip("Cannon");
+            BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.CannonShellReloading, out RlWeaponCannonReloading shells);
+            Assert.Equal(2, shells.CurrentShellCount);
+            run.Input("J", "wait 40");
+            Assert.Equal(1, shells.CurrentShellCount);
+            run.Input("wait 20");
+            Assert.Contains("[screen] Text: 5.<size=70%>0", run.Log);
+            Assert.Contains("[screen] Text: 1.<size=70%>0", run.Log);
+            run.Input("wait 120");
+            Assert.Equal(2, shells.CurrentShellCount);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
     }
 }
