@@ -14,6 +14,7 @@ namespace Start
             Weapon(StaticDataPkWeapon.Axe, "Axe", -4, Prefabs.WeaponAxe);
             Weapon(StaticDataPkWeapon.Bow, "Bow", -3, Prefabs.WeaponBow);
             Weapon(StaticDataPkWeapon.Cannon, "Cannon", -2, Prefabs.WeaponCannon);
+            Weapon(StaticDataPkWeapon.Qin, "Qin", -1, Prefabs.WeaponQin);
             RegisterCans();
         }
 

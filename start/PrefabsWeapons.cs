@@ -38,6 +38,11 @@ namespace Start
         /// <summary>The cannon: it charges, fires a shell that bursts where it ends, and kicks the hero back.</summary>
         public static GameObject WeaponCannon => s_WeaponCannon ? s_WeaponCannon : s_WeaponCannon = BuildWeaponCannon();
 
+        static GameObject s_WeaponQin;
+
+        /// <summary>The qin: its play sends out as many notes as its qi; its ghost flies at enemies and bursts.</summary>
+        public static GameObject WeaponQin => s_WeaponQin ? s_WeaponQin : s_WeaponQin = BuildWeaponQin();
+
         static GameObject s_WeaponAxe;
 
         /// <summary>The axe: slash (its head hits what it reaches) and throw (the head flies and comes back).</summary>
@@ -211,6 +216,70 @@ namespace Start
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
             Build.AddFilled<BulletShell>(go).ExplosionCreateLogic = explosion;
+            return go;
+        }
+
+        static GameObject BuildWeaponQin()
+        {
+            var (go, qin, common) = WeaponBase<WeaponQin>("WeaponQin");
+            qin.SpawnSocket.localPosition = new Vector3(1, 0, 0);
+            Build.Fill(Build.Child<WeaponQinPresentation>("Presentation", go.transform));
+            WeaponBuff<RlWeaponQinReloading>(common, "WeaponQinReloading");
+            common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.QinPlay, "QinPlay", typeof(RlSkill_QinPlay),
+                ("CreateLogic_Active", BuildBulletMusicNote(), 10));
+            common.SpecialSkill = Data.WeaponSkill(StaticDataPkSkill.QinGhost, "QinGhost", typeof(RlSkill_QinGhost),
+                ("CreateLogic_Active", BuildHuangQinGhost(), 8));
+            return go;
+        }
+
+        /// <summary>The qin's note: a small bullet that hurts the enemy it meets.</summary>
+        static GameObject BuildBulletMusicNote()
+        {
+            var go = Prefab("BulletMusicNote");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.size = new Vector2(0.5f, 0.5f);
+            box.gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var bullet = Build.AddFilled<Bullet>(go);
+            bullet.HitDamage = 120;
+            bullet.BreakOnHit = true;
+            bullet.StartSfx = new AK.Wwise.Event();
+            bullet.EndSfx = new AK.Wwise.Event();
+            Build.AddFilled<BulletMusicNote>(go);
+            return go;
+        }
+
+        /// <summary>The qin's ghost: it seeks the enemies ahead, bursts on each hit and shrinks till it goes.</summary>
+        static GameObject BuildHuangQinGhost()
+        {
+            var go = Prefab("HuangQinGhost");
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var ghost = go.AddComponent<HuangQinGhost>();
+            // The box that eats notes (it grows the ghost) and the burst's box (abstract in the
+            // inspector's type: boxes here).
+            ghost.EatBox = Build.Child<BoxCollider2D>("EatBox", go.transform);
+            var burst = Build.Child<BoxCollider2D>("ExplosionBox", go.transform);
+            burst.size = new Vector2(3, 3);
+            ghost.ExplosionBox = burst;
+            Build.Fill(ghost);
+            ghost.TrackLogicExecutor = Build.Child<LineRenderer>("Track", go.transform).gameObject.AddComponent<TrackLogic>();
+            ghost.TrackLogicExecutor.gameObject.AddComponent<AlraroRenderDataSetter>();
+            Build.Fill(ghost.TrackLogicExecutor);
+            ghost.SplitCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();
+            ghost.SplitCreateLogic.CreateList[0].SpellPrefab = go;
             return go;
         }
     }

@@ -129,5 +129,24 @@ namespace Game.Tests.Fight
             Assert.Equal(2, shells.CurrentShellCount);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
+
+        /// <summary>
+        /// The qin: J plays out all its qi as notes that hit the scarecrow (120 each); K sends the
+        /// ghost, which flies at the scarecrow and bursts (400).
+        /// </summary>
+        [Fact]
+        public void QinNotesAndGhostHitTheScarecrow()
+        {
+            using var run = Equip("Qin");
+            BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQinReloading, out RlWeaponQinReloading qi);
+            Assert.True(qi.CurrentQi >= 1, "no qi to play");
+            run.Input("J", "wait 10");
+            Assert.True(qi.CurrentQi < 1, "the qi was not played out");
+            run.Input("wait 80");
+            Assert.Contains("[screen] Text: 1.<size=70%>2", run.Log);
+            run.Input("K", "wait 120");
+            Assert.Contains("[screen] Text: 4.<size=70%>0", run.Log);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
     }
 }
