@@ -89,6 +89,11 @@ namespace Start
         {
             var (go, axe, common) = WeaponBase<WeaponAxe>("WeaponAxe");
             WeaponBuff<RlWeaponAxeReloading>(common, "WeaponAxeReloading");
+            // The HUD's qi bar, as wide as the qi's most.
+            var ui = Prefab("UiAxe");
+            ui.AddComponent<RectTransform>();
+            ui.AddComponent<UiAxe>().Slider = Build.Child<RectTransform>("QiBar", ui.transform).gameObject.AddComponent<UnityEngine.UI.Slider>();
+            common.UiPrefab = ui;
             axe.SpawnSocket.localPosition = new Vector3(1, 0, 0);
             // The slash's reach: a hit box in front of the hero.
             var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
@@ -164,6 +169,12 @@ namespace Start
             var presentation = Build.Fill(Build.Child<WeaponCannonPresentation>("Presentation", go.transform));
             presentation.Setter = Build.Go("Setter", presentation.transform).AddComponent<AlraroRenderDataSetter>();
             WeaponBuff<RlWeaponCannonReloading>(common, "CannonShellReloading");
+            // The HUD's shells: one cool-down item (its cover fills as it reloads) per shell.
+            var ui = Prefab("UiCannon");
+            ui.AddComponent<RectTransform>();
+            var item = Build.Fill(Build.Child<UiCdItem>("Shell", ui.transform, false));
+            ui.AddComponent<UiCannon>().ItemTemplate = item;
+            common.UiPrefab = ui;
             var shell = BuildBulletShell();
             var flame = BlankSpell("CannonFlame");
             common.BaseSkill = CannonSkill(StaticDataPkSkill.CannonShootShellNormal, "CannonShootShellNormal", shell, flame, 1);
@@ -225,6 +236,11 @@ namespace Start
             qin.SpawnSocket.localPosition = new Vector3(1, 0, 0);
             Build.Fill(Build.Child<WeaponQinPresentation>("Presentation", go.transform));
             WeaponBuff<RlWeaponQinReloading>(common, "WeaponQinReloading");
+            // The HUD's qi count.
+            var ui = Prefab("UiQin");
+            ui.AddComponent<RectTransform>();
+            ui.AddComponent<UiQin>().Text = Build.Text("QinQi", ui.transform);
+            common.UiPrefab = ui;
             common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.QinPlay, "QinPlay", typeof(RlSkill_QinPlay),
                 ("CreateLogic_Active", BuildBulletMusicNote(), 10));
             common.SpecialSkill = Data.WeaponSkill(StaticDataPkSkill.QinGhost, "QinGhost", typeof(RlSkill_QinGhost),

@@ -30,6 +30,9 @@ namespace Game.Tests.Fight
             run.Input("J", "wait 60");
             Assert.Contains("[screen] Text: 11.<size=70%>0", run.Log);
             Assert.True(qi.CurrentQi >= qi.AddPerHit, "no qi for the hit: " + qi.CurrentQi);
+            // The HUD's qi bar follows.
+            var bar = Object.FindObjectsOfType<UiAxe>().Single().Slider;
+            Assert.Equal(qi.CurrentQi / qi.MaxQi, bar.value, 2);
 
             run.Input("K", "wait 60");
             var axe = Object.FindObjectsOfType<HuangAxe>().Single();
@@ -122,6 +125,10 @@ namespace Game.Tests.Fight
             Assert.Equal(2, shells.CurrentShellCount);
             run.Input("J", "wait 40");
             Assert.Equal(1, shells.CurrentShellCount);
+            // The HUD shows a shell ready and one reloading.
+            var items = Object.FindObjectsOfType<UiCdItem>();
+            Assert.Equal(2, items.Length);
+            Assert.Equal(1, items.Count(i => i.Cover.fillAmount == 1f));
             run.Input("wait 20");
             Assert.Contains("[screen] Text: 5.<size=70%>0", run.Log);
             Assert.Contains("[screen] Text: 1.<size=70%>0", run.Log);
@@ -140,6 +147,7 @@ namespace Game.Tests.Fight
             using var run = Equip("Qin");
             BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQinReloading, out RlWeaponQinReloading qi);
             Assert.True(qi.CurrentQi >= 1, "no qi to play");
+            Assert.Contains(run.Log, l => l.StartsWith("[screen] QinQi: ") && l.EndsWith("/20"));
             run.Input("J", "wait 10");
             Assert.True(qi.CurrentQi < 1, "the qi was not played out");
             run.Input("wait 80");
