@@ -135,13 +135,21 @@ namespace Start
             presentation.BowString = Build.Child<LineRenderer>("BowString", presentation.transform).gameObject.AddComponent<BowString>();
             Build.Fill(presentation.BowString);
             presentation.HighLightSetter = Build.Go("HighLight", presentation.transform).AddComponent<AlraroRenderDataSetter>();
+            var arrow = BuildArrow();
             common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.BowShoot, "BowShoot", typeof(RlSkill_BowShoot),
-                ("DefaultCreateLogic", BuildArrow(), 24));
+                ("DefaultCreateLogic", arrow, 24), ("AdvancedCreateLogic", arrow, 24));
             var shoot = Resources.Load<RlSkill_BowShoot>("RuntimeLogicSkill/RuntimeLogicSkill_BowShoot");
             shoot.FakeArrowPrefab = Build.Go("FakeArrow", go.transform, false);
-            // The empowering buff (the bow's debris) that turns the next shot into a volley.
+            // The volley spreads its arrows.
+            shoot.AdvancedCreateLogic.CreateList[0].ScatterAngle = 20;
+            shoot.AdvancedCreateLogic.CreateList[0].ScatterType = CreateLogic.ScatterTypeEnum.Divided;
+            // The empowering buff (the bow's debris) that turns the next shot into a volley; the bow's
+            // special skill gives it.
             shoot.Buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_BowDebris");
-            common.SpecialSkill = Data.Skill(StaticDataPkSkill.Null, "Null");
+            shoot.Buff.RuntimeLogic = Prefab("RlBowDebris");
+            shoot.Buff.SfxOnAdd = new AK.Wwise.Event();
+            common.SpecialSkill = Data.WeaponSkill(StaticDataPkSkill.BowBuff, "BowBuff", typeof(RlSkill_Special));
+            Resources.Load<RlSkill_Special>("RuntimeLogicSkill/RuntimeLogicSkill_BowBuff").ActiveBuff = shoot.Buff;
             return go;
         }
 

@@ -56,6 +56,13 @@ namespace Game.Tests.Fight
             Assert.Single(Object.FindObjectsOfType<Arrow>());
             run.Input("wait 60");
             Assert.Contains("[screen] Text: 11.<size=70%>0", run.Log);
+
+            // K readies the bow's volley: the next shot looses five arrows at once.
+            run.Input("K", "wait 45");
+            Assert.True(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.BowDebris), "no volley readied");
+            run.Input("hold J 40", "wait 2");
+            Assert.Equal(5, Object.FindObjectsOfType<Arrow>().Length);
+            Assert.False(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.BowDebris), "the volley was not spent");
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
 
