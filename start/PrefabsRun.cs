@@ -44,7 +44,8 @@ namespace Start
             var friends = systems.GetComponent<FriendManager>();
             friends.FriendGatePrefab = RunFriend("FriendGate", GatePanelPrefab);
             friends.FriendMapPrefab = RunFriend("FriendMap", MapPanelPrefab);
-            friends.FriendPortalPrefab = RunFriend("FriendPortal", null);
+            friends.FriendPortalPrefab = PortalFriend();
+            MarkGameClearRuns(systems.GetComponent<RunManager>());
             // The node vendors whose far camp a combat stage shows while the fight lasts.
             var camp = Prefab("FriendCampFar");
             camp.AddComponent<UnityEngine.Animations.ParentConstraint>();

@@ -6,79 +6,35 @@ using Xunit;
 namespace Game.Tests.Progress
 {
     /// <summary>
-    /// Account progress. A run's end is not reachable from the lobby yet: the run's counting starts as
-    /// the lobby stage's teardown starts it, kills arrive as the enemies' die path raises them, and the
-    /// experience and levels are applied the way the end-of-run score animation applies them.
+    /// Account progress: the lobby stage's teardown starts the run's counting (a kill in the lobby is not
+    /// counted); at the run's end the progress panel turns the kills and clears into experience and
+    /// levels, which open what the tiers grant and are saved by the restart.
     /// </summary>
     public class ProgressTests
     {
-        // ProgressScoreController.ScoreAnimation: each count's score (rounded up) becomes
-        // experience, and each filled tier raises the level.
-        static void ApplyRunScore(ProgressSystem progress)
-        {
-            int score = progress.Counters().Sum(c => Mathf.CeilToInt(c.Count * c.Score));
-            var tier = progress.GetCurrentProgressEntry();
-            // As there, one pass runs even for a zero score, so a requirement already met levels up.
-            do
-            {
-                if (!tier)
-                {
-                    break;
-                }
-                if (score > 0)
-                {
-                    progress.Experience++;
-                    score--;
-                }
-                while (tier && progress.Experience >= tier.ExperienceDelta)
-                {
-                    progress.Experience -= tier.ExperienceDelta;
-                    progress.Level++;
-                    tier = progress.GetCurrentProgressEntry();
-                }
-            } while (score > 0);
-        }
-
         [Fact]
-        public void ARunsKillsTurnIntoExperienceAndLevelsThatOpenTheStallAndAreSaved()
+        public void ARunsKillsAndClearTurnIntoExperienceAndLevelsThatOpenTheStallAndAreSaved()
         {
             using var run = new GameRun().ToLobby();
             var progress = ProgressSystem.Instance;
-            var scarecrow = Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.EnemyData.EnemyKey == "Scarecrow");
-            Assert.True(progress.IsLocked("MarketStall"));
-
-            scarecrow.TriggerEnemyDie();
+            Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.EnemyData.EnemyKey == "Scarecrow").TriggerEnemyDie();
             Assert.Equal(0, progress.Counters().Sum(c => c.Count));
-
-            progress.StartCounting();
-            for (int i = 0; i < 12; i++)
-            {
-                scarecrow.TriggerEnemyDie();
-            }
-            progress.StopCounting();
-            scarecrow.TriggerEnemyDie();
-            Assert.Equal(12, progress.Counters().First().Count);
-
-            // 12 experience: tier 1 (10) is filled, 2 carry over into tier 2 (20).
-            ApplyRunScore(progress);
-            Assert.Equal(1, progress.Level);
-            Assert.Equal(2, progress.Experience);
             Assert.True(progress.IsLocked("MarketStall"));
 
-            HySaveSystem.Instance.SaveCurrentData();
-            run.Relaunch().ToLobby();
-            progress = ProgressSystem.Instance;
-            Assert.Equal(1, progress.Level);
-            Assert.Equal(2, progress.Experience);
-            // The progress vendor shows one tier earned of three; the last one is locked.
-            run.Input("hold D 125", "wait 60", "hover Icon", "wait 3");
-            Assert.Contains("[screen] ProgressAchievement: Achievements: 1/3", run.Log);
-            Assert.Contains("[screen] TooltipState: Locked", run.Log);
-
-            progress.Experience = 30;
-            ApplyRunScore(progress);
+            // 26 of tier 1's 10: the run's 4 (two kills, one clear at 2) fill tier 1 and then tier 2 (20).
+            progress.Experience = 26;
+            Game.Tests.EndOfRun.EndOfRunTests.ClearTheLastLevelAndTakeThePortal(run);
+            run.Input("wait 180", "Space", "wait 400");
+            Assert.Equal(new[] { 2, 0, 0, 1, 0 }, progress.Counters().Select(c => c.Count));
+            Assert.Equal((2, 0), (progress.Level, progress.Experience));
             Assert.False(progress.IsLocked("MarketStall"));
             Assert.False(progress.IsLocked("NotATierReward"));
+
+            // Space restarts (the save is written); the lobby's progress vendor shows two tiers of three.
+            run.Input("Space", "wait 120", "Space", "wait 300");
+            Assert.Equal((2, 0), (ProgressSystem.Instance.Level, ProgressSystem.Instance.Experience));
+            run.Input("hold D 125", "wait 60", "hover Icon", "wait 3");
+            Assert.Contains("[screen] ProgressAchievement: Achievements: 2/3", run.Log);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
