@@ -19,7 +19,7 @@ namespace Game.Tests.EndOfRun
         /// The debug start into the run's last level: its enemies stomped, the hero walks to the portal
         /// friend, clicks its button and walks onto the platform on his side.
         /// </summary>
-        public static void ClearTheLastLevelAndTakeThePortal(GameRun run)
+        internal static void ClearTheLastLevelAndTakeThePortal(GameRun run)
         {
             Start.Data.DebugCombat.DebugStart();
             run.Input("wait 400");

@@ -41,15 +41,48 @@ namespace Game.Tests.Hud
             Assert.Equal((2, 3), (jiong.CurrentHate, events.CurrentEvents.Count));
             Assert.Equal(3, events.CurrentEvents.Select(e => e.StaticData.Id).Distinct().Count());
 
-            // The next stage runs them (their logic comes to life); its end uses up their one stage.
-            events.RunEvents();
-            run.Input("wait 2");
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        /// <summary>
+        /// The bandit's hit (500) moves the meter by its damage × 0.005; over 100 it prepares an event,
+        /// which the run's first stage runs and shows, and the travel to the next node ends.
+        /// </summary>
+        [Fact]
+        public void AHurtOverflowsTheMeterAndTheRunsNextStageRunsTheEvent()
+        {
+            using var run = new GameRun().ToLobby();
+            var jiong = JiongSystem.Instance;
+            var events = CombatEventSystem.Instance;
+            var hero = ALRARO.VeldaRia.BattleLogic.Instance.HuangLaoBing;
+            jiong.ChangeJiongManually(98);
+            hero.transform.position = new Vector3(-4, 0.5f, 0);
+            var (bandit, _) = Game.Tests.Fight.EnemyBrainTests.PutBandit(-10);
+            for (int i = 0; i < 600 && hero.AcHp.CurrentHp == 1000; i++)
+            {
+                run.Input("wait 1");
+            }
+            Object.Destroy(bandit.gameObject);
+            Assert.Equal((0.5f, 1, 1), (jiong.CurrentJiongPoint, jiong.CurrentHate, events.CurrentEvents.Count));
+            int id = events.CurrentEvents[0].StaticData.Id;
+            Assert.False(events.IsExist(id));
+
+            run.Input("wait 120", "hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            Assert.True(ALRARO.VeldaRia.BattleLogic.Instance.IsCombatStateFighting());
             Assert.True(events.IsExist(id));
-            Assert.Equal(3, Object.FindObjectsOfType<RlEventCombatEvent>().Length);
-            events.EndEvents();
-            run.Input("wait 2");
+            Assert.Single(Object.FindObjectsOfType<RlEventCombatEvent>());
+            Assert.Contains(run.Log, l => l.StartsWith("[screen] Text: event_"));
+
+            // The stage cleared, the map friend's next node ends the event's one stage.
+            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
+            {
+                hero.transform.position = enemy.transform.position + Vector3.up * 2.5f;
+                run.Input("wait 60");
+            }
+            run.Input("wait 600");
+            float x = hero.transform.position.x;
+            run.Input(x > 0 ? "hold A " + (int)(x * 12) : "hold D " + (int)(-x * 12), "wait 60", "click MapNode", "wait 400");
             Assert.Empty(events.CurrentEvents);
-            Assert.Empty(Object.FindObjectsOfType<RlEventCombatEvent>());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
