@@ -76,7 +76,7 @@ namespace Start
             theme.name = "HyTheme_" + key;
             theme.Key = key;
             theme.NameKey = "theme_" + key;
-            theme.BgmEvent = new AK.Wwise.Event();
+            theme.BgmEvent = new AK.Wwise.Event { Name = "Play_BGM_Combat_Gobi" };
             theme.NormalCombatStagePrefabs = new[] { Prefabs.CombatStage };
 
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();

@@ -125,6 +125,7 @@ namespace Start
             Build.Fill(cm.MixingTree);
             cm.Intermission = BuildIntermission(go.transform);
             Build.Fill(cm);
+            FitCameraTree(cm);
             return go;
         }
 

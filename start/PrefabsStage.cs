@@ -25,6 +25,7 @@ namespace Start
             var config = go.AddComponent<StageConfig>();
             config.StageBoundSize = new Vector2(40, 20);
             config.CameraBoundSize = new Vector2(40, 20);
+            FitCombatStageLook(config);
 
             var terrain = Build.Child<HyTerrain>("Terrain", go.transform);
             terrain.gameObject.layer = HyLayer.Layer_NormalPlatform;

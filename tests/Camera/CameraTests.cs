@@ -1,0 +1,44 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using Cinemachine;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Camera
+{
+    /// <summary>
+    /// The camera rig in a stage (its size, bound and ink) and its effects: shake, punch and the
+    /// effects VfxManager spawns by pointer.
+    /// </summary>
+    public class CameraTests
+    {
+        static GameRun ToStage() =>
+            new GameRun().ToLobby().Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+
+        [Fact]
+        public void InAStageTheCameraFollowsTheHeroInsideTheStagesBoundAtItsSize()
+        {
+            using var run = new GameRun().ToLobby();
+            var cam = CameraManager.Instance.MainCam;
+            // The lobby's size; the view's bottom stays on the ground's line (the bound starts at 0).
+            Assert.Equal(6.5f, cam.orthographicSize);
+            Assert.Equal(6.5f, cam.transform.position.y, 2);
+
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            var hero = BattleLogic.Instance.HuangLaoBing.transform;
+            Assert.Equal(8f, cam.orthographicSize);
+            Assert.Equal(hero.position.x, cam.transform.position.x, 1);
+            Assert.Equal(8f, cam.transform.position.y, 2);
+
+            // Walking to the right, the view stops at the bound's edge (40 wide, half a 16:9 view in).
+            run.Input("hold D 200");
+            Assert.True(hero.position.x > 6, hero.position.x.ToString());
+            Assert.Equal(20 - 8 * 16f / 9, cam.transform.position.x, 1);
+            // The stage's ink has reached its plain objects meanwhile.
+            var ink = AlraroInkGlobal.Instance.GetCurrentAmbientColor(AmbientColorType.Default);
+            Assert.Equal((0.8f, 0.7f, 0.6f), ((float)System.Math.Round(ink.r, 2), (float)System.Math.Round(ink.g, 2), (float)System.Math.Round(ink.b, 2)));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
