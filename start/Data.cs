@@ -49,6 +49,7 @@ namespace Start
             });
             RegisterPerks();
             RegisterPicks();
+            RegisterFoods();
             RegisterProgress();
         }
 

@@ -89,6 +89,7 @@ namespace Start
             }
 
             FillVfx(go.GetComponent<VfxManager>());
+            FitDiarrhea(go);
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);

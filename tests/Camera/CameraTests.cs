@@ -40,5 +40,36 @@ namespace Game.Tests.Camera
             Assert.Equal((0.8f, 0.7f, 0.6f), ((float)System.Math.Round(ink.r, 2), (float)System.Math.Round(ink.g, 2), (float)System.Math.Round(ink.b, 2)));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        [Fact]
+        public void ShakeAndPunchEaseBackAndEffectsSpawnByPointerInPlaceOrFollowing()
+        {
+            using var run = new GameRun().ToLobby();
+            var cm = CameraManager.Instance;
+            // A big shake kicks both playing cameras' noise to 0.6, gone 0.6 s later.
+            var noise = cm.MixingTree.Layer3_Normal.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
+            cm.ShakeBig(Vector2.zero);
+            run.Input("wait 1");
+            Assert.InRange(noise.m_AmplitudeGain, 0.55f, 0.6f);
+            run.Input("wait 40");
+            Assert.Equal(0f, noise.m_AmplitudeGain);
+
+            // The ceremony's heavy punch distorts the lens by -0.2 and eases back in 0.8 s.
+            cm.GetComponentInChildren<UnityEngine.Rendering.Volume>().profile.TryGet(out UnityEngine.Rendering.Universal.LensDistortion lens);
+            cm.PunchFriendUiCeremony(Vector2.zero, false);
+            Assert.Equal(-0.2f, lens.intensity.value, 3);
+            run.Input("wait 60");
+            Assert.Equal(0f, lens.intensity.value);
+
+            // An effect spawned by its pointer where it is asked, and one that follows its target.
+            var hero = BattleLogic.Instance.HuangLaoBing.transform;
+            var still = VfxManager.SpawnEffect(VfxManager.PtrLib.BlackExplosion, new Vector3(3, 2, 0), Quaternion.identity);
+            var follow = VfxManager.SpawnEffect(VfxManager.PtrLib.BornEffect, hero.position + Vector3.up, Quaternion.identity, hero);
+            run.Input("hold D 30");
+            Assert.StartsWith("Vfx_BlackExplosion", still.name);
+            Assert.Equal(new Vector3(3, 2, 0), still.transform.position);
+            Assert.Equal(hero.position + Vector3.up, follow.transform.position);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }
