@@ -50,6 +50,7 @@ namespace Start
             RegisterPerks();
             RegisterPicks();
             RegisterFoods();
+            RegisterCostumeExecute();
             RegisterProgress();
         }
 
