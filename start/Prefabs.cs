@@ -89,6 +89,7 @@ namespace Start
             }
 
             FillVfx(go.GetComponent<VfxManager>());
+            FitDiarrhea(go);
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
@@ -125,6 +126,7 @@ namespace Start
             Build.Fill(cm.MixingTree);
             cm.Intermission = BuildIntermission(go.transform);
             Build.Fill(cm);
+            FitCameraTree(cm);
             return go;
         }
 
