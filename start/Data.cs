@@ -49,6 +49,8 @@ namespace Start
             });
             RegisterPerks();
             RegisterPicks();
+            RegisterFoods();
+            RegisterCostumeExecute();
             RegisterProgress();
         }
 

@@ -89,6 +89,7 @@ namespace Start
             }
 
             FillVfx(go.GetComponent<VfxManager>());
+            FitDiarrhea(go);
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
@@ -119,13 +120,13 @@ namespace Start
             cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
             cm.MainCam.orthographic = true;
             FitCameraForFight(cm);
-            FitCameraForCans(cm);
             cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);
             Build.Fill(cm.MixingTree);
             cm.Intermission = BuildIntermission(go.transform);
             Build.Fill(cm);
+            FitCameraTree(cm);
             return go;
         }
 

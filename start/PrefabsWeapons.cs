@@ -5,16 +5,6 @@ namespace Start
 {
     public static partial class Prefabs
     {
-        /// <summary>The camera's flash and lens bend when the hero eats a can.</summary>
-        static void FitCameraForCans(CameraManager cm)
-        {
-            var profile = cm.GetComponentInChildren<UnityEngine.Rendering.Volume>(true).sharedProfile;
-            profile.Add<UnityEngine.Rendering.Universal.Bloom>();
-            profile.Add<UnityEngine.Rendering.Universal.LensDistortion>();
-            cm.gameObject.AddComponent<CameraEffect_LensDistortion>();
-            cm.gameObject.AddComponent<CameraEffect_Bloom>();
-        }
-
         /// <summary>The hero's animation events (the ult's crouch sound) on its presentation's animator.</summary>
         static void FitHeroForUlt(GameObject hero)
         {
