@@ -94,6 +94,8 @@ namespace Start
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
             FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
             FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
+            FillTree(go.GetComponent<FriendManager>().FriendTreePrefab);
+            FillExchange(go.GetComponent<FriendManager>().FriendExchangePrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;

@@ -156,6 +156,13 @@ namespace Start
         }
 
         static void AddPerkPanelFsm(GameObject go, Action<GameObject> deal, Func<GameObject, StaticDataPerk> currentPerk)
+            => AddCardPanelFsm(go, deal, o => PerkSystem.Instance.AcquirePerk(currentPerk(o)));
+
+        /// <summary>
+        /// A vendor panel's FSM: deals on INITIALIZE, holds the ceremony while a card pays and, when
+        /// the card completes, runs the vendor's own handling and recovers.
+        /// </summary>
+        static void AddCardPanelFsm(GameObject go, Action<GameObject> deal, Action<GameObject> complete)
         {
             var fsm = go.GetComponent<PlayMakerFSM>();
             fsm.AddState("Idle");
@@ -163,7 +170,7 @@ namespace Start
             fsm.AddState("Ceremony", Do(o => o.GetComponent<PanelFsmHelper>().PanelCeremonyStartup()));
             fsm.AddState("Acquire", Do(o =>
             {
-                PerkSystem.Instance.AcquirePerk(currentPerk(o));
+                complete(o);
                 o.GetComponent<PanelFsmHelper>().PanelCeremonyRecovery();
             }));
             foreach (var state in new[] { "Deal", "Ceremony", "Acquire" })

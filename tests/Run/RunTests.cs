@@ -11,7 +11,7 @@ namespace Game.Tests.Run
         /// <summary>
         /// Stomps each live enemy as the code offers it: the hero drops onto it from just above.
         /// </summary>
-        static void StompAll(GameRun run)
+        internal static void StompAll(GameRun run)
         {
             foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
             {

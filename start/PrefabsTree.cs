@@ -1,0 +1,40 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        /// <summary>
+        /// The tree vendor (FriendType.TreeMan, after a tree node): its figure and a TreePanel that
+        /// deals two of the tree perks not yet owned (and the ult card while the perk points are
+        /// short of their max), with the item shop's card and panel FSMs.
+        /// </summary>
+        static void FillTree(Friend friend)
+        {
+            friend.FriendPawnPrefab = BuildPawn("Tree");
+            var go = BuildPanel("Tree");
+            var tree = go.AddComponent<TreePanel>();
+            tree.MutualCardPrefab = BuildPerkCard("TreeCard");
+            tree.UltCardPrefab = BuildPerkCard("UltCard");
+            AddCardPanelFsm(go, o => o.GetComponent<TreePanel>().RefreshCards(), o => o.GetComponent<TreePanel>().HandleCardLogic());
+            friend.FriendPanelPrefab = go;
+        }
+    }
+
+    public static partial class Data
+    {
+        public const int PerkTreeFirst = 920;
+
+        /// <summary>Three tree perks, 5 coins each.</summary>
+        static void RegisterTreePerks()
+        {
+            foreach (var (i, key) in new[] { (0, "Root"), (1, "Branch"), (2, "Leaf") })
+            {
+                var perk = Perk(PerkTreeFirst + i, key, PerkType.Tree);
+                perk.Price = 5;
+                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            }
+        }
+    }
+}
