@@ -50,6 +50,8 @@ namespace Start
             RegisterPerks();
             RegisterTreePerks();
             RegisterPicks();
+            RegisterFoods();
+            RegisterCans();
             RegisterProgress();
         }
 

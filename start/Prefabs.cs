@@ -96,6 +96,8 @@ namespace Start
             FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
             FillTree(go.GetComponent<FriendManager>().FriendTreePrefab);
             FillExchange(go.GetComponent<FriendManager>().FriendExchangePrefab);
+            FillMarketStall(go.GetComponent<FriendManager>().FriendMarketStallPrefab);
+            FillCanStall(go.GetComponent<FriendManager>().FriendCanStallPrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;

@@ -28,6 +28,8 @@ namespace Game.Tests.Vendors
         /// </summary>
         [Theory]
         [InlineData(MapSideNodeType.Exchange, FriendType.ExchangeMan)]
+        [InlineData(MapSideNodeType.MarketStall, FriendType.MarketStallMan)]
+        [InlineData(MapSideNodeType.CanStall, FriendType.CanStallMan)]
         public void AClearedNodeBringsOutItsVendors(MapSideNodeType side, FriendType sideFriend)
         {
             using var run = new GameRun().ToLobby();
