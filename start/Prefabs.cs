@@ -98,6 +98,7 @@ namespace Start
             FillExchange(go.GetComponent<FriendManager>().FriendExchangePrefab);
             FillMarketStall(go.GetComponent<FriendManager>().FriendMarketStallPrefab);
             FillCanStall(go.GetComponent<FriendManager>().FriendCanStallPrefab);
+            FillDonation(go.GetComponent<FriendManager>().FriendDonationPrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;

@@ -30,6 +30,7 @@ namespace Game.Tests.Vendors
         [InlineData(MapSideNodeType.Exchange, FriendType.ExchangeMan)]
         [InlineData(MapSideNodeType.MarketStall, FriendType.MarketStallMan)]
         [InlineData(MapSideNodeType.CanStall, FriendType.CanStallMan)]
+        [InlineData(MapSideNodeType.Donation, FriendType.DonationMan)]
         public void AClearedNodeBringsOutItsVendors(MapSideNodeType side, FriendType sideFriend)
         {
             using var run = new GameRun().ToLobby();
