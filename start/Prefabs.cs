@@ -99,6 +99,7 @@ namespace Start
             FillMarketStall(go.GetComponent<FriendManager>().FriendMarketStallPrefab);
             FillCanStall(go.GetComponent<FriendManager>().FriendCanStallPrefab);
             FillDonation(go.GetComponent<FriendManager>().FriendDonationPrefab);
+            FillChef(go.GetComponent<FriendManager>().FriendChefPrefab);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
@@ -124,6 +125,7 @@ namespace Start
             cm.MainCam = Build.Child<Camera>("MainCam", go.transform);
             cm.MainCam.orthographic = true;
             FitCameraForFight(cm);
+            FitCameraForCeremony(cm);
             cm.UiCam = Build.Child<Camera>("UiCam", go.transform);
             cm.UiCam.orthographic = true;
             cm.MixingTree = Build.Child<HyCameraMixingTree>("MixingTree", go.transform);

@@ -31,6 +31,7 @@ namespace Game.Tests.Vendors
         [InlineData(MapSideNodeType.MarketStall, FriendType.MarketStallMan)]
         [InlineData(MapSideNodeType.CanStall, FriendType.CanStallMan)]
         [InlineData(MapSideNodeType.Donation, FriendType.DonationMan)]
+        [InlineData(MapSideNodeType.Chef, FriendType.ChefMan)]
         public void AClearedNodeBringsOutItsVendors(MapSideNodeType side, FriendType sideFriend)
         {
             using var run = new GameRun().ToLobby();
