@@ -52,6 +52,7 @@ namespace Start
             RegisterPicks();
             RegisterFoods();
             RegisterCans();
+            RegisterElements();
             RegisterProgress();
         }
 

@@ -100,6 +100,7 @@ namespace Start
             FillCanStall(go.GetComponent<FriendManager>().FriendCanStallPrefab);
             FillDonation(go.GetComponent<FriendManager>().FriendDonationPrefab);
             FillChef(go.GetComponent<FriendManager>().FriendChefPrefab);
+            FillElement(go);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;

@@ -32,6 +32,7 @@ namespace Game.Tests.Vendors
         [InlineData(MapSideNodeType.CanStall, FriendType.CanStallMan)]
         [InlineData(MapSideNodeType.Donation, FriendType.DonationMan)]
         [InlineData(MapSideNodeType.Chef, FriendType.ChefMan)]
+        [InlineData(MapSideNodeType.Element, FriendType.ElementMan)]
         public void AClearedNodeBringsOutItsVendors(MapSideNodeType side, FriendType sideFriend)
         {
             using var run = new GameRun().ToLobby();
