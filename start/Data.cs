@@ -53,6 +53,7 @@ namespace Start
             RegisterFoods();
             RegisterCans();
             RegisterElements();
+            RegisterJiongPick();
             RegisterProgress();
         }
 

@@ -84,9 +84,10 @@ namespace Start
 
         /// <summary>
         /// A perk card: PerkCard's texts and icons, CardFsmHelper with the card FSM, the tweener the
-        /// reroll shakes, a "Buy" button (coins) and a "Reroll" button. The card FSM refreshes on
-        /// INITIALIZE (and names its buttons after the perk, Buy_KEY / Reroll_KEY, for the start's
-        /// click command); on PAY it tells the panel, waits out its stamp and completes.
+        /// reroll shakes, a "Buy" button (coins), a "Beg" button (shame) and a "Reroll" button. The
+        /// card FSM refreshes on INITIALIZE (and names its buttons after the perk, Buy_KEY / Beg_KEY /
+        /// Reroll_KEY, for the start's click command); on PAY it tells the panel, waits out its stamp
+        /// and completes.
         /// </summary>
         static GameObject BuildPerkCard(string name)
         {
@@ -99,6 +100,8 @@ namespace Start
             Build.AddFilled<CardTweener>(go);
             var buy = Build.Button("Buy", go.transform);
             UnityEventTools.AddPersistentListener(buy.onClick, card.TryPurchaseWithHuangBi);
+            // Begging: the card's price taken in shame (JiongSystem) in place of coins.
+            UnityEventTools.AddPersistentListener(Build.Button("Beg", go.transform).onClick, card.TryPurchaseWithFace);
             var reroll = Build.Button("Reroll", go.transform);
             var rerollItem = reroll.gameObject.AddComponent<CardRerollItem>();
             UnityEventTools.AddPersistentListener(reroll.onClick, rerollItem.HandleClick);
@@ -110,6 +113,7 @@ namespace Start
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.Perk.PerkKey;
                 o.transform.Find("Reroll").name = "Reroll_" + c.Perk.PerkKey;
+                o.transform.Find("Beg").name = "Beg_" + c.Perk.PerkKey;
             }));
             fsm.AddTransition("Init", "FINISHED", "Wait");
             fsm.AddState("Pay", Do(o => o.GetComponent<CardFsmHelper>().NotifyCardPay()),
@@ -139,6 +143,7 @@ namespace Start
             shop.CardPrefab = BuildPerkCard("ItemCard");
             UnityEventTools.AddPersistentListener(go.GetComponent<PanelFsmHelper>().BeforeClean, shop.BeforeCleanPreviousCards);
             AddPerkPanelFsm(go, o => o.GetComponent<PurchaseItemPanel>().RefreshCards(), o => o.GetComponent<PurchaseItemPanel>().CurrentPerk);
+            AddDropItemPanel(go);
             friend.FriendPanelPrefab = go;
         }
 
