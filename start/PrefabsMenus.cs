@@ -27,6 +27,7 @@ namespace Start
             };
 
             BuildJiongWidget(canvas);
+            BuildMoneyWidgets(canvas);
             BuildComboWidget(canvas);
             BuildGameClearedPanel(canvas);
             var options = BuildOptionsPanel(canvas);

@@ -1,0 +1,17 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        /// <summary>The HUD's money counters (MoneyWidget): the run's coins and the account's bing.</summary>
+        static void BuildMoneyWidgets(Transform canvas)
+        {
+            foreach (var (name, id) in new[] { ("HuangBiCounter", StaticDataPkMoney.HuangBi), ("BingCounterHud", StaticDataPkMoney.Bing) })
+            {
+                Build.Text(name, canvas).gameObject.AddComponent<MoneyWidget>().Money = DataStoreMoneyAsset(id);
+            }
+        }
+    }
+}
