@@ -48,9 +48,14 @@ namespace Start
                 b.BuffKey = key;
             });
             RegisterPerks();
+            RegisterTreePerks();
             RegisterPicks();
             RegisterFoods();
+            RegisterMarketFoods();
             RegisterCostumeExecute();
+            RegisterStallCans();
+            RegisterElements();
+            RegisterJiongPick();
             RegisterProgress();
         }
 

@@ -95,6 +95,13 @@ namespace Start
             FillItemShop(go.GetComponent<FriendManager>().FriendWeaponPrefab);
             FillTavern(go.GetComponent<FriendManager>().FriendTavernPrefab);
             FillDrugs(go.GetComponent<FriendManager>().FriendDrugPrefab);
+            FillTree(go.GetComponent<FriendManager>().FriendTreePrefab);
+            FillExchange(go.GetComponent<FriendManager>().FriendExchangePrefab);
+            FillMarketStall(go.GetComponent<FriendManager>().FriendMarketStallPrefab);
+            FillCanStall(go.GetComponent<FriendManager>().FriendCanStallPrefab);
+            FillDonation(go.GetComponent<FriendManager>().FriendDonationPrefab);
+            FillChef(go.GetComponent<FriendManager>().FriendChefPrefab);
+            FillElement(go);
             go.GetComponent<PickSystem>().PickPrefab = PickPrefab;
             // The quests' own container: QuestSystem clears it when it starts (the time tree lives beside it).
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
