@@ -12,7 +12,7 @@ namespace Game.Tests.Run
         /// Stomps each live enemy as the code offers it: the hero drops onto it from just above,
         /// again while it lives (the grunts move about).
         /// </summary>
-        static void StompAll(GameRun run)
+        internal static void StompAll(GameRun run)
         {
             foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
             {
