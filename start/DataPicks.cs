@@ -20,7 +20,6 @@ namespace Start
             var add = logic.AddComponent<RlAddMoney>();
             add.Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Bing");
             bing.RuntimeLogic = logic;
-            RegisterDropPicks();
         }
     }
 }

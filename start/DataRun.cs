@@ -16,6 +16,9 @@ namespace Start
         /// <summary>A debug combat start (HyDebugCombatSO.DebugStart) into the final run's last node.</summary>
         public static HyDebugCombatSO DebugCombat { get; private set; }
 
+        /// <summary>A debug combat start into the final run's last node as generated: the boss node.</summary>
+        public static HyDebugCombatSO DebugBoss { get; private set; }
+
         /// <summary>RunManager's run paths and runs; the lock on the second path.</summary>
         public static void FillRuns(RunManager runs)
         {
@@ -40,13 +43,27 @@ namespace Start
             runLock.LockKey = "Forest2";
             runLock.RelatedEntity = new Object[] { locked };
 
-            // The editor's debug start: the final run's last level, its one node, the boss node, as
-            // the level generates it.
+            // The editor's debug start: the final run's last level, its one node entered as an item
+            // node that fights the final theme's grunts as its boss adventure would.
+            var fight = ScriptableObject.CreateInstance<StaticDataAdventure>();
+            fight.name = "StaticDataAdventure_FinalFight";
+            fight.StagePrefab = Prefabs.CombatStage;
+            fight.IsBossAdventure = true;
+            fight.Picks = new PickSpawnWrapper[0];
+            fight.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = final.NormalCombatConfig.WaveTribes[0], Count = 1 } } } };
             DebugCombat = ScriptableObject.CreateInstance<HyDebugCombatSO>();
-            DebugCombat.name = "HyDebugCombat_FinalBoss";
-            DebugCombat.Override = HyDebugCombatSO.OverrideType.None;
+            DebugCombat.name = "HyDebugCombat_FinalItem";
+            DebugCombat.Override = HyDebugCombatSO.OverrideType.AsAdventure;
             DebugCombat.RunSO = runs.FinalRun1;
             DebugCombat.LevelIndex = 1;
+            DebugCombat.MapMainNodeType = MapMainNodeType.Item;
+            DebugCombat.Adventure = fight;
+            // Another: that level's one node, the boss node, as the level generates it.
+            DebugBoss = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            DebugBoss.name = "HyDebugCombat_FinalBoss";
+            DebugBoss.Override = HyDebugCombatSO.OverrideType.None;
+            DebugBoss.RunSO = runs.FinalRun1;
+            DebugBoss.LevelIndex = 1;
         }
 
         /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
@@ -99,14 +116,19 @@ namespace Start
             boss.Picks = new PickSpawnWrapper[0];
             boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = Prefabs.BossTribe, Count = 1 } } } };
             theme.BossAdventures = boss;
-            // A strange adventure: a titled fight against the grunts, on the same stage.
+            // A strange adventure: a titled fight against the fighting grunts, on the same stage.
+            var fighters = ScriptableObject.CreateInstance<CombatTribe>();
+            fighters.name = "CombatTribe_Fighter";
+            fighters.Enemy = Prefabs.FighterData;
+            fighters.SocketAcquirement = tribe.SocketAcquirement;
+            fighters.StepInfo = tribe.StepInfo;
             var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
             ambush.name = "StaticDataAdventure_Ambush" + key;
             ambush.AdventureKey = "Ambush";
             ambush.TitleKey = "adventure_Ambush";
             ambush.StagePrefab = Prefabs.CombatStage;
             ambush.Picks = new PickSpawnWrapper[0];
-            ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } } };
+            ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
             return theme;
         }

@@ -16,6 +16,12 @@ namespace Start
         public static void Register()
         {
             Prefabs.Clear();
+            // A launch starts with fresh statics (the player loads a new domain): the event channels'
+            // listeners left by an earlier launch in this process (a stage left mid-fight) go.
+            foreach (var field in typeof(EventChannelBus.Channels).GetFields())
+            {
+                (field.GetValue(EventChannelBus.Lib) as EventChannelSO)?.Init();
+            }
             Engine.RegisterScene(BootScene, Scenes.BuildBoot);
             Engine.RegisterScene(SplashScene, Scenes.BuildSplash);
             Engine.RegisterScene(PlayScene, Scenes.BuildPlay);

@@ -7,8 +7,13 @@ namespace Start
     {
         static StaticDataEnemy s_EnemyData;
 
+        static StaticDataEnemy s_FighterData;
+
         /// <summary>The grunt that the run's combat nodes spawn (registered as StaticDataEnemy).</summary>
-        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100, true);
+        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100);
+
+        /// <summary>The fighting grunt (the real brain, contact damage) that the strange adventure's ambush spawns.</summary>
+        public static StaticDataEnemy FighterData => s_FighterData ? s_FighterData : s_FighterData = BuildEnemy("DongYuCrazy_Knifes3", StaticDataPkEnemy.DongYuCrazy_Knifes3, 100, true);
 
         /// <summary>
         /// An enemy prefab: the actor parts its scripts look up (body, model, hurt box, hp, movement,

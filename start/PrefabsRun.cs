@@ -21,6 +21,7 @@ namespace Start
             s_Line = null;
             s_ClickEffect = null;
             s_EnemyData = null;
+            s_FighterData = null;
             s_BossTribe = null;
             s_CombatStage = null;
         }

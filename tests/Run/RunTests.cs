@@ -18,8 +18,8 @@ namespace Game.Tests.Run
             {
                 for (int i = 0; i < 20 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
                 {
-                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 1.5f;
-                    run.Input("wait 20");
+                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
+                    run.Input("wait 60");
                 }
             }
         }
@@ -42,7 +42,7 @@ namespace Game.Tests.Run
             Assert.Equal(2, Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().Length);
 
             int saves = run.Log.Count(l => l.Contains("写入存档结束"));
-            run.Input("click MapNode", "wait 200");
+            run.Input("click MapNode", "wait 400");
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
             Assert.Equal(2, Object.FindObjectsOfType<Platform>().Length);
             Assert.Equal(2, EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe));
@@ -78,7 +78,7 @@ namespace Game.Tests.Run
         public void DebugStartIntoTheBossNodeEndsAtThePortal()
         {
             using var run = new GameRun().ToLobby();
-            Start.Data.DebugCombat.DebugStart();
+            Start.Data.DebugBoss.DebugStart();
             run.Input("wait 400");
             var current = RunManager.Instance.CurrentRun;
             Assert.True(current.IsInLastLevel());
