@@ -19,6 +19,8 @@ namespace Game.Tests
         public GameRun()
         {
             Engine.Reset();
+            // Each run draws the same random numbers, whatever ran before it.
+            UnityEngine.Random.InitState(1);
             Engine.SetFolders(PersistentFolder, PlayerFolder);
             Engine.Output = Log.Add;
             Engine.PrintScreenText = true;
