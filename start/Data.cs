@@ -48,6 +48,7 @@ namespace Start
                 b.BuffKey = key;
             });
             RegisterPerks();
+            RegisterPerkHelpers();
             RegisterTreePerks();
             RegisterPicks();
             RegisterFoods();

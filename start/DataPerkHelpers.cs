@@ -1,0 +1,60 @@
+using ALRARO.VeldaRia;
+using UnityEditor.Events;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// A perk whose runtime logic listens to an event channel and spawns a helper: the hammer perk
+    /// spins a DaChui around the hero each time he is hurt (OnHlbGotHurt); removing the perk drops its
+    /// logic and with it the listener.
+    /// </summary>
+    public static partial class Data
+    {
+        public const int PerkHammer = 960;
+
+        static void RegisterPerkHelpers()
+        {
+            var perk = Perk(PerkHammer, "Hammer", PerkType.Item);
+            perk.Price = 25;
+            perk.BelongsToWeapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
+            perk.RuntimeLogic = Prefabs.HammerPerkLogic();
+        }
+    }
+
+    public static partial class Prefabs
+    {
+        /// <summary>The hammer perk's logic: on the hero's hurt channel, run the DaChui create logic on him.</summary>
+        public static GameObject HammerPerkLogic()
+        {
+            var go = Prefab("PerkLogic_Hammer");
+            var hlb = go.AddComponent<RlGetHlb>();
+            var create = go.AddComponent<RlRunCreateLogicOnActor>();
+            create.CreateLogicToBeRun = ScriptableObject.CreateInstance<CreateLogic>();
+            create.CreateLogicToBeRun.CreateList[0].SpellPrefab = BuildDaChui();
+            create.CreateOwner = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
+            create.OnSpawn = new UnityEngine.Events.UnityEvent();
+            var listener = go.AddComponent<RlEventChannelSOListener>();
+            listener.EventChannelSOArr = new[] { EventChannelBus.Lib.OnHlbGotHurt };
+            listener.OnEvent = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(listener.OnEvent, create.Execute);
+            return go;
+        }
+
+        /// <summary>The spinning hammer: a hero spell that follows him, hits enemies and goes after 8 s.</summary>
+        static GameObject BuildDaChui()
+        {
+            var go = Prefab("DaChui");
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
+            box.size = new Vector2(2, 0.5f);
+            box.gameObject.AddComponent<HitBox>();
+            Build.AddFilled<ActorComponentHit>(go);
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var hammer = go.AddComponent<DaChui>();
+            hammer.SimpleRotate = Build.Child<_VeldaRia.Scripts.SimpleRotate>("Rotate", go.transform);
+            return go;
+        }
+    }
+}
