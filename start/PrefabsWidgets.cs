@@ -56,6 +56,7 @@ namespace Start
 
             widgets.Skill = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("Skill", widgets.transform) };
             widgets.HpBar = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("HpBar", widgets.transform) };
+            BuildBuffWidget(widgets.HpBar.Ui);
             widgets.WeaponWidget = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("WeaponWidget", widgets.transform) };
             FitWidgetsForFight(widgets);
             return widgets;
