@@ -187,26 +187,35 @@ namespace Start
             return vfx;
         }
 
-        /// <summary>The spear's shot: a short-lived bullet with one hit box that hurts enemies.</summary>
-        static GameObject BuildBulletQiang()
+        /// <summary>
+        /// A bullet: a kinematic body with one hit box of the given size that hurts what it meets and
+        /// breaks on the hit; it flies free of the floor's reset.
+        /// </summary>
+        static Bullet BulletBase(string name, Vector2 size, int damage)
         {
-            var go = Prefab("BulletQiang");
+            var go = Prefab(name);
             go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Build.Go("Model", go.transform);
             Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
             var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
-            box.size = new Vector2(1, 0.5f);
+            box.size = size;
             box.gameObject.AddComponent<HitBox>();
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
-            // The shot flies free of the floor's reset.
             Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
             Build.AddFilled<ActorComponentCreatable>(go);
             var bullet = Build.AddFilled<Bullet>(go);
-            bullet.HitDamage = 300;
+            bullet.HitDamage = damage;
             bullet.BreakOnHit = true;
             bullet.StartSfx = new AK.Wwise.Event();
             bullet.EndSfx = new AK.Wwise.Event();
+            return bullet;
+        }
+
+        /// <summary>The spear's shot: a short-lived bullet.</summary>
+        static GameObject BuildBulletQiang()
+        {
+            var go = BulletBase("BulletQiang", new Vector2(1, 0.5f), 300).gameObject;
             Build.AddFilled<BulletQiang>(go);
             return go;
         }

@@ -206,22 +206,7 @@ namespace Start
         /// <summary>The cannon's shell: a bullet that bursts (the hero's explosion) where it breaks.</summary>
         static GameObject BuildBulletShell()
         {
-            var go = Prefab("BulletShell");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
-            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
-            box.size = new Vector2(0.5f, 0.5f);
-            box.gameObject.AddComponent<HitBox>();
-            Build.AddFilled<ActorComponentHit>(go);
-            Build.AddFilled<ActorComponentHurt>(go);
-            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
-            Build.AddFilled<ActorComponentCreatable>(go);
-            var bullet = Build.AddFilled<Bullet>(go);
-            bullet.HitDamage = 500;
-            bullet.BreakOnHit = true;
-            bullet.StartSfx = new AK.Wwise.Event();
-            bullet.EndSfx = new AK.Wwise.Event();
+            var go = BulletBase("BulletShell", new Vector2(0.5f, 0.5f), 500).gameObject;
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
             Build.AddFilled<BulletShell>(go).ExplosionCreateLogic = explosion;
@@ -249,22 +234,7 @@ namespace Start
         /// <summary>The qin's note: a small bullet that hurts the enemy it meets.</summary>
         static GameObject BuildBulletMusicNote()
         {
-            var go = Prefab("BulletMusicNote");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
-            var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
-            box.size = new Vector2(0.5f, 0.5f);
-            box.gameObject.AddComponent<HitBox>();
-            Build.AddFilled<ActorComponentHit>(go);
-            Build.AddFilled<ActorComponentHurt>(go);
-            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
-            Build.AddFilled<ActorComponentCreatable>(go);
-            var bullet = Build.AddFilled<Bullet>(go);
-            bullet.HitDamage = 120;
-            bullet.BreakOnHit = true;
-            bullet.StartSfx = new AK.Wwise.Event();
-            bullet.EndSfx = new AK.Wwise.Event();
+            var go = BulletBase("BulletMusicNote", new Vector2(0.5f, 0.5f), 120).gameObject;
             Build.AddFilled<BulletMusicNote>(go);
             return go;
         }
