@@ -16,32 +16,16 @@ namespace Start
         public static StaticDataEnemy FighterData => s_FighterData ? s_FighterData : s_FighterData = BuildEnemy("DongYuCrazy_Knifes3", StaticDataPkEnemy.DongYuCrazy_Knifes3, 100, true);
 
         /// <summary>
-        /// An enemy prefab: the actor parts its scripts look up (body, model, hurt box, hp, movement,
-        /// presentation, lock) and, if it fights, contact damage to the hero and the fighting brain
+        /// An enemy prefab: the actor parts its scripts look up (EnemyActor) and, if it fights, contact damage to the hero and the fighting brain
         /// (AddBrain), else a PlayMaker FSM with one waiting state; registered as StaticDataEnemy
         /// with its hp.
         /// </summary>
         public static StaticDataEnemy BuildEnemy(string key, int id, int hp, bool fights = false)
         {
-            var go = Prefab("Enemy_" + key);
-            // The body stays where it is put (its brain moves it); the hurt box, a unit square on
-            // the HurtBox layer, takes hits and stomps.
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            go.AddComponent<BoxCollider2D>();
-            Build.Go("Model", go.transform);
-            var hurtBox = Build.Child<BoxCollider2D>("HurtBox", go.transform);
-            hurtBox.gameObject.layer = HyLayer.Layer_HurtBox;
-            hurtBox.offset = new Vector2(0, 0.5f);
-            hurtBox.gameObject.AddComponent<HurtBox>();
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.Enemy;
-            Build.AddFilled<ActorComponentHit>(go);
-            Build.AddFilled<ActorComponentHurt>(go);
-            Build.AddFilled<ActorComponentHp>(go);
-            Build.AddFilled<ActorComponentBuff>(go);
-            Build.AddFilled<ActorComponentMovement>(go);
-            Build.AddFilled<ActorComponentPlayMaker>(go);
-            Build.AddFilled<ActorComponentPresentation>(go);
-            Build.AddFilled<ActorComponentNanShou>(go);
+            var enemy = EnemyActor("Enemy_" + key);
+            var go = enemy.gameObject;
+            // The hurt box, a unit square standing on the ground, takes hits and stomps.
+            go.transform.Find("HurtBox").GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
             if (fights)
             {
                 Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
@@ -52,7 +36,6 @@ namespace Start
             {
                 go.AddComponent<PlayMakerFSM>().AddState("Wait");
             }
-            var enemy = Build.AddFilled<ActorComponentEnemy>(go);
 
             var data = Data.Asset<StaticDataEnemy>("StaticDataEnemy", key);
             data.Id = id;
