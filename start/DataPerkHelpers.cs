@@ -44,9 +44,7 @@ namespace Start
         /// <summary>The spinning hammer: a hero spell that follows him, hits enemies and goes after 8 s.</summary>
         static GameObject BuildDaChui()
         {
-            var go = Prefab("DaChui");
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("DaChui", false);
             var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
             box.size = new Vector2(2, 0.5f);
             box.gameObject.AddComponent<HitBox>();

@@ -147,9 +147,7 @@ namespace Start
         /// <summary>The hero's burst: a round explosion that pushes and hurts what is near.</summary>
         static GameObject BuildHuangExplosion()
         {
-            var go = Prefab("HuangExplosion");
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("HuangExplosion", false);
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentCreatable>(go);
@@ -165,10 +163,7 @@ namespace Start
         /// <summary>The hero's hat: it flies out spinning, hits enemies, stays, then comes back.</summary>
         static GameObject BuildHuangHat()
         {
-            var go = Prefab("HuangHat");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("HuangHat", true);
             Build.Child<_VeldaRia.Scripts.SimpleRotate>("Rotate", go.transform);
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
             Build.AddFilled<ActorComponentHit>(go);
@@ -188,15 +183,28 @@ namespace Start
         }
 
         /// <summary>
+        /// A spell of the hero's: its model and actor base, and, for one that flies, a body moved by
+        /// its scripts.
+        /// </summary>
+        static GameObject HeroSpell(string name, bool kinematicBody)
+        {
+            var go = Prefab(name);
+            if (kinematicBody)
+            {
+                go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            }
+            Build.Go("Model", go.transform);
+            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            return go;
+        }
+
+        /// <summary>
         /// A bullet: a kinematic body with one hit box of the given size that hurts what it meets and
         /// breaks on the hit; it flies free of the floor's reset.
         /// </summary>
         static Bullet BulletBase(string name, Vector2 size, int damage)
         {
-            var go = Prefab(name);
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell(name, true);
             var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
             box.size = size;
             box.gameObject.AddComponent<HitBox>();

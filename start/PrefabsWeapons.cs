@@ -99,10 +99,7 @@ namespace Start
         /// <summary>The thrown axe: it flies, follows the mouse, comes back; it hurts enemies it passes.</summary>
         static GameObject BuildHuangAxe()
         {
-            var go = Prefab("HuangAxe");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("HuangAxe", true);
             Build.Child<_VeldaRia.Scripts.SimpleRotate>("Rotate", go.transform);
             var box = Build.Child<BoxCollider2D>("HitBox", go.transform);
             box.gameObject.AddComponent<HitBox>();
@@ -146,10 +143,7 @@ namespace Start
         /// <summary>The bow's arrow: it flies under gravity and hurts what it meets, harder the faster it was shot.</summary>
         static GameObject BuildArrow()
         {
-            var go = Prefab("Arrow");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("Arrow", true);
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
             Build.AddFilled<ActorComponentHit>(go);
@@ -196,9 +190,7 @@ namespace Start
         /// <summary>A spell that only shows (the cannon's empty-click puff): it goes at once.</summary>
         static GameObject BlankSpell(string name)
         {
-            var go = Prefab(name);
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell(name, false);
             Build.AddFilled<ActorComponentCreatable>(go);
             return go;
         }
@@ -242,10 +234,7 @@ namespace Start
         /// <summary>The qin's ghost: it seeks the enemies ahead, bursts on each hit and shrinks till it goes.</summary>
         static GameObject BuildHuangQinGhost()
         {
-            var go = Prefab("HuangQinGhost");
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbSpell;
+            var go = HeroSpell("HuangQinGhost", true);
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
