@@ -16,27 +16,32 @@ namespace Start
         /// <summary>A debug combat start (HyDebugCombatSO.DebugStart) into the final run's last node.</summary>
         public static HyDebugCombatSO DebugCombat { get; private set; }
 
-        /// <summary>A debug combat start into the final run's last node as generated: the boss node.</summary>
+        /// <summary>A debug combat start into the first run's last level, its boss node (DongYuBoss).</summary>
         public static HyDebugCombatSO DebugBoss { get; private set; }
+
+        /// <summary>The editor's debug starts by name (the start's "debug NAME" command runs one).</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, HyDebugCombatSO> DebugStarts = new System.Collections.Generic.Dictionary<string, HyDebugCombatSO>();
 
         /// <summary>RunManager's run paths and runs; the lock on the second path.</summary>
         public static void FillRuns(RunManager runs)
         {
-            var theme = Theme("Forest");
+            var theme = Theme("Forest", Prefabs.BossTribe);
             FirstRun = Run("Forest1", theme, theme);
-            var locked = Run("Forest2", theme, theme);
+            var gobi = Theme("Gobi", Prefabs.HorseRiderTribe);
+            var locked = Run("Forest2", theme, gobi);
             runs.AllRunPath = new[]
             {
                 new RunManager.RunPath { AllRun = new[] { FirstRun } },
                 new RunManager.RunPath { AllRun = new[] { locked } },
             };
             // The final runs end in the final theme, whose one step is its boss.
-            var final = Theme("Final");
+            var final = Theme("Final", Prefabs.FinalBossTribe);
             final.IsFinal = true;
             runs.FinalRun1 = Run("Final1", theme, final);
             runs.FinalRun2 = Run("Final2", theme, final);
-            runs.DifficultyRun = Run("Difficulty", theme, theme);
-            runs.DifficultyProRun = Run("DifficultyPro", theme, theme);
+            var cave = Theme("Cave", Prefabs.LongBugTribe);
+            runs.DifficultyRun = Run("Difficulty", theme, cave);
+            runs.DifficultyProRun = Run("DifficultyPro", theme, cave);
 
             var runLock = Asset<StaticDataLock>("StaticDataLock", "Forest2");
             runLock.Id = 1;
@@ -58,12 +63,32 @@ namespace Start
             DebugCombat.LevelIndex = 1;
             DebugCombat.MapMainNodeType = MapMainNodeType.Item;
             DebugCombat.Adventure = fight;
-            // Another: that level's one node, the boss node, as the level generates it.
-            DebugBoss = ScriptableObject.CreateInstance<HyDebugCombatSO>();
-            DebugBoss.name = "HyDebugCombat_FinalBoss";
-            DebugBoss.Override = HyDebugCombatSO.OverrideType.None;
-            DebugBoss.RunSO = runs.FinalRun1;
-            DebugBoss.LevelIndex = 1;
+            DebugStarts.Clear();
+            DebugStarts["Item"] = DebugCombat;
+            // A boss node of each boss adventure, in its run's last level.
+            DebugStarts["Boss"] = DebugBoss = BossDebug("DongYu", FirstRun);
+            DebugStarts["HorseRider"] = BossDebug("HorseRider", locked);
+            DebugStarts["LongBug"] = BossDebug("LongBug", runs.DifficultyRun);
+            // The final run's last level as generated: its one node, the final boss.
+            var finalBoss = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            finalBoss.name = "HyDebugCombat_FinalBoss";
+            finalBoss.Override = HyDebugCombatSO.OverrideType.None;
+            finalBoss.RunSO = runs.FinalRun1;
+            finalBoss.LevelIndex = 1;
+            DebugStarts["FinalBoss"] = finalBoss;
+        }
+
+        /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>
+        static HyDebugCombatSO BossDebug(string key, HyRun run)
+        {
+            var debug = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            debug.name = "HyDebugCombat_" + key;
+            debug.Override = HyDebugCombatSO.OverrideType.AsAdventure;
+            debug.RunSO = run;
+            debug.LevelIndex = run.AllWrapper.Length - 1;
+            debug.MapMainNodeType = MapMainNodeType.Boss;
+            debug.Adventure = run.AllWrapper[debug.LevelIndex].Theme.BossAdventures;
+            return debug;
         }
 
         /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
@@ -83,9 +108,9 @@ namespace Start
         /// <summary>
         /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
         /// wave tribe, no guest, no locks, no coins or bing picks dropped), a boss adventure and a strange
-        /// adventure on the same stage.
+        /// adventure on the same stage; the boss adventure fights the given boss tribe.
         /// </summary>
-        static HyTheme Theme(string key)
+        static HyTheme Theme(string key, CombatTribe bossTribe)
         {
             var theme = ScriptableObject.CreateInstance<HyTheme>();
             theme.name = "HyTheme_" + key;
@@ -114,7 +139,7 @@ namespace Start
             boss.StagePrefab = Prefabs.CombatStage;
             boss.IsBossAdventure = true;
             boss.Picks = new PickSpawnWrapper[0];
-            boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = Prefabs.BossTribe, Count = 1 } } } };
+            boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = bossTribe, Count = 1 } } } };
             theme.BossAdventures = boss;
             // A strange adventure: a titled fight against the fighting grunts, on the same stage.
             var fighters = ScriptableObject.CreateInstance<CombatTribe>();

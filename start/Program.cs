@@ -9,7 +9,8 @@ namespace Start
     /// The Unity player's part: sets up the engine stand-in, registers the scenes and assets the game
     /// loads by name, and runs the frame loop while reading commands from standard input, one a line:
     /// a key name (pressed for one frame), "hold KEY N", "wait N", "click NAME", "hover NAME", "aim NAME"
-    /// (the mouse on a world object), "quit".
+    /// (the mouse on a world object), "debug NAME" (runs the editor's debug start of that name, as its
+    /// inspector button does), "quit".
     /// </summary>
     public static class Program
     {
@@ -71,6 +72,13 @@ namespace Start
                         break;
                     case "hover":
                         InputFeed.Hover(arg);
+                        break;
+                    case "debug":
+                        if (!Data.DebugStarts.TryGetValue(arg, out var debug))
+                        {
+                            throw new ArgumentException("no debug start: " + arg);
+                        }
+                        debug.DebugStart();
                         break;
                     case "aim":
                         Aim.At(arg);

@@ -69,13 +69,12 @@ namespace Game.Tests.Run
         }
 
         /// <summary>
-        /// The debug start enters the final run's last node, its boss node: the boss greets (the boss
+        /// The debug start enters a boss node of the first run's last level: the boss greets (the boss
         /// panel's hello), walks at its controller's stick and hurts by touch; stomped to death it
-        /// bids farewell (the bye), the stage clears, nothing more is generated and the portal
-        /// friend comes instead of the map friend.
+        /// bids farewell (the bye) and the stage clears.
         /// </summary>
         [Fact]
-        public void DebugStartIntoTheBossNodeEndsAtThePortal()
+        public void DebugStartIntoTheBossNode()
         {
             using var run = new GameRun().ToLobby();
             Start.Data.DebugBoss.DebugStart();
@@ -95,9 +94,6 @@ namespace Game.Tests.Run
             Assert.Contains(run.Log, l => l.Contains("OnBossBye"));
             Assert.Contains("[screen] BossDieText0: Victory!", run.Log);
             Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
-            Assert.Single(current.GetCurrentLevel().AllStep);
-            Assert.True(FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.gameObject.activeInHierarchy);
-            Assert.False(FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.gameObject.activeInHierarchy);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(2)));
         }
 

@@ -1,0 +1,10 @@
+using ALRARO.VeldaRia;
+
+namespace Start
+{
+    public static partial class Prefabs
+    {
+        /// <summary>The LongBug boss adventure's tribe (for now the run's boss).</summary>
+        public static CombatTribe LongBugTribe => BossTribe;
+    }
+}
