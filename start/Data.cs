@@ -36,8 +36,8 @@ namespace Start
                 a.Id = id;
                 a.AttributeKey = key;
                 a.TitleKey = "attribute_" + key;
-                // Multipliers are percentages (100 = as is); the hero starts with 1000 hp.
-                a.InitialValue = key.StartsWith("Multiplier") ? 100 : id == StaticDataPkAttribute.MaxHp ? 1000 : 0;
+                // Multipliers are percentages (100 = as is); the hero starts with 3000 hp.
+                a.InitialValue = key.StartsWith("Multiplier") ? 100 : id == StaticDataPkAttribute.MaxHp ? 3000 : 0;
                 a.MaxValue = 99999;
                 a.Type = id == StaticDataPkAttribute.MaxHp ? StaticDataAttribute.TypeEnum.Hp : StaticDataAttribute.TypeEnum.Default;
             });

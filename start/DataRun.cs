@@ -107,7 +107,7 @@ namespace Start
 
         /// <summary>
         /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
-        /// wave tribe, no guest, no locks, no coins or bing picks dropped), a boss adventure and a strange
+        /// wave tribe, no guest, no locks, fifteen coins and no bing picks dropped), a boss adventure and a strange
         /// adventure on the same stage; the boss adventure fights the given boss tribe.
         /// </summary>
         static HyTheme Theme(string key, CombatTribe bossTribe)
@@ -130,8 +130,8 @@ namespace Start
             theme.StepDifficultyConfigGroup = ScriptableObject.CreateInstance<StepDifficultyConfigGroup>();
             theme.StepDifficultyConfigGroup.AllStep = new[]
             {
-                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 0, BingCount = 0 },
-                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 0, BingCount = 0, NativeRatio01 = 0.5f },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 15, BingCount = 0 },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 15, BingCount = 0, NativeRatio01 = 0.5f },
             };
 
             var boss = ScriptableObject.CreateInstance<StaticDataAdventure>();

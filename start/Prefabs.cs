@@ -89,6 +89,7 @@ namespace Start
             }
 
             FillVfx(go.GetComponent<VfxManager>());
+            FillCoins(go.GetComponent<HuangBiSystem>());
             FitDiarrhea(go);
             Data.FillInventory(go.GetComponent<InventorySystem>());
             FillFriends(go.GetComponent<FriendManager>());

@@ -122,7 +122,9 @@ namespace Start
         {
             var go = Prefab("WeaponQiang");
             Build.Go("Model", go.transform);
-            Build.AddFilled<ActorComponentBase>(go).ActorType = ActorType.HlbWeapon;
+            // The hero's weapon is kept across stages, as the hero is.
+            var acBase = Build.AddFilled<ActorComponentBase>(go);
+            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.HlbWeapon, false);
             Build.AddFilled<ActorComponentHit>(go);
             Build.AddFilled<ActorComponentHurt>(go);
             var animator = go.AddComponent<ActorComponentWeaponAnimator>();

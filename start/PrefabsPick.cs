@@ -20,7 +20,20 @@ namespace Start
 
         static GameObject BuildPick()
         {
-            var go = Prefab("PickItem");
+            var (go, view) = Collectable("PickItem");
+            var item = go.AddComponent<PickItem>();
+            item.IconControl = Build.Child<SpriteRenderer>("Icon", view.transform);
+            item.FrameControl = Build.Child<SpriteRenderer>("Frame", view.transform);
+            return go;
+        }
+
+        /// <summary>
+        /// A collectable actor and its view (animator, render data, warning blink), the parts that
+        /// picks and coins share.
+        /// </summary>
+        static (GameObject go, GameObject view) Collectable(string name)
+        {
+            var go = Prefab(name);
             // Moved by its scripts (MovePosition), not by gravity.
             go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Build.Go("Model", go.transform);
@@ -43,10 +56,7 @@ namespace Start
             view.AddComponent<Animator>();
             view.AddComponent<AlraroRenderDataSetter>();
             view.AddComponent<WarningController>();
-            var item = go.AddComponent<PickItem>();
-            item.IconControl = Build.Child<SpriteRenderer>("Icon", view.transform);
-            item.FrameControl = Build.Child<SpriteRenderer>("Frame", view.transform);
-            return go;
+            return (go, view);
         }
     }
 }

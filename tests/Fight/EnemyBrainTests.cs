@@ -40,7 +40,7 @@ namespace Game.Tests.Fight
 
             Assert.Equal(new[] { "Wait", "Find", "Move", "Attack" }, states.Where(s => s != ""));
             Assert.True(bandit.transform.position.x > -6, "did not move: " + bandit.transform.position);
-            Assert.Equal(500, hero.AcHp.CurrentHp);
+            Assert.Equal(hero.AcHp.MaxHp - 500, hero.AcHp.CurrentHp);
             Assert.Contains("[screen] Text: 5.<size=70%>0", run.Log);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }

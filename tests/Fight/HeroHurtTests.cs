@@ -18,7 +18,7 @@ namespace Game.Tests.Fight
             var hero = BattleLogic.Instance.HuangLaoBing;
             hero.transform.position = new Vector3(-4, 0.5f, 0);
             var (bandit, _) = EnemyBrainTests.PutBandit(-10);
-            for (int i = 0; i < 600 && hero.AcHp.CurrentHp == 1000; i++)
+            for (int i = 0; i < 600 && hero.AcHp.CurrentHp == hero.AcHp.MaxHp; i++)
             {
                 run.Input("wait 1");
             }

@@ -58,7 +58,7 @@ namespace Game.Tests.Hud
             jiong.ChangeJiongManually(98);
             hero.transform.position = new Vector3(-4, 0.5f, 0);
             var (bandit, _) = Game.Tests.Fight.EnemyBrainTests.PutBandit(-10);
-            for (int i = 0; i < 600 && hero.AcHp.CurrentHp == 1000; i++)
+            for (int i = 0; i < 600 && hero.AcHp.CurrentHp == hero.AcHp.MaxHp; i++)
             {
                 run.Input("wait 1");
             }
