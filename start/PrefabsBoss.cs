@@ -18,11 +18,14 @@ namespace Start
         /// <summary>The boss adventure's tribe: the boss alone, at the enemy socket.</summary>
         public static CombatTribe BossTribe => s_BossTribe ? s_BossTribe : s_BossTribe = BuildBossTribe();
 
-        static CombatTribe BuildBossTribe()
+        static CombatTribe BuildBossTribe() => BossTribeOf(BuildBoss());
+
+        /// <summary>A boss adventure's tribe: the boss alone, at the enemy socket.</summary>
+        static CombatTribe BossTribeOf(StaticDataEnemy boss)
         {
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
-            tribe.name = "CombatTribe_DongYuBoss";
-            tribe.Enemy = BuildBoss();
+            tribe.name = "CombatTribe_" + boss.EnemyKey;
+            tribe.Enemy = boss;
             tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
             return tribe;
@@ -30,13 +33,9 @@ namespace Start
 
         static StaticDataEnemy BuildBoss()
         {
-            var data = BuildEnemy("DongYuBoss", StaticDataPkEnemy.DongYuBoss, 300);
-            data.IsBoss = true;
+            var data = BossEnemy("DongYuBoss", StaticDataPkEnemy.DongYuBoss, 300);
             var go = data.Prefab.gameObject;
-            Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
-            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
-            go.AddComponent<ActorComponentDamageHlb>();
-            var pad = go.AddComponent<ActorComponentGamepad>();
+            var pad = go.GetComponent<ActorComponentGamepad>();
             var controller = go.AddComponent<DongYuBossController>();
             controller.AcGamepad = pad;
             controller.AcMovement = go.GetComponent<ActorComponentMovement>();
@@ -44,23 +43,49 @@ namespace Start
             controller.BoundaryRight = 8;
             controller.OutsideTime = 1;
 
-            var brain = Build.Go("Brain", go.transform);
-            brain.AddComponent<ActorComponentBrain>();
-            var fsm = brain.AddComponent<PlayMakerFSM>();
-            fsm.FsmName = "Brain";
-            fsm.AddState("Hello", FsmStateAction.Create<ActionDoTriggerEventBossHello>(a => a.ShowSekiro = true));
+            var fsm = BossBrain(go, "Fight");
             fsm.AddState("Fight", FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionTickMoveByGamepadStick>(a =>
             {
                 a.EnableY = false;
                 a.TargetSpeed = 4f;
                 a.SpeedUpAcc = 20f;
             }));
+            return data;
+        }
+
+        /// <summary>
+        /// A boss: the grunt's actor parts (no FSM), contact damage and a virtual gamepad; registered as
+        /// StaticDataEnemy, a boss.
+        /// </summary>
+        static StaticDataEnemy BossEnemy(string key, int id, int hp)
+        {
+            var data = BuildEnemy(key, id, hp);
+            data.IsBoss = true;
+            var go = data.Prefab.gameObject;
+            Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            go.AddComponent<ActorComponentDamageHlb>();
+            go.AddComponent<ActorComponentGamepad>();
+            return data;
+        }
+
+        /// <summary>
+        /// A boss's brain (a child of the actor): greets (boss hello) and goes on to the fight's first
+        /// state, which the caller adds; on its death bids farewell (boss bye).
+        /// </summary>
+        static PlayMakerFSM BossBrain(GameObject go, string fight)
+        {
+            var brain = Build.Go("Brain", go.transform);
+            brain.AddComponent<ActorComponentBrain>();
+            var fsm = brain.AddComponent<PlayMakerFSM>();
+            fsm.FsmName = "Brain";
+            fsm.AddState("Hello", FsmStateAction.Create<ActionDoTriggerEventBossHello>(a => a.ShowSekiro = true));
             fsm.AddState("Bye", FsmStateAction.Create<ActionDoTriggerEventBossBye>(a => a.ShowSekiro = true));
             fsm.AddState("Dead");
-            fsm.AddTransition("Hello", "FINISHED", "Fight");
+            fsm.AddTransition("Hello", "FINISHED", fight);
             fsm.AddGlobalTransition("Die", "Bye");
             fsm.AddTransition("Bye", "FINISHED", "Dead");
-            return data;
+            return fsm;
         }
 
         /// <summary>The boss panel: the hello's three stamps and the bye's one, over a shared black.</summary>
