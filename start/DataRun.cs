@@ -37,6 +37,7 @@ namespace Start
             // The final runs end in the final theme, whose one step is its boss.
             var final = Theme("Final", Prefabs.FinalBossTribe);
             final.IsFinal = true;
+            final.BossAdventures.StagePrefab = Prefabs.FinalBossStage;
             runs.FinalRun1 = Run("Final1", theme, final);
             runs.FinalRun2 = Run("Final2", theme, final);
             var cave = Theme("Cave", Prefabs.LongBugTribe);

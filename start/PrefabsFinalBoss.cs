@@ -1,10 +1,168 @@
+using _VeldaRia.Scripts.FsmAction;
 using ALRARO.VeldaRia;
+using HutongGames.PlayMaker;
+using UnityEngine;
 
 namespace Start
 {
+    /// <summary>
+    /// The final boss in three phases (StaticDataEnemy FinalBoss1, FinalBoss2, FinalBoss3, each a
+    /// boss): phase 1 greets, then hops to its hou-tou point over the hero and slams down to the
+    /// ground below it (FinalBossPhase1's navigation points); its death is a fake bye that creates
+    /// phase 2 (a create logic run from its brain). Phase 2 opens the stage's house (FinalBossStage's
+    /// gate) and spawns a grunt at the house point each time the last one died (FinalBossSpawner);
+    /// its death creates phase 3, which spawns from its own house the same way and whose death is the
+    /// real bye. The final stage: the combat stage with the tagged house and spawn point.
+    /// </summary>
     public static partial class Prefabs
     {
-        /// <summary>The FinalBoss boss adventure's tribe (for now the run's boss).</summary>
-        public static CombatTribe FinalBossTribe => BossTribe;
+        static CombatTribe s_FinalBossTribe;
+        static GameObject s_FinalBossStage;
+
+        /// <summary>The Final theme's boss adventure's tribe: phase 1 alone, at the enemy socket.</summary>
+        public static CombatTribe FinalBossTribe => s_FinalBossTribe ? s_FinalBossTribe : s_FinalBossTribe = BuildFinalBossTribe();
+
+        /// <summary>The Final theme's boss stage.</summary>
+        public static GameObject FinalBossStage => s_FinalBossStage ? s_FinalBossStage : s_FinalBossStage = BuildFinalBossStage();
+
+        static void ClearFinalBoss()
+        {
+            s_FinalBossTribe = null;
+            s_FinalBossStage = null;
+        }
+
+        static CombatTribe BuildFinalBossTribe()
+        {
+            // The final boss's last phase, whose first kill opens the directory's difficulty tab.
+            var phase3 = FinalBossPhase(3, StaticDataPkEnemy.FinalBoss3, 3000, null);
+            var phase2 = FinalBossPhase(2, StaticDataPkEnemy.FinalBoss2, 600, phase3);
+            var phase1 = FinalBossPhase(1, StaticDataPkEnemy.FinalBoss1, 300, phase2);
+            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
+            tribe.name = "CombatTribe_FinalBoss";
+            tribe.Enemy = phase1;
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
+            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
+            return tribe;
+        }
+
+        /// <summary>
+        /// A phase: the boss's actor with contact damage and its brain; a phase with a next one
+        /// creates it on its death (after a fake bye), the last one bids the real bye.
+        /// </summary>
+        static StaticDataEnemy FinalBossPhase(int phase, int id, int hp, StaticDataEnemy next)
+        {
+            var data = BuildEnemy("FinalBoss" + phase, id, hp);
+            data.IsBoss = true;
+            var go = data.Prefab.gameObject;
+            Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
+            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
+            go.AddComponent<ActorComponentDamageHlb>();
+            if (next)
+            {
+                var createLogic = go.AddComponent<ActorComponentCreateLogic>();
+                createLogic.AllCreateLogicWrappers = new[]
+                {
+                    new ActorComponentCreateLogic.CreateLogicWrapper { Name = "NextPhase", CreateLogic = EnemyCreateLogic("NextPhase" + phase, next), Socket = go.transform },
+                };
+            }
+
+            var brain = Build.Go("Brain", go.transform);
+            brain.AddComponent<ActorComponentBrain>();
+            var fsm = brain.AddComponent<PlayMakerFSM>();
+            fsm.FsmName = "Brain";
+            // Only the first phase's greeting stops the fight for the boss panel; the later ones
+            // bring back the boss bar.
+            fsm.AddState("Hello", FsmStateAction.Create<ActionDoTriggerEventBossHello>(a => a.ShowSekiro = phase == 1));
+            if (phase == 1)
+            {
+                var navigation = go.AddComponent<FinalBossPhase1>();
+                navigation.HouTouOffset = new Vector2(0, 5);
+                fsm.AddState("Aim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouNavigationPoint()));
+                fsm.AddState("Hop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+                fsm.AddState("Spark", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouSparkPoint()));
+                fsm.AddState("Slam", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 2f));
+                fsm.AddTransition("Hello", "FINISHED", "Aim");
+                fsm.AddTransition("Aim", "FINISHED", "Hop");
+                fsm.AddTransition("Hop", "FINISHED", "Spark");
+                fsm.AddTransition("Spark", "FINISHED", "Slam");
+                fsm.AddTransition("Slam", "FINISHED", "Aim");
+            }
+            else
+            {
+                if (phase == 2)
+                {
+                    go.AddComponent<FinalBossPhase2>();
+                }
+                else
+                {
+                    FinalBossOwnHouse(go);
+                }
+                var spawner = go.AddComponent<FinalBossSpawner>();
+                spawner.Actor = go.GetComponent<ActorComponentBase>();
+                spawner.SpawnEnemyCreateLogic = EnemyCreateLogic("FinalBossSpawn" + phase, EnemyData);
+                spawner.SpawnBehaviour = fsm;
+                spawner.SpawnPoolAlt = new[] { EnemyData, FighterData };
+                // Phase 2 opens the stage's house first; then one add at a time, the next when the last died.
+                fsm.AddState("Open", Do(b => { if (phase == 2) GameObject.FindWithTag("FinalBossStage").GetComponent<FinalBossStage>().ToPhase2(); }));
+                fsm.AddState("Spawn", Do(b => b.GetComponentInParent<FinalBossSpawner>().SpawnEnemy()));
+                fsm.AddState("Watch");
+                fsm.AddTransition("Hello", "FINISHED", "Open");
+                fsm.AddTransition("Open", "FINISHED", "Spawn");
+                fsm.AddTransition("Spawn", "FINISHED", "Watch");
+                fsm.AddTransition("Watch", "ENEMY DIED", "Spawn");
+            }
+
+            if (next)
+            {
+                fsm.AddState("Bye", FsmStateAction.Create<ActionDoTriggerEventBossBye>(a => a.IsFake = true),
+                    FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "NextPhase"));
+            }
+            else
+            {
+                fsm.AddState("Bye", FsmStateAction.Create<ActionDoTriggerEventBossBye>(a => a.ShowSekiro = true));
+            }
+            fsm.AddState("Dead");
+            fsm.AddGlobalTransition("Die", "Bye");
+            fsm.AddTransition("Bye", "FINISHED", "Dead");
+            return data;
+        }
+
+        /// <summary>Phase 3's own house: an animated model and the spawn point beside it.</summary>
+        static FsmVector2 Nav(GameObject brain) => brain.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector2("Nav");
+
+        static void FinalBossOwnHouse(GameObject go)
+        {
+            var house = go.AddComponent<FinalBossPhase3>();
+            house.GateAnimator = Build.Child<Animator>("House", go.transform);
+            house.SpawnTransform = Build.Go("SpawnPoint", go.transform).transform;
+            house.SpawnTransform.localPosition = new Vector3(-2, 0, 0);
+        }
+
+        /// <summary>A create logic that makes one enemy of this data.</summary>
+        static CreateLogic EnemyCreateLogic(string name, StaticDataEnemy enemy)
+        {
+            var logic = ScriptableObject.CreateInstance<CreateLogic>();
+            logic.name = "CreateLogic_" + name;
+            logic.CreateList[0].EnemyData = enemy;
+            return logic;
+        }
+
+        /// <summary>
+        /// The final stage: the combat stage with the boss's house (FinalBossStage, tagged, with its
+        /// gate as a child) and the tagged point where the adds come out of it.
+        /// </summary>
+        static GameObject BuildFinalBossStage()
+        {
+            var go = BuildCombatStage();
+            go.name = "FinalBossStage";
+            var stage = Build.Child<FinalBossStage>("FinalBossHouse", go.transform);
+            stage.gameObject.tag = "FinalBossStage";
+            stage.transform.localPosition = new Vector3(8, 1.2f, 0);
+            stage.LobbyGateController = BuildLobbyGate(stage.transform);
+            var spawnPoint = Build.Go("FinalBossSpawnPoint", stage.transform);
+            spawnPoint.tag = "FinalBossSpawnPoint";
+            spawnPoint.transform.localPosition = new Vector3(-1.5f, 0, 0);
+            return go;
+        }
     }
 }

@@ -24,14 +24,13 @@ namespace Start
             s_FighterData = null;
             s_BossTribe = null;
             s_CombatStage = null;
+            ClearFinalBoss();
         }
 
         /// <summary>RunManager's runs and FriendManager's run vendors, on the systems prefab.</summary>
         static void FillRun(GameObject systems)
         {
             Data.FillRuns(systems.GetComponent<RunManager>());
-            // The final boss, whose first kill opens the directory's difficulty tab.
-            BuildEnemy("FinalBoss3", StaticDataPkEnemy.FinalBoss3, 3000);
             // The vault king that a gold node's clear brings out.
             BuildEnemy("VaultKing", StaticDataPkEnemy.EnemyTypeEnemy_005, 300);
             // Heat: each level's added effect, level 0 adding nothing.
