@@ -34,9 +34,9 @@ namespace Start
         static CombatTribe BuildFinalBossTribe()
         {
             // The final boss's last phase, whose first kill opens the directory's difficulty tab.
-            var phase3 = FinalBossPhase(3, StaticDataPkEnemy.FinalBoss3, 3000, null);
-            var phase2 = FinalBossPhase(2, StaticDataPkEnemy.FinalBoss2, 600, phase3);
-            var phase1 = FinalBossPhase(1, StaticDataPkEnemy.FinalBoss1, 300, phase2);
+            var phase3 = FinalBossPhase(3, StaticDataPkEnemy.FinalBoss3, 600, null);
+            var phase2 = FinalBossPhase(2, StaticDataPkEnemy.FinalBoss2, 300, phase3);
+            var phase1 = FinalBossPhase(1, StaticDataPkEnemy.FinalBoss1, 200, phase2);
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
             tribe.name = "CombatTribe_FinalBoss";
             tribe.Enemy = phase1;
@@ -70,8 +70,8 @@ namespace Start
             brain.AddComponent<ActorComponentBrain>();
             var fsm = brain.AddComponent<PlayMakerFSM>();
             fsm.FsmName = "Brain";
-            // Only the first phase's greeting stops the fight for the boss panel; the later ones
-            // bring back the boss bar.
+            // Only the first phase's greeting and the last one's bye stop the fight for the boss
+            // panel; between the phases the fake bye and the next greeting only swap the boss bar.
             fsm.AddState("Hello", FsmStateAction.Create<ActionDoTriggerEventBossHello>(a => a.ShowSekiro = phase == 1));
             if (phase == 1)
             {
@@ -114,7 +114,7 @@ namespace Start
 
             if (next)
             {
-                fsm.AddState("Bye", FsmStateAction.Create<ActionDoTriggerEventBossBye>(a => a.IsFake = true),
+                fsm.AddState("Bye", FsmStateAction.Create<ActionDoTriggerEventBossBye>(a => { a.IsFake = true; a.ShowSekiro = false; }),
                     FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "NextPhase"));
             }
             else
