@@ -9,10 +9,10 @@ namespace Start
     /// The final boss in three phases (StaticDataEnemy FinalBoss1, FinalBoss2, FinalBoss3, each a
     /// boss): phase 1 greets, then hops to its hou-tou point over the hero and slams down to the
     /// ground below it (FinalBossPhase1's navigation points); its death is a fake bye that creates
-    /// phase 2 (a create logic run from its brain). Phase 2 opens the stage's house (FinalBossStage's
-    /// gate) and spawns a grunt at the house point each time the last one died (FinalBossSpawner);
-    /// its death creates phase 3, which spawns from its own house the same way and whose death is the
-    /// real bye. The final stage: the combat stage with the tagged house and spawn point.
+    /// phase 2 (a create logic run from its brain), harmless to touch for its first second. Phase 2
+    /// opens the stage's house (FinalBossStage's gate) and spawns a grunt at the house point each
+    /// time the last one died (FinalBossSpawner); its death creates phase 3, which spawns from its
+    /// own house the same way and whose death is the real bye. The final stage: the combat stage with the tagged house and spawn point.
     /// </summary>
     public static partial class Prefabs
     {
@@ -102,11 +102,15 @@ namespace Start
                 spawner.SpawnEnemyCreateLogic = EnemyCreateLogic("FinalBossSpawn" + phase, EnemyData);
                 spawner.SpawnBehaviour = fsm;
                 spawner.SpawnPoolAlt = new[] { EnemyData, FighterData };
-                // Phase 2 opens the stage's house first; then one add at a time, the next when the last died.
-                fsm.AddState("Open", Do(b => { if (phase == 2) GameObject.FindWithTag("FinalBossStage").GetComponent<FinalBossStage>().ToPhase2(); }));
+                // A later phase comes out where the last one fell, under the hero: it touches
+                // harmlessly for a second. Phase 2 then opens the stage's house; then one add at a
+                // time, the next when the last died.
+                fsm.AddState("Rise", Do(b => b.GetComponentInParent<ActorComponentHit>().EnableHit = false), FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+                fsm.AddState("Open", Do(b => b.GetComponentInParent<ActorComponentHit>().EnableHit = true), Do(b => { if (phase == 2) GameObject.FindWithTag("FinalBossStage").GetComponent<FinalBossStage>().ToPhase2(); }));
                 fsm.AddState("Spawn", Do(b => b.GetComponentInParent<FinalBossSpawner>().SpawnEnemy()));
                 fsm.AddState("Watch");
-                fsm.AddTransition("Hello", "FINISHED", "Open");
+                fsm.AddTransition("Hello", "FINISHED", "Rise");
+                fsm.AddTransition("Rise", "FINISHED", "Open");
                 fsm.AddTransition("Open", "FINISHED", "Spawn");
                 fsm.AddTransition("Spawn", "FINISHED", "Watch");
                 fsm.AddTransition("Watch", "ENEMY DIED", "Spawn");
