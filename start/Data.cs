@@ -49,6 +49,7 @@ namespace Start
             });
             RegisterPerks();
             RegisterPerkHelpers();
+            RegisterPerkSurround();
             RegisterTreePerks();
             RegisterPicks();
             RegisterFoods();

@@ -107,6 +107,7 @@ namespace Start
             go.GetComponent<QuestSystem>().InstanceContainer = Build.Go("Quests", go.transform).transform;
             FillProgressFriends(go.GetComponent<FriendManager>());
             FitSystemsForFight(go);
+            FitSystemsForForehead(go.GetComponent<VfxManager>());
             FillRun(go);
 
             // The time tree: Pause at the top, Moment under it, General under Moment.

@@ -1,0 +1,145 @@
+using ALRARO.VeldaRia;
+using TMPro;
+using UnityEditor.Events;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// Two perks whose buffs spawn helpers. The DongYu perk gives the hero a DongYu can (buff
+    /// Can_Dyzh0, three drones a stack) and the DongYuSurround buff, whose logic keeps that many
+    /// HuangDongYu drones circling him and shooting the nearest enemy; removing the perk takes the can
+    /// back, the surround counts none, clears its drones and ends itself. The forehead perk gives the
+    /// ForeheadMemory buff: the hero's defence grows for 6 s, then (or when he is hurt) a
+    /// ForeheadController winds up behind him and strikes the nearest enemy. The tough forehead
+    /// (the game's perk 316, which the buff's logic asks for) raises the defence cap to 150.
+    /// </summary>
+    public static partial class Data
+    {
+        public const int PerkDongYuSurround = 962;
+        public const int PerkForehead = 963;
+        public const int ForeheadDamage = 40;
+
+        static void RegisterPerkSurround()
+        {
+            var weapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
+            StaticDataPerk Item(int id, string key, GameObject logic)
+            {
+                var perk = Perk(id, key, PerkType.Item);
+                perk.Price = 25;
+                perk.BelongsToWeapon = weapon;
+                perk.RuntimeLogic = logic;
+                // Not on the item shop's shelf (it keeps its own few cards).
+                perk.SellInFriend = false;
+                return perk;
+            }
+
+            var can = SurroundBuff("Can_Dyzh0", Prefabs.SurroundIntLogic("Can_Dyzh0", 3));
+            can.DefaultStackCapacity = 3;
+            SurroundBuff("Can_Dyzh1", Prefabs.SurroundIntLogic("Can_Dyzh1", 1));
+            var surround = SurroundBuff("DongYuSurround", Prefabs.DongYuSurroundLogic());
+            Item(PerkDongYuSurround, "DongYuSurround", Prefabs.SurroundPerkLogic("DongYuSurround", can, surround));
+
+            Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageForehead").InitialValue = ForeheadDamage;
+            var memory = SurroundBuff("ForeheadMemory", Prefabs.ForeheadLogic());
+            memory.DefaultLifeTime = 6f;
+            Item(PerkForehead, "Forehead", Prefabs.SurroundPerkLogic("Forehead", memory));
+            Item(StaticDataPkPerk.ToughForehead, "ToughForehead", Prefabs.BlankPerkLogic).PrerequisiteKeys = new[] { "Forehead" };
+        }
+
+        /// <summary>The buff asset of this key, given its runtime logic and a silent add sound.</summary>
+        static StaticDataBuff SurroundBuff(string key, GameObject logic)
+        {
+            var buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_" + key);
+            buff.RuntimeLogic = logic;
+            buff.SfxOnAdd = new AK.Wwise.Event();
+            return buff;
+        }
+    }
+
+    public static partial class Prefabs
+    {
+        /// <summary>The forehead buff's loop effect (the barrier) shows the defence it gives in a text.</summary>
+        static void FitSystemsForForehead(VfxManager vfx)
+        {
+            var ptr = vfx.VfxPtrLib.ForeheadBarrier;
+            Build.Child<TextMeshPro>("DefenceText", vfx.VfxPrefabLib.Arr[ptr.Id].transform, false);
+            Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_ForeheadMemory").VfxLoop = ptr;
+        }
+
+        /// <summary>A buff's logic that only holds a number (a can's drone count).</summary>
+        public static GameObject SurroundIntLogic(string key, int value)
+        {
+            var go = Prefab("BuffLogic_" + key);
+            go.AddComponent<RlSimpleInt>().IntValue = value;
+            return go;
+        }
+
+        /// <summary>A perk's logic that gives the hero these buffs on acquire and takes the first back on remove.</summary>
+        public static GameObject SurroundPerkLogic(string key, params StaticDataBuff[] buffs)
+        {
+            var go = Prefab("PerkLogic_" + key);
+            var hlb = go.AddComponent<RlGetHlb>();
+            var events = go.AddComponent<RlEventAcquireThisPerk>();
+            events.OnAcquire = new UnityEngine.Events.UnityEvent();
+            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            for (int i = 0; i < buffs.Length; i++)
+            {
+                var add = go.AddComponent<RlAddBuff>();
+                add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
+                add.BuffToBeAdd = buffs[i];
+                add.SetupBuff = new UnityEngine.Events.UnityEvent();
+                UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
+                if (i == 0)
+                {
+                    UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
+                }
+            }
+            return go;
+        }
+
+        /// <summary>The surround buff's logic: it creates the drones round the hero.</summary>
+        public static GameObject DongYuSurroundLogic()
+        {
+            var go = Prefab("BuffLogic_DongYuSurround");
+            var surround = go.AddComponent<RlDongYuSurround>();
+            surround.CreateLogicToBeRun = ScriptableObject.CreateInstance<CreateLogic>();
+            surround.CreateLogicToBeRun.CreateList[0].SpellPrefab = BuildHuangDongYu();
+            return go;
+        }
+
+        /// <summary>A drone: a hero spell that circles him and shoots a small bullet at the nearest enemy.</summary>
+        static GameObject BuildHuangDongYu()
+        {
+            var go = HeroSpell("HuangDongYu", false);
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var dongyu = Build.AddFilled<HuangDongYu>(go);
+            dongyu.ShootCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();
+            var shot = dongyu.ShootCreateLogic.CreateList[0];
+            shot.SpellPrefab = BulletBase("BulletDongYu", new Vector2(0.5f, 0.5f), 30).gameObject;
+            shot.MinSpeed = shot.MaxSpeed = 20;
+            return go;
+        }
+
+        /// <summary>The forehead buff's logic: it creates the forehead that strikes back.</summary>
+        public static GameObject ForeheadLogic()
+        {
+            var go = Prefab("BuffLogic_ForeheadMemory");
+            var forehead = go.AddComponent<RlForehead>();
+            forehead.CreateLogicToBeRun = ScriptableObject.CreateInstance<CreateLogic>();
+            forehead.CreateLogicToBeRun.CreateList[0].SpellPrefab = BuildForehead();
+            return go;
+        }
+
+        /// <summary>The forehead: a hero spell with its sprite (and the old soldier's, for perk 244).</summary>
+        static GameObject BuildForehead()
+        {
+            var go = HeroSpell("Forehead", false);
+            Build.AddFilled<ActorComponentCreatable>(go);
+            var forehead = Build.AddFilled<ForeheadController>(go);
+            forehead.OnHit = new UnityEngine.Events.UnityEvent();
+            forehead.LbRenderer.gameObject.SetActive(false);
+            return go;
+        }
+    }
+}
