@@ -19,6 +19,7 @@ namespace Start
             perk.Price = 25;
             perk.BelongsToWeapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
             perk.RuntimeLogic = Prefabs.HammerPerkLogic();
+            RegisterPerkSword();
         }
     }
 
