@@ -50,6 +50,7 @@ namespace Start
             RegisterPerks();
             RegisterPerkHelpers();
             RegisterPerkSurround();
+            RegisterPerkDuzi();
             RegisterTreePerks();
             RegisterPicks();
             RegisterFoods();

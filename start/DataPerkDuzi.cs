@@ -1,0 +1,103 @@
+using ALRARO.VeldaRia;
+using UnityEditor.Events;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The perk that brings the helper LittleDuzi: acquiring it gives the hero a stack of the Duzi
+    /// level buff (DzLevel), whose logic spawns LittleDuzi beside him when the buff is created; a
+    /// second perk adds a stack (the next level: bigger, more stamina, a wider burst). Removing a perk
+    /// takes its stack back; once the buff is gone LittleDuzi goes with it.
+    /// </summary>
+    public static partial class Data
+    {
+        public const int PerkDuzi = 961;
+        public const int PerkDuziBigger = 971;
+
+        static void RegisterPerkDuzi()
+        {
+            var level = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_DzLevel");
+            level.RuntimeLogic = Prefabs.DuziLevelBuffLogic();
+            level.DefaultStackCapacity = 2;
+            level.ShowStackCount = true;
+            level.SfxOnAdd = new AK.Wwise.Event();
+            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
+
+            var duzi = Perk(PerkDuzi, "Duzi", PerkType.Item);
+            duzi.Price = 35;
+            duzi.BelongsToWeapon = uni;
+            duzi.RuntimeLogic = Prefabs.BuffStackPerkLogic("Duzi", level);
+            var bigger = Perk(PerkDuziBigger, "DuziBigger", PerkType.Item);
+            bigger.Price = 30;
+            bigger.BelongsToWeapon = uni;
+            bigger.PrerequisiteKeys = new[] { "Duzi" };
+            bigger.RuntimeLogic = Prefabs.BuffStackPerkLogic("DuziBigger", level);
+        }
+    }
+
+    public static partial class Prefabs
+    {
+        /// <summary>A perk's logic that gives the hero a stack of the buff on acquire and takes it back on remove.</summary>
+        public static GameObject BuffStackPerkLogic(string key, StaticDataBuff buff)
+        {
+            var go = Prefab("PerkLogic_" + key);
+            var hlb = go.AddComponent<RlGetHlb>();
+            var add = go.AddComponent<RlAddBuff>();
+            add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
+            add.BuffToBeAdd = buff;
+            add.SetupBuff = new UnityEngine.Events.UnityEvent();
+            var events = go.AddComponent<RlEventAcquireThisPerk>();
+            events.OnAcquire = new UnityEngine.Events.UnityEvent();
+            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
+            UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
+            return go;
+        }
+
+        /// <summary>The Duzi level buff's logic: when the buff is created, LittleDuzi is spawned at the hero.</summary>
+        public static GameObject DuziLevelBuffLogic()
+        {
+            var go = Prefab("BuffLogic_DzLevel");
+            var hlb = go.AddComponent<RlGetHlb>();
+            var create = go.AddComponent<RlRunCreateLogicOnActor>();
+            create.CreateLogicToBeRun = ScriptableObject.CreateInstance<CreateLogic>();
+            create.CreateLogicToBeRun.CreateList[0].SpellPrefab = BuildLittleDuzi();
+            create.CreateOwner = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
+            create.OnSpawn = new UnityEngine.Events.UnityEvent();
+            var onCreate = go.AddComponent<RlEventBuffCreate>();
+            onCreate.Next = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(onCreate.Next, create.Execute);
+            return go;
+        }
+
+        /// <summary>
+        /// LittleDuzi: a flying hero spell with its body, movement, buffs and hurt, the sleep, stamina
+        /// bar and fire parts its script shows, two levels, and its burst (the hero's explosion, which
+        /// spares the hero and runs ExplosionLittleDuzi on each hit).
+        /// </summary>
+        static GameObject BuildLittleDuzi()
+        {
+            var go = HeroSpell("LittleDuzi", true);
+            Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
+            Build.AddFilled<ActorComponentCreatable>(go);
+            Build.AddFilled<ActorComponentBuff>(go);
+            Build.AddFilled<ActorComponentHurt>(go);
+            var duzi = Build.AddFilled<LittleDuzi>(go);
+            duzi.AllLevelData = new[]
+            {
+                new LittleDuzi.Level(),
+                new LittleDuzi.Level { TotalSt = 15, Scale = 1.5f, ExplosionRadius = 1, ExtraDamage = 200 },
+            };
+            duzi.ExplosionCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();
+            var burst = BuildHuangExplosion();
+            burst.name = "ExplosionLittleDuzi";
+            var explosion = burst.GetComponent<Explosion>();
+            explosion.IgnoreHlb = true;
+            explosion.OnHit = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(explosion.OnHit, burst.AddComponent<ExplosionLittleDuzi>().Execute);
+            duzi.ExplosionCreateLogic.CreateList[0].SpellPrefab = burst;
+            return go;
+        }
+    }
+}
