@@ -6,9 +6,10 @@ namespace Start
 {
     /// <summary>
     /// The perk that brings the helper LittleDuzi: acquiring it gives the hero a stack of the Duzi
-    /// level buff (DzLevel), whose logic spawns LittleDuzi beside him when the buff is created; a
-    /// second perk adds a stack (the next level: bigger, more stamina, a wider burst). Removing a perk
-    /// takes its stack back; once the buff is gone LittleDuzi goes with it.
+    /// level buff (DzLevel), whose logic spawns LittleDuzi beside him when the buff is created. The
+    /// Duzi perk exchanges into a bigger one (an item with it as prerequisite), which holds two stacks:
+    /// the next level (bigger, more stamina, a wider burst). Removing a perk takes its stacks back;
+    /// once the buff is gone LittleDuzi goes with it.
     /// </summary>
     public static partial class Data
     {
@@ -27,25 +28,26 @@ namespace Start
             var duzi = Perk(PerkDuzi, "Duzi", PerkType.Item);
             duzi.Price = 35;
             duzi.BelongsToWeapon = uni;
-            duzi.RuntimeLogic = Prefabs.BuffStackPerkLogic("Duzi", level);
+            duzi.RuntimeLogic = Prefabs.BuffStackPerkLogic("Duzi", level, 1);
             var bigger = Perk(PerkDuziBigger, "DuziBigger", PerkType.Item);
             bigger.Price = 30;
             bigger.BelongsToWeapon = uni;
             bigger.PrerequisiteKeys = new[] { "Duzi" };
-            bigger.RuntimeLogic = Prefabs.BuffStackPerkLogic("DuziBigger", level);
+            bigger.RuntimeLogic = Prefabs.BuffStackPerkLogic("DuziBigger", level, 2);
         }
     }
 
     public static partial class Prefabs
     {
-        /// <summary>A perk's logic that gives the hero a stack of the buff on acquire and takes it back on remove.</summary>
-        public static GameObject BuffStackPerkLogic(string key, StaticDataBuff buff)
+        /// <summary>A perk's logic that gives the hero stacks of the buff on acquire and takes them back on remove.</summary>
+        public static GameObject BuffStackPerkLogic(string key, StaticDataBuff buff, int stacks)
         {
             var go = Prefab("PerkLogic_" + key);
             var hlb = go.AddComponent<RlGetHlb>();
             var add = go.AddComponent<RlAddBuff>();
             add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
             add.BuffToBeAdd = buff;
+            add.StackCount = stacks;
             add.SetupBuff = new UnityEngine.Events.UnityEvent();
             var events = go.AddComponent<RlEventAcquireThisPerk>();
             events.OnAcquire = new UnityEngine.Events.UnityEvent();
@@ -72,13 +74,15 @@ namespace Start
         }
 
         /// <summary>
-        /// LittleDuzi: a flying hero spell with its body, movement, buffs and hurt, the sleep, stamina
+        /// LittleDuzi: a flying hero spell that outlives the stage, with its body, movement, buffs and hurt, the sleep, stamina
         /// bar and fire parts its script shows, two levels, and its burst (the hero's explosion, which
         /// spares the hero and runs ExplosionLittleDuzi on each hit).
         /// </summary>
         static GameObject BuildLittleDuzi()
         {
             var go = HeroSpell("LittleDuzi", true);
+            // He stays with the hero from stage to stage.
+            go.GetComponent<ActorComponentBase>().DestroyOnStageDestroyed = false;
             Build.AddFilled<ActorComponentMovement>(go).TeleportWhenUnder0 = false;
             Build.AddFilled<ActorComponentCreatable>(go);
             Build.AddFilled<ActorComponentBuff>(go);

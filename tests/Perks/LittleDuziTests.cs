@@ -10,8 +10,8 @@ namespace Game.Tests.Perks
     /// The Duzi perk: acquiring it brings LittleDuzi out beside the hero, who flies to the lobby's
     /// scarecrow and bursts on it; removing the perk takes him away. Then his rules: stamina drains
     /// while awake (the bar shows below half) until he sleeps, and refills while asleep until he
-    /// wakes; the Duzi level buff's stacks set his level (size), and the perk that adds a stack needs
-    /// the Duzi perk first.
+    /// wakes; the Duzi level buff's stacks set his level (size): the Duzi perk exchanged for the bigger
+    /// one (which needs it) raises him a level, and removing that takes him away.
     /// </summary>
     public class LittleDuziTests
     {
@@ -72,16 +72,17 @@ namespace Game.Tests.Perks
             run.Input("wait 30");
             Assert.False(duzi.SleepPs.gameObject.activeSelf);
 
-            // The second perk adds a stack of the level buff: the next level, 1.5 times his size;
-            // removing it takes the level back down and leaves him out.
+            // Exchanged (the exchange removes the one and acquires the other) for the bigger perk: two
+            // stacks of the level buff, the next level, 1.5 times his size; he stays out.
             Assert.True(PerkSystem.Instance.CanAcquire(bigger));
+            PerkSystem.Instance.RemovePerk(Perk(Start.Data.PerkDuzi));
             PerkSystem.Instance.AcquirePerk(bigger);
             run.Input("wait 2");
             Assert.Equal(1.5f, duzi.transform.localScale.x);
+            Assert.Same(duzi, Duzis.Single());
             PerkSystem.Instance.RemovePerk(bigger);
             run.Input("wait 2");
-            Assert.Equal(1f, duzi.transform.localScale.x);
-            Assert.Same(duzi, Duzis.Single());
+            Assert.Empty(Duzis);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }
