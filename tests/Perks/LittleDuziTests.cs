@@ -8,7 +8,8 @@ namespace Game.Tests.Perks
 {
     /// <summary>
     /// The Duzi perk: acquiring it brings LittleDuzi out beside the hero, who flies to the lobby's
-    /// scarecrow and bursts on it; removing the perk takes him away. Then his rules: stamina drains
+    /// scarecrow and bursts on it, and comes along into the run's next stage; removing the perk takes
+    /// him away. Then his rules: stamina drains
     /// while awake (the bar shows below half) until he sleeps, and refills while asleep until he
     /// wakes; the Duzi level buff's stacks set his level (size): the Duzi perk exchanged for the bigger
     /// one (which needs it) raises him a level, and removing that takes him away.
@@ -20,7 +21,7 @@ namespace Game.Tests.Perks
         static StaticDataPerk Perk(int id) => DataStorePerk.GetPerk(id);
 
         [Fact]
-        public void ThePerkBringsLittleDuziWhoBurstsOnTheScarecrowAndRemovingItTakesHimAway()
+        public void ThePerkBringsLittleDuziWhoBurstsOnTheScarecrowFollowsIntoTheRunAndGoesWithThePerk()
         {
             using var run = new GameRun().ToLobby();
             var hero = BattleLogic.Instance.HuangLaoBing;
@@ -36,6 +37,11 @@ namespace Game.Tests.Perks
             Assert.True(Vector2.Distance(stagger.transform.position, duzi.transform.position) < 1);
             Assert.Contains("[screen] Text: 1.<size=70%>0", run.Log);
             Assert.True(stagger.CurrentNp >= 100, "np " + stagger.CurrentNp);
+
+            // Through the gate into the run's first node (a new stage): he comes along.
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            Assert.NotNull(RunManager.Instance.CurrentRun);
+            Assert.Same(duzi, Duzis.Single());
 
             PerkSystem.Instance.RemovePerk(Perk(Start.Data.PerkDuzi));
             run.Input("wait 3");
