@@ -57,6 +57,7 @@ namespace Start
             RegisterStallCans();
             RegisterElements();
             RegisterJiongPick();
+            RegisterWbChallenge();
             RegisterProgress();
         }
 

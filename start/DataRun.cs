@@ -76,6 +76,7 @@ namespace Start
             finalBoss.RunSO = runs.FinalRun1;
             finalBoss.LevelIndex = 1;
             DebugStarts["FinalBoss"] = finalBoss;
+            DebugStarts["WbChallenge"] = WbChallengeDebug();
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

@@ -27,7 +27,7 @@ namespace Game.Tests.Vendors
             FriendManager.Instance.GetFriend(FriendType.TavernMan).TurnOnFriendPanel();
             run.Input("hold A 48", "wait 60");
             var cards = Object.FindObjectsOfType<PerkCard>();
-            Assert.Equal(new[] { "DongYu", "Duzi" }, cards.Select(c => c.Perk.BelongsToHero.HeroKey).OrderBy(k => k));
+            Assert.Equal(TavernSystem.Instance.PeekHeroGroup(0).Select(h => h.HeroKey).OrderBy(k => k), cards.Select(c => c.Perk.BelongsToHero.HeroKey).OrderBy(k => k));
 
             var perk = cards[0].Perk;
             run.Input("click Buy_" + perk.PerkKey, "wait 60");

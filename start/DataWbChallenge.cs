@@ -1,0 +1,109 @@
+using ALRARO.VeldaRia;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The Wb challenge's heroes: DaKui and LuoBo, each with its challenge tribe (the hero as an enemy,
+    /// Prefabs.WbDaKui / WbLuoBo), its own pick (its element), a tavern perk, the token that every
+    /// challenger drops and the container of its tavern perk; and the debug start into a Wb challenge node.
+    /// </summary>
+    public static partial class Data
+    {
+        /// <summary>The challenge heroes, registered under StaticDataHero (DataStoreHero's path).</summary>
+        public static StaticDataHero WbDaKuiHero { get; private set; }
+
+        public static StaticDataHero WbLuoBoHero { get; private set; }
+
+        static void RegisterWbChallenge()
+        {
+            // The token (pick 17) that every challenger drops besides its own pick.
+            var token = Asset<StaticDataPick>("StaticDataPick", "Token");
+            token.Id = StaticDataPkPick.Token;
+            token.PickKey = "Token";
+            token.Type = global::PickType.Drop;
+            token.TitleKey = "pick_Token";
+            token.SfxOnConsume = new AK.Wwise.Event();
+            var logic = Prefabs.Blank("PickLogic_Token");
+            logic.AddComponent<RlAddMoney>().Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Token");
+            token.RuntimeLogic = logic;
+
+            // The container (pick 16) of a challenger's tavern perk: taking it acquires the perk that
+            // PickSystem puts in it.
+            var container = Asset<StaticDataPick>("StaticDataPick", "Perk");
+            container.Id = StaticDataPkPick.Perk;
+            container.PickKey = "Perk";
+            container.Type = global::PickType.Drop;
+            container.TitleKey = "pick_Perk";
+            container.SfxOnConsume = new AK.Wwise.Event();
+            var acquire = Prefabs.Blank("PickLogic_Perk");
+            var events = acquire.AddComponent<RlEventPick>();
+            events.Create = new UnityEngine.Events.UnityEvent();
+            events.Consume = new UnityEngine.Events.UnityEvent();
+            events.Broke = new UnityEngine.Events.UnityEvent();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.Consume, acquire.AddComponent<RlAcquirePerk>().Execute);
+            container.RuntimeLogic = acquire;
+
+            WbDaKuiHero = WbHero(StaticDataPkHero.Dk, "DaKui", StaticDataPkPick.ElementDk, Prefabs.WbDaKui);
+            WbLuoBoHero = WbHero(StaticDataPkHero.Lb, "LuoBo", StaticDataPkPick.ElementLb, Prefabs.WbLuoBo);
+            // A tavern perk of each (as the tavern's heroes have), which the challenger's container holds.
+            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
+            foreach (var (perkId, hero) in new[] { (950, WbDaKuiHero), (951, WbLuoBoHero) })
+            {
+                var perk = Perk(perkId, hero.HeroKey + "_A", PerkType.Tavern);
+                perk.Price = 10;
+                perk.BelongsToHero = hero;
+                perk.BelongsToWeapon = uni;
+                perk.ProvideGroupKeys = new[] { hero.HeroKey };
+                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            }
+        }
+
+        static StaticDataHero WbHero(int id, string key, int pickId, StaticDataEnemy enemy)
+        {
+            var pick = Asset<StaticDataPick>("StaticDataPick", "Element" + key);
+            pick.Id = pickId;
+            pick.PickKey = "Element" + key;
+            pick.Type = global::PickType.Drop;
+            pick.TitleKey = "pick_Element" + key;
+            pick.SfxOnConsume = new AK.Wwise.Event();
+            pick.RuntimeLogic = Prefabs.Blank("PickLogic_Element" + key);
+
+            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
+            tribe.name = "CombatTribe_Wb_" + key;
+            tribe.Enemy = enemy;
+            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
+            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
+
+            var hero = Asset<StaticDataHero>("StaticDataHero", key);
+            hero.Id = id;
+            hero.HeroKey = key;
+            hero.TitleKey = "hero_" + key;
+            hero.IconHalf = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
+            hero.IconHalf.name = "IconHalf_" + key;
+            hero.Tribe = tribe;
+            hero.Pick = pick;
+            return hero;
+        }
+
+        /// <summary>
+        /// The editor's debug start into a Wb challenge node: the first run's first level, a normal
+        /// node whose waves are the theme's grunts and whose challenger is DaKui.
+        /// </summary>
+        static HyDebugCombatSO WbChallengeDebug()
+        {
+            var debug = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            debug.name = "HyDebugCombat_WbChallenge";
+            debug.Override = HyDebugCombatSO.OverrideType.AsNormal;
+            debug.RunSO = FirstRun;
+            debug.LevelIndex = 0;
+            debug.MapMainNodeType = MapMainNodeType.Gold;
+            debug.MapSideNodeType = MapSideNodeType.WbChallenge;
+            debug.WaveGroupPool = FirstRun.AllWrapper[0].Theme.NormalCombatConfig.WaveTribes;
+            debug.GuestTribePool = new CombatTribe[0];
+            debug.PickSpawnWrappers = new PickSpawnWrapper[0];
+            debug.WbChallengeHero = WbDaKuiHero;
+            return debug;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Bosses
+{
+    /// <summary>
+    /// The Wb challenge node: its waves fight as usual; after a third of the wave's kills the
+    /// challenge hero (DaKui) joins as a WbTribe enemy, its brain turning the gamepad's buttons into
+    /// its axe throw; stomped to death it drops its hero's pick and the token.
+    /// </summary>
+    public class WbChallengeTests
+    {
+        static ActorComponentEnemy[] Enemies(EnemyManager.WhoCreateTypeEnum who) =>
+            Object.FindObjectsOfType<ActorComponentEnemy>().Where(e => e.WhoCreateType == who && e.GetComponent<ActorComponentHp>().CurrentHp > 0).ToArray();
+
+        static void Stomp(GameRun run, ActorComponentEnemy enemy)
+        {
+            for (int i = 0; i < 20 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
+            {
+                BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
+                run.Input("wait 60");
+            }
+        }
+
+        [Fact]
+        public void TheChallengerJoinsAfterAThirdOfTheKillsThrowsItsAxeAndDropsItsRewards()
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugStarts["WbChallenge"].DebugStart();
+            run.Input("wait 400");
+            var node = RunManager.Instance.GetCurrentMapNode();
+            Assert.Equal(MapSideNodeType.WbChallenge, node.SideNodeType);
+            Assert.Same(Start.Data.WbDaKuiHero, node.WbChallengeHero);
+            Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            var wave = Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe);
+            Assert.Equal(2, wave.Length);
+            Assert.Empty(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
+
+            // A third of two kills, rounded up: the first wave kill brings the challenger.
+            Stomp(run, wave[0]);
+            BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(0, 2, 0);
+            for (int i = 0; i < 10 && Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe).Length == 0; i++)
+            {
+                run.Input("wait 30");
+            }
+            var dakui = Assert.Single(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
+            Assert.Same(Start.Prefabs.WbDaKui, dakui.EnemyData);
+
+            // Born (3 s), its helper presses the throw button: the axe flies at the hero, then is recalled.
+            run.Input("wait 290");
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+            var fsm = dakui.GetComponentInChildren<PlayMakerFSM>();
+            Assert.Equal("Hold", fsm.ActiveStateName);
+            Assert.Single(Object.FindObjectsOfType<WbDaiKuiAxe>());
+            Assert.Contains(run.Log, l => l.Contains("PostEvent 1533880333"));
+            var states = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 300; i++)
+            {
+                run.Input("wait 1");
+                if (states.LastOrDefault() != fsm.ActiveStateName) states.Add(fsm.ActiveStateName);
+            }
+            // The axe hurt the hero; recalled, it was caught (Wait, then back to Idle) and thrown again.
+            Assert.True(BattleLogic.Instance.HuangLaoBing.GetComponent<ActorComponentHp>().CurrentHp < 1000);
+            Assert.Equal(new[] { "Hold", "Wait", "Throw", "Hold" }, states.Take(4));
+
+            Stomp(run, dakui);
+            run.Input("wait 30");
+            // Its hero's pick and the token dropped at its death.
+            var picks = Object.FindObjectsOfType<PickItem>(true).Where(p => p.Pick).Select(p => p.Pick.PickKey).ToArray();
+            Assert.Contains("ElementDaKui", picks);
+            Assert.Contains("Token", picks);
+            // And the container of DaKui's tavern perk.
+            Assert.Contains("Perk", picks);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+    }
+}
