@@ -76,5 +76,28 @@ namespace Game.Tests.Bosses
             Assert.Contains("Perk", picks);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
+
+        /// <summary>
+        /// Only wave kills count toward the challenger: a grunt made otherwise (by a create logic)
+        /// dies without bringing it; the next wave kill does.
+        /// </summary>
+        [Fact]
+        public void OnlyWaveKillsBringTheChallenger()
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugStarts["WbChallenge"].DebugStart();
+            run.Input("wait 400");
+            var other = EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.CreateLogic, Start.Prefabs.EnemyData, new Vector2(-6, 1.2f), Quaternion.identity, false);
+            run.Input("wait 200");
+            Stomp(run, other);
+            BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(0, 2, 0);
+            run.Input("wait 120");
+            Assert.Equal(0, other.GetComponent<ActorComponentHp>().CurrentHp);
+            Assert.Empty(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
+
+            Stomp(run, Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe)[0]);
+            run.Input("wait 120");
+            Assert.Single(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
+        }
     }
 }
