@@ -99,5 +99,28 @@ namespace Game.Tests.Bosses
             run.Input("wait 120");
             Assert.Single(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
         }
+
+        /// <summary>
+        /// StepGenerator offers the Wb challenge side node from the third step (index 2) on, and only
+        /// while the run's shuffled challenger list has heroes left ("WbChallenge" is no progress
+        /// reward here, so it is unlocked).
+        /// </summary>
+        [Theory]
+        [InlineData(1, false, false)]
+        [InlineData(2, false, true)]
+        [InlineData(2, true, false)]
+        public void StepGeneratorOffersTheChallengeFromTheThirdStep(int stepIndex, bool emptyList, bool offered)
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugStarts["WbChallenge"].DebugStart();
+            run.Input("wait 60");
+            if (emptyList)
+            {
+                RunManager.Instance.CurrentRun.WbChallengeShuffledList.Clear();
+            }
+            var seen = Enumerable.Range(0, 40).SelectMany(_ => StepGenerator.GenerateStepData(stepIndex, new System.Collections.Generic.List<RuntimeStep>(),
+                new System.Collections.Generic.List<RuntimeMapNode>(), null, 9, false)).Select(n => n.Side).ToList();
+            Assert.Equal(offered, seen.Contains(MapSideNodeType.WbChallenge));
+        }
     }
 }
