@@ -59,6 +59,7 @@ namespace Start
             RegisterStallCans();
             RegisterElements();
             RegisterJiongPick();
+            RegisterWbChallenge();
             RegisterProgress();
         }
 
