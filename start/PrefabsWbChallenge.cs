@@ -1,4 +1,3 @@
-using System.Reflection;
 using ALRARO.VeldaRia;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -42,11 +41,11 @@ namespace Start
                 a.WaitForCreation = true;
                 a.StoreCreatedGameObjects = spells;
             }));
-            fsm.AddState("Thrown", WbCall("SetupAxe", spells), WbCall("AfterThrow"));
+            fsm.AddState("Thrown", Do(o => o.GetComponent<WbDaKuiHelper>().SetupAxe(System.Array.ConvertAll(spells.Values, v => (GameObject)v))), Do(o => o.GetComponent<WbDaKuiHelper>().AfterThrow()));
             fsm.AddState("Hold", WbWalk(), WbFaceHero(), WbButtons(a => a.Button0Stay = FsmEvent.GetFsmEvent("RECALL")));
-            fsm.AddState("Recall", WbCall("Recall"));
+            fsm.AddState("Recall", Do(o => o.GetComponent<WbDaKuiHelper>().Recall()));
             fsm.AddState("Wait", WbWalk(), WbButtons(a => a.Button1Stay = FsmEvent.GetFsmEvent("RECEIVED")));
-            fsm.AddState("Receive", WbCall("AfterReceive"));
+            fsm.AddState("Receive", Do(o => o.GetComponent<WbDaKuiHelper>().AfterReceive()));
             fsm.AddTransition("Idle", "THROW", "Throw");
             fsm.AddTransition("Throw", done.Name, "Thrown");
             fsm.AddTransition("Thrown", done.Name, "Hold");
@@ -71,7 +70,7 @@ namespace Start
             fsm.AddState("Skill",
                 HeroDirection(dir, false),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Shot"; a.VelocityDirection = dir; }),
-                WbCall("ResetTimer"));
+                Do(o => o.GetComponent<WbLuoBoHelper>().ResetTimer()));
             fsm.AddState("Rest", FsmStateAction.Create<ActionWait>(a => { a.Time = 1f; a.FinishEvent = FsmEvent.Finished; }));
             fsm.AddTransition("Idle", "SKILL", "Skill");
             fsm.AddTransition("Skill", "FINISHED", "Rest");
@@ -160,36 +159,5 @@ namespace Start
                 a.StoreButton = new FsmInt();
                 events(a);
             });
-
-        static FsmStateAction WbCall(string method, FsmArray spells = null) =>
-            FsmStateAction.Create<CallMethod>(a => { a.MethodName = method; a.Argument = spells; });
-
-        /// <summary>
-        /// PlayMaker's Call Method action, as the challenge heroes' FSMs use it: calls a public method of
-        /// a component on the FSM's object, with the FSM's array of created objects if it takes one.
-        /// </summary>
-        class CallMethod : FsmStateAction
-        {
-            public string MethodName;
-            public FsmArray Argument;
-
-            public override void OnEnter()
-            {
-                foreach (var component in Owner.GetComponents<MonoBehaviour>())
-                {
-                    var method = component.GetType().GetMethod(MethodName, BindingFlags.Public | BindingFlags.Instance);
-                    if (method == null)
-                    {
-                        continue;
-                    }
-                    var args = method.GetParameters().Length == 0
-                        ? new object[0]
-                        : new object[] { System.Array.ConvertAll(Argument.Values, v => (GameObject)v) };
-                    method.Invoke(component, args);
-                    break;
-                }
-                Finish();
-            }
-        }
     }
 }

@@ -53,6 +53,8 @@ namespace Game.Tests
         {
             Boot();
             Input("Space", "wait 300");
+            // And from the lobby on the same numbers, whatever the boot drew for its data.
+            UnityEngine.Random.InitState(1);
             return this;
         }
 

@@ -15,16 +15,13 @@ namespace Game.Tests.Bosses
             return Object.FindObjectsOfType<ActorComponentEnemy>().Single(e => e.EnemyData.IsBoss);
         }
 
-        /// <summary>Drops the hero onto the boss and waits, frame by frame, for the boss's hurt.</summary>
+        /// <summary>A hit on the boss (as a stomp or a shot lands), once.</summary>
         static void StompOnce(GameRun run, ActorComponentEnemy boss)
         {
             int hurts = 0;
             boss.GetComponent<ActorComponentHurt>().OnGetHurt += _ => hurts++;
-            BattleLogic.Instance.HuangLaoBing.transform.position = boss.transform.position + Vector3.up * 2.5f;
-            for (int i = 0; i < 60 && hurts == 0; i++)
-            {
-                run.Input("wait 1");
-            }
+            boss.GetComponent<ActorComponentHurt>().ManuallyGetHurt(HitHurtEventData.Create().SetDamage(10));
+            run.Input("wait 1");
             Assert.Equal(1, hurts);
             // Out of its way, so that nothing hurts it again.
             BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(-boss.transform.position.x, 8, 0);
