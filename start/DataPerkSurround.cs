@@ -38,7 +38,9 @@ namespace Start
             can.DefaultStackCapacity = 3;
             SurroundBuff("Can_Dyzh1", Prefabs.SurroundIntLogic("Can_Dyzh1", 1));
             var surround = SurroundBuff("DongYuSurround", Prefabs.DongYuSurroundLogic());
-            Item(PerkDongYuSurround, "DongYuSurround", Prefabs.SurroundPerkLogic("DongYuSurround", can, surround));
+            var dongYu = Item(PerkDongYuSurround, "DongYuSurround", Prefabs.SurroundPerkLogic("DongYuSurround", can, surround));
+            // The tavern's DongYu brings his drones along: his first tavern perk runs the same logic.
+            Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_DongYu_A").RuntimeLogic = dongYu.RuntimeLogic;
 
             Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageForehead").InitialValue = ForeheadDamage;
             var memory = SurroundBuff("ForeheadMemory", Prefabs.ForeheadLogic());
