@@ -41,7 +41,9 @@ namespace Start
                 a.WaitForCreation = true;
                 a.StoreCreatedGameObjects = spells;
             }));
-            fsm.AddState("Thrown", Do(o => o.GetComponent<WbDaKuiHelper>().SetupAxe(System.Array.ConvertAll(spells.Values, v => (GameObject)v))), Do(o => o.GetComponent<WbDaKuiHelper>().AfterThrow()));
+            // The created axe is read from this FSM's own "Spells" (each clone's FSM has its copy; the
+            // builder's `spells` stays the prefab's, never filled).
+            fsm.AddState("Thrown", Do(o => o.GetComponent<WbDaKuiHelper>().SetupAxe(System.Array.ConvertAll(o.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Spells").Values, v => (GameObject)v))), Do(o => o.GetComponent<WbDaKuiHelper>().AfterThrow()));
             fsm.AddState("Hold", WbWalk(), WbFaceHero(), WbButtons(a => a.Button0Stay = FsmEvent.GetFsmEvent("RECALL")));
             fsm.AddState("Recall", Do(o => o.GetComponent<WbDaKuiHelper>().Recall()));
             fsm.AddState("Wait", WbWalk(), WbButtons(a => a.Button1Stay = FsmEvent.GetFsmEvent("RECEIVED")));

@@ -9,19 +9,20 @@ namespace Game.Tests.Bosses
     /// <summary>
     /// The Wb challenge node: its waves fight as usual; after a third of the wave's kills the
     /// challenge hero (DaKui) joins as a WbTribe enemy, its brain turning the gamepad's buttons into
-    /// its axe throw; stomped to death it drops its hero's pick and the token.
+    /// its axe throw; killed it drops its hero's pick and the token.
     /// </summary>
     public class WbChallengeTests
     {
         static ActorComponentEnemy[] Enemies(EnemyManager.WhoCreateTypeEnum who) =>
             Object.FindObjectsOfType<ActorComponentEnemy>().Where(e => e.WhoCreateType == who && e.GetComponent<ActorComponentHp>().CurrentHp > 0).ToArray();
 
-        static void Stomp(GameRun run, ActorComponentEnemy enemy)
+        /// <summary>Kills the enemy with a hit on its hurt box, wherever it stands on the random terrain.</summary>
+        static void Kill(GameRun run, ActorComponentEnemy enemy)
         {
-            for (int i = 0; i < 20 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
+            for (int i = 0; i < 5 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
             {
-                BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
-                run.Input("wait 60");
+                enemy.GetComponent<ActorComponentHurt>().ManuallyGetHurt(HitHurtEventData.Create().SetDamage(enemy.GetComponent<ActorComponentHp>().CurrentHp));
+                run.Input("wait 30");
             }
         }
 
@@ -40,7 +41,7 @@ namespace Game.Tests.Bosses
             Assert.Empty(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
 
             // A third of two kills, rounded up: the first wave kill brings the challenger.
-            Stomp(run, wave[0]);
+            Kill(run, wave[0]);
             BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(0, 2, 0);
             for (int i = 0; i < 10 && Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe).Length == 0; i++)
             {
@@ -63,10 +64,11 @@ namespace Game.Tests.Bosses
                 if (states.LastOrDefault() != fsm.ActiveStateName) states.Add(fsm.ActiveStateName);
             }
             // The axe hurt the hero; recalled, it was caught (Wait, then back to Idle) and thrown again.
-            Assert.True(BattleLogic.Instance.HuangLaoBing.GetComponent<ActorComponentHp>().CurrentHp < 1000);
+            var heroHp = BattleLogic.Instance.HuangLaoBing.GetComponent<ActorComponentHp>();
+            Assert.True(heroHp.CurrentHp < heroHp.MaxHp);
             Assert.Equal(new[] { "Hold", "Wait", "Throw", "Hold" }, states.Take(4));
 
-            Stomp(run, dakui);
+            Kill(run, dakui);
             run.Input("wait 30");
             // Its hero's pick and the token dropped at its death.
             var picks = Object.FindObjectsOfType<PickItem>(true).Where(p => p.Pick).Select(p => p.Pick.PickKey).ToArray();
@@ -89,13 +91,13 @@ namespace Game.Tests.Bosses
             run.Input("wait 400");
             var other = EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.CreateLogic, Start.Prefabs.EnemyData, new Vector2(-6, 1.2f), Quaternion.identity, false);
             run.Input("wait 200");
-            Stomp(run, other);
+            Kill(run, other);
             BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(0, 2, 0);
             run.Input("wait 120");
             Assert.Equal(0, other.GetComponent<ActorComponentHp>().CurrentHp);
             Assert.Empty(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
 
-            Stomp(run, Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe)[0]);
+            Kill(run, Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe)[0]);
             run.Input("wait 120");
             Assert.Single(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
         }
