@@ -218,28 +218,10 @@ namespace Start
     public static partial class Data
     {
         /// <summary>
-        /// The challenge heroes Jiao and LeiHouer, registered as DaKui and LuoBo are (by
-        /// RegisterWbJiaoLeiHouer, to be called from RegisterWbChallenge).
+        /// The challenge heroes Jiao and LeiHouer, registered with DaKui and LuoBo (RegisterWbChallenge).
         /// </summary>
         public static StaticDataHero WbJiaoHero { get; private set; }
 
         public static StaticDataHero WbLeiHouerHero { get; private set; }
-
-        static void RegisterWbJiaoLeiHouer()
-        {
-            WbJiaoHero = WbHero(StaticDataPkHero.J, "Jiao", StaticDataPkPick.ElementJ, Prefabs.WbJiao);
-            WbLeiHouerHero = WbHero(StaticDataPkHero.Lh, "LeiHouer", StaticDataPkPick.ElementLh, Prefabs.WbLeiHouer);
-            // A tavern perk of each, as DaKui's and LuoBo's.
-            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            foreach (var (perkId, hero) in new[] { (952, WbJiaoHero), (953, WbLeiHouerHero) })
-            {
-                var perk = Perk(perkId, hero.HeroKey + "_A", PerkType.Tavern);
-                perk.Price = 10;
-                perk.BelongsToHero = hero;
-                perk.BelongsToWeapon = uni;
-                perk.ProvideGroupKeys = new[] { hero.HeroKey };
-                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
-            }
-        }
     }
 }

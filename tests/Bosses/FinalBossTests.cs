@@ -49,6 +49,8 @@ namespace Game.Tests.Bosses
             Assert.NotEqual("Hello", State(boss1));
 
             // Phase 1's death: a fake bye, phase 2 made where it stood, the stage's house opened and the first add out of it.
+            var madeAt = new System.Collections.Generic.List<Vector2>();
+            EventChannelBus.Lib.OnCreateLogicCreateEnemy.AddListener(c => madeAt.Add(c.GetFirstParaValue<ActorComponentEnemy>().transform.position));
             Kill(run, boss1);
             Assert.False(boss1);
             var boss2 = Boss(2);
@@ -57,7 +59,7 @@ namespace Game.Tests.Bosses
             var spawner2 = boss2.GetComponent<FinalBossSpawner>();
             var add = Adds().Single();
             Assert.Equal(1, spawner2.GetEnemyCount());
-            Assert.Equal((Vector2)GameObject.FindWithTag("FinalBossSpawnPoint").transform.position, (Vector2)add.transform.position, new Vector2Comparer());
+            Assert.Equal((Vector2)GameObject.FindWithTag("FinalBossSpawnPoint").transform.position, madeAt.Last(), new Vector2Comparer());
 
             // The add's death brings the next one.
             Kill(run, add);
