@@ -16,9 +16,6 @@ namespace Start
         /// <summary>A debug combat start (HyDebugCombatSO.DebugStart) into the final run's last node.</summary>
         public static HyDebugCombatSO DebugCombat { get; private set; }
 
-        /// <summary>A debug combat start into the first run's last level, its boss node (DongYuBoss).</summary>
-        public static HyDebugCombatSO DebugBoss { get; private set; }
-
         /// <summary>The editor's debug starts by name (the start's "debug NAME" command runs one).</summary>
         public static readonly System.Collections.Generic.Dictionary<string, HyDebugCombatSO> DebugStarts = new System.Collections.Generic.Dictionary<string, HyDebugCombatSO>();
 
@@ -67,7 +64,7 @@ namespace Start
             DebugStarts.Clear();
             DebugStarts["Item"] = DebugCombat;
             // A boss node of each boss adventure, in its run's last level.
-            DebugStarts["Boss"] = DebugBoss = BossDebug("DongYu", FirstRun);
+            DebugStarts["Boss"] = BossDebug("DongYu", FirstRun);
             DebugStarts["HorseRider"] = BossDebug("HorseRider", locked);
             DebugStarts["LongBug"] = BossDebug("LongBug", runs.DifficultyRun);
             // The final run's last level as generated: its one node, the final boss.

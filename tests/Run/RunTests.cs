@@ -77,7 +77,7 @@ namespace Game.Tests.Run
         public void DebugStartIntoTheBossNode()
         {
             using var run = new GameRun().ToLobby();
-            Start.Data.DebugBoss.DebugStart();
+            run.Input("debug Boss");
             run.Input("wait 400");
             var current = RunManager.Instance.CurrentRun;
             Assert.True(current.IsInLastLevel());
