@@ -64,6 +64,10 @@ namespace Start
                 {
                     new ActorComponentCreateLogic.CreateLogicWrapper { Name = "NextPhase", CreateLogic = EnemyCreateLogic("NextPhase" + phase, next), Socket = go.transform },
                 };
+                if (phase == 1)
+                {
+                    createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform } };
+                }
             }
 
             var brain = Build.Go("Brain", go.transform);
@@ -85,7 +89,9 @@ namespace Start
                 fsm.AddTransition("Aim", "FINISHED", "Hop");
                 fsm.AddTransition("Hop", "FINISHED", "Spark");
                 fsm.AddTransition("Spark", "FINISHED", "Slam");
-                fsm.AddTransition("Slam", "FINISHED", "Aim");
+                FinalBossSkills(fsm);
+                fsm.AddTransition("Slam", "FINISHED", "IceAim");
+                fsm.AddTransition("RasenganStop", "FINISHED", "Aim");
             }
             else
             {
@@ -129,6 +135,60 @@ namespace Start
             fsm.AddGlobalTransition("Die", "Bye");
             fsm.AddTransition("Bye", "FINISHED", "Dead");
             return data;
+        }
+
+        /// <summary>
+        /// Phase 1's two other skills: the ice bullet (to its point above the hero, one bullet shot
+        /// at him) and the rasengan (to its point, then RasengaMoveDistance toward the hero's side,
+        /// hurting by touch), from "IceAim" to "RasenganStop".
+        /// </summary>
+        static void FinalBossSkills(PlayMakerFSM fsm)
+        {
+            fsm.AddState("IceAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetIceBulletNavigationPoint()));
+            fsm.AddState("IceHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddState("Ice", HeroDirection(new FsmVector2("Dir"), false),
+                FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Ice"; a.VelocityDirection = new FsmVector2("Dir"); }),
+                FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+            fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
+            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            // The move's end: RasengaMoveDistance from here toward the hero's side.
+            fsm.AddState("RasenganSide", Do(b =>
+            {
+                var boss = b.GetComponentInParent<FinalBossPhase1>();
+                var side = new Vector2(Mathf.Sign(BattleLogic.Instance.HuangLaoBing.CenterPosition.x - boss.transform.position.x), 0);
+                b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector2("Dir").Value = side;
+                Nav(b).Value = (Vector2)boss.transform.position + side * boss.RasengaMoveDistance;
+            }));
+            fsm.AddState("Rasengan",
+                FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = new FsmVector2("Dir"); a.TargetSpeed = 10f; a.Acc = 100f; }),
+                FsmStateAction.Create<ActionWaitDistanceWithin>(a =>
+                {
+                    a.Origin = new FsmOwnerDefault();
+                    a.TargetPoint = new FsmVector2("Nav");
+                    a.Extents = new Vector2(0.2f, 100f);
+                    a.MinDistanceToHlb = 0f;
+                    a.MinTime = 0f;
+                    a.MaxTime = 3f;
+                    a.FinishEvent = FsmEvent.Finished;
+                }));
+            fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddTransition("IceAim", "FINISHED", "IceHop");
+            fsm.AddTransition("IceHop", "FINISHED", "Ice");
+            fsm.AddTransition("Ice", "FINISHED", "RasenganAim");
+            fsm.AddTransition("RasenganAim", "FINISHED", "RasenganHop");
+            fsm.AddTransition("RasenganHop", "FINISHED", "RasenganSide");
+            fsm.AddTransition("RasenganSide", "FINISHED", "Rasengan");
+            fsm.AddTransition("Rasengan", "FINISHED", "RasenganStop");
+        }
+
+        /// <summary>The ice bullet's create logic: one enemy bullet at speed 10.</summary>
+        static CreateLogic FinalBossIceLogic()
+        {
+            var logic = ScriptableObject.CreateInstance<CreateLogic>();
+            logic.name = "CreateLogic_FinalBossIce";
+            logic.CreateList[0].SpellPrefab = WbBullet("FinalBossIce", 300);
+            logic.CreateList[0].MinSpeed = logic.CreateList[0].MaxSpeed = 10;
+            return logic;
         }
 
         /// <summary>Phase 3's own house: an animated model and the spawn point beside it.</summary>

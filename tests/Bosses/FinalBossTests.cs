@@ -134,6 +134,40 @@ namespace Game.Tests.Bosses
             Assert.Equal(new Vector2(center.x + 2, 10), nav.GetHouTouNavigationPoint());
         }
 
+        /// <summary>
+        /// Phase 1 after its slam: it takes the ice bullet's point above the hero and shoots a bullet
+        /// that flies down at him and hurts him, then takes the rasengan's point and moves
+        /// RasengaMoveDistance toward his side.
+        /// </summary>
+        [Fact]
+        public void PhaseOneShootsIceAndMovesTheRasengan()
+        {
+            using var run = ToFinalBoss();
+            var boss = Boss(1);
+            var nav = boss.GetComponent<FinalBossPhase1>();
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            for (int i = 0; i < 600 && State(boss) != "Ice"; i++) run.Input("wait 1");
+            Assert.Equal(nav.GetIceBulletNavigationPoint(), (Vector2)boss.transform.position, new Vector2Comparer());
+
+            var hp = hero.GetComponent<ActorComponentHp>();
+            var before = hp.CurrentHp;
+            hero.GetComponent<ActorComponentHurt>().EnableAllBoxes(true);
+            var bullet = Object.FindObjectsOfType<Bullet>().Single(b => b.name.StartsWith("FinalBossIce"));
+            Assert.True(bullet.GetComponent<ActorComponentMovement>().Velocity.y < 0);
+            for (int i = 0; i < 60 && hp.CurrentHp == before; i++) run.Input("wait 1");
+            hero.GetComponent<ActorComponentHurt>().EnableAllBoxes(false);
+            Assert.InRange(hp.CurrentHp, 1, before - 1);
+
+            for (int i = 0; i < 600 && State(boss) != "Rasengan"; i++) run.Input("wait 1");
+            var from = (Vector2)boss.transform.position;
+            Assert.Equal(nav.GetRasenganNavigationPoint(), from, new Vector2Comparer());
+            var side = Mathf.Sign(hero.CenterPosition.x - from.x);
+            for (int i = 0; i < 600 && State(boss) == "Rasengan"; i++) run.Input("wait 1");
+            Assert.Equal("RasenganStop", State(boss));
+            Assert.Equal(side * nav.RasengaMoveDistance, boss.transform.position.x - from.x, 0.5f);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(2)));
+        }
+
         class Vector2Comparer : System.Collections.Generic.IEqualityComparer<Vector2>
         {
             public bool Equals(Vector2 a, Vector2 b) => (a - b).magnitude < 0.01f;
