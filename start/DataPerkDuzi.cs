@@ -39,24 +39,6 @@ namespace Start
 
     public static partial class Prefabs
     {
-        /// <summary>A perk's logic that gives the hero stacks of the buff on acquire and takes them back on remove.</summary>
-        public static GameObject BuffStackPerkLogic(string key, StaticDataBuff buff, int stacks)
-        {
-            var go = Prefab("PerkLogic_" + key);
-            var hlb = go.AddComponent<RlGetHlb>();
-            var add = go.AddComponent<RlAddBuff>();
-            add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
-            add.BuffToBeAdd = buff;
-            add.StackCount = stacks;
-            add.SetupBuff = new UnityEngine.Events.UnityEvent();
-            var events = go.AddComponent<RlEventAcquireThisPerk>();
-            events.OnAcquire = new UnityEngine.Events.UnityEvent();
-            events.OnRemove = new UnityEngine.Events.UnityEvent();
-            UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
-            UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
-            return go;
-        }
-
         /// <summary>The Duzi level buff's logic: when the buff is created, LittleDuzi is spawned at the hero.</summary>
         public static GameObject DuziLevelBuffLogic()
         {

@@ -25,6 +25,38 @@ namespace Start
 
     public static partial class Prefabs
     {
+        /// <summary>A perk's logic that gives the hero stacks of the buff on acquire and takes them back on remove.</summary>
+        public static GameObject BuffStackPerkLogic(string key, StaticDataBuff buff, int stacks)
+        {
+            var go = Prefab("PerkLogic_" + key);
+            var add = HeroBuffAdder(go, buff);
+            add.StackCount = stacks;
+            var events = AcquireEvents(go);
+            UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
+            UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
+            return go;
+        }
+
+        /// <summary>A logic node that adds the buff to the hero.</summary>
+        public static RlAddBuff HeroBuffAdder(GameObject go, StaticDataBuff buff)
+        {
+            var hlb = go.AddComponent<RlGetHlb>();
+            var add = go.AddComponent<RlAddBuff>();
+            add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
+            add.BuffToBeAdd = buff;
+            add.SetupBuff = new UnityEngine.Events.UnityEvent();
+            return add;
+        }
+
+        /// <summary>The events of a perk's acquire and remove, on its logic.</summary>
+        internal static RlEventAcquireThisPerk AcquireEvents(GameObject go)
+        {
+            var events = go.AddComponent<RlEventAcquireThisPerk>();
+            events.OnAcquire = new UnityEngine.Events.UnityEvent();
+            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            return events;
+        }
+
         /// <summary>The hammer perk's logic: on the hero's hurt channel, run the DaChui create logic on him.</summary>
         public static GameObject HammerPerkLogic()
         {

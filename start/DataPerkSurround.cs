@@ -38,14 +38,18 @@ namespace Start
             can.DefaultStackCapacity = 3;
             SurroundBuff("Can_Dyzh1", Prefabs.SurroundIntLogic("Can_Dyzh1", 1));
             var surround = SurroundBuff("DongYuSurround", Prefabs.DongYuSurroundLogic());
-            var dongYu = Item(PerkDongYuSurround, "DongYuSurround", Prefabs.SurroundPerkLogic("DongYuSurround", can, surround));
+            // On acquire the can and the surround on the hero; on remove the can back, and with no can
+            // counting drones the surround ends itself.
+            var dongYuLogic = Prefabs.BuffStackPerkLogic("DongYuSurround", can, 1);
+            UnityEventTools.AddPersistentListener(dongYuLogic.GetComponent<RlEventAcquireThisPerk>().OnAcquire, Prefabs.HeroBuffAdder(dongYuLogic, surround).Execute);
+            var dongYu = Item(PerkDongYuSurround, "DongYuSurround", dongYuLogic);
             // The tavern's DongYu brings his drones along: his first tavern perk runs the same logic.
             Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_DongYu_A").RuntimeLogic = dongYu.RuntimeLogic;
 
             Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageForehead").InitialValue = ForeheadDamage;
             var memory = SurroundBuff("ForeheadMemory", Prefabs.ForeheadLogic());
             memory.DefaultLifeTime = 6f;
-            Item(PerkForehead, "Forehead", Prefabs.SurroundPerkLogic("Forehead", memory));
+            Item(PerkForehead, "Forehead", Prefabs.BuffStackPerkLogic("Forehead", memory, 1));
             Item(StaticDataPkPerk.ToughForehead, "ToughForehead", Prefabs.BlankPerkLogic).PrerequisiteKeys = new[] { "Forehead" };
         }
 
@@ -74,29 +78,6 @@ namespace Start
         {
             var go = Prefab("BuffLogic_" + key);
             go.AddComponent<RlSimpleInt>().IntValue = value;
-            return go;
-        }
-
-        /// <summary>A perk's logic that gives the hero these buffs on acquire and takes the first back on remove.</summary>
-        public static GameObject SurroundPerkLogic(string key, params StaticDataBuff[] buffs)
-        {
-            var go = Prefab("PerkLogic_" + key);
-            var hlb = go.AddComponent<RlGetHlb>();
-            var events = go.AddComponent<RlEventAcquireThisPerk>();
-            events.OnAcquire = new UnityEngine.Events.UnityEvent();
-            events.OnRemove = new UnityEngine.Events.UnityEvent();
-            for (int i = 0; i < buffs.Length; i++)
-            {
-                var add = go.AddComponent<RlAddBuff>();
-                add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
-                add.BuffToBeAdd = buffs[i];
-                add.SetupBuff = new UnityEngine.Events.UnityEvent();
-                UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
-                if (i == 0)
-                {
-                    UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
-                }
-            }
             return go;
         }
 

@@ -32,7 +32,8 @@ namespace Start
             var sword = Perk(PerkSword, "JyCurseAndAlphaStrike", PerkType.Item);
             sword.SellInFriend = false;
             sword.BelongsToWeapon = uni;
-            sword.RuntimeLogic = Prefabs.SwordPerkLogic(buff);
+            // On acquire three stacks of the buff on the hero, on remove the three back.
+            sword.RuntimeLogic = Prefabs.BuffStackPerkLogic("JyCurseAndAlphaStrike", buff, 3);
 
             var kill = Perk(PerkKillSword, "KillSword", PerkType.Item);
             kill.SellInFriend = false;
@@ -51,20 +52,6 @@ namespace Start
             return go;
         }
 
-        /// <summary>The sword perk's logic: on acquire three stacks of the buff on the hero, on remove the three back.</summary>
-        public static GameObject SwordPerkLogic(StaticDataBuff buff)
-        {
-            var go = Prefab("PerkLogic_JyCurseAndAlphaStrike");
-            var add = HeroBuffAdder(go, buff);
-            add.StackCount = 3;
-            var events = go.AddComponent<RlEventAcquireThisPerk>();
-            events.OnAcquire = new UnityEngine.Events.UnityEvent();
-            events.OnRemove = new UnityEngine.Events.UnityEvent();
-            UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
-            UnityEventTools.AddPersistentListener(events.OnRemove, add.Undo);
-            return go;
-        }
-
         /// <summary>The kill perk's logic: on the OnEnemyDied channel, one stack of the buff on the hero.</summary>
         public static GameObject KillSwordPerkLogic(StaticDataBuff buff)
         {
@@ -75,16 +62,6 @@ namespace Start
             listener.OnEvent = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(listener.OnEvent, add.Execute);
             return go;
-        }
-
-        static RlAddBuff HeroBuffAdder(GameObject go, StaticDataBuff buff)
-        {
-            var hlb = go.AddComponent<RlGetHlb>();
-            var add = go.AddComponent<RlAddBuff>();
-            add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
-            add.BuffToBeAdd = buff;
-            add.SetupBuff = new UnityEngine.Events.UnityEvent();
-            return add;
         }
 
         /// <summary>

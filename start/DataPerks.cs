@@ -89,19 +89,12 @@ namespace Start
             modify.ValueSource = new FlowInput2<int>();
             modify.ValueSource.SetValueDirectly(value);
             modify.AttributesToBeModify = new[] { attribute };
-            var events = go.AddComponent<RlEventAcquireThisPerk>();
-            events.OnAcquire = new UnityEngine.Events.UnityEvent();
-            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            var events = AcquireEvents(go);
             UnityEventTools.AddPersistentListener(events.OnAcquire, modify.Execute);
             UnityEventTools.AddPersistentListener(events.OnRemove, modify.Undo);
             if (buff)
             {
-                var hlb = go.AddComponent<RlGetHlb>();
-                var add = go.AddComponent<RlAddBuff>();
-                add.Actor = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
-                add.BuffToBeAdd = buff;
-                add.SetupBuff = new UnityEngine.Events.UnityEvent();
-                UnityEventTools.AddPersistentListener(events.OnAcquire, add.Execute);
+                UnityEventTools.AddPersistentListener(events.OnAcquire, HeroBuffAdder(go, buff).Execute);
             }
             return go;
         }

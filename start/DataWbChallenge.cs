@@ -71,19 +71,13 @@ namespace Start
             pick.SfxOnConsume = new AK.Wwise.Event();
             pick.RuntimeLogic = Prefabs.Blank("PickLogic_Element" + key);
 
-            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
-            tribe.name = "CombatTribe_Wb_" + key;
-            tribe.Enemy = enemy;
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
-            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
-
             var hero = Asset<StaticDataHero>("StaticDataHero", key);
             hero.Id = id;
             hero.HeroKey = key;
             hero.TitleKey = "hero_" + key;
             hero.IconHalf = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
             hero.IconHalf.name = "IconHalf_" + key;
-            hero.Tribe = tribe;
+            hero.Tribe = Prefabs.TribeOf(enemy);
             hero.Pick = pick;
             return hero;
         }

@@ -48,9 +48,7 @@ namespace Start
             var logic = Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_UltJ");
             logic.SpellCreateLogicOnActive = Prefabs.UltBurst();
             var go = Prefabs.ProgressPrefab("RuntimeLogicPerk_UltJ");
-            var events = go.AddComponent<RlEventAcquireThisPerk>();
-            events.OnAcquire = new UnityEngine.Events.UnityEvent();
-            events.OnRemove = new UnityEngine.Events.UnityEvent();
+            var events = Prefabs.AcquireEvents(go);
             var set = go.AddComponent<RlSetUlt>();
             set.SkillToBeSet = ult;
             UnityEditor.Events.UnityEventTools.AddPersistentListener(events.OnAcquire, set.Execute);

@@ -18,10 +18,10 @@ namespace Start
         /// <summary>The boss adventure's tribe: the boss alone, at the enemy socket.</summary>
         public static CombatTribe BossTribe => s_BossTribe ? s_BossTribe : s_BossTribe = BuildBossTribe();
 
-        static CombatTribe BuildBossTribe() => BossTribeOf(BuildBoss());
+        static CombatTribe BuildBossTribe() => TribeOf(BuildBoss());
 
-        /// <summary>A boss adventure's tribe: the boss alone, at the enemy socket.</summary>
-        static CombatTribe BossTribeOf(StaticDataEnemy boss)
+        /// <summary>A tribe of this enemy alone, at the enemy socket (a boss adventure's, a challenge hero's).</summary>
+        internal static CombatTribe TribeOf(StaticDataEnemy boss)
         {
             var tribe = ScriptableObject.CreateInstance<CombatTribe>();
             tribe.name = "CombatTribe_" + boss.EnemyKey;
@@ -35,7 +35,7 @@ namespace Start
         {
             var data = BossEnemy("DongYuBoss", StaticDataPkEnemy.DongYuBoss, 300);
             var go = data.Prefab.gameObject;
-            var pad = go.GetComponent<ActorComponentGamepad>();
+            var pad = go.AddComponent<ActorComponentGamepad>();
             var controller = go.AddComponent<DongYuBossController>();
             controller.AcGamepad = pad;
             controller.AcMovement = go.GetComponent<ActorComponentMovement>();
@@ -54,7 +54,7 @@ namespace Start
         }
 
         /// <summary>
-        /// A boss: the grunt's actor parts (no FSM), contact damage and a virtual gamepad; registered as
+        /// A boss: the grunt's actor parts (no FSM) and contact damage; registered as
         /// StaticDataEnemy, a boss.
         /// </summary>
         static StaticDataEnemy BossEnemy(string key, int id, int hp)
@@ -65,7 +65,6 @@ namespace Start
             Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
             Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
             go.AddComponent<ActorComponentDamageHlb>();
-            go.AddComponent<ActorComponentGamepad>();
             return data;
         }
 

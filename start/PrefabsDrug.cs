@@ -22,30 +22,18 @@ namespace Start
 
             var card = Prefab("DrugCard");
             card.AddComponent<RectTransform>();
-            var cardFsm = card.AddComponent<PlayMakerFSM>();
+            card.AddComponent<PlayMakerFSM>();
             card.AddComponent<CardFsmHelper>();
             var drugCard = Build.AddFilled<DrugCard>(card);
             var buy = Build.Button("Buy", card.transform);
             UnityEventTools.AddPersistentListener(buy.onClick, drugCard.TryPurchaseWithHuangBi);
-            cardFsm.AddState("Wait");
-            cardFsm.AddState("Init", Do(o =>
+            AddSaleCardFsm(card, o =>
             {
                 var c = o.GetComponent<DrugCard>();
                 c.Randomize();
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.DrugArchetype.DrugArchetypeKey;
-            }));
-            cardFsm.AddTransition("Init", "FINISHED", "Wait");
-            cardFsm.AddState("Pay", Do(o => o.GetComponent<CardFsmHelper>().NotifyCardPay()),
-                FsmStateAction.Create<FsmWaitSeconds>(a => a.Seconds = 0.3f));
-            cardFsm.AddState("Sold", Do(o =>
-            {
-                o.GetComponent<CardFsmHelper>().NotifyCardStartupCompleted();
-                o.SetActive(false);
-            }));
-            cardFsm.AddTransition("Pay", "FINISHED", "Sold");
-            cardFsm.AddGlobalTransition("INITIALIZE", "Init");
-            cardFsm.AddGlobalTransition("PAY HUANG BI", "Pay");
+            });
             panel.CardPrefab = card;
 
             var fsm = go.GetComponent<PlayMakerFSM>();

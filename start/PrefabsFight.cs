@@ -120,29 +120,12 @@ namespace Start
 
         static GameObject BuildWeaponQiang()
         {
-            var go = Prefab("WeaponQiang");
-            Build.Go("Model", go.transform);
-            // The hero's weapon is kept across stages, as the hero is.
-            var acBase = Build.AddFilled<ActorComponentBase>(go);
-            (acBase.ActorType, acBase.DestroyOnStageDestroyed) = (ActorType.HlbWeapon, false);
-            Build.AddFilled<ActorComponentHit>(go);
-            Build.AddFilled<ActorComponentHurt>(go);
-            var animator = go.AddComponent<ActorComponentWeaponAnimator>();
-            animator.MainAnimator = Build.Child<Animator>("Animator", go.transform);
-            animator.MainAnimator.gameObject.AddComponent<ALRARO.WbtAnimator>();
-            var qiang = Build.AddFilled<WeaponQiang>(go);
+            var (go, qiang, common) = WeaponBase<WeaponQiang>("WeaponQiang");
             Build.Fill(Build.Child<WeaponQiangPresentation>("Presentation", go.transform));
             qiang.SpawnSocket.localPosition = new Vector3(1, 0, 0);
-
-            var common = Build.AddFilled<ActorComponentWeaponCommon>(go);
             common.BaseSkill = Data.QiangSkill(StaticDataPkSkill.QiangShoot, "QiangShoot", BuildBulletQiang());
             common.SpecialSkill = Data.QiangSkill(StaticDataPkSkill.QiangStab, "QiangStab", null);
-            common.WeaponBuff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_WeaponQiangReloading");
-            var reloading = Prefab("RlWeaponQiangReloading");
-            reloading.AddComponent<RlWeaponQiangReloading>();
-            common.WeaponBuff.RuntimeLogic = reloading;
-            // A serialized sound field is never null in Unity: a blank event.
-            common.WeaponBuff.SfxOnAdd = new AK.Wwise.Event();
+            WeaponBuff<RlWeaponQiangReloading>(common, "WeaponQiangReloading");
             return go;
         }
 

@@ -16,34 +16,23 @@ namespace Start
     /// </summary>
     public static partial class Prefabs
     {
-        static CombatTribe s_FinalBossTribe;
-        static GameObject s_FinalBossStage;
-
-        /// <summary>The Final theme's boss adventure's tribe: phase 1 alone, at the enemy socket.</summary>
-        public static CombatTribe FinalBossTribe => s_FinalBossTribe ? s_FinalBossTribe : s_FinalBossTribe = BuildFinalBossTribe();
-
-        /// <summary>The Final theme's boss stage.</summary>
-        public static GameObject FinalBossStage => s_FinalBossStage ? s_FinalBossStage : s_FinalBossStage = BuildFinalBossStage();
-
-        static void ClearFinalBoss()
+        /// <summary>
+        /// The Final theme's boss adventure's tribe, phase 1 alone, built on each read (the run data
+        /// reads it once a systems build).
+        /// </summary>
+        public static CombatTribe FinalBossTribe
         {
-            s_FinalBossTribe = null;
-            s_FinalBossStage = null;
+            get
+            {
+                // The final boss's last phase, whose first kill opens the directory's difficulty tab.
+                var phase3 = FinalBossPhase(3, StaticDataPkEnemy.FinalBoss3, 600, null);
+                var phase2 = FinalBossPhase(2, StaticDataPkEnemy.FinalBoss2, 300, phase3);
+                return TribeOf(FinalBossPhase(1, StaticDataPkEnemy.FinalBoss1, 200, phase2));
+            }
         }
 
-        static CombatTribe BuildFinalBossTribe()
-        {
-            // The final boss's last phase, whose first kill opens the directory's difficulty tab.
-            var phase3 = FinalBossPhase(3, StaticDataPkEnemy.FinalBoss3, 600, null);
-            var phase2 = FinalBossPhase(2, StaticDataPkEnemy.FinalBoss2, 300, phase3);
-            var phase1 = FinalBossPhase(1, StaticDataPkEnemy.FinalBoss1, 200, phase2);
-            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
-            tribe.name = "CombatTribe_FinalBoss";
-            tribe.Enemy = phase1;
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
-            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
-            return tribe;
-        }
+        /// <summary>The Final theme's boss stage, built on each read.</summary>
+        public static GameObject FinalBossStage => BuildFinalBossStage();
 
         /// <summary>
         /// A phase: the boss's actor with contact damage and its brain; a phase with a next one
@@ -51,12 +40,8 @@ namespace Start
         /// </summary>
         static StaticDataEnemy FinalBossPhase(int phase, int id, int hp, StaticDataEnemy next)
         {
-            var data = BuildEnemy("FinalBoss" + phase, id, hp);
-            data.IsBoss = true;
+            var data = BossEnemy("FinalBoss" + phase, id, hp);
             var go = data.Prefab.gameObject;
-            Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
-            Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
-            go.AddComponent<ActorComponentDamageHlb>();
             if (next)
             {
                 var createLogic = go.AddComponent<ActorComponentCreateLogic>();

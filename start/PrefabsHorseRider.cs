@@ -19,7 +19,7 @@ namespace Start
     public static partial class Prefabs
     {
         /// <summary>The HorseRider boss adventure's tribe, built on each read (the run data reads it once a systems build).</summary>
-        public static CombatTribe HorseRiderTribe => BossTribeOf(BuildHorseRider());
+        public static CombatTribe HorseRiderTribe => TribeOf(BuildHorseRider());
 
         static StaticDataEnemy BuildHorseRider()
         {
@@ -34,7 +34,7 @@ namespace Start
             var controller = go.AddComponent<HorseRiderBossController>();
             controller.Center = Build.Go("Center", go.transform).transform;
             controller.Center.localPosition = new Vector3(0, 0.5f, 0);
-            controller.AcGamePad = go.GetComponent<ActorComponentGamepad>();
+            controller.AcGamePad = go.AddComponent<ActorComponentGamepad>();
             controller.AcHurt = go.GetComponent<ActorComponentHurt>();
             controller.AcSpineAnimation = go.AddComponent<ActorComponentSpineAnimation>();
             controller.ReactionTime = 1;

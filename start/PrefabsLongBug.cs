@@ -54,20 +54,8 @@ namespace Start
     /// </summary>
     public static partial class Prefabs
     {
-        static CombatTribe s_LongBugTribe;
-
-        /// <summary>The LongBug boss adventure's tribe: the boss alone, at the enemy socket.</summary>
-        public static CombatTribe LongBugTribe => s_LongBugTribe && s_LongBugTribe.Enemy.Prefab ? s_LongBugTribe : s_LongBugTribe = BuildLongBugTribe();
-
-        static CombatTribe BuildLongBugTribe()
-        {
-            var tribe = ScriptableObject.CreateInstance<CombatTribe>();
-            tribe.name = "CombatTribe_LongBugBoss";
-            tribe.Enemy = BuildLongBug();
-            tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = Vector2.zero };
-            tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(1, 0) };
-            return tribe;
-        }
+        /// <summary>The LongBug boss adventure's tribe, built on each read (the run data reads it once a systems build).</summary>
+        public static CombatTribe LongBugTribe => TribeOf(BuildLongBug());
 
         /// <summary>The bomber that rides a body slot: an enemy with its Spine skeleton (blank).</summary>
         static StaticDataEnemy BuildBomberLongBug()
@@ -84,11 +72,8 @@ namespace Start
 
         static StaticDataEnemy BuildLongBug()
         {
-            var data = BuildEnemy("LongBugBoss", StaticDataPkEnemy.LongBugBoss, 600);
-            data.IsBoss = true;
+            var data = BossEnemy("LongBugBoss", StaticDataPkEnemy.LongBugBoss, 600);
             var go = data.Prefab.gameObject;
-            UnityEngine.Object.DestroyImmediate(go.GetComponent<PlayMakerFSM>());
-            go.AddComponent<ActorComponentDamageHlb>();
             var movement = go.GetComponent<ActorComponentMovement>();
             movement.RotationUpdateType = ActorComponentMovement.RotationUpdateTypeEnum.Manual;
             movement.TeleportWhenUnder0 = false;
@@ -98,7 +83,7 @@ namespace Start
             // The head takes the hits and hurts by touch; the tail trails.
             var head = Build.Go("Head", go.transform).transform;
             go.transform.Find("HurtBox").SetParent(head, false);
-            Build.Child<BoxCollider2D>("HitBox", head).gameObject.AddComponent<HitBox>();
+            go.transform.Find("HitBox").SetParent(head, false);
             var tail = Build.Go("Tail", go.transform).transform;
 
             var wave = Build.Go("Wave", go.transform);

@@ -24,7 +24,6 @@ namespace Start
             s_FighterData = null;
             s_BossTribe = null;
             s_CombatStage = null;
-            ClearFinalBoss();
         }
 
         /// <summary>RunManager's runs and FriendManager's run vendors, on the systems prefab.</summary>

@@ -93,7 +93,7 @@ namespace Start
         {
             var go = Prefab(name);
             go.AddComponent<RectTransform>();
-            var fsm = go.AddComponent<PlayMakerFSM>();
+            go.AddComponent<PlayMakerFSM>();
             go.AddComponent<CardFsmHelper>();
             var card = Build.AddFilled<PerkCard>(go);
             card.ReplaceIconPrefab = Build.Image("ReplaceIcon", go.transform, false);
@@ -106,27 +106,14 @@ namespace Start
             var rerollItem = reroll.gameObject.AddComponent<CardRerollItem>();
             UnityEventTools.AddPersistentListener(reroll.onClick, rerollItem.HandleClick);
 
-            fsm.AddState("Wait");
-            fsm.AddState("Init", Do(o =>
+            AddSaleCardFsm(go, o =>
             {
                 var c = o.GetComponent<PerkCard>();
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.Perk.PerkKey;
                 o.transform.Find("Reroll").name = "Reroll_" + c.Perk.PerkKey;
                 o.transform.Find("Beg").name = "Beg_" + c.Perk.PerkKey;
-            }));
-            fsm.AddTransition("Init", "FINISHED", "Wait");
-            fsm.AddState("Pay", Do(o => o.GetComponent<CardFsmHelper>().NotifyCardPay()),
-                FsmStateAction.Create<FsmWaitSeconds>(a => a.Seconds = 0.3f));
-            fsm.AddState("Sold", Do(o =>
-            {
-                o.GetComponent<CardFsmHelper>().NotifyCardStartupCompleted();
-                o.SetActive(false);
-            }));
-            fsm.AddTransition("Pay", "FINISHED", "Sold");
-            fsm.AddGlobalTransition("INITIALIZE", "Init");
-            fsm.AddGlobalTransition("PAY HUANG BI", "Pay");
-            fsm.AddGlobalTransition("PAY FACE", "Pay");
+            });
             return go;
         }
 
