@@ -37,11 +37,7 @@ namespace Start
             container.TitleKey = "pick_Perk";
             container.SfxOnConsume = new AK.Wwise.Event();
             var acquire = Prefabs.Blank("PickLogic_Perk");
-            var events = acquire.AddComponent<RlEventPick>();
-            events.Create = new UnityEngine.Events.UnityEvent();
-            events.Consume = new UnityEngine.Events.UnityEvent();
-            events.Broke = new UnityEngine.Events.UnityEvent();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.Consume, acquire.AddComponent<RlAcquirePerk>().Execute);
+            Prefabs.OnPickConsumed(acquire, acquire.AddComponent<RlAcquirePerk>().Execute);
             container.RuntimeLogic = acquire;
 
             WbDaKuiHero = WbHero(StaticDataPkHero.Dk, "DaKui", StaticDataPkPick.ElementDk, Prefabs.WbDaKui);

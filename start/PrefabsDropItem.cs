@@ -1,5 +1,4 @@
 using ALRARO.VeldaRia;
-using UnityEditor.Events;
 using UnityEngine;
 
 namespace Start
@@ -44,11 +43,7 @@ namespace Start
             pick.SfxOnConsume = new AK.Wwise.Event();
             var logic = Prefabs.Blank("PickLogic_Jiong");
             var change = logic.AddComponent<RlChangeJiong>();
-            var events = logic.AddComponent<RlEventPick>();
-            events.Create = new UnityEngine.Events.UnityEvent();
-            events.Consume = new UnityEngine.Events.UnityEvent();
-            events.Broke = new UnityEngine.Events.UnityEvent();
-            UnityEventTools.AddPersistentListener(events.Consume, change.Execute);
+            Prefabs.OnPickConsumed(logic, change.Execute);
             pick.RuntimeLogic = logic;
         }
     }

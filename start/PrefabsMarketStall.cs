@@ -88,11 +88,7 @@ namespace Start
                 var logic = Prefabs.Blank("PickLogic_" + key);
                 var restore = logic.AddComponent<RlRestoreHlbHp>();
                 restore.RestorationAmount = heal;
-                var events = logic.AddComponent<RlEventPick>();
-                events.Create = new UnityEngine.Events.UnityEvent();
-                events.Consume = new UnityEngine.Events.UnityEvent();
-                events.Broke = new UnityEngine.Events.UnityEvent();
-                UnityEventTools.AddPersistentListener(events.Consume, restore.Execute);
+                Prefabs.OnPickConsumed(logic, restore.Execute);
                 food.RuntimeLogic = logic;
             }
         }

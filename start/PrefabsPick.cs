@@ -6,6 +6,16 @@ namespace Start
 {
     public static partial class Prefabs
     {
+        /// <summary>A pick logic's events (RlEventPick): its consumption runs this node.</summary>
+        internal static void OnPickConsumed(GameObject logic, UnityEngine.Events.UnityAction execute)
+        {
+            var events = logic.AddComponent<RlEventPick>();
+            events.Create = new UnityEngine.Events.UnityEvent();
+            events.Consume = new UnityEngine.Events.UnityEvent();
+            events.Broke = new UnityEngine.Events.UnityEvent();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.Consume, execute);
+        }
+
         static GameObject s_Pick;
 
         /// <summary>
