@@ -43,9 +43,11 @@ namespace TMPro
                     return;
                 }
                 m_text = value;
-                Engine.ShowText(this, value ?? "");
+                ShowText(value);
             }
         }
+
+        protected override string shownText => m_text;
 
         public void SetText(string sourceText, bool syncTextInputBox = true)
         {

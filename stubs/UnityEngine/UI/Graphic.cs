@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing.
+// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing; a
+// text is printed when it becomes visible and when it changes while visible.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -25,6 +26,35 @@ namespace UnityEngine.UI
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
+        }
+
+        // A text is shown when it becomes visible, and when it changes while visible.
+        private bool m_Visible;
+
+        protected virtual string shownText => null;
+
+        protected void ShowText(string value)
+        {
+            if (m_Visible)
+            {
+                Engine.ShowText(this, value ?? "");
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            m_Visible = true;
+            if (!string.IsNullOrEmpty(shownText))
+            {
+                Engine.ShowText(this, shownText);
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            m_Visible = false;
         }
     }
 
@@ -71,8 +101,10 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Text = value;
-                Engine.ShowText(this, value ?? "");
+                ShowText(value);
             }
         }
+
+        protected override string shownText => m_Text;
     }
 }
