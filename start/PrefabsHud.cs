@@ -8,7 +8,11 @@ namespace Start
         /// <summary>The HUD's combo counter (the count, its timer bar, the bing popup) and auto-execute mark.</summary>
         static void BuildComboWidget(Transform canvas)
         {
-            Build.Fill(Build.Child<UiComboWidget>("UiComboWidget", canvas));
+            var combo = Build.Child<UiComboWidget>("UiComboWidget", canvas);
+            // The bing popup slides on the UI's anchors: its group is a RectTransform.
+            combo.OverCanvasGroup = Build.Child<RectTransform>("OverCanvasGroup", combo.transform).gameObject.AddComponent<CanvasGroup>();
+            combo.OverText = Build.Text("OverText", combo.OverCanvasGroup.transform);
+            Build.Fill(combo);
             // The auto-execute mark, shown while a costume's auto-execute perk is owned.
             Build.Fill(Build.Child<UiAutoExecuteWidget>("UiAutoExecuteWidget", canvas));
         }

@@ -27,6 +27,7 @@ namespace Start
             Build.AddFilled<ActorComponentNanShou>(go);
             var enemy = Build.AddFilled<ActorComponentEnemy>(go);
             FitEnemyForFight(go);
+            AddActorBars(go);
             return enemy;
         }
 

@@ -59,7 +59,7 @@ namespace Start
             state.TavernTreeLayout = Build.Child<GridLayoutGroup>("TavernTreeLayout", state.transform);
             state.ItemLayout = Build.Child<GridLayoutGroup>("ItemLayout", state.transform);
             state.CostumeLayout = Build.Child<GridLayoutGroup>("CostumeLayout", state.transform);
-            state.LevelProgressContainer = Build.Child<LevelProgressContainer>("LevelProgressContainer", state.transform);
+            state.LevelProgressContainer = ProgressList(state.transform);
             state.Previews = new List<EscPerkPreview>();
             for (int i = 0; i < 4; i++)
             {
@@ -83,6 +83,17 @@ namespace Start
             UnityEventTools.AddPersistentListener(Build.Button("DiscordButton", about.NonCnPart.transform).onClick, about.Discord);
             esc.TabState = state;
             esc.TabSystem = system;
+        }
+
+        static LevelProgress s_LevelProgress;
+
+        /// <summary>A list of the run's levels (the map's and the pause menu's), one level progress row a level.</summary>
+        static LevelProgressContainer ProgressList(Transform parent)
+        {
+            if (!s_LevelProgress) s_LevelProgress = Build.AddFilled<LevelProgress>(Prefab("LevelProgress"));
+            var list = Build.Child<LevelProgressContainer>("LevelProgressContainer", parent);
+            list.LevelProgressPrefab = s_LevelProgress;
+            return list;
         }
 
         /// <summary>A modal of the menu, closed until shown.</summary>
@@ -118,6 +129,12 @@ namespace Start
             graphics.FpsManager = graphics.gameObject.AddComponent<FpsManager>();
             UnityEventTools.AddBoolPersistentListener(Build.Button("VsyncOnButton", graphics.transform).onClick, graphics.SetVSync, true);
             UnityEventTools.AddBoolPersistentListener(Build.Button("VsyncOffButton", graphics.transform).onClick, graphics.SetVSync, false);
+            UnityEventTools.AddBoolPersistentListener(Build.Button("FullScreenOnButton", graphics.transform).onClick, graphics.SetFullScreen, true);
+            UnityEventTools.AddBoolPersistentListener(Build.Button("FullScreenOffButton", graphics.transform).onClick, graphics.SetFullScreen, false);
+            UnityEventTools.AddPersistentListener(Build.Button("Resolution720Button", graphics.transform).onClick, graphics.SetResolution720);
+            UnityEventTools.AddPersistentListener(Build.Button("Resolution900Button", graphics.transform).onClick, graphics.SetResolution900);
+            UnityEventTools.AddPersistentListener(Build.Button("Resolution1080Button", graphics.transform).onClick, graphics.SetResolution1080);
+            UnityEventTools.AddPersistentListener(Build.Button("Resolution1440Button", graphics.transform).onClick, graphics.SetResolution1440);
 
             UnityEventTools.AddPersistentListener(Build.Button("ResetBindingsButton", rebind.transform).onClick, rebind.ResetBindings);
 

@@ -210,10 +210,7 @@ namespace Start
             paper.LinePrefab = Line;
             paper.ClickEffectPrefab = ClickEffect;
 
-            var progress = Prefab("LevelProgress");
-            var lp = Build.AddFilled<LevelProgress>(progress);
-            paper.LevelProgressContainer = Build.Child<LevelProgressContainer>("LevelProgressContainer", paper.transform);
-            paper.LevelProgressContainer.LevelProgressPrefab = lp;
+            paper.LevelProgressContainer = ProgressList(paper.transform);
 
             paper.PreviewPanel = Build.Child<MapNodePreviewPanel>("PreviewPanel", paper.transform);
             paper.PreviewPanel.gameObject.AddComponent<CanvasGroup>();

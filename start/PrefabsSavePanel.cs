@@ -29,6 +29,20 @@ namespace Start
         }
 
         /// <summary>
+        /// The title's quit: a "QuitButton" among the title buttons opens the QuitPanel modal, whose
+        /// "ExitGameButton" quits the game (Escape closes it).
+        /// </summary>
+        static void BuildQuitPanel(Transform canvas, TitleButtonController buttons)
+        {
+            var modal = MenuModal("QuitPanel", canvas);
+            UnityEventTools.AddPersistentListener(Build.Button("ExitGameButton", modal.RootGo.transform).onClick, modal.ExitGame);
+            var open = Build.Button("QuitButton", buttons.transform);
+            UnityEventTools.AddPersistentListener(open.onClick, modal.ShowModal);
+            buttons.Buttons = buttons.Buttons.Append(open).ToArray();
+            buttons.Panels = buttons.Panels.Append(modal).ToArray();
+        }
+
+        /// <summary>
         /// One slot card: its toggle picks the slot, the action button migrates or restores, the delete
         /// button counts clicks while highlighted (SelectableHelper).
         /// </summary>

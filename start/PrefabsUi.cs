@@ -24,7 +24,7 @@ namespace Start
             // The version stays beside the title root, on screen from the title's first frame.
             title.Version = Build.Text("Version", title.transform);
             title.SavePanel = Modal("SavePanel", go.transform);
-            title.UnableBootNotice = Modal("UnableBootNotice", go.transform);
+            title.UnableBootNotice = MenuModal("UnableBootNotice", go.transform);
             Blackboard(title.UnableBootNotice.gameObject,
                 ("MessageLabel", Build.Text("MessageLabel", title.UnableBootNotice.RootGo.transform)));
             var buttons = Build.Child<TitleButtonController>("TitleButtons", title.RootGo.transform);
@@ -33,12 +33,14 @@ namespace Start
             buttons.LunaNewYearMark = Build.Go("LunaNewYearMark", buttons.transform);
             title.TitleButtonController = buttons;
             BuildSavePanel(title, buttons);
+            BuildQuitPanel(go.transform, buttons);
 
             BuildWidgets(go.transform);
             BuildMenus(go.transform);
             FitUiForFight(go);
             BuildSekiroPanel(go.transform);
             BuildBossPanel(go.transform);
+            BuildBossBars(go.transform);
 
             // The reticle cursor: one blank sprite for the default index 0.
             var cursor = Build.Child<HyCursor>("HyCursor", go.transform);

@@ -31,11 +31,12 @@ namespace Start
 
         /// <summary>
         /// The HUD's widget group: the ult bar, the can slots, the two perk rows and the three moving
-        /// widgets; art blank, key labels read from the game's actions.
+        /// widgets; art blank, key labels read from the player's actions.
         /// </summary>
         static HyUiWidgets BuildWidgets(Transform canvas)
         {
-            InputActionAsset actions = Scenes.LoadActions();
+            // The player's own actions, whose saved overrides the labels show.
+            InputActionAsset actions = HyInputManager.Instance.GetComponent<PlayerInput>().actions;
             InputActionReference Action(string name) => InputActionReference.Create(actions.FindAction(name));
 
             var widgets = Build.Child<HyUiWidgets>("HyUiWidgets", canvas);
@@ -57,6 +58,7 @@ namespace Start
             widgets.Skill = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("Skill", widgets.transform) };
             widgets.HpBar = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("HpBar", widgets.transform) };
             BuildBuffWidget(widgets.HpBar.Ui);
+            BuildHpBar(widgets.HpBar.Ui);
             widgets.WeaponWidget = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("WeaponWidget", widgets.transform) };
             FitWidgetsForFight(widgets);
             return widgets;

@@ -19,7 +19,7 @@ namespace Start
         public static void BuildBoot()
         {
             var root = Build.Go("Boot", null, false);
-            Object.DontDestroyOnLoad(root);
+            root.AddComponent<DontDestroyOnLoad>();
 
             // HySteamHelper keeps its code defaults: the whitelist check stays in force.
             root.AddComponent<HySteamHelper>();
@@ -27,7 +27,7 @@ namespace Start
 
             var playerInput = root.AddComponent<PlayerInput>();
             playerInput.actions = LoadActions();
-            root.AddComponent<HyInputManager>();
+            root.AddComponent<HyInputManager>().UltInputAction = InputActionReference.Create(playerInput.actions.FindAction("ActionUlt"));
 
             root.AddComponent<HyAudio>();
             root.AddComponent<HyAnalytics>();
