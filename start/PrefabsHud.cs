@@ -20,6 +20,16 @@ namespace Start
         {
             var panel = Build.AddFilled<GameClearedPanel>(Build.Go("GameClearedPanel", canvas));
             panel.CreditsKeys = new[] { "system_portal2" };
+            // The pages and the return prompt show with the panel's root, the credits on the second page.
+            foreach (var part in new[] { panel.Page0, panel.Page1, panel.SpaceReturnGo })
+            {
+                part.transform.SetParent(panel.RootGo.transform, false);
+            }
+            panel.Page1.SetActive(false);
+            panel.SpaceReturnGo.SetActive(false);
+            panel.KeyArt.SetParent(panel.Page1.transform, false);
+            panel.CreditsText.transform.SetParent(panel.Page1.transform, false);
+            Build.Text("SpaceReturnText", panel.SpaceReturnGo.transform).gameObject.AddComponent<LocalizationItem>().Key = "key_Space";
             var column = new GameClearedPanel.ScrollWrapper { RtList = new System.Collections.Generic.List<RectTransform>() };
             for (int i = 0; i < 2; i++)
             {

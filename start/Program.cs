@@ -65,7 +65,7 @@ namespace Start
                         Application.Quit();
                         return;
                     case "click":
-                        if (!InputFeed.Click(arg) && !Pointer.ClickCollider(arg))
+                        if (!ClickUi(arg) && !Pointer.ClickCollider(arg))
                         {
                             Engine.Output("[input] nothing to click: " + arg);
                         }
@@ -100,6 +100,15 @@ namespace Start
                 return;
             }
             Engine.Run(1);
+        }
+
+        // "NAME" clicks the newest UI control of that name, "NAME N" the N-th in creation order (from 0).
+        static bool ClickUi(string arg)
+        {
+            int space = arg.LastIndexOf(' ');
+            return space > 0 && int.TryParse(arg.Substring(space + 1), out int n) && n >= 0
+                ? InputFeed.Click(arg.Substring(0, space), n)
+                : InputFeed.Click(arg);
         }
 
         static int ParseCount(string s, int fallback) => int.TryParse(s, out int n) && n >= 0 ? n : fallback;

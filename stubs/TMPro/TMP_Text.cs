@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI, TextMeshPro, TMP_FontAsset and FontStyles: the text is kept and shown through Engine.ShowText.
+// Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI, TextMeshPro, TMP_FontAsset and FontStyles: the text is kept and shown through Engine.ShowText when it changes while visible and when it becomes visible.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,6 +44,16 @@ namespace TMPro
                 }
                 m_text = value;
                 Engine.ShowText(this, value ?? "");
+            }
+        }
+
+        // A text that becomes visible (its object active in the hierarchy, the component enabled) is shown.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!string.IsNullOrEmpty(m_text))
+            {
+                Engine.ShowText(this, m_text);
             }
         }
 

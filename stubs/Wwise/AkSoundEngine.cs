@@ -1,4 +1,5 @@
 // Stand-in for Wwise's AkSoundEngine (Wwise Unity integration): records and logs posted events, RTPC values and states; no sound.
+// The callbacks a PostEvent asks for come on the frame loop, after LateUpdate (see AkCallbacks.cs).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -62,11 +63,15 @@ public static class AkSoundEngine
         return Post(GetIDFromString(in_pszEventName), in_pszEventName, in_gameObjectID);
     }
 
-    // No music or sound plays here, so the callback is never called.
     public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID, uint in_uFlags,
         AkCallbackManager.EventCallback in_pfnCallback, object in_pCookie)
     {
-        return Post(in_eventID, null, in_gameObjectID);
+        uint playingId = Post(in_eventID, null, in_gameObjectID);
+        if (playingId != AK_INVALID_PLAYING_ID && in_pfnCallback != null)
+        {
+            AkCallbackManager.Add(in_gameObjectID, in_uFlags, in_pfnCallback, in_pCookie);
+        }
+        return playingId;
     }
 
     internal static uint Post(uint eventId, string eventName, GameObject gameObject)
@@ -139,6 +144,7 @@ public static class AkSoundEngine
     public static void StopAll()
     {
         Debug.Log("[Wwise] StopAll");
+        AkCallbackManager.StopAll();
     }
 
     public static AKRESULT WakeupFromSuspend()

@@ -78,7 +78,8 @@ namespace Game.Tests.Bosses
             Kill(run, boss3);
             Assert.Equal(3, Count(run, "[log] OnBossBye"));
             Assert.Equal(1, Count(run, "PostEvent 3777224005 on LobbyGate"));
-            Assert.Equal(1, Count(run, "[screen] BossDieText0: Victory!"));
+            // Only the real bye shows the panel: its stamp and the stamp's expanding copy.
+            Assert.Equal(2, Count(run, "[screen] BossDieText0: Victory!"));
             Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(2)));
         }

@@ -48,13 +48,17 @@ namespace Game.Tests.EndOfRun
             ClearTheLastLevelAndTakeThePortal(run);
             var hero = BattleLogic.Instance.HuangLaoBing;
             Assert.True(hero.IsInDieState());
-            Assert.Equal("Off I go!", GameObject.Find("BubbleText(Clone)").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Contains("[screen] BubbleText(Clone): Off I go!", run.Log);
             run.Input("wait 60");
             if (gameClearRun)
             {
                 Assert.True(GameClearedPanel.Instance.RootGo.activeSelf);
                 Assert.False(LosePanel.Instance.RootGo.activeSelf);
-                run.Input("wait 120", "Space");
+                // The music's beats turn the credits' page and show the return prompt.
+                run.Input("wait 120");
+                Assert.Contains("[screen] CreditsText: You cleared the game!", run.Log);
+                Assert.Contains("[screen] SpaceReturnText: Space", run.Log);
+                run.Input("Space");
             }
             else
             {

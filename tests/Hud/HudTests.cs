@@ -1,6 +1,5 @@
 using ALRARO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -128,15 +127,12 @@ namespace Game.Tests.Hud
             using var run = new GameRun().ToLobby();
 
             run.Input("1", "wait 5");
-            var line = GameObject.Find("BubbleText(Clone)");
-            Assert.True(line, "no bubble line");
-            Assert.Equal("That slot is empty.", line.GetComponent<TextMeshProUGUI>().text);
+            Assert.Contains("[screen] BubbleText(Clone): That slot is empty.", run.Log);
             // The line fades after its two seconds and is gone.
             run.Input("wait 180");
             Assert.False(GameObject.Find("BubbleText(Clone)"));
 
-            var message = GameObject.Find("Container").GetComponentInChildren<TextMeshPro>();
-            Assert.Equal("Coming soon", message.text);
+            Assert.Contains("[screen] BulletMessage(Clone): Coming soon", run.Log);
 
             run.Input("F1", "F2", "Escape", "wait 5", "click ToggleSystem", "click AboutButton", "click YoutubeButton");
             Assert.Contains(run.Log, l => l.StartsWith("[open url] https://www.youtube.com/"));

@@ -95,6 +95,10 @@ namespace Game.Tests.Menus
                 Assert.True(EscPanel.Instance.RootGo.activeSelf);
                 run.Input("click ToggleSystem", "click LanguageButton", "click CancelButton", "wait 5");
                 Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
+
+                // English, the first of the two toggles, is picked back.
+                run.Input("click LanguageButton", "wait 5", "click LanguageButton(Clone) 0", "click ApplyButton", "wait 200");
+                Assert.Equal("[screen] PressSpace: Space", run.Log.Last(l => l.StartsWith("[screen] PressSpace")));
                 Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
             }
             finally

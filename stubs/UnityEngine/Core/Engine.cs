@@ -27,9 +27,11 @@ namespace UnityEngine
 
         internal static void Write(string line) => (Output ?? Console.WriteLine)(line);
 
+        // A text component shows while it is live (its OnEnable called and no OnDisable since); the texts print
+        // themselves when they become live.
         public static void ShowText(Component c, string text)
         {
-            if (PrintScreenText && c && c.gameObject.activeInHierarchy)
+            if (PrintScreenText && c && (c is MonoBehaviour mb ? mb.enableCalled : c.gameObject.activeInHierarchy))
             {
                 Write("[screen] " + c.gameObject.name + ": " + text);
             }

@@ -53,14 +53,15 @@ namespace UnityEngine.InputSystem
             s_ScrollPending = true;
         }
 
-        // Clicks the newest active object of that name (the last in creation order): the click goes, as in Unity, to the nearest object
+        // Clicks the newest active object of that name (the last in creation order), or the index-th active one in
+        // creation order (from 0) when index is not negative: the click goes, as in Unity, to the nearest object
         // from there up to the root that has click handlers (Button and Toggle are ones), and to each enabled
         // handler on it. A CanvasGroup with blocksRaycasts off on the way up stops the click. Returns whether a
         // handler acted (a Button or Toggle that is not interactable does not count).
-        public static bool Click(string objectName)
+        public static bool Click(string objectName, int index = -1)
         {
             Hook();
-            GameObject target = FindActive(objectName);
+            GameObject target = FindActive(objectName, index);
             if (target == null || !ReceivesPointer(target))
             {
                 return false;
@@ -211,17 +212,18 @@ namespace UnityEngine.InputSystem
             return MouseButton(name);
         }
 
-        private static GameObject FindActive(string objectName)
+        private static GameObject FindActive(string objectName, int index = -1)
         {
-            GameObject found = null;
+            List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in Engine.GameObjects)
             {
                 if (go != null && go.name == objectName && go.activeInHierarchy)
                 {
-                    found = go;
+                    found.Add(go);
                 }
             }
-            return found;
+            int i = index < 0 ? found.Count - 1 : index;
+            return i >= 0 && i < found.Count ? found[i] : null;
         }
 
         private static bool ReceivesPointer(GameObject go)

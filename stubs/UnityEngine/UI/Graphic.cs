@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing.
+// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing; a text is shown like TMP_Text's.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -72,6 +72,16 @@ namespace UnityEngine.UI
                 }
                 m_Text = value;
                 Engine.ShowText(this, value ?? "");
+            }
+        }
+
+        // A text that becomes visible (its object active in the hierarchy, the component enabled) is shown.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!string.IsNullOrEmpty(m_Text))
+            {
+                Engine.ShowText(this, m_Text);
             }
         }
     }
