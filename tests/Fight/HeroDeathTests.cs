@@ -28,11 +28,11 @@ namespace Game.Tests.Fight
 
             run.Input("wait 30");
             Assert.True(LosePanel.Instance.RootGo.activeSelf);
-            Assert.Equal("You fell.", LosePanel.Instance.NameText.text);
-            Assert.Equal("Game over", LosePanel.Instance.ZuText.text);
+            Assert.Contains("[screen] GameOverText: You fell.", run.Log);
+            Assert.Contains("[screen] GameOverClue: Game over", run.Log);
             run.Input("wait 400");
             Assert.True(ProgressPanel.Instance.RootGo.activeSelf);
-            Assert.Equal("Defeat", ProgressPanel.Instance.Title.text);
+            Assert.Contains("[screen] ProgressTitle: Defeat", run.Log);
             Assert.Equal(5, run.Log.Count(l => l.StartsWith("[screen] RuleText: ")));
             Assert.Contains("[screen] SumScoreText: +0", run.Log);
 

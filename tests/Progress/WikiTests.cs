@@ -35,7 +35,7 @@ namespace Game.Tests.Progress
 
             run.Input(ToWiki);
             Assert.Equal("001 enemy_Scarecrow", EntryTitle);
-            Assert.Equal("20", Object.FindObjectOfType<WikiRedDot>().BadgeTextControl.text);
+            Assert.Contains("[screen] BadgeText: 20", run.Log);
 
             int seen = run.Log.Count;
             run.Input("click WikiEnemyTitle", "wait 150");
