@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI, TextMeshPro, TMP_FontAsset and FontStyles: the text is kept and shown through Engine.ShowText.
+// Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI, TextMeshPro, TMP_FontAsset and FontStyles: the text is kept and shown through Engine.ShowText when it changes while visible and when it becomes visible.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,11 +43,19 @@ namespace TMPro
                     return;
                 }
                 m_text = value;
-                ShowText(value);
+                Engine.ShowText(this, value ?? "");
             }
         }
 
-        protected override string shownText => m_text;
+        // A text that becomes visible (its object active in the hierarchy, the component enabled) is shown.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!string.IsNullOrEmpty(m_text))
+            {
+                Engine.ShowText(this, m_text);
+            }
+        }
 
         public void SetText(string sourceText, bool syncTextInputBox = true)
         {

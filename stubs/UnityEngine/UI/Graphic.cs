@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing; a
-// text is printed when it becomes visible and when it changes while visible.
+// Stand-in for UnityEngine.UI's Graphic, MaskableGraphic, Image and Text (Unity UI): they hold their values, no drawing; a text is shown like TMP_Text's.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -26,35 +25,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
-        }
-
-        // A text is shown when it becomes visible, and when it changes while visible.
-        private bool m_Visible;
-
-        protected virtual string shownText => null;
-
-        protected void ShowText(string value)
-        {
-            if (m_Visible)
-            {
-                Engine.ShowText(this, value ?? "");
-            }
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            m_Visible = true;
-            if (!string.IsNullOrEmpty(shownText))
-            {
-                Engine.ShowText(this, shownText);
-            }
-        }
-
-        protected override void OnDisable()
-        {
-            base.OnDisable();
-            m_Visible = false;
         }
     }
 
@@ -101,10 +71,18 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Text = value;
-                ShowText(value);
+                Engine.ShowText(this, value ?? "");
             }
         }
 
-        protected override string shownText => m_Text;
+        // A text that becomes visible (its object active in the hierarchy, the component enabled) is shown.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!string.IsNullOrEmpty(m_Text))
+            {
+                Engine.ShowText(this, m_Text);
+            }
+        }
     }
 }
