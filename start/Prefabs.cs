@@ -166,8 +166,8 @@ namespace Start
             Socket(sockets, "Friend_Gate", 14, 0);
             Socket(sockets, "Friend_Scarecrow", 6, 1);
             var lobby = go.AddComponent<StageComponentLobby>();
-            // The lobby's main vendor: the tavern, where the run's hero is chosen.
-            lobby.FriendType = FriendType.TavernMan;
+            // The lobby's main vendor: the weapon swapper (the tavern comes at tavern nodes).
+            lobby.FriendType = FriendType.WeaponSwapMan;
             lobby.ScarecrowData = BuildScarecrow();
             AddBulletMessages(go.transform);
             lobby.LobbyGate = BuildLobbyGate(go.transform);

@@ -7,9 +7,8 @@ using Xunit;
 namespace Game.Tests.Progress
 {
     /// <summary>
-    /// The weapon swapper: choosing another weapon arms the hero with it and saves the choice. The
-    /// swapper stands in a run's stage, not in the lobby: it is placed the way a stage places its
-    /// vendors (pawn, then panel).
+    /// The weapon swapper, the lobby's main vendor: choosing the bow in its panel arms the hero with it,
+    /// the choice is saved, and the next run's fight is fought with it.
     /// </summary>
     public class WeaponSwapTests
     {
@@ -17,17 +16,17 @@ namespace Game.Tests.Progress
         public void ChoosingAWeaponArmsTheHeroAndIsSaved()
         {
             using var run = new GameRun().ToLobby();
-            var swapper = FriendManager.Instance.GetFriend(FriendType.WeaponSwapMan);
-            swapper.TurnOnFriendPawn(new Vector3(-2, 0, 0), Quaternion.identity, true, false);
-            swapper.TurnOnFriendPanel();
             Assert.Equal("Default", InventorySystem.Instance.CurrentWeapon.WeaponKey);
 
-            run.Input("hold A 20", "wait 60", "click WeaponIcon", "wait 10");
-            Assert.Equal(Data.Spear, InventorySystem.Instance.CurrentWeapon);
-            Assert.Contains("[screen] WeaponName: weapon_Spear", run.Log);
+            run.Input("hold A 45", "wait 60", "click WeaponIcon 1", "wait 10");
+            Assert.Equal("Bow", InventorySystem.Instance.CurrentWeapon.WeaponKey);
+            Assert.Contains("[screen] WeaponName: weapon_Bow", run.Log);
 
             run.Relaunch().ToLobby();
-            Assert.Equal("Spear", InventorySystem.Instance.CurrentWeapon.WeaponKey);
+            Assert.Equal("Bow", InventorySystem.Instance.CurrentWeapon.WeaponKey);
+            run.Input("hold D 200", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400", "hold D 60");
+            run.Input("aim Enemy_DongYu(Clone)", "hold J 40", "wait 2");
+            Assert.Single(Object.FindObjectsOfType<Arrow>());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

@@ -7,9 +7,9 @@ using Xunit;
 namespace Game.Tests.Vendors
 {
     /// <summary>
-    /// The tavern, the lobby's main vendor: walking up opens its panel, empty while no hero group is
-    /// confirmed; once a tavern node's group is confirmed it offers one perk of each hero, and a
-    /// paid card gives its perk.
+    /// The tavern, placed in the lobby the way a tavern node places it (pawn, then panel): walking up
+    /// opens its panel, empty while no hero group is confirmed; once a tavern node's group is confirmed
+    /// it offers one perk of each hero, and a paid card gives its perk.
     /// </summary>
     public class TavernTests
     {
@@ -18,14 +18,17 @@ namespace Game.Tests.Vendors
         {
             using var run = new GameRun().ToLobby();
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 10);
-            run.Input("hold A 48", "wait 60");
+            var tavern = FriendManager.Instance.GetFriend(FriendType.TavernMan);
+            tavern.TurnOnFriendPawn(new Vector3(2, 0, 0), Quaternion.identity, false, false);
+            tavern.TurnOnFriendPanel();
+            run.Input("hold D 24", "wait 60");
             Assert.Equal("TavernPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
             Assert.Empty(Object.FindObjectsOfType<PerkCard>());
 
-            run.Input("hold D 48", "wait 30");
+            run.Input("hold A 24", "wait 30");
             TavernSystem.Instance.ConfirmHeroGroup(0);
-            FriendManager.Instance.GetFriend(FriendType.TavernMan).TurnOnFriendPanel();
-            run.Input("hold A 48", "wait 60");
+            tavern.TurnOnFriendPanel();
+            run.Input("hold D 24", "wait 60");
             var cards = Object.FindObjectsOfType<PerkCard>();
             Assert.Equal(TavernSystem.Instance.PeekHeroGroup(0).Select(h => h.HeroKey).OrderBy(k => k), cards.Select(c => c.Perk.BelongsToHero.HeroKey).OrderBy(k => k));
 

@@ -211,17 +211,27 @@ namespace UnityEngine.InputSystem
             return MouseButton(name);
         }
 
+        // "NAME N" (no object being named so) is the N-th active object of that name in creation order, from 0.
         private static GameObject FindActive(string objectName)
         {
-            GameObject found = null;
-            foreach (GameObject go in Engine.GameObjects)
+            int space = objectName.LastIndexOf(' ');
+            int nth = -1;
+            List<GameObject> found = new List<GameObject>();
+            foreach (string name in new[] { objectName, space > 0 && int.TryParse(objectName.Substring(space + 1), out nth) ? objectName.Substring(0, space) : null })
             {
-                if (go != null && go.name == objectName && go.activeInHierarchy)
+                foreach (GameObject go in Engine.GameObjects)
                 {
-                    found = go;
+                    if (go != null && go.name == name && go.activeInHierarchy)
+                    {
+                        found.Add(go);
+                    }
+                }
+                if (found.Count > 0)
+                {
+                    return name == objectName ? found[found.Count - 1] : nth < found.Count ? found[nth] : null;
                 }
             }
-            return found;
+            return null;
         }
 
         private static bool ReceivesPointer(GameObject go)
