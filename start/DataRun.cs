@@ -38,8 +38,10 @@ namespace Start
             runs.FinalRun1 = Run("Final1", theme, final);
             runs.FinalRun2 = Run("Final2", theme, final);
             var cave = Theme("Cave", Prefabs.LongBugTribe);
-            runs.DifficultyRun = Run("Difficulty", theme, cave);
-            runs.DifficultyProRun = Run("DifficultyPro", theme, cave);
+            // The difficulty runs go on past the cave to the final theme: HeatSystem ends a heat round at
+            // FinalBoss3's death.
+            runs.DifficultyRun = Run("Difficulty", theme, cave, final);
+            runs.DifficultyProRun = Run("DifficultyPro", theme, cave, final);
 
             var runLock = Asset<StaticDataLock>("StaticDataLock", "Forest2");
             runLock.Id = 1;
@@ -67,6 +69,8 @@ namespace Start
             DebugStarts["Boss"] = BossDebug("DongYu", FirstRun);
             DebugStarts["HorseRider"] = BossDebug("HorseRider", locked);
             DebugStarts["LongBug"] = BossDebug("LongBug", runs.DifficultyRun);
+            DebugStarts["LongBug"].LevelIndex = 1;
+            DebugStarts["LongBug"].Adventure = cave.BossAdventures;
             // The final run's last level as generated: its one node, the final boss.
             var finalBoss = ScriptableObject.CreateInstance<HyDebugCombatSO>();
             finalBoss.name = "HyDebugCombat_FinalBoss";

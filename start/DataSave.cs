@@ -18,9 +18,10 @@ namespace Start
                 m.Id = id;
                 m.MoneyKey = key;
                 // The account's currencies are kept in the save: bing (held and spent), tokens,
-                // progress level and experience.
+                // progress level and experience, and the heat levels with the heat reached.
                 m.Persistent = id is StaticDataPkMoney.Bing or StaticDataPkMoney.SpendBing or StaticDataPkMoney.Token
-                    or StaticDataPkMoney.ProgressLevel or StaticDataPkMoney.ProgressPoint;
+                    or StaticDataPkMoney.ProgressLevel or StaticDataPkMoney.ProgressPoint
+                    or >= StaticDataPkMoney.HeatBlackFire and <= StaticDataPkMoney.HeatWbBoss;
             });
         }
 

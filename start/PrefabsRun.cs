@@ -169,6 +169,7 @@ namespace Start
             var page1 = Build.Child<DirectoryPaperPage1>("Page1", paper.transform, false);
             Build.Fill(page1);
             page1.DirectoryPaper = paper;
+            BuildHeatLevels(page1.transform);
             page1.NodeNormal = Build.Child<DirectoryNodeController>("NodeNormal", page1.transform);
             page1.NodePro = Build.Child<DirectoryNodeController>("NodePro", page1.transform);
             foreach (var n in new[] { page1.NodeNormal, page1.NodePro })
