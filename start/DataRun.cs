@@ -78,6 +78,12 @@ namespace Start
             finalBoss.RunSO = runs.FinalRun1;
             finalBoss.LevelIndex = 1;
             DebugStarts["FinalBoss"] = finalBoss;
+            // The difficulty run's last level, its final boss (a heat run once the difficulty page's node was picked).
+            var difficulty = Object.Instantiate(finalBoss);
+            difficulty.name = "HyDebugCombat_Difficulty";
+            difficulty.RunSO = runs.DifficultyRun;
+            difficulty.LevelIndex = 2;
+            DebugStarts["Difficulty"] = difficulty;
             DebugStarts["WbChallenge"] = WbChallengeDebug();
         }
 

@@ -45,5 +45,14 @@ namespace Start
             AddPersistentListener(paginator.OnValueChanged, heat.SetIndex);
             AddVoidPersistentListener(paginator.OnValueChanged, moreBing.Refresh);
         }
+
+        /// <summary>The heat run's timer on the HUD: its root, the elapsed time and the best time.</summary>
+        static void BuildBestTimeWidget(Transform canvas)
+        {
+            var widget = Build.Child<BestTimeWidget>("BestTimeWidget", canvas);
+            widget.RootGo = Build.Go("Root", widget.transform);
+            widget.TimeControl = Build.Text("TimerText", widget.RootGo.transform);
+            widget.BestTimeControl = Build.Text("BestTimeText", widget.RootGo.transform);
+        }
     }
 }

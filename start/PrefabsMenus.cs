@@ -29,6 +29,7 @@ namespace Start
             BuildJiongWidget(canvas);
             BuildMoneyWidgets(canvas);
             BuildComboWidget(canvas);
+            BuildBestTimeWidget(canvas);
             BuildGameClearedPanel(canvas);
             var options = BuildOptionsPanel(canvas);
             var language = BuildLanguagePanel(canvas);
