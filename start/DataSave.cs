@@ -52,6 +52,7 @@ namespace Start
             weapon.WeaponKey = "Default";
             weapon.Title = "Default";
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
+            weapon.WeaponPrefab.GetComponent<ActorComponentWeaponCommon>().StaticData = weapon;
 
             var costumePerk = Perk(10000, "Costume_Default", PerkType.Costume);
             costumePerk.RuntimeLogic = UltPerkLogic();

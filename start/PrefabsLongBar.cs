@@ -30,6 +30,7 @@ namespace Start
             friends.FriendWeaponSwapper.FriendPawnPrefab = FriendPawn("WeaponSwapPawn");
             friends.FriendWeaponSwapper.FriendPanelPrefab = BuildWeaponSwapPanel();
             Data.RegisterSwapWeapons(friends.GetComponent<InventorySystem>().DefaultWeapon);
+            FillMusicFriend(friends);
         }
 
         /// <summary>

@@ -44,6 +44,7 @@ namespace Start
             var friends = systems.GetComponent<FriendManager>();
             friends.FriendGatePrefab = RunFriend("FriendGate", GatePanelPrefab);
             friends.FriendMapPrefab = RunFriend("FriendMap", MapPanelPrefab);
+            FitMapFriend(friends.FriendMapPrefab, systems.GetComponent<RunManager>());
             friends.FriendPortalPrefab = PortalFriend();
             MarkGameClearRuns(systems.GetComponent<RunManager>());
             // The node vendors whose far camp a combat stage shows while the fight lasts.
