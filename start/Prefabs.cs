@@ -171,6 +171,7 @@ namespace Start
             lobby.ScarecrowData = BuildScarecrow();
             AddBulletMessages(go.transform);
             lobby.LobbyGate = BuildLobbyGate(go.transform);
+            BuildLobbyTutorial(go.transform);
             return go;
         }
     }

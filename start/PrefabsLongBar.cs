@@ -31,6 +31,7 @@ namespace Start
             friends.FriendWeaponSwapper.FriendPanelPrefab = BuildWeaponSwapPanel();
             Data.RegisterSwapWeapons(friends.GetComponent<InventorySystem>().DefaultWeapon);
             FillMusicFriend(friends);
+            FillLobbyTutorialPacks();
         }
 
         /// <summary>

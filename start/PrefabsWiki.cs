@@ -54,6 +54,7 @@ namespace Start
 
             wiki.BeforeShowRefresh = new[] { tab };
             wiki.TabRedDots = new[] { redDot };
+            BuildWikiTabs(content, wiki);
             return friendPanel.gameObject;
         }
 

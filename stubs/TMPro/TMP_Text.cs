@@ -32,6 +32,7 @@ namespace TMPro
         [SerializeField] protected Material m_sharedMaterial;
         [SerializeField] protected float m_fontSize = 36f;
         [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
+        [NonSerialized] private bool m_textShown;
 
         public virtual string text
         {
@@ -43,7 +44,19 @@ namespace TMPro
                     return;
                 }
                 m_text = value;
+                m_textShown = gameObject.activeInHierarchy;
                 Engine.ShowText(this, value ?? "");
+            }
+        }
+
+        // A text given while hidden is shown when it first becomes visible, as a person sees it appear.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!m_textShown && !string.IsNullOrEmpty(m_text))
+            {
+                Engine.ShowText(this, m_text);
+                m_textShown = true;
             }
         }
 

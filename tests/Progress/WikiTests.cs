@@ -1,4 +1,5 @@
 using System.Linq;
+using ALRARO;
 using ALRARO.VeldaRia;
 using Start;
 using UnityEngine;
@@ -46,6 +47,30 @@ namespace Game.Tests.Progress
             run.Relaunch().ToLobby();
             Assert.Equal(1, Kills);
             Assert.Equal(20, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        /// <summary>
+        /// The other tabs list what the data registers: an acquired can's perk shows the perk tab's red dot,
+        /// and selecting it shows its card and collects its reward; a hero's entry lists its perks.
+        /// </summary>
+        [Fact]
+        public void TheTabsListTheDataAndAnAcquiredPerksDotIsCollected()
+        {
+            using var run = new GameRun().ToLobby();
+            PerkSystem.Instance.AcquirePerk(Data.Can);
+            run.Input(ToWiki);
+            Assert.Equal("20", Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Single(t => t.name == "PerkBadgeText").text);
+            Assert.Equal(DataStoreHero.AllHero.Count(), Object.FindObjectsOfType<WikiHeroListItem>().Length);
+            run.Input("click WikiHeroTitle 1", "wait 5");
+            var hero = Object.FindObjectsOfType<MasterDetailController>().Single(t => t.name == "HeroTab");
+            Assert.Equal(DataStorePerk.GetRelatedPerks(hero.CurrentMaster.GetComponent<WikiHeroListItem>().Hero).Count(p => p.Type is PerkType.Tavern or PerkType.Tree),
+                Object.FindObjectsOfType<WikiPerkGridItem>().Count(p => p.name.StartsWith("HeroPerkEntry")));
+
+            run.Input("click WikiPerkLevel", "wait 150");
+            Assert.Contains("[screen] PerkPerkTitle: perk_Can_Tszh0", run.Log);
+            Assert.Equal(20, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
+            Assert.False(Object.FindObjectsOfType<WikiRedDot>().Single(d => d.name == "PerkTabRedDot").BadgeRoot.activeSelf);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
