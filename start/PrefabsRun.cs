@@ -44,6 +44,7 @@ namespace Start
             var friends = systems.GetComponent<FriendManager>();
             friends.FriendGatePrefab = RunFriend("FriendGate", GatePanelPrefab);
             friends.FriendMapPrefab = RunFriend("FriendMap", MapPanelPrefab);
+            FitMapFriend(friends.FriendMapPrefab, systems.GetComponent<RunManager>());
             friends.FriendPortalPrefab = PortalFriend();
             MarkGameClearRuns(systems.GetComponent<RunManager>());
             // The node vendors whose far camp a combat stage shows while the fight lasts.
@@ -169,6 +170,7 @@ namespace Start
             var page1 = Build.Child<DirectoryPaperPage1>("Page1", paper.transform, false);
             Build.Fill(page1);
             page1.DirectoryPaper = paper;
+            BuildHeatLevels(page1.transform);
             page1.NodeNormal = Build.Child<DirectoryNodeController>("NodeNormal", page1.transform);
             page1.NodePro = Build.Child<DirectoryNodeController>("NodePro", page1.transform);
             foreach (var n in new[] { page1.NodeNormal, page1.NodePro })
