@@ -69,13 +69,18 @@ namespace Start
                 fsm.AddState("Aim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouNavigationPoint()));
                 fsm.AddState("Hop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
                 fsm.AddState("Spark", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouSparkPoint()));
-                fsm.AddState("Slam", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 2f));
+                // The slam: a fall down to the ground below until it arrives, then a rest.
+                fsm.AddState("Slam",
+                    FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = Vector2.down; a.TargetSpeed = 20f; a.Acc = 200f; }),
+                    ArriveAt("Nav", new Vector2(0.5f, 0.3f)));
+                fsm.AddState("Slammed", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 2f));
                 fsm.AddTransition("Hello", "FINISHED", "Aim");
                 fsm.AddTransition("Aim", "FINISHED", "Hop");
                 fsm.AddTransition("Hop", "FINISHED", "Spark");
                 fsm.AddTransition("Spark", "FINISHED", "Slam");
                 FinalBossSkills(fsm);
-                fsm.AddTransition("Slam", "FINISHED", "IceAim");
+                fsm.AddTransition("Slam", "FINISHED", "Slammed");
+                fsm.AddTransition("Slammed", "FINISHED", "IceAim");
                 fsm.AddTransition("RasenganStop", "FINISHED", "Aim");
             }
             else
@@ -136,26 +141,21 @@ namespace Start
                 FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
             fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
             fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
-            // The move's end: RasengaMoveDistance from here toward the hero's side.
-            fsm.AddState("RasenganSide", Do(b =>
-            {
-                var boss = b.GetComponentInParent<FinalBossPhase1>();
-                var side = new Vector2(Mathf.Sign(BattleLogic.Instance.HuangLaoBing.CenterPosition.x - boss.transform.position.x), 0);
-                b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector2("Dir").Value = side;
-                Nav(b).Value = (Vector2)boss.transform.position + side * boss.RasengaMoveDistance;
-            }));
+            // The move's end: RasengaMoveDistance from here toward the hero's side (his side's sign
+            // scaled by the distance, both ways; the boss's x remapped from [−move, 0] onto [0, move]).
+            var distance = fsm.transform.parent.GetComponent<FinalBossPhase1>().RasengaMoveDistance;
+            var none = new FsmFloat { UseVariable = true };
+            fsm.AddState("RasenganSide",
+                FsmStateAction.Create<ActionGetHlbDirection>(a => { a.StoreDirX = new FsmFloat("Side"); a.AllowZero = false; }),
+                FsmStateAction.Create<ActionMathVec2Multiply>(a => { a.Vec = Vector2.right; a.Value = new FsmFloat("Side"); a.StoreVector = new FsmVector2("Dir"); a.MaxValue = none; }),
+                FsmStateAction.Create<ActionFloatScale>(a => { a.SetFloat = new FsmFloat("Side"); a.Scale = distance; a.StoreFloat = new FsmFloat("Move"); }),
+                FsmStateAction.Create<ActionFloatScale>(a => { a.SetFloat = new FsmFloat("Side"); a.Scale = -distance; a.StoreFloat = new FsmFloat("Back"); }),
+                FsmStateAction.Create<ActionGetPosition>(a => a.PosX = new FsmFloat("EndX")),
+                FsmStateAction.Create<ActionFloatRemap>(a => { a.Value = new FsmFloat("EndX"); a.From1 = new FsmFloat("Back"); a.To1 = 0; a.From2 = 0; a.To2 = new FsmFloat("Move"); }),
+                FsmStateAction.Create<ActionMathVec2Multiply>(a => { a.Vec = Vector2.right; a.Value = new FsmFloat("EndX"); a.StoreVector = new FsmVector2("Nav"); a.MaxValue = none; }));
             fsm.AddState("Rasengan",
                 FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = new FsmVector2("Dir"); a.TargetSpeed = 10f; a.Acc = 100f; }),
-                FsmStateAction.Create<ActionWaitDistanceWithin>(a =>
-                {
-                    a.Origin = new FsmOwnerDefault();
-                    a.TargetPoint = new FsmVector2("Nav");
-                    a.Extents = new Vector2(0.2f, 100f);
-                    a.MinDistanceToHlb = 0f;
-                    a.MinTime = 0f;
-                    a.MaxTime = 3f;
-                    a.FinishEvent = FsmEvent.Finished;
-                }));
+                ArriveAt("Nav", new Vector2(0.2f, 100f)));
             fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             fsm.AddTransition("IceAim", "FINISHED", "IceHop");
             fsm.AddTransition("IceHop", "FINISHED", "Ice");
@@ -165,6 +165,19 @@ namespace Start
             fsm.AddTransition("RasenganSide", "FINISHED", "Rasengan");
             fsm.AddTransition("Rasengan", "FINISHED", "RasenganStop");
         }
+
+        /// <summary>Finishes once the actor is within these extents of the point variable, or after 3 seconds.</summary>
+        static FsmStateAction ArriveAt(string point, Vector2 extents) =>
+            FsmStateAction.Create<ActionWaitDistanceWithin>(a =>
+            {
+                a.Origin = new FsmOwnerDefault();
+                a.TargetPoint = new FsmVector2(point);
+                a.Extents = extents;
+                a.MinDistanceToHlb = 0f;
+                a.MinTime = 0f;
+                a.MaxTime = 3f;
+                a.FinishEvent = FsmEvent.Finished;
+            });
 
         /// <summary>The ice bullet's create logic: one enemy bullet at speed 10.</summary>
         static CreateLogic FinalBossIceLogic()

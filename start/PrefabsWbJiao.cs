@@ -104,6 +104,7 @@ namespace Start
             var field = WbField("WbLeiHouerSpell", new Vector2(2, 1), 100, 10, 1f, true);
             var movement = field.GetComponent<ActorComponentMovement>();
             movement.Gravity = 20;
+            AddLandingBrain(field, 20, 15);
             var (data, brain, fsm) = WbEnemy("Wb_LeiHouer", StaticDataPkEnemy.WB_LeiHou, ("Spell", field));
             var create = data.Prefab.GetComponent<ActorComponentCreateLogic>();
             create.AllCreateLogicWrappers[0].CreateLogic.CreateList[0].MinSpeed = create.AllCreateLogicWrappers[0].CreateLogic.CreateList[0].MaxSpeed = 15;
@@ -123,17 +124,9 @@ namespace Start
                 a.StoreCreatedGameObjects = spells;
             }));
             fsm.AddState("Aim", Do(o => o.GetComponent<WbLeiHouerHelper>().SetupSpell(Created(o, "Skill"))));
-            // In flight, the field only warns; landed (on the ground or down at the hero's height), it stops and strikes.
-            fsm.AddState("Fly", FsmStateAction.Create<FsmWaitUntil>(a => a.Until = o => Created(o, "Skill").All(Landed)));
-            fsm.AddState("Strike", Do(o =>
-            {
-                var spells = Created(o, "Skill");
-                foreach (var s in spells)
-                {
-                    s.GetComponent<ActorComponentMovement>().SetVelocity(Vector2.zero);
-                }
-                o.GetComponent<WbLeiHouerHelper>().ForceEndWarningState(spells);
-            }));
+            // In flight (its arc at most 1.5 s), the field only warns; then all strike where they stopped.
+            fsm.AddState("Fly", FsmStateAction.Create<ActionWait>(a => { a.Time = 1.5f; a.FinishEvent = FsmEvent.Finished; }));
+            fsm.AddState("Strike", Do(o => o.GetComponent<WbLeiHouerHelper>().ForceEndWarningState(Created(o, "Skill"))));
             fsm.AddTransition("Idle", "SKILL", "Skill");
             fsm.AddTransition("Skill", "FINISHED", "Aim");
             fsm.AddTransition("Aim", "FINISHED", "Fly");
@@ -157,10 +150,29 @@ namespace Start
                 a.IsTrue = FsmEvent.GetFsmEvent("LAND");
             });
 
-        static bool Landed(GameObject spell)
+        /// <summary>
+        /// A lobbed spell's brain: rising for the longest rise its speed allows (its gravity back, a
+        /// pooled one's was taken), then falling through the stage's platforms until the ground is just below; there it stops.
+        /// </summary>
+        static void AddLandingBrain(GameObject spell, float gravity, float speed)
         {
-            var m = spell.GetComponent<ActorComponentMovement>();
-            return m.Velocity.y <= 0 && (m.IsOnGround || m.Position.y <= BattleLogic.Instance.HuangLaoBing.transform.position.y + 0.5f);
+            var brain = Build.Go("Brain", spell.transform);
+            brain.AddComponent<ActorComponentBrain>();
+            var fsm = brain.AddComponent<PlayMakerFSM>();
+            fsm.FsmName = "Brain";
+            fsm.AddState("Rise", FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionSetGravity>(a => a.Gravity = gravity),
+                FsmStateAction.Create<ActionWait>(a => { a.Time = speed / gravity; a.FinishEvent = FsmEvent.Finished; }));
+            fsm.AddState("Fall", FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionTickRaycastGround>(a =>
+            {
+                a.OffsetX = 0;
+                a.RaycastLength = 0.5f;
+                a.CheckOneWayPlatform = false;
+                a.TrueEvent = FsmEvent.GetFsmEvent("LAND");
+            }));
+            fsm.AddState("Land", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero),
+                FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionSetGravity>(a => a.Gravity = 0));
+            fsm.AddTransition("Rise", "FINISHED", "Fall");
+            fsm.AddTransition("Fall", "LAND", "Land");
         }
 
         /// <summary>
@@ -195,20 +207,6 @@ namespace Start
             field.OnFieldSpawn = new UnityEngine.Events.UnityEvent();
             field.OnHit = new UnityEngine.Events.UnityEvent();
             return go;
-        }
-    }
-
-    /// <summary>A PlayMaker action that finishes on the first frame its condition (on its owner) holds.</summary>
-    public class FsmWaitUntil : FsmStateAction
-    {
-        public System.Func<GameObject, bool> Until;
-
-        public override void OnUpdate()
-        {
-            if (Until(Owner))
-            {
-                Finish();
-            }
         }
     }
 }
