@@ -90,7 +90,10 @@ namespace Start
             return debug;
         }
 
-        /// <summary>A run of these levels, each with steps 0 and 1 of its theme's difficulty table.</summary>
+        /// <summary>
+        /// A run of these levels, each with steps 0, 1 and 1 of its theme's difficulty table: three
+        /// steps before the boss, as the Wb challenge (offered from the third step on) needs.
+        /// </summary>
         static HyRun Run(string key, params HyTheme[] levels)
         {
             var run = ScriptableObject.CreateInstance<HyRun>();
@@ -99,7 +102,7 @@ namespace Start
             run.AllWrapper = new HyRun.Wrapper[levels.Length];
             for (int i = 0; i < levels.Length; i++)
             {
-                run.AllWrapper[i] = new HyRun.Wrapper { Theme = levels[i], HpTier = i, StepDifficultyIndexArr = new[] { 0, 1 } };
+                run.AllWrapper[i] = new HyRun.Wrapper { Theme = levels[i], HpTier = i, StepDifficultyIndexArr = new[] { 0, 1, 1 } };
             }
             return run;
         }
