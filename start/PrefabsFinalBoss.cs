@@ -180,12 +180,15 @@ namespace Start
             });
 
         /// <summary>The ice bullet's create logic: one enemy bullet at speed 10.</summary>
-        static CreateLogic FinalBossIceLogic()
+        static CreateLogic FinalBossIceLogic() => SpellLogic("FinalBossIce", WbBullet("FinalBossIce", 300), 10);
+
+        /// <summary>A create logic that makes one of this spell at this speed.</summary>
+        static CreateLogic SpellLogic(string name, GameObject spell, float speed)
         {
             var logic = ScriptableObject.CreateInstance<CreateLogic>();
-            logic.name = "CreateLogic_FinalBossIce";
-            logic.CreateList[0].SpellPrefab = WbBullet("FinalBossIce", 300);
-            logic.CreateList[0].MinSpeed = logic.CreateList[0].MaxSpeed = 10;
+            logic.name = "CreateLogic_" + name;
+            logic.CreateList[0].SpellPrefab = spell;
+            logic.CreateList[0].MinSpeed = logic.CreateList[0].MaxSpeed = speed;
             return logic;
         }
 

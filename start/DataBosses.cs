@@ -1,0 +1,17 @@
+using ALRARO.VeldaRia;
+
+namespace Start
+{
+    /// <summary>
+    /// The themes of the other bosses, each the last level of a run of its own (no run path offers
+    /// it yet), and a debug start into each one's boss node.
+    /// </summary>
+    public static partial class Data
+    {
+        static void FillBossRuns(HyTheme first)
+        {
+            var mountain = Theme("Mountain", Prefabs.DaLeiHouTribe);
+            DebugStarts["DaLeiHou"] = BossDebug("DaLeiHou", Run("Mountain", first, mountain));
+        }
+    }
+}
