@@ -21,7 +21,7 @@ namespace Game.Tests.Run
         static int Coins => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
 
         /// <summary>Walks the hero to x: holds A or D, a few steps at a time, until he stands there.</summary>
-        static void WalkTo(GameRun run, float x)
+        internal static void WalkTo(GameRun run, float x)
         {
             for (int i = 0; i < 20 && Mathf.Abs(x - Hero.position.x) > 0.3f; i++)
             {
@@ -34,7 +34,7 @@ namespace Game.Tests.Run
         /// Shoots each live enemy: walks within four units, jumps and fires the spear's volley at
         /// it, until none is left; then walks over the coins they dropped.
         /// </summary>
-        static void Fight(GameRun run)
+        internal static void Fight(GameRun run)
         {
             for (int i = 0; i < 40; i++)
             {
