@@ -12,6 +12,8 @@ namespace Start
         {
             var mountain = Theme("Mountain", Prefabs.DaLeiHouTribe);
             DebugStarts["DaLeiHou"] = BossDebug("DaLeiHou", Run("Mountain", first, mountain));
+            var lhzl = Theme("Lhzl", Prefabs.LhzlTribe);
+            DebugStarts["Lhzl"] = BossDebug("Lhzl", Run("Lhzl", first, lhzl));
         }
     }
 }
