@@ -14,6 +14,8 @@ namespace Start
             DebugStarts["DaLeiHou"] = BossDebug("DaLeiHou", Run("Mountain", first, mountain));
             var lhzl = Theme("Lhzl", Prefabs.LhzlTribe);
             DebugStarts["Lhzl"] = BossDebug("Lhzl", Run("Lhzl", first, lhzl));
+            var sea = Theme("Sea", Prefabs.HaiKuiTribe);
+            DebugStarts["HaiKui"] = BossDebug("HaiKui", Run("Sea", first, sea));
         }
     }
 }
