@@ -44,9 +44,11 @@ namespace Start
             WbLuoBoHero = WbHero(StaticDataPkHero.Lb, "LuoBo", StaticDataPkPick.ElementLb, Prefabs.WbLuoBo);
             WbJiaoHero = WbHero(StaticDataPkHero.J, "Jiao", StaticDataPkPick.ElementJ, Prefabs.WbJiao);
             WbLeiHouerHero = WbHero(StaticDataPkHero.Lh, "LeiHouer", StaticDataPkPick.ElementLh, Prefabs.WbLeiHouer);
+            WbLiLaoYiHero = WbHero(StaticDataPkHero.Lly, "LiLaoYi", StaticDataPkPick.ElementLly, Prefabs.WbLiLaoYi);
+            WbShuiMuHero = WbHero(StaticDataPkHero.Sm, "ShuiMu", StaticDataPkPick.ElementSm, Prefabs.WbShuiMu);
             // A tavern perk of each (as the tavern's heroes have), which the challenger's container holds.
             var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            foreach (var (perkId, hero) in new[] { (950, WbDaKuiHero), (951, WbLuoBoHero), (952, WbJiaoHero), (953, WbLeiHouerHero) })
+            foreach (var (perkId, hero) in new[] { (950, WbDaKuiHero), (951, WbLuoBoHero), (952, WbJiaoHero), (953, WbLeiHouerHero), (954, WbLiLaoYiHero), (955, WbShuiMuHero) })
             {
                 var perk = Perk(perkId, hero.HeroKey + "_A", PerkType.Tavern);
                 perk.Price = 10;

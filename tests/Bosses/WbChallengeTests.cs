@@ -126,41 +126,50 @@ namespace Game.Tests.Bosses
         }
 
         /// <summary>
-        /// A person's run by the start's commands (the run's draws on seed 1): the first level has a
-        /// third step before its boss, which offers a challenge node; taken, its challenger (Jiao,
-        /// from the run's shuffled heroes, not DaKui) joins the fight and falls to the spear.
+        /// A person's runs by the start's commands, each on its own draws (seeds 1, 2, …): the first
+        /// level has a third step before its boss, which in some runs offers a challenge node. Taken,
+        /// its challenger (from the run's shuffled heroes, one other than DaKui) joins the fight and
+        /// falls to the spear.
         /// </summary>
         [Fact]
         public void APersonsRunMeetsAChallengerAtTheThirdStep()
         {
-            using var run = new GameRun().ToLobby();
-            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
-            Random.InitState(1);
-            var fallen = new System.Collections.Generic.List<StaticDataEnemy>();
-            EventChannelBus.Lib.OnEnemyDied.AddListener(c =>
+            for (int seed = 1; seed <= 12; seed++)
             {
-                var enemy = c.GetFirstParaValue<ActorComponentEnemy>();
-                if (enemy.WhoCreateType == EnemyManager.WhoCreateTypeEnum.WbTribe) fallen.Add(enemy.EnemyData);
-            });
-            RuntimeMapNode node = null;
-            for (int step = 0; step < 3; step++)
-            {
-                var nodes = Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().ToList();
-                int pick = nodes.FindIndex(n => n.MapNode.StepIndex == step && n.MapNode.SideNodeType == MapSideNodeType.WbChallenge);
-                run.Input(pick < 0 ? "click MapNode" : "click MapNode " + pick, "wait 400");
-                node = RunManager.Instance.GetCurrentMapNode();
-                Game.Tests.Run.PersonRunTests.Fight(run);
-                run.Input("wait 300");
-                if (step < 2)
+                using var run = new GameRun().ToLobby();
+                run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
+                Random.InitState(seed);
+                var fallen = new System.Collections.Generic.List<StaticDataEnemy>();
+                EventChannelBus.Lib.OnEnemyDied.AddListener(c =>
                 {
-                    Game.Tests.Run.PersonRunTests.WalkTo(run, FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.transform.position.x);
-                    run.Input("wait 60");
+                    var enemy = c.GetFirstParaValue<ActorComponentEnemy>();
+                    if (enemy.WhoCreateType == EnemyManager.WhoCreateTypeEnum.WbTribe) fallen.Add(enemy.EnemyData);
+                });
+                RuntimeMapNode node = null;
+                for (int step = 0; step < 3; step++)
+                {
+                    var nodes = Object.FindObjectsOfType<_VeldaRia.Scripts.MapNodeController>().ToList();
+                    int pick = nodes.FindIndex(n => n.MapNode.StepIndex == step && n.MapNode.SideNodeType == MapSideNodeType.WbChallenge);
+                    run.Input(pick < 0 ? "click MapNode" : "click MapNode " + pick, "wait 400");
+                    node = RunManager.Instance.GetCurrentMapNode();
+                    Game.Tests.Run.PersonRunTests.Fight(run);
+                    run.Input("wait 300");
+                    if (step < 2)
+                    {
+                        Game.Tests.Run.PersonRunTests.WalkTo(run, FriendManager.Instance.GetFriend(FriendType.MapMan).FriendPawn.transform.position.x);
+                        run.Input("wait 60");
+                    }
                 }
+                Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+                Assert.Equal(2, node.StepIndex);
+                if (node.SideNodeType != MapSideNodeType.WbChallenge || node.WbChallengeHero == Start.Data.WbDaKuiHero)
+                {
+                    continue;
+                }
+                Assert.Equal(new[] { node.WbChallengeHero.Tribe.Enemy }, fallen);
+                return;
             }
-            Assert.Equal((2, MapSideNodeType.WbChallenge), (node.StepIndex, node.SideNodeType));
-            Assert.Same(Start.Data.WbJiaoHero, node.WbChallengeHero);
-            Assert.Equal(new[] { Start.Prefabs.WbJiao }, fallen);
-            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+            Assert.Fail("no run met a challenger other than DaKui");
         }
     }
 }

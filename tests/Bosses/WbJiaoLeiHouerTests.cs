@@ -96,5 +96,29 @@ namespace Game.Tests.Bosses
             run.Input("wait 30");
             Assert.True(hp.CurrentHp < full);
         }
+
+        /// <summary>
+        /// LiLaoYi and ShuiMu press their attack on their two-second interval (none before it), and
+        /// their sweep or shot hurts the hero.
+        /// </summary>
+        [Theory]
+        [InlineData("WB_LiLaoYi")]
+        [InlineData("WB_ShuiMu")]
+        public void ChallengerAttacksOnItsIntervalAndHurtsTheHero(string key)
+        {
+            var (run, enemy, hero) = Spawn(() => key == "WB_LiLaoYi" ? Start.Prefabs.WbLiLaoYi : Start.Prefabs.WbShuiMu, new Vector2(2, 0));
+            using var _ = run;
+            var fsm = enemy.GetComponentInChildren<PlayMakerFSM>(true);
+            var hp = hero.GetComponent<ActorComponentHp>();
+            var full = hp.CurrentHp;
+            // Born for 3 s, then its interval's first press after 2 s.
+            var before = Watch(run, fsm, 290, () => false);
+            // An attack is one frame, then a rest.
+            Assert.DoesNotContain("Rest", before);
+            var states = Watch(run, fsm, 300, () => hp.CurrentHp < full);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+            Assert.Contains("Rest", states);
+            Assert.True(hp.CurrentHp < full, string.Join(",", states));
+        }
     }
 }
