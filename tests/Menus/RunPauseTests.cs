@@ -23,8 +23,8 @@ namespace Game.Tests.Menus
             Assert.True(MomentController.Instance.GamePause);
             Assert.True(EscPanel.Instance.RootGo.activeSelf);
             // The first level at its first step, the second not begun.
-            Assert.Contains("[screen] ProgressText: 1/3", run.Log);
-            Assert.Contains("[screen] ProgressText: 0/3", run.Log);
+            Assert.Contains("[screen] ProgressText: 1/4", run.Log);
+            Assert.Contains("[screen] ProgressText: 0/4", run.Log);
             Assert.Equal("P", Object.FindObjectsOfType<_VeldaRia.Scripts.UiGpBar>(true).Single(b => b.transform.root.gameObject.activeSelf).KeyText.text);
             // The unbootable-save notice is closed, so Escape leaves it alone.
             Assert.DoesNotContain(run.Log, l => l.Contains("on UnableBootNotice"));
