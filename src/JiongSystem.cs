@@ -174,7 +174,10 @@ public class JiongSystem : MonoBehaviour
             for (int i = 0; i < newCount; i++)
             {
                 var newEvent = PullEvent(i + 1, out var lifeTime);
-                CombatEventSystem.Instance.PrepareNewEvent(newEvent, lifeTime);
+                if (newEvent)
+                {
+                    CombatEventSystem.Instance.PrepareNewEvent(newEvent, lifeTime);
+                }
             }
 
             BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_hate_out");
@@ -205,8 +208,8 @@ public class JiongSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// First throws if no Jiong event can happen at the given hate level; the ordering by random
-    /// value shuffles candidates.
+    /// Null when no Jiong event can happen at the given hate level; the ordering by random value
+    /// shuffles candidates.
     /// </summary>
     private StaticDataCombatEvent PullEvent(int hateLevel, out int lifeTime)
     {
@@ -214,8 +217,8 @@ public class JiongSystem : MonoBehaviour
             .Where(evt => evt.EventType == StaticDataCombatEvent.CombatEventType.Jiong)
             .Where(evt => CombatEventSystem.Instance.CanHappen(evt, hateLevel))
             .OrderBy(_ => UnityEngine.Random.value)
-            .First();
-        lifeTime = evt.GetLifeTime(hateLevel);
+            .FirstOrDefault();
+        lifeTime = evt ? evt.GetLifeTime(hateLevel) : 0;
         return evt;
     }
 }

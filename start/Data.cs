@@ -51,7 +51,6 @@ namespace Start
             RegisterPerkHelpers();
             RegisterPerkSurround();
             RegisterPerkDuzi();
-            RegisterTreePerks();
             RegisterPicks();
             RegisterFoods();
             RegisterMarketFoods();
@@ -75,6 +74,19 @@ namespace Start
                     make(f.Name, (int)f.GetRawConstantValue());
                 }
             }
+        }
+
+        /// <summary>The name of an id in a generated key table (StaticDataPk*).</summary>
+        public static string KeyOf(System.Type keys, int id)
+        {
+            foreach (var f in keys.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if (f.IsLiteral && f.FieldType == typeof(int) && (int)f.GetRawConstantValue() == id)
+                {
+                    return f.Name;
+                }
+            }
+            throw new System.ArgumentException(keys.Name + " has no id " + id);
         }
 
         /// <summary>

@@ -8,31 +8,45 @@ namespace Start
     public static partial class Data
     {
         /// <summary>
-        /// Three shame-meter (Jiong) combat events, for hate levels 1 to 3, each lasting one
-        /// stage, with their own mutex key; the runtime logic is a blank RlEventCombatEvent.
+        /// The shame-meter (Jiong) combat events: the table's hate events whose effect the game's code
+        /// runs where it checks for them (a blank RlEventCombatEvent is their logic), each lasting one
+        /// stage. An event numbered 1–3 (Bad_Kbc1 … Bad_Kbc3) comes at that hate level and shares its
+        /// mutex key with its siblings; the others come at any level.
         /// </summary>
         static void RegisterCombatEvents()
         {
-            string[] keys = { "EnemyMore", "EnemyFaster", "EnemyStronger" };
+            int[] ids =
+            {
+                StaticDataPkCombatEvent.Bad_Ghzj1, StaticDataPkCombatEvent.Bad_Ghzj2, StaticDataPkCombatEvent.Bad_Jzfz,
+                StaticDataPkCombatEvent.Bad_Kbc1, StaticDataPkCombatEvent.Bad_Kbc2, StaticDataPkCombatEvent.Bad_Kbc3,
+                StaticDataPkCombatEvent.Bad_Map, StaticDataPkCombatEvent.Bad_Nochoice, StaticDataPkCombatEvent.Bad_Rmjl,
+                StaticDataPkCombatEvent.Neutral_Jxxt, StaticDataPkCombatEvent.Neutral_Xzxt,
+                StaticDataPkCombatEvent.SHRINK_AIR_BURST, StaticDataPkCombatEvent.EXPAND_AIR_BURST, StaticDataPkCombatEvent.CUT_ONE_LEG,
+                StaticDataPkCombatEvent.TARGET_RECOVERY_NO_DELAY, StaticDataPkCombatEvent.ForceToWearHat,
+                StaticDataPkCombatEvent.CobblestoneRoadII, StaticDataPkCombatEvent.HydrangeaTimeII, StaticDataPkCombatEvent.EnemyInjuryValue,
+            };
             // The logic prefabs sit under an inactive kept folder, so they never wake; clones come out active.
             var folder = new GameObject("CombatEventLogic");
             folder.SetActive(false);
             Object.DontDestroyOnLoad(folder);
-            for (int i = 0; i < keys.Length; i++)
+            foreach (int id in ids)
             {
-                var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", keys[i]);
-                evt.Id = i + 1;
-                evt.EventKey = keys[i];
+                string key = KeyOf(typeof(StaticDataPkCombatEvent), id);
+                var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", key);
+                evt.Id = id;
+                evt.EventKey = key;
                 evt.AutoSetKey();
                 evt.EventType = StaticDataCombatEvent.CombatEventType.Jiong;
                 evt.Enable = true;
-                evt.ColorType = StaticDataCombatEvent.ColorTypeEnum.Bad;
-                evt.MutexKeys = new[] { keys[i] };
+                evt.ColorType = key.StartsWith("Neutral") ? StaticDataCombatEvent.ColorTypeEnum.Good : StaticDataCombatEvent.ColorTypeEnum.Bad;
+                string stem = key.TrimEnd('1', '2', '3');
+                int level = stem.Length < key.Length && key.StartsWith("Bad") ? key[^1] - '0' : 0;
+                evt.MutexKeys = new[] { stem };
                 evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo>
                 {
-                    new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = 1, HateLevelMax = 3 },
+                    new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = level > 0 ? level : 1, HateLevelMax = level > 0 ? level : 3 },
                 };
-                var logic = new GameObject("CombatEvent_" + keys[i]);
+                var logic = new GameObject("CombatEvent_" + key);
                 logic.transform.SetParent(folder.transform, false);
                 var rl = logic.AddComponent<RlEventCombatEvent>();
                 rl.EventStart = new UnityEvent();

@@ -5,16 +5,16 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// The perk that brings the helper LittleDuzi: acquiring it gives the hero a stack of the Duzi
+    /// Duzi's passive (DzPassive, a tavern perk) brings the helper LittleDuzi: acquiring it gives the hero a stack of the Duzi
     /// level buff (DzLevel), whose logic spawns LittleDuzi beside him when the buff is created. The
-    /// Duzi perk exchanges into a bigger one (an item with it as prerequisite), which holds two stacks:
+    /// passive exchanges into Duzi's pair item (DzDz, with it as prerequisite), which holds two stacks:
     /// the next level (bigger, more stamina, a wider burst). Removing a perk takes its stacks back;
     /// once the buff is gone LittleDuzi goes with it.
     /// </summary>
     public static partial class Data
     {
-        public const int PerkDuzi = 961;
-        public const int PerkDuziBigger = 971;
+        public const int PerkDuzi = StaticDataPkPerk.DzPassive;
+        public const int PerkDuziBigger = StaticDataPkPerk.DzDz;
 
         static void RegisterPerkDuzi()
         {
@@ -23,17 +23,11 @@ namespace Start
             level.DefaultStackCapacity = 2;
             level.ShowStackCount = true;
             level.SfxOnAdd = new AK.Wwise.Event();
-            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
 
-            var duzi = Perk(PerkDuzi, "Duzi", PerkType.Item);
-            duzi.Price = 35;
-            duzi.BelongsToWeapon = uni;
-            duzi.RuntimeLogic = Prefabs.BuffStackPerkLogic("Duzi", level, 1);
-            var bigger = Perk(PerkDuziBigger, "DuziBigger", PerkType.Item);
-            bigger.Price = 30;
-            bigger.BelongsToWeapon = uni;
-            bigger.PrerequisiteKeys = new[] { "Duzi" };
-            bigger.RuntimeLogic = Prefabs.BuffStackPerkLogic("DuziBigger", level, 2);
+            TavernPerk(PerkDuzi, StaticDataPkHero.Dz).RuntimeLogic = Prefabs.BuffStackPerkLogic("DzPassive", level, 1);
+            var bigger = Item(PerkDuziBigger, 30);
+            bigger.PrerequisiteKeys = new[] { "DzPassive" };
+            bigger.RuntimeLogic = Prefabs.BuffStackPerkLogic("DzDz", level, 2);
         }
     }
 

@@ -6,19 +6,16 @@ namespace Start
 {
     /// <summary>
     /// A perk whose runtime logic listens to an event channel and spawns a helper: the hammer perk
-    /// spins a DaChui around the hero each time he is hurt (OnHlbGotHurt); removing the perk drops its
+    /// (Uni_Dhj) spins a DaChui around the hero each time he is hurt (OnHlbGotHurt); removing the perk drops its
     /// logic and with it the listener.
     /// </summary>
     public static partial class Data
     {
-        public const int PerkHammer = 960;
+        public const int PerkHammer = StaticDataPkPerk.Uni_Dhj;
 
         static void RegisterPerkHelpers()
         {
-            var perk = Perk(PerkHammer, "Hammer", PerkType.Item);
-            perk.Price = 25;
-            perk.BelongsToWeapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            perk.RuntimeLogic = Prefabs.HammerPerkLogic();
+            Item(PerkHammer, 25).RuntimeLogic = Prefabs.HammerPerkLogic();
             RegisterPerkSword();
         }
     }

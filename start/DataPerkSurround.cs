@@ -6,51 +6,39 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// Two perks whose buffs spawn helpers. The DongYu perk gives the hero a DongYu can (buff
+    /// Two perks whose buffs spawn helpers. The DongYu costume's perk (Costume_DongYu_1) gives the hero a DongYu can (buff
     /// Can_Dyzh0, three drones a stack) and the DongYuSurround buff, whose logic keeps that many
     /// HuangDongYu drones circling him and shooting the nearest enemy; removing the perk takes the can
-    /// back, the surround counts none, clears its drones and ends itself. The forehead perk gives the
+    /// back, the surround counts none, clears its drones and ends itself. DaKui's passive (DkPassive, a
+    /// tavern perk) gives the
     /// ForeheadMemory buff: the hero's defence grows for 6 s, then (or when he is hurt) a
     /// ForeheadController winds up behind him and strikes the nearest enemy. The tough forehead
     /// (the game's perk 316, which the buff's logic asks for) raises the defence cap to 150.
     /// </summary>
     public static partial class Data
     {
-        public const int PerkDongYuSurround = 962;
-        public const int PerkForehead = 963;
+        public const int PerkDongYuSurround = StaticDataPkPerk.Costume_DongYu_1;
+        public const int PerkForehead = StaticDataPkPerk.DkPassive;
         public const int ForeheadDamage = 40;
 
         static void RegisterPerkSurround()
         {
-            var weapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            StaticDataPerk Item(int id, string key, GameObject logic)
-            {
-                var perk = Perk(id, key, PerkType.Item);
-                perk.Price = 25;
-                perk.BelongsToWeapon = weapon;
-                perk.RuntimeLogic = logic;
-                // Not on the item shop's shelf (it keeps its own few cards).
-                perk.SellInFriend = false;
-                return perk;
-            }
-
             var can = SurroundBuff("Can_Dyzh0", Prefabs.SurroundIntLogic("Can_Dyzh0", 3));
             can.DefaultStackCapacity = 3;
             SurroundBuff("Can_Dyzh1", Prefabs.SurroundIntLogic("Can_Dyzh1", 1));
             var surround = SurroundBuff("DongYuSurround", Prefabs.DongYuSurroundLogic());
             // On acquire the can and the surround on the hero; on remove the can back, and with no can
             // counting drones the surround ends itself.
-            var dongYuLogic = Prefabs.BuffStackPerkLogic("DongYuSurround", can, 1);
+            var dongYuLogic = Prefabs.BuffStackPerkLogic("Costume_DongYu_1", can, 1);
             UnityEventTools.AddPersistentListener(dongYuLogic.GetComponent<RlEventAcquireThisPerk>().OnAcquire, Prefabs.HeroBuffAdder(dongYuLogic, surround).Execute);
-            var dongYu = Item(PerkDongYuSurround, "DongYuSurround", dongYuLogic);
-            // The tavern's DongYu brings his drones along: his first tavern perk runs the same logic.
-            Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_DongYu_A").RuntimeLogic = dongYu.RuntimeLogic;
+            Perk(PerkDongYuSurround, PerkType.Costume).RuntimeLogic = dongYuLogic;
 
             Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageForehead").InitialValue = ForeheadDamage;
             var memory = SurroundBuff("ForeheadMemory", Prefabs.ForeheadLogic());
             memory.DefaultLifeTime = 6f;
-            Item(PerkForehead, "Forehead", Prefabs.BuffStackPerkLogic("Forehead", memory, 1));
-            Item(StaticDataPkPerk.ToughForehead, "ToughForehead", Prefabs.BlankPerkLogic).PrerequisiteKeys = new[] { "Forehead" };
+            TavernPerk(PerkForehead, StaticDataPkHero.Dk).RuntimeLogic = Prefabs.BuffStackPerkLogic("DkPassive", memory, 1);
+            // Sold as an exchange of the forehead (it needs it).
+            Item(StaticDataPkPerk.ToughForehead, 25).PrerequisiteKeys = new[] { "DkPassive" };
         }
 
         /// <summary>The buff asset of this key, given its runtime logic and a silent add sound.</summary>

@@ -8,14 +8,15 @@ namespace Start
     /// The Jieyin swords: the curse perk the hat throw names (JyCurseAndAlphaStrike) gives the hero
     /// three stacks of the JieyinSword buff, whose RlSwordController loads a Sword into a socket of
     /// its ring for each stack; the hat throw then alpha-strikes them (they fly at the aim, home on
-    /// enemies and hurt them). Removing the perk takes its stacks back. A second perk reacts to the
-    /// game's OnEnemyDied channel: each kill loads one more sword (a JieyinSword stack).
+    /// enemies and hurt them). Removing the perk takes its stacks back. A second perk (the broadsword
+    /// of three forms) reacts to the game's OnEnemyDied channel: each kill loads one more sword (a
+    /// JieyinSword stack). Both are tree perks: the tree vendor sells them.
     /// </summary>
     public static partial class Data
     {
         /// <summary>The sword perk: the id the hat throw checks (StaticDataPkPerk.JyCurseAndAlphaStrike).</summary>
         public const int PerkSword = StaticDataPkPerk.JyCurseAndAlphaStrike;
-        public const int PerkKillSword = 966;
+        public const int PerkKillSword = StaticDataPkPerk.MuYangWorld极致三式的阔剑;
 
         static void RegisterPerkSword()
         {
@@ -26,19 +27,9 @@ namespace Start
             // The ring's first socket count is the Sword buff's capacity (RlSwordController reads id 36).
             Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_Sword").DefaultStackCapacity = 3;
             Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageSword").InitialValue = 300;
-            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-
-            // Neither is on the item shop's shelf (a curse and a helper's perk, given, not bought).
-            var sword = Perk(PerkSword, "JyCurseAndAlphaStrike", PerkType.Item);
-            sword.SellInFriend = false;
-            sword.BelongsToWeapon = uni;
             // On acquire three stacks of the buff on the hero, on remove the three back.
-            sword.RuntimeLogic = Prefabs.BuffStackPerkLogic("JyCurseAndAlphaStrike", buff, 3);
-
-            var kill = Perk(PerkKillSword, "KillSword", PerkType.Item);
-            kill.SellInFriend = false;
-            kill.BelongsToWeapon = uni;
-            kill.RuntimeLogic = Prefabs.KillSwordPerkLogic(buff);
+            TreePerk(PerkSword).RuntimeLogic = Prefabs.BuffStackPerkLogic("JyCurseAndAlphaStrike", buff, 3);
+            TreePerk(PerkKillSword).RuntimeLogic = Prefabs.KillSwordPerkLogic(buff);
         }
     }
 

@@ -5,24 +5,55 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// The perks and buffs the vendors offer, a few of each: a sturdy item (+200 max hp and a 2 s
-    /// speed buff while held) at a price the player can pay, a dear one he cannot, an exclusive pair
-    /// of hats and an item the sturdy one exchanges into.
+    /// The perks and buffs the vendors offer, a few of each: a sturdy item (Uni_Z: +200 max hp and a
+    /// 2 s speed buff while held) at a price the player can pay, a dear one he cannot (Uni_Fxtzsc),
+    /// an exclusive pair (Uni_Ptlhb, Uni_Pllhb) and the item the sturdy one exchanges into (Uni_Zyts);
+    /// the table's heroes, each with its tavern perks.
     /// </summary>
     public static partial class Data
     {
-        public const int PerkSturdy = 900;
-        public const int PerkDear = 901;
-        public const int PerkHatRed = 902;
-        public const int PerkHatBlue = 903;
-        public const int PerkSturdier = 904;
-        public const int PerkTavern = 910;
+        public const int PerkSturdy = StaticDataPkPerk.Uni_Z;
+        public const int PerkDear = StaticDataPkPerk.Uni_Fxtzsc;
+        public const int PerkHatRed = StaticDataPkPerk.Uni_Ptlhb;
+        public const int PerkHatBlue = StaticDataPkPerk.Uni_Pllhb;
+        public const int PerkSturdier = StaticDataPkPerk.Uni_Zyts;
+
+        /// <summary>The universal weapon (StaticDataPkWeapon.Uni) that the universal perks belong to.</summary>
+        public static StaticDataWeapon Uni { get; private set; }
+
+        /// <summary>The hero of this id (StaticDataPkHero), registered under StaticDataHero on first ask.</summary>
+        public static StaticDataHero Hero(int id)
+        {
+            string key = KeyOf(typeof(StaticDataPkHero), id);
+            var hero = Resources.Load<StaticDataHero>("StaticDataHero/StaticDataHero_" + key);
+            if (!hero)
+            {
+                hero = Asset<StaticDataHero>("StaticDataHero", key);
+                hero.Id = id;
+                hero.HeroKey = key;
+                hero.TitleKey = "hero_" + key;
+            }
+            return hero;
+        }
+
+        /// <summary>A tavern perk of the hero (his key in ProvideGroupKeys), 10 coins, its logic blank.</summary>
+        public static StaticDataPerk TavernPerk(int id, int heroId)
+        {
+            var hero = Hero(heroId);
+            var perk = Perk(id, PerkType.Tavern);
+            perk.Price = 10;
+            perk.BelongsToHero = hero;
+            perk.BelongsToWeapon = Uni;
+            perk.ProvideGroupKeys = new[] { hero.HeroKey };
+            perk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            return perk;
+        }
 
         static void RegisterPerks()
         {
-            var uni = ScriptableObject.CreateInstance<StaticDataWeapon>();
-            uni.name = "StaticDataWeapon_Uni";
-            uni.Id = StaticDataPkWeapon.Uni;
+            Uni = ScriptableObject.CreateInstance<StaticDataWeapon>();
+            Uni.name = "StaticDataWeapon_Uni";
+            Uni.Id = StaticDataPkWeapon.Uni;
 
             var buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_Rts_MoveSpeedUp");
             buff.RuntimeLogic = Prefabs.BlankPerkLogic;
@@ -35,42 +66,29 @@ namespace Start
             reroll.DefaultStackCapacity = 3;
             var maxHp = Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_MaxHp");
 
-            StaticDataPerk Item(int id, string key, int price)
+            Item(PerkSturdy, 30).RuntimeLogic = Prefabs.PerkLogic("Uni_Z", maxHp, 200, buff);
+            Item(PerkDear, 999);
+            foreach (var pair in new[] { Item(PerkHatRed, 20), Item(PerkHatBlue, 20) })
             {
-                var perk = Perk(id, key, PerkType.Item);
-                perk.Price = price;
-                perk.BelongsToWeapon = uni;
-                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
-                return perk;
+                pair.Exclusive = true;
+                pair.ExclusiveGroupKey = "Hat";
             }
+            // The tavern's Duzi: his dash and secondary (his passive, LittleDuzi, comes with his perks).
+            TavernPerk(StaticDataPkPerk.DzDash, StaticDataPkHero.Dz);
+            TavernPerk(StaticDataPkPerk.DzSecondary, StaticDataPkHero.Dz);
+            var sturdier = Item(PerkSturdier, 40);
+            sturdier.PrerequisiteKeys = new[] { "Uni_Z" };
+            sturdier.RuntimeLogic = Prefabs.PerkLogic("Uni_Zyts", maxHp, 500, null);
+        }
 
-            Item(PerkSturdy, "Sturdy", 30).RuntimeLogic = Prefabs.PerkLogic("Sturdy", maxHp, 200, buff);
-            Item(PerkDear, "Dear", 999);
-            foreach (var hat in new[] { Item(PerkHatRed, "HatRed", 20), Item(PerkHatBlue, "HatBlue", 20) })
-            {
-                hat.Exclusive = true;
-                hat.ExclusiveGroupKey = "Hat";
-            }
-            // Two heroes of the tavern, two tavern perks each (the hero's key in ProvideGroupKeys).
-            foreach (var (heroId, heroKey) in new[] { (900, "Duzi"), (901, "DongYu") })
-            {
-                var hero = Asset<StaticDataHero>("StaticDataHero", heroKey);
-                hero.Id = heroId;
-                hero.HeroKey = heroKey;
-                hero.TitleKey = "hero_" + heroKey;
-                for (int i = 0; i < 2; i++)
-                {
-                    var perk = Perk(PerkTavern + (heroId - 900) * 2 + i, heroKey + "_" + (char)('A' + i), PerkType.Tavern);
-                    perk.Price = 10;
-                    perk.BelongsToHero = hero;
-                    perk.BelongsToWeapon = uni;
-                    perk.ProvideGroupKeys = new[] { heroKey };
-                    perk.RuntimeLogic = Prefabs.BlankPerkLogic;
-                }
-            }
-            var sturdier = Item(PerkSturdier, "Sturdier", 40);
-            sturdier.PrerequisiteKeys = new[] { "Sturdy" };
-            sturdier.RuntimeLogic = Prefabs.PerkLogic("Sturdier", maxHp, 500, null);
+        /// <summary>A universal item perk at this price, its logic blank.</summary>
+        public static StaticDataPerk Item(int id, int price)
+        {
+            var perk = Perk(id, PerkType.Item);
+            perk.Price = price;
+            perk.BelongsToWeapon = Uni;
+            perk.RuntimeLogic = Prefabs.BlankPerkLogic;
+            return perk;
         }
     }
 

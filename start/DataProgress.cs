@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// The lobby's progression data: two long bars (WishHealth, and HaveStrength behind a lock whose quest is met from
-    /// the start), a wiki quest for the scarecrow, and three progress tiers (the second grants the market stall).
+    /// The lobby's progression data: two long bars (WishHealth, and HaveStrength behind the lock LongBar_1 whose quest is
+    /// met from the start), the Execute costume, a wiki quest for the scarecrow, and three progress tiers (the second
+    /// grants the market stall).
     /// </summary>
     public static partial class Data
     {
@@ -13,38 +14,35 @@ namespace Start
         public static StaticDataLock LockAttack;
         public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
         public static StaticDataEnemy QuestWikiScarecrowTarget;
-        public static StaticDataCostume Ninja;
+        public static StaticDataCostume CostumeExecute;
         public static StaticDataQuest QuestAchievement;
         public static StaticDataWeapon Spear;
 
         static void RegisterProgress()
         {
-            BarHp = LongBar(1, "WishHealth", new[] { 5, 8, 12 });
-            BarAttack = LongBar(2, "HaveStrength", new[] { 10, 20 });
+            BarHp = LongBar(StaticDataPkLongBar.WishHealth, new[] { 5, 8, 12 }, 1);
+            BarAttack = LongBar(StaticDataPkLongBar.HaveStrength, new[] { 10, 20 }, 2);
 
-            LockAttack = Asset<StaticDataLock>("StaticDataLock", "Attack");
-            LockAttack.Id = 1;
-            LockAttack.LockKey = "Lock_Attack";
+            LockAttack = Asset<StaticDataLock>("StaticDataLock", "LongBar_1");
+            LockAttack.Id = StaticDataPkLock.LongBar_1;
+            LockAttack.LockKey = "LongBar_1";
             LockAttack.CostToken = 0;
             LockAttack.RelatedEntity = new Object[] { BarAttack };
 
             // Unlocking the attack bar: its condition (hurt at least 0 times) holds from the start.
-            var unlock = QuestLogic("Unlock_Attack");
+            var unlock = QuestLogic("LongBar_1");
             unlock.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
             unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
-            QuestUnlockAttack = Quest("StaticDataQuest", 1, "Unlock_Attack", unlock);
+            QuestUnlockAttack = Quest("StaticDataQuest", StaticDataPkQuest.LongBar_1, "LongBar_1", unlock);
 
-            // A second costume, open from the start; its perk grants nothing.
-            var ninjaPerk = Perk(10001, "Costume_Ninja", PerkType.Costume);
-            ninjaPerk.RuntimeLogic = Prefabs.BlankPerkLogic;
-            ninjaPerk.DescKey = "perk_Costume_Ninja_desc";
-            Ninja = Asset<StaticDataCostume>("StaticDataCostume", "Ninja");
-            Ninja.Id = 1;
-            Ninja.CostumeKey = "Ninja";
-            Ninja.DisplayOrder = 1;
-            Ninja.TitleKey = "costume_Ninja";
-            Ninja.DescKey = "costume_Ninja_desc";
-            Ninja.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = ninjaPerk, UpgradeDescKey = "costume_Ninja_level1" } };
+            // A second costume, open from the start: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute.
+            CostumeExecute = Asset<StaticDataCostume>("StaticDataCostume", "Execute");
+            CostumeExecute.Id = StaticDataPkCostume.Execute;
+            CostumeExecute.CostumeKey = "Execute";
+            CostumeExecute.DisplayOrder = 1;
+            CostumeExecute.TitleKey = "costume_Execute";
+            CostumeExecute.DescKey = "costume_Execute_desc";
+            CostumeExecute.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_Execute_1), UpgradeDescKey = "costume_Execute_level1" } };
 
             // Progress tiers: the second one's reward key opens the market stall.
             Tier("Tier1", "Progress_1", 10);
@@ -56,8 +54,9 @@ namespace Start
         /// A long bar and its buff's runtime logic (RlUpgradeValue, +10 a level); the buff is the
         /// game's LongBar&lt;key&gt; entry.
         /// </summary>
-        static StaticDataLongBar LongBar(int id, string key, int[] prices)
+        static StaticDataLongBar LongBar(int id, int[] prices, int order)
         {
+            string key = KeyOf(typeof(StaticDataPkLongBar), id);
             var logic = Prefabs.ProgressPrefab("RuntimeLogicBuff_LongBar" + key);
             var upgrade = logic.AddComponent<RlUpgradeValue>();
             upgrade.TextTemplate = "+{0}";
@@ -71,7 +70,7 @@ namespace Start
             var bar = Asset<StaticDataLongBar>("StaticDataLongBar", key);
             bar.Id = id;
             bar.LongBarKey = key;
-            bar.DisplayOrder = id;
+            bar.DisplayOrder = order;
             bar.TitleKey = "longbar_" + key;
             bar.DescKey = "longbar_" + key + "_desc";
             bar.BuffToBeAdd = buff;
@@ -88,13 +87,13 @@ namespace Start
         {
             scarecrow.ShowEnemyInWiki = true;
             scarecrow.WikiNumber = 1;
-            var kill = QuestLogic("Wiki_Scarecrow");
+            var kill = QuestLogic("Kill_Scarecrow");
             kill.AddComponent<RlQuestRequireStatisticKillEnemy>().Target = scarecrow;
             kill.AddComponent<RlQuestRewardBing>().RewardBingAmount = 20;
             QuestWikiScarecrowTarget = scarecrow;
 
             // An achievement for three scarecrows: the kill count's change completes it at once.
-            var achievement = QuestLogic("Achievement_Scarecrow3");
+            var achievement = QuestLogic("Achievement_Boring");
             var onKill = achievement.AddComponent<RlEventStatisticChanged>();
             onKill.Schemas = new[] { StatisticRuntimeEnemy.GetKillSchema(scarecrow) };
             onKill.Next = new UnityEngine.Events.UnityEvent();
@@ -103,9 +102,9 @@ namespace Start
             kills.Target = scarecrow;
             kills.RequireKillAmount = 3;
             achievement.AddComponent<RlQuestRewardSteamAchievement>().APIName = "ACH_SCARECROW_3";
-            QuestAchievement = Quest("StaticDataQuest", 3, "Achievement_Scarecrow3", achievement);
+            QuestAchievement = Quest("StaticDataQuest", StaticDataPkQuest.Achievement_Boring, "Achievement_Boring", achievement);
 
-            QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", 100, "Wiki_Scarecrow", kill);
+            QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", StaticDataPkQuest.Kill_Scarecrow, "Kill_Scarecrow", kill);
         }
 
         /// <summary>
@@ -122,6 +121,8 @@ namespace Start
             Spear.Swappable = true;
             Spear.WeaponPrefab = first.WeaponPrefab;
         }
+
+        static StaticDataPerk DataStorePerkAsset(int id) => Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_" + KeyOf(typeof(StaticDataPkPerk), id));
 
         static GameObject QuestLogic(string key) => Prefabs.ProgressPrefab("RuntimeLogicQuest_" + key);
 

@@ -41,9 +41,9 @@ namespace Start
             runs.DifficultyRun = Run("Difficulty", theme, cave);
             runs.DifficultyProRun = Run("DifficultyPro", theme, cave);
 
-            var runLock = Asset<StaticDataLock>("StaticDataLock", "Forest2");
-            runLock.Id = 1;
-            runLock.LockKey = "Forest2";
+            var runLock = Asset<StaticDataLock>("StaticDataLock", "Run_Gobi2");
+            runLock.Id = StaticDataPkLock.Run_Gobi2;
+            runLock.LockKey = "Run_Gobi2";
             runLock.RelatedEntity = new Object[] { locked };
 
             // The editor's debug start: the final run's last level, its one node entered as an item

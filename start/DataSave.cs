@@ -27,6 +27,8 @@ namespace Start
         /// <summary>
         /// A perk asset with empty key lists (DataStorePerk reads both lists of every perk).
         /// </summary>
+        public static StaticDataPerk Perk(int id, PerkType type) => Perk(id, KeyOf(typeof(StaticDataPkPerk), id), type);
+
         public static StaticDataPerk Perk(int id, string key, PerkType type)
         {
             var perk = Asset<StaticDataPerk>("StaticDataPerk", key);
@@ -52,11 +54,13 @@ namespace Start
             weapon.Title = "Default";
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
 
-            var costumePerk = Perk(10000, "Costume_Default", PerkType.Costume);
+            // The costume open from the start (Hp, which has no lock); its first level gives the ult.
+            var costumePerk = Perk(StaticDataPkPerk.Costume_Hp_1, PerkType.Costume);
             costumePerk.RuntimeLogic = UltPerkLogic();
-            var costume = Asset<StaticDataCostume>("StaticDataCostume", "Default");
-            costume.CostumeKey = "Default";
-            costume.TitleKey = "costume_Default";
+            var costume = Asset<StaticDataCostume>("StaticDataCostume", "Hp");
+            costume.Id = StaticDataPkCostume.Hp;
+            costume.CostumeKey = "Hp";
+            costume.TitleKey = "costume_Hp";
             costume.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = costumePerk } };
 
             RegisterWeapons();

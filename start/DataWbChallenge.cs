@@ -40,39 +40,31 @@ namespace Start
             Prefabs.OnPickConsumed(acquire, acquire.AddComponent<RlAcquirePerk>().Execute);
             container.RuntimeLogic = acquire;
 
-            WbDaKuiHero = WbHero(StaticDataPkHero.Dk, "DaKui", StaticDataPkPick.ElementDk, Prefabs.WbDaKui);
-            WbLuoBoHero = WbHero(StaticDataPkHero.Lb, "LuoBo", StaticDataPkPick.ElementLb, Prefabs.WbLuoBo);
-            WbJiaoHero = WbHero(StaticDataPkHero.J, "Jiao", StaticDataPkPick.ElementJ, Prefabs.WbJiao);
-            WbLeiHouerHero = WbHero(StaticDataPkHero.Lh, "LeiHouer", StaticDataPkPick.ElementLh, Prefabs.WbLeiHouer);
+            WbDaKuiHero = WbHero(StaticDataPkHero.Dk, StaticDataPkPick.ElementDk, Prefabs.WbDaKui);
+            WbLuoBoHero = WbHero(StaticDataPkHero.Lb, StaticDataPkPick.ElementLb, Prefabs.WbLuoBo);
+            WbJiaoHero = WbHero(StaticDataPkHero.J, StaticDataPkPick.ElementJ, Prefabs.WbJiao);
+            WbLeiHouerHero = WbHero(StaticDataPkHero.Lh, StaticDataPkPick.ElementLh, Prefabs.WbLeiHouer);
             // A tavern perk of each (as the tavern's heroes have), which the challenger's container holds.
-            var uni = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            foreach (var (perkId, hero) in new[] { (950, WbDaKuiHero), (951, WbLuoBoHero), (952, WbJiaoHero), (953, WbLeiHouerHero) })
-            {
-                var perk = Perk(perkId, hero.HeroKey + "_A", PerkType.Tavern);
-                perk.Price = 10;
-                perk.BelongsToHero = hero;
-                perk.BelongsToWeapon = uni;
-                perk.ProvideGroupKeys = new[] { hero.HeroKey };
-                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
-            }
+            TavernPerk(StaticDataPkPerk.DkDash, StaticDataPkHero.Dk);
+            TavernPerk(StaticDataPkPerk.LbDash, StaticDataPkHero.Lb);
+            TavernPerk(StaticDataPkPerk.JDash, StaticDataPkHero.J);
+            TavernPerk(StaticDataPkPerk.LhHat, StaticDataPkHero.Lh);
         }
 
-        static StaticDataHero WbHero(int id, string key, int pickId, StaticDataEnemy enemy)
+        static StaticDataHero WbHero(int id, int pickId, StaticDataEnemy enemy)
         {
-            var pick = Asset<StaticDataPick>("StaticDataPick", "Element" + key);
+            string key = KeyOf(typeof(StaticDataPkPick), pickId);
+            var pick = Asset<StaticDataPick>("StaticDataPick", key);
             pick.Id = pickId;
-            pick.PickKey = "Element" + key;
+            pick.PickKey = key;
             pick.Type = global::PickType.Drop;
-            pick.TitleKey = "pick_Element" + key;
+            pick.TitleKey = "pick_" + key;
             pick.SfxOnConsume = new AK.Wwise.Event();
-            pick.RuntimeLogic = Prefabs.Blank("PickLogic_Element" + key);
+            pick.RuntimeLogic = Prefabs.Blank("PickLogic_" + key);
 
-            var hero = Asset<StaticDataHero>("StaticDataHero", key);
-            hero.Id = id;
-            hero.HeroKey = key;
-            hero.TitleKey = "hero_" + key;
+            var hero = Hero(id);
             hero.IconHalf = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
-            hero.IconHalf.name = "IconHalf_" + key;
+            hero.IconHalf.name = "IconHalf_" + hero.HeroKey;
             hero.Tribe = Prefabs.TribeOf(enemy);
             hero.Pick = pick;
             return hero;

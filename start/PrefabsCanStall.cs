@@ -24,14 +24,15 @@ namespace Start
     public static partial class Data
     {
         /// <summary>
-        /// The cans: a cola (10 coins; drunk, it restores 100 hp) and a dear soda (999 coins), each
-        /// with an icon for its slot.
+        /// The cans: Can_Jyzh (10 coins; drunk, it restores 100 hp) and a dear Can_Djjzh (999 coins),
+        /// each with an icon for its slot.
         /// </summary>
         static void RegisterStallCans()
         {
-            foreach (var (id, key, price) in new[] { (930, "Cola", 10), (931, "Soda", 999) })
+            foreach (var (id, price) in new[] { (StaticDataPkPerk.Can_Jyzh, 10), (StaticDataPkPerk.Can_Djjzh, 999) })
             {
-                var can = Perk(id, key, PerkType.Can);
+                var can = Perk(id, PerkType.Can);
+                string key = can.PerkKey;
                 can.Price = price;
                 can.Icon = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
                 var logic = Prefabs.Blank("CanLogic_" + key);

@@ -9,7 +9,7 @@ namespace Start
     {
         /// <summary>
         /// The drug vendor (FriendType.DrugMan): its figure and a DrugPanel with one archetype, a
-        /// tonic of one slot drawn from two effects (+100 max hp for 15 coins, +5 critical rate for
+        /// lesser drug of one slot drawn from two effects (+100 max hp for 15 coins, +5 critical rate for
         /// 25). The card FSM rolls and shows the drug on INITIALIZE; the panel FSM consumes the
         /// card's drug when it is paid.
         /// </summary>
@@ -58,11 +58,12 @@ namespace Start
 
     public static partial class Data
     {
-        /// <summary>The tonic archetype and its two effects (registered where DataStoreDrug loads them).</summary>
+        /// <summary>The lesser drug archetype and its two effects (registered where DataStoreDrug loads them).</summary>
         public static StaticDataDrugArchetype DrugTonic()
         {
-            StaticDataDrugEffect Effect(int id, string key, int attribute, int amount, int price)
+            StaticDataDrugEffect Effect(int id, int attribute, int amount, int price)
             {
+                string key = KeyOf(typeof(StaticDataPkDrugEffect), id);
                 var effect = Asset<StaticDataDrugEffect>("StaticDataDrugEffect", key);
                 effect.Id = id;
                 effect.DrugEffectKey = key;
@@ -76,14 +77,15 @@ namespace Start
                 return effect;
             }
 
-            var tonic = Asset<StaticDataDrugArchetype>("StaticDataDrugArchetype", "Tonic");
-            tonic.DrugArchetypeKey = "Tonic";
-            tonic.Title = "drug_Tonic";
+            var tonic = Asset<StaticDataDrugArchetype>("StaticDataDrugArchetype", "LesserDrug");
+            tonic.Id = StaticDataPkDrugArchetype.LesserDrug;
+            tonic.DrugArchetypeKey = "LesserDrug";
+            tonic.Title = "drug_LesserDrug";
             tonic.SlotCount = 1;
             tonic.EffectPool = new[]
             {
-                Effect(900, "Hp", StaticDataPkAttribute.MaxHp, 100, 15),
-                Effect(901, "Critical", StaticDataPkAttribute.CriticalRate, 5, 25),
+                Effect(StaticDataPkDrugEffect.IncreaseHp, StaticDataPkAttribute.MaxHp, 100, 15),
+                Effect(StaticDataPkDrugEffect.LesserWeapon, StaticDataPkAttribute.CriticalRate, 5, 25),
             };
             return tonic;
         }

@@ -47,7 +47,7 @@ namespace Start
     {
         /// <summary>
         /// The lightning element (levels 0–3 adding 0, 100, 200, 300 to the lightning damage; an
-        /// upgrade 20 coins) and the item perk that brings it (Zap, 10 coins).
+        /// upgrade 20 coins) and the item perk that brings it (Uni_Lj, 10 coins).
         /// </summary>
         static void RegisterElements()
         {
@@ -56,11 +56,7 @@ namespace Start
             element.AttributeToBeModify = DataStoreAttributeAsset(StaticDataPkAttribute.DamageLightning);
             element.DamageAmount = new[] { 0, 100, 200, 300 };
             element.Price = 20;
-            var zap = Perk(940, "Zap", PerkType.Item);
-            zap.Price = 10;
-            zap.BelongsToElement = element;
-            zap.BelongsToWeapon = Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_Sturdy").BelongsToWeapon;
-            zap.RuntimeLogic = Prefabs.BlankPerkLogic;
+            Item(StaticDataPkPerk.Uni_Lj, 10).BelongsToElement = element;
         }
     }
 }

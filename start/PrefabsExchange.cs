@@ -7,7 +7,7 @@ namespace Start
         /// <summary>
         /// The exchange vendor (FriendType.ExchangeMan, beside a node with the exchange side type): its
         /// figure and an ExchangePanel that deals the item perks whose prerequisites the hero holds
-        /// (the merge pair: Sturdy into Sturdier); a paid card takes the prerequisites and gives the
+        /// (the merge pairs: Uni_Z into Uni_Zyts, DzPassive into DzDz); a paid card takes the prerequisites and gives the
         /// result.
         /// </summary>
         static void FillExchange(Friend friend)

@@ -23,7 +23,7 @@ namespace Start
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
             // The one costume (the starting persona), art blank.
-            cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Default" } };
+            cosplay.All = new[] { new HuangLaoBingCosplay.Wrapper { CosplayName = "Hp" } };
             cosplay.ScarfPrefab = BuildScarf();
             var acBase = Build.AddFilled<ActorComponentBase>(go);
             // Kept across stages: the stage's teardown destroys only the actors that belong to it.

@@ -70,12 +70,13 @@ namespace Start
     {
         /// <summary>
         /// The foods the market stall sells: a dumpling (5 coins, restores 50 hp, 30 diarrhea) and a
-        /// feast the player cannot pay (999 coins).
+        /// Food_Hall the player cannot pay (999 coins).
         /// </summary>
         static void RegisterMarketFoods()
         {
-            foreach (var (id, key, price, heal, diarrhea) in new[] { (910, "Dumpling", 5, 50, 30), (911, "Feast", 999, 500, 60) })
+            foreach (var (id, price, heal, diarrhea) in new[] { (StaticDataPkPick.Dumpling, 5, 50, 30), (StaticDataPkPick.Food_Hall, 999, 500, 60) })
             {
+                string key = KeyOf(typeof(StaticDataPkPick), id);
                 var food = Asset<StaticDataPick>("StaticDataPick", key);
                 food.Id = id;
                 food.PickKey = key;

@@ -24,17 +24,12 @@ namespace Start
 
     public static partial class Data
     {
-        public const int PerkTreeFirst = 920;
-
-        /// <summary>Three tree perks, 5 coins each.</summary>
-        static void RegisterTreePerks()
+        /// <summary>A tree perk (the tree vendor's deck), 5 coins.</summary>
+        static StaticDataPerk TreePerk(int id)
         {
-            foreach (var (i, key) in new[] { (0, "Root"), (1, "Branch"), (2, "Leaf") })
-            {
-                var perk = Perk(PerkTreeFirst + i, key, PerkType.Tree);
-                perk.Price = 5;
-                perk.RuntimeLogic = Prefabs.BlankPerkLogic;
-            }
+            var perk = Perk(id, PerkType.Tree);
+            perk.Price = 5;
+            return perk;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Game.Tests.Bosses
             run.Input("wait 30");
             // Its hero's pick and the token dropped at its death.
             var picks = Object.FindObjectsOfType<PickItem>(true).Where(p => p.Pick).Select(p => p.Pick.PickKey).ToArray();
-            Assert.Contains("ElementDaKui", picks);
+            Assert.Contains("ElementDk", picks);
             Assert.Contains("Token", picks);
             // And the container of DaKui's tavern perk.
             Assert.Contains("Perk", picks);

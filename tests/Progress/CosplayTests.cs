@@ -16,18 +16,18 @@ namespace Game.Tests.Progress
         {
             using var run = new GameRun().ToLobby();
             var inventory = InventorySystem.Instance;
-            Assert.Equal("Default", inventory.PersonaSlots[0].Costume.CostumeKey);
+            Assert.Equal("Hp", inventory.PersonaSlots[0].Costume.CostumeKey);
 
             run.Input("hold D 45", "wait 60", "click IconControl", "wait 10");
-            Assert.Equal(Data.Ninja, inventory.PersonaSlots[0].Costume);
-            Assert.True(PerkSystem.Instance.HasPerk(10001));
-            Assert.False(PerkSystem.Instance.HasPerk(10000));
-            Assert.Contains("[screen] TitleControl: costume_Ninja", run.Log);
+            Assert.Equal(Data.CostumeExecute, inventory.PersonaSlots[0].Costume);
+            Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_1));
+            Assert.False(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Hp_1));
+            Assert.Contains("[screen] TitleControl: costume_Execute", run.Log);
 
             HySaveSystem.Instance.SaveCurrentData();
             run.Relaunch().ToLobby();
-            Assert.Equal("Ninja", InventorySystem.Instance.PersonaSlots[0].Costume.CostumeKey);
-            Assert.True(PerkSystem.Instance.HasPerk(10001));
+            Assert.Equal("Execute", InventorySystem.Instance.PersonaSlots[0].Costume.CostumeKey);
+            Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_1));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

@@ -19,14 +19,14 @@ namespace Game.Tests.Vendors
             var slots = InventorySystem.Instance.CanSlots;
             TreeTests.Visit(run, FriendType.CanStallMan, 10);
             var dealt = Object.FindObjectsOfType<PerkCard>().Select(c => c.Perk.PerkKey).ToList();
-            Assert.Contains("Cola", dealt);
-            Assert.Contains("Soda", dealt);
+            Assert.Contains("Can_Jyzh", dealt);
+            Assert.Contains("Can_Djjzh", dealt);
 
-            run.Input("click Buy_Soda", "wait 60");
+            run.Input("click Buy_Can_Djjzh", "wait 60");
             Assert.True(slots.IsEmpty(0));
-            run.Input("click Buy_Cola", "wait 60");
+            run.Input("click Buy_Can_Jyzh", "wait 60");
             Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
-            Assert.Equal("Cola", slots.GetAt(0).StaticData.PerkKey);
+            Assert.Equal("Can_Jyzh", slots.GetAt(0).StaticData.PerkKey);
             var icon = Object.FindObjectOfType<CanWidget>().SlotContainer.GetChild(0).Find("Icon");
             Assert.True(icon.gameObject.activeSelf);
 

@@ -26,12 +26,12 @@ namespace Game.Tests.Vendors
             var card = Object.FindObjectsOfType<DrugCard>().Single();
             int hp = Value(StaticDataPkAttribute.MaxHp), crit = Value(StaticDataPkAttribute.CriticalRate);
 
-            run.Input("click Buy_Tonic", "wait 60");
+            run.Input("click Buy_LesserDrug", "wait 60");
             Assert.Equal((hp, crit), (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
 
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 30);
             int price = card.RuntimeLogic.Price;
-            run.Input("click Buy_Tonic", "wait 60");
+            run.Input("click Buy_LesserDrug", "wait 60");
             Assert.Equal(30 - price, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
             Assert.Equal(price == 15 ? (hp + 100, crit) : (hp, crit + 5),
                 (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));

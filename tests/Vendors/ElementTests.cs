@@ -8,7 +8,7 @@ namespace Game.Tests.Vendors
 {
     /// <summary>
     /// The element vendor: its deck holds the elements the hero's perks belong to (none without the
-    /// Zap item); a paid upgrade raises the element's level and its damage attribute; past the top
+    /// Uni_Lj item); a paid upgrade raises the element's level and its damage attribute; past the top
     /// level it stays at the top value.
     /// </summary>
     public class ElementTests
@@ -21,7 +21,7 @@ namespace Game.Tests.Vendors
             using var run = new GameRun().ToLobby();
             Assert.Equal(0, ElementPanel.GenerateUpgradeDeck().Count);
             Assert.Equal(100, Lightning);
-            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk("Zap"));
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Uni_Lj));
             Assert.Equal(1, ElementPanel.GenerateUpgradeDeck().Count);
 
             TreeTests.Visit(run, FriendType.ElementMan, 30);

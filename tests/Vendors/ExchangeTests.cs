@@ -16,15 +16,15 @@ namespace Game.Tests.Vendors
         public void AnExchangeTakesThePrerequisiteAndGivesTheMerge()
         {
             using var run = new GameRun().ToLobby();
-            var sturdy = DataStorePerk.GetPerk("Sturdy");
-            var sturdier = DataStorePerk.GetPerk("Sturdier");
+            var sturdy = DataStorePerk.GetPerk(Start.Data.PerkSturdy);
+            var sturdier = DataStorePerk.GetPerk(Start.Data.PerkSturdier);
             Assert.Equal(0, ExchangePanel.GenerateExchangeDeck().Count);
             PerkSystem.Instance.AcquirePerk(sturdy);
             Assert.Equal(1, ExchangePanel.GenerateExchangeDeck().Count);
 
             TreeTests.Visit(run, FriendType.ExchangeMan, 50);
             Assert.Same(sturdier, Object.FindObjectsOfType<PerkCard>().Single().Perk);
-            run.Input("click Buy_Sturdier", "wait 60");
+            run.Input("click Buy_" + sturdier.PerkKey, "wait 60");
             Assert.False(PerkSystem.Instance.HasPerk(sturdy));
             Assert.True(PerkSystem.Instance.HasPerk(sturdier));
             Assert.Equal(50 - sturdier.Price, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));

@@ -8,7 +8,7 @@ namespace Game.Tests.Vendors
 {
     /// <summary>
     /// The item shop, set out beside the hero as a shop node sets it out: walking up opens its panel
-    /// with three of the four item perks on sale; a card he can pay for is bought (coins down, perk
+    /// with three of its item perks on sale; a card he can pay for is bought (coins down, perk
     /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge and
     /// draws the perk that was left out.
     /// </summary>
@@ -30,21 +30,23 @@ namespace Game.Tests.Vendors
         public void WalkingUpOpensTheShopAPayableCardIsBoughtAnUnpayableOneIsNot()
         {
             using var run = new GameRun().ToLobby();
-            var cards = OpenShop(run, 25);
+            var cards = OpenShop(run, 0);
             Assert.Equal("ItemShopPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
             Assert.Equal(3, cards.Length);
+            // Coins enough for the cheapest card only.
+            var cheap = cards.OrderBy(c => c.Perk.Price).First().Perk;
+            var dear = cards.OrderBy(c => c.Perk.Price).Last().Perk;
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, cheap.Price);
 
-            var dear = cards.First(c => c.Perk.Price > 25).Perk;
             run.Input("click Buy_" + dear.PerkKey, "wait 60");
             Assert.False(PerkSystem.Instance.HasPerk(dear));
-            Assert.Equal(25, Coins);
+            Assert.Equal(cheap.Price, Coins);
             // The hero says he is too poor.
             Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
 
-            var cheap = cards.First(c => c.Perk.Price <= 25).Perk;
             run.Input("click Buy_" + cheap.PerkKey, "wait 60");
             Assert.True(PerkSystem.Instance.HasPerk(cheap));
-            Assert.Equal(25 - cheap.Price, Coins);
+            Assert.Equal(0, Coins);
             Assert.Equal(1, InventorySystem.Instance.ItemSlots.Capacity - InventorySystem.Instance.ItemSlots.GetEmptySlotCount());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }

@@ -19,9 +19,9 @@ namespace Game.Tests.Vendors
             var hero = BattleLogic.Instance.HuangLaoBing;
             hero.SetCurrentHp(100);
             TreeTests.Visit(run, FriendType.MarketStallMan, 10);
-            Assert.Equal(new[] { "Dumpling", "Feast" }, Object.FindObjectsOfType<PickCard>().Select(c => c.BlackBoard.Pick.PickKey).OrderBy(k => k));
+            Assert.Equal(new[] { "Dumpling", "Food_Hall" }, Object.FindObjectsOfType<PickCard>().Select(c => c.BlackBoard.Pick.PickKey).OrderBy(k => k));
 
-            run.Input("click Buy_Feast", "wait 60");
+            run.Input("click Buy_Food_Hall", "wait 60");
             Assert.Equal(10, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
             run.Input("click Buy_Dumpling", "wait 60");
             Assert.Equal(5, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));

@@ -64,7 +64,7 @@ namespace Game.Tests.Vendors
         public void TheTreeDealsTwoUnownedTreePerksAndSellsOne()
         {
             using var run = new GameRun().ToLobby();
-            var owned = DataStorePerk.GetPerk("Root");
+            var owned = DataStorePerk.GetPerk(Start.Data.PerkSword);
             PerkSystem.Instance.AcquirePerk(owned);
             int deck = TreePanel.GenerateMutualDeck().Count;
             Assert.Equal(DataStorePerk.GetPerksByType(PerkType.Tree).Count() - 1, deck);
