@@ -32,6 +32,13 @@ namespace Start
             var dongYuLogic = Prefabs.BuffStackPerkLogic("Costume_DongYu_1", can, 1);
             UnityEventTools.AddPersistentListener(dongYuLogic.GetComponent<RlEventAcquireThisPerk>().OnAcquire, Prefabs.HeroBuffAdder(dongYuLogic, surround).Execute);
             Perk(PerkDongYuSurround, PerkType.Costume).RuntimeLogic = dongYuLogic;
+            // The costume's next levels: two and three cans.
+            for (int level = 2; level <= 3; level++)
+            {
+                var logic = Prefabs.BuffStackPerkLogic("Costume_DongYu_" + level, can, level);
+                UnityEventTools.AddPersistentListener(logic.GetComponent<RlEventAcquireThisPerk>().OnAcquire, Prefabs.HeroBuffAdder(logic, surround).Execute);
+                Perk(PerkDongYuSurround + level - 1, PerkType.Costume).RuntimeLogic = logic;
+            }
 
             Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_DamageForehead").InitialValue = ForeheadDamage;
             var memory = SurroundBuff("ForeheadMemory", Prefabs.ForeheadLogic());

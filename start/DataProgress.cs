@@ -4,17 +4,17 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// The lobby's progression data: two long bars (WishHealth, and HaveStrength behind the lock LongBar_1 whose quest is
+    /// The lobby's progression data: three long bars (Unsatisfactory, WishHealth, and HaveStrength behind the lock LongBar_1 whose quest is
     /// met from the start), the Execute costume, a wiki quest for the scarecrow, and three progress tiers (the second
     /// grants the market stall).
     /// </summary>
     public static partial class Data
     {
-        public static StaticDataLongBar BarHp, BarAttack;
+        public static StaticDataLongBar BarHp, BarAttack, BarReroll;
         public static StaticDataLock LockAttack;
         public static StaticDataQuest QuestUnlockAttack, QuestWikiScarecrow;
         public static StaticDataEnemy QuestWikiScarecrowTarget;
-        public static StaticDataCostume CostumeExecute;
+        public static StaticDataCostume CostumeExecute, CostumeDongYu;
         public static StaticDataQuest QuestAchievement;
         public static StaticDataWeapon Spear;
 
@@ -22,6 +22,8 @@ namespace Start
         {
             BarHp = LongBar(StaticDataPkLongBar.WishHealth, new[] { 5, 8, 12 }, 1);
             BarAttack = LongBar(StaticDataPkLongBar.HaveStrength, new[] { 10, 20 }, 2);
+            // Unsatisfactory: its buff is the item shop's reroll charge (LongBarUnsatisfactory), one a level.
+            BarReroll = LongBar(StaticDataPkLongBar.Unsatisfactory, new[] { 5 }, 0);
 
             LockAttack = Asset<StaticDataLock>("StaticDataLock", "LongBar_1");
             LockAttack.Id = StaticDataPkLock.LongBar_1;
@@ -43,6 +45,33 @@ namespace Start
             CostumeExecute.TitleKey = "costume_Execute";
             CostumeExecute.DescKey = "costume_Execute_desc";
             CostumeExecute.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_Execute_1), UpgradeDescKey = "costume_Execute_level1" } };
+
+            // The DongYu costume: locked (2 tokens, its quest met from the start), three levels a token each.
+            var dongYuLock = Asset<StaticDataLock>("StaticDataLock", "Costume_DongYu");
+            dongYuLock.Id = StaticDataPkLock.Costume_DongYu;
+            dongYuLock.LockKey = "Costume_DongYu";
+            dongYuLock.CostToken = 2;
+            var dongYuQuest = QuestLogic("Costume_DongYu");
+            dongYuQuest.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
+            dongYuQuest.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = dongYuLock;
+            Quest("StaticDataQuest", StaticDataPkQuest.Costume_DongYu, "Costume_DongYu", dongYuQuest);
+            CostumeDongYu = Asset<StaticDataCostume>("StaticDataCostume", "DongYu");
+            CostumeDongYu.Id = StaticDataPkCostume.DongYu;
+            CostumeDongYu.CostumeKey = "DongYu";
+            CostumeDongYu.DisplayOrder = 3;
+            CostumeDongYu.TitleKey = "costume_DongYu";
+            CostumeDongYu.DescKey = "costume_DongYu_desc";
+            CostumeDongYu.LevelEntries = new StaticDataCostume.LevelEntry[3];
+            for (int i = 0; i < 3; i++)
+            {
+                CostumeDongYu.LevelEntries[i] = new StaticDataCostume.LevelEntry
+                {
+                    Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_DongYu_1 + i),
+                    UpgradeDescKey = "costume_DongYu_level" + (i + 1),
+                    UpgradeCostToken = 1,
+                };
+            }
+            dongYuLock.RelatedEntity = new Object[] { CostumeDongYu };
 
             // Progress tiers: the second one's reward key opens the market stall.
             Tier("Tier1", "Progress_1", 10);

@@ -22,6 +22,17 @@ namespace Start
             panel.Group = panel.IconContainer.gameObject.AddComponent<ToggleGroup>();
             panel.PersonaPanel = Build.Child<PersonaPanel>("PersonaPanel", content);
             panel.PersonaPanel.Slots = new[] { PersonaSlot("PersonaSlot1", panel.PersonaPanel.transform), PersonaSlot("PersonaSlot2", panel.PersonaPanel.transform) };
+            // The unlock and upgrade buttons (their labels show the token price) and the lock's ceremony.
+            // (unlock under the locked costume's texts, upgrade under the open one's).
+            panel.NormalGo = Build.Go("NormalGo", content);
+            panel.NotReadyGo = Build.Go("NotReadyGo", content);
+            panel.UnlockButtonGo = ButtonTo("UnlockButton", panel.NotReadyGo.transform, panel.HandleUnlock).gameObject;
+            panel.UnlockButtonTextControl = Build.Text("UnlockLabel", panel.UnlockButtonGo.transform);
+            panel.UpgradeButtonGo = ButtonTo("UpgradeButton", panel.NormalGo.transform, panel.HandleUpgrade).gameObject;
+            panel.UpgradeButtonTextControl = Build.Text("UpgradeLabel", panel.UpgradeButtonGo.transform);
+            var ceremony = friendPanel.gameObject.AddComponent<CeremonyClickLock>();
+            ceremony.PanelMaskCanvasGroup = Build.Group("CeremonyMask", content, false);
+            panel.Ceremony = ceremony;
             Build.Fill(panel);
 
             var cosplay = Hero.GetComponent<HuangLaoBingCosplay>();

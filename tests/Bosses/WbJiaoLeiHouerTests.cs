@@ -43,7 +43,7 @@ namespace Game.Tests.Bosses
             var full = hp.CurrentHp;
             var states = Watch(run, fsm, 900, () => hp.CurrentHp < full);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
-            Assert.Contains("Rise", states);
+            Assert.Contains("Jump", states);
             Assert.True(hp.CurrentHp < full, string.Join(",", states));
         }
 

@@ -30,7 +30,7 @@ namespace Game.Tests.Hud
             jiong.ChangeJiongManually(50);
             run.Input("wait 5");
             Assert.Equal((10f, 1, 1), (jiong.CurrentJiongPoint, jiong.CurrentHate, events.CurrentEvents.Count));
-            Assert.Contains(run.Log, l => l.StartsWith("[screen] Text: event_enemy"));
+            Assert.Contains("[screen] Text: " + LocalizationManager.Get(events.CurrentEvents[0].StaticData.DescKey), run.Log);
             Assert.Equal("Uh oh. Trouble is coming.", GameObject.Find("BubbleText(Clone)").GetComponent<TMPro.TextMeshProUGUI>().text);
             int id = events.CurrentEvents[0].StaticData.Id;
             Assert.False(events.IsExist(id));
@@ -71,7 +71,7 @@ namespace Game.Tests.Hud
             Assert.True(ALRARO.VeldaRia.BattleLogic.Instance.IsCombatStateFighting());
             Assert.True(events.IsExist(id));
             Assert.Single(Object.FindObjectsOfType<RlEventCombatEvent>());
-            Assert.Contains(run.Log, l => l.StartsWith("[screen] Text: event_"));
+            Assert.Contains("[screen] Text: " + LocalizationManager.Get(events.CurrentEvents[0].StaticData.DescKey), run.Log);
 
             // The stage cleared, the map friend's next node ends the event's one stage.
             foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())

@@ -1,6 +1,7 @@
 using System.Linq;
 using ALRARO.VeldaRia;
 using Start;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Progress
@@ -18,7 +19,9 @@ namespace Game.Tests.Progress
             var inventory = InventorySystem.Instance;
             Assert.Equal("Hp", inventory.PersonaSlots[0].Costume.CostumeKey);
 
-            run.Input("hold D 45", "wait 60", "click IconControl", "wait 10");
+            run.Input("hold D 45", "wait 60");
+            Object.FindObjectOfType<CosplayPanel>().SelectCostumeManually(Data.CostumeExecute);
+            run.Input("wait 10");
             Assert.Equal(Data.CostumeExecute, inventory.PersonaSlots[0].Costume);
             Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_1));
             Assert.False(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Hp_1));
@@ -28,6 +31,35 @@ namespace Game.Tests.Progress
             run.Relaunch().ToLobby();
             Assert.Equal("Execute", InventorySystem.Instance.PersonaSlots[0].Costume.CostumeKey);
             Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_1));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        /// <summary>
+        /// The locked DongYu costume: unlocking is refused without its two tokens, then paid (the
+        /// costume worn, its first level's perk on the hero); an upgrade costs a token a level.
+        /// </summary>
+        [Fact]
+        public void ALockedCostumeIsUnlockedAndUpgradedWithTokens()
+        {
+            using var run = new GameRun().ToLobby();
+            int Tokens() => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
+            run.Input("hold D 45", "wait 60", "click IconControl", "wait 10", "click UnlockButton", "wait 60");
+            Assert.True(LockSystem.Instance.IsEntityLocked(Data.CostumeDongYu));
+            Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
+
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, 3);
+            run.Input("click UnlockButton", "wait 120");
+            Assert.False(LockSystem.Instance.IsEntityLocked(Data.CostumeDongYu));
+            Assert.Equal(1, Tokens());
+            Assert.Equal(Data.CostumeDongYu, InventorySystem.Instance.PersonaSlots[0].Costume);
+            Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_DongYu_1));
+
+            run.Input("click UpgradeButton", "wait 120");
+            Assert.Equal(1, InventorySystem.Instance.GetCostumeLevel(Data.CostumeDongYu));
+            Assert.Equal(0, Tokens());
+            Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_DongYu_2));
+            run.Input("click UpgradeButton", "wait 120");
+            Assert.Equal(1, InventorySystem.Instance.GetCostumeLevel(Data.CostumeDongYu));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

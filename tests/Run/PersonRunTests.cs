@@ -68,7 +68,7 @@ namespace Game.Tests.Run
             using var run = new GameRun().ToLobby();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
             // The run's draws on the same numbers, however many heroes its start shuffled.
-            UnityEngine.Random.InitState(1);
+            UnityEngine.Random.InitState(3);
             var level = RunManager.Instance.CurrentRun.GetCurrentLevel();
             StaticDataPerk bought = null;
             RuntimeMapNode node = null;

@@ -40,5 +40,28 @@ namespace Game.Tests.Vendors
             Assert.Equal(before + 5, jiong.CurrentJiongPoint);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        /// <summary>
+        /// An overflow draws the table's hate events, one a hate level up to three; overflowing on in
+        /// one stage draws until every mutex group is held, then draws none (and throws nothing).
+        /// </summary>
+        [Fact]
+        public void AnOverflowDrawsTableHateEventsUntilNoneCanHappen()
+        {
+            using var run = new GameRun().ToLobby();
+            var events = CombatEventSystem.Instance.CurrentEvents;
+            JiongSystem.Instance.ChangeJiongManually(100);
+            var first = Assert.Single(events).StaticData;
+            Assert.Equal(StaticDataCombatEvent.CombatEventType.Jiong, first.EventType);
+            Assert.Equal(first.Id, typeof(StaticDataPkCombatEvent).GetField(first.EventKey).GetRawConstantValue());
+            Assert.True(first.CheckHateLevel(1));
+
+            JiongSystem.Instance.ChangeJiongManually(2000);
+            Assert.Equal(21, JiongSystem.Instance.CurrentHate);
+            var groups = DataStoreCombatEvent.AllEvents.Select(e => e.MutexKeys[0]).Distinct().Count();
+            Assert.Equal(groups, events.Select(e => e.StaticData.MutexKeys[0]).Distinct().Count());
+            Assert.Equal(groups, events.Count);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }

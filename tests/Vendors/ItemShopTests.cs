@@ -9,8 +9,8 @@ namespace Game.Tests.Vendors
     /// <summary>
     /// The item shop, set out beside the hero as a shop node sets it out: walking up opens its panel
     /// with three of its item perks on sale; a card he can pay for is bought (coins down, perk
-    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge and
-    /// draws the perk that was left out.
+    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge (the
+    /// Unsatisfactory long bar's) and draws a perk that was left out.
     /// </summary>
     public class ItemShopTests
     {
@@ -64,7 +64,10 @@ namespace Game.Tests.Vendors
             run.Input("click Reroll_" + card.Perk.PerkKey, "wait 60");
             Assert.Same(onSale[0], card.Perk);
 
-            hero.AddBuff(StaticDataPkBuff.LongBarUnsatisfactory);
+            // The Unsatisfactory long bar's level is a charge.
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 5);
+            Assert.True(LongBarSystem.Instance.TryUpgrade(Start.Data.BarReroll, 1));
+            Assert.True(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
             run.Input("wait 2", "click Reroll_" + card.Perk.PerkKey, "wait 90");
             Assert.DoesNotContain(card.Perk, onSale);
             Assert.Equal(PerkType.Item, card.Perk.Type);
