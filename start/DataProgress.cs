@@ -38,12 +38,7 @@ namespace Start
             QuestUnlockAttack = Quest("StaticDataQuest", StaticDataPkQuest.LongBar_1, "LongBar_1", unlock);
 
             // A second costume, open from the start: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute.
-            CostumeExecute = Asset<StaticDataCostume>("StaticDataCostume", "Execute");
-            CostumeExecute.Id = StaticDataPkCostume.Execute;
-            CostumeExecute.CostumeKey = "Execute";
-            CostumeExecute.DisplayOrder = 1;
-            CostumeExecute.TitleKey = "costume_Execute";
-            CostumeExecute.DescKey = "costume_Execute_desc";
+            CostumeExecute = Costume(StaticDataPkCostume.Execute, 1);
             CostumeExecute.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_Execute_1), UpgradeDescKey = "costume_Execute_level1" } };
 
             // The DongYu costume: locked (2 tokens, its quest met from the start), three levels a token each.
@@ -55,12 +50,7 @@ namespace Start
             dongYuQuest.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
             dongYuQuest.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = dongYuLock;
             Quest("StaticDataQuest", StaticDataPkQuest.Costume_DongYu, "Costume_DongYu", dongYuQuest);
-            CostumeDongYu = Asset<StaticDataCostume>("StaticDataCostume", "DongYu");
-            CostumeDongYu.Id = StaticDataPkCostume.DongYu;
-            CostumeDongYu.CostumeKey = "DongYu";
-            CostumeDongYu.DisplayOrder = 3;
-            CostumeDongYu.TitleKey = "costume_DongYu";
-            CostumeDongYu.DescKey = "costume_DongYu_desc";
+            CostumeDongYu = Costume(StaticDataPkCostume.DongYu, 3);
             CostumeDongYu.LevelEntries = new StaticDataCostume.LevelEntry[3];
             for (int i = 0; i < 3; i++)
             {
@@ -149,6 +139,19 @@ namespace Start
             Spear.DisplayOrder = 1;
             Spear.Swappable = true;
             Spear.WeaponPrefab = first.WeaponPrefab;
+        }
+
+        /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>
+        static StaticDataCostume Costume(int id, int order)
+        {
+            string key = KeyOf(typeof(StaticDataPkCostume), id);
+            var costume = Asset<StaticDataCostume>("StaticDataCostume", key);
+            costume.Id = id;
+            costume.CostumeKey = key;
+            costume.DisplayOrder = order;
+            costume.TitleKey = "costume_" + key;
+            costume.DescKey = "costume_" + key + "_desc";
+            return costume;
         }
 
         static StaticDataPerk DataStorePerkAsset(int id) => Resources.Load<StaticDataPerk>("StaticDataPerk/StaticDataPerk_" + KeyOf(typeof(StaticDataPkPerk), id));
