@@ -27,12 +27,15 @@ namespace Start
             var drugCard = Build.AddFilled<DrugCard>(card);
             var buy = Build.Button("Buy", card.transform);
             UnityEventTools.AddPersistentListener(buy.onClick, drugCard.TryPurchaseWithHuangBi);
+            // Begging: the price taken in shame.
+            UnityEventTools.AddPersistentListener(Build.Button("Beg", card.transform).onClick, drugCard.TryPurchaseWithFace);
             AddSaleCardFsm(card, o =>
             {
                 var c = o.GetComponent<DrugCard>();
                 c.Randomize();
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.DrugArchetype.DrugArchetypeKey;
+                o.transform.Find("Beg").name = "Beg_" + c.DrugArchetype.DrugArchetypeKey;
             });
             panel.CardPrefab = card;
 

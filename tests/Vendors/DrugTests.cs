@@ -37,5 +37,23 @@ namespace Game.Tests.Vendors
                 (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        [Fact]
+        public void ABeggedDrugCostsShameAndIsConsumed()
+        {
+            using var run = new GameRun().ToLobby();
+            var drugs = FriendManager.Instance.GetFriend(FriendType.DrugMan);
+            drugs.TurnOnFriendPawn(new Vector3(3, 0, 0), Quaternion.identity, true, false);
+            drugs.TurnOnFriendPanel();
+            run.Input("hold D 36", "wait 60");
+            int price = Object.FindObjectsOfType<DrugCard>().Single().RuntimeLogic.Price;
+            int hp = Value(StaticDataPkAttribute.MaxHp), crit = Value(StaticDataPkAttribute.CriticalRate);
+
+            run.Input("click Beg_LesserDrug", "wait 60");
+            Assert.Equal(price, JiongSystem.Instance.CurrentJiongPoint);
+            Assert.Equal(price == 15 ? (hp + 100, crit) : (hp, crit + 5),
+                (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }
