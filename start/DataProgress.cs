@@ -23,7 +23,7 @@ namespace Start
             BarHp = LongBar(StaticDataPkLongBar.WishHealth, new[] { 5, 8, 12 }, 1);
             BarAttack = LongBar(StaticDataPkLongBar.HaveStrength, new[] { 10, 20 }, 2);
             // Unsatisfactory: its buff is the item shop's reroll charge (LongBarUnsatisfactory), one a level.
-            BarReroll = LongBar(StaticDataPkLongBar.Unsatisfactory, new[] { 5 }, 0);
+            BarReroll = LongBar(StaticDataPkLongBar.Unsatisfactory, new[] { 2 }, 0);
 
             LockAttack = Asset<StaticDataLock>("StaticDataLock", "LongBar_1");
             LockAttack.Id = StaticDataPkLock.LongBar_1;

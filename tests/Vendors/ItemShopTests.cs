@@ -65,7 +65,7 @@ namespace Game.Tests.Vendors
             Assert.Same(onSale[0], card.Perk);
 
             // The Unsatisfactory long bar's level is a charge.
-            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 5);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
             Assert.True(LongBarSystem.Instance.TryUpgrade(Start.Data.BarReroll, 1));
             Assert.True(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
             run.Input("wait 2", "click Reroll_" + card.Perk.PerkKey, "wait 90");
