@@ -64,6 +64,7 @@ namespace Start
             costume.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = costumePerk } };
 
             RegisterWeapons();
+            RegisterWeaponPerks(weapon);
             inventory.DefaultWeapon = weapon;
             inventory.DefaultPersona = costume;
             inventory.ItemSlots ??= new InventorySlots();

@@ -44,5 +44,22 @@ namespace Game.Tests.Perks
             Assert.Equal(0, Hammers);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        /// <summary>The spear's soul-absorbing reload (Qiang_QiangXhzt): a kill refills the qi a volley spent.</summary>
+        [Fact]
+        public void AKillRefillsTheSpearWithItsReloadPerk()
+        {
+            using var run = new GameRun().ToLobby();
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Qiang_QiangXhzt));
+            var scarecrow = Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
+            BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out RlWeaponQiangReloading qi);
+            run.Input("J", "wait 30");
+            Assert.True(qi.CurrentQi < qi.CurrentMaxQi, "no qi spent");
+
+            scarecrow.TriggerEnemyDie();
+            run.Input("wait 1");
+            Assert.Equal(qi.CurrentMaxQi, qi.CurrentQi);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }
