@@ -20,11 +20,11 @@ namespace Start
             WeaponPerk(StaticDataPkPerk.Qin_QinXhzt, qin, logic => logic.AddComponent<RlQinXhzt>().Execute);
         }
 
-        /// <summary>An item perk of the weapon (20 coins) whose logic runs the node on each enemy's death.</summary>
+        /// <summary>An item perk of the weapon (15 coins) whose logic runs the node on each enemy's death.</summary>
         static void WeaponPerk(int id, StaticDataWeapon weapon, System.Func<GameObject, UnityEngine.Events.UnityAction> node)
         {
             var perk = Perk(id, PerkType.Item);
-            perk.Price = 20;
+            perk.Price = 15;
             perk.BelongsToWeapon = weapon;
             var logic = Prefabs.ProgressPrefab("PerkLogic_" + perk.PerkKey);
             var listener = logic.AddComponent<RlEventChannelSOListener>();

@@ -53,6 +53,8 @@ namespace Start
             weapon.WeaponKey = "Default";
             weapon.Title = "Default";
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
+            // The held weapon's data (the item shop deals the perks that belong to it).
+            weapon.WeaponPrefab.GetComponent<ActorComponentWeaponCommon>().StaticData = weapon;
 
             // The costume open from the start (Hp, which has no lock); its first level gives the ult.
             var costumePerk = Perk(StaticDataPkPerk.Costume_Hp_1, PerkType.Costume);

@@ -71,6 +71,7 @@ namespace Start
             weapon.DisplayOrder = order;
             weapon.Swappable = true;
             weapon.WeaponPrefab = prefab;
+            prefab.GetComponent<ActorComponentWeaponCommon>().StaticData = weapon;
             return weapon;
         }
 
