@@ -8,9 +8,9 @@ namespace Game.Tests.Vendors
 {
     /// <summary>
     /// The item shop, set out beside the hero as a shop node sets it out: walking up opens its panel
-    /// with three of the four item perks on sale; a card he can pay for is bought (coins down, perk
-    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge and
-    /// draws the perk that was left out.
+    /// with three of its item perks on sale; a card he can pay for is bought (coins down, perk
+    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge (the
+    /// Unsatisfactory long bar's) and draws a perk that was left out.
     /// </summary>
     public class ItemShopTests
     {
@@ -30,21 +30,23 @@ namespace Game.Tests.Vendors
         public void WalkingUpOpensTheShopAPayableCardIsBoughtAnUnpayableOneIsNot()
         {
             using var run = new GameRun().ToLobby();
-            var cards = OpenShop(run, 25);
+            var cards = OpenShop(run, 0);
             Assert.Equal("ItemShopPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
             Assert.Equal(3, cards.Length);
+            // Coins enough for the cheapest card only.
+            var cheap = cards.OrderBy(c => c.Perk.Price).First().Perk;
+            var dear = cards.OrderBy(c => c.Perk.Price).Last().Perk;
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, cheap.Price);
 
-            var dear = cards.First(c => c.Perk.Price > 25).Perk;
             run.Input("click Buy_" + dear.PerkKey, "wait 60");
             Assert.False(PerkSystem.Instance.HasPerk(dear));
-            Assert.Equal(25, Coins);
+            Assert.Equal(cheap.Price, Coins);
             // The hero says he is too poor.
             Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
 
-            var cheap = cards.First(c => c.Perk.Price <= 25).Perk;
             run.Input("click Buy_" + cheap.PerkKey, "wait 60");
             Assert.True(PerkSystem.Instance.HasPerk(cheap));
-            Assert.Equal(25 - cheap.Price, Coins);
+            Assert.Equal(0, Coins);
             Assert.Equal(1, InventorySystem.Instance.ItemSlots.Capacity - InventorySystem.Instance.ItemSlots.GetEmptySlotCount());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
@@ -62,7 +64,10 @@ namespace Game.Tests.Vendors
             run.Input("click Reroll_" + card.Perk.PerkKey, "wait 60");
             Assert.Same(onSale[0], card.Perk);
 
-            hero.AddBuff(StaticDataPkBuff.LongBarUnsatisfactory);
+            // The Unsatisfactory long bar's level is a charge.
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
+            Assert.True(LongBarSystem.Instance.TryUpgrade(Start.Data.BarReroll, 1));
+            Assert.True(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
             run.Input("wait 2", "click Reroll_" + card.Perk.PerkKey, "wait 90");
             Assert.DoesNotContain(card.Perk, onSale);
             Assert.Equal(PerkType.Item, card.Perk.Type);
