@@ -62,6 +62,7 @@ namespace Start
             DebugCombat.MapMainNodeType = MapMainNodeType.Item;
             DebugCombat.Adventure = fight;
             DebugStarts.Clear();
+            Prefabs.FamilyDebugStarts();
             DebugStarts["Item"] = DebugCombat;
             // A boss node of each boss adventure, in its run's last level.
             DebugStarts["Boss"] = BossDebug("DongYu", FirstRun);
@@ -154,6 +155,8 @@ namespace Start
             ambush.Picks = new PickSpawnWrapper[0];
             ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
+            // The families' kinds of this theme join its waves.
+            theme.NormalCombatConfig.WaveTribes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(theme.NormalCombatConfig.WaveTribes, Prefabs.FamilyTribes(key)));
             return theme;
         }
     }
