@@ -180,7 +180,8 @@ namespace Start
         /// <summary>
         /// A pot (PotCha): its spout, a socket about its centre, turns toward the hero
         /// (ActionTickRotatePotChaShootDirection) and lobs shots at him from there (ActionTickTryShootHlb);
-        /// V2 lobs three, V3's shot flies on at the hero (ActorComponentTryMoveRotateToHlb).
+        /// V2 lobs three, V3 shoots high and its shot turns toward the hero (ActorComponentTryMoveRotateToHlb),
+        /// speeding up once headed at him (its own FSM: ActionCheckTowardTarget, ActionDoClampVelocity).
         /// </summary>
         static StaticDataEnemy BuildPotCha(string key, int id, int shots, bool homing)
         {
@@ -190,6 +191,15 @@ namespace Start
                 var turn = shot.AddComponent<ActorComponentTryMoveRotateToHlb>();
                 turn.RotateSpeedBase = 90;
                 turn.Duration = 2;
+                // Its own FSM: it faces the way it flies and, once headed at the hero, speeds up.
+                var own = shot.AddComponent<PlayMakerFSM>();
+                var hero = new FsmVector2("Hero");
+                own.AddState("Launch", FsmStateAction.Create<ActionSetRotationUpdateType>(a => a.RotationUpdateType = ActorComponentMovement.RotationUpdateTypeEnum.AlongVelocity));
+                own.AddState("Seek", FsmStateAction.Create<ActionGetHlbPos>(a => { a.Pos = hero; a.EveryFrame = true; }),
+                    FsmStateAction.Create<ActionCheckTowardTarget>(a => { a.TargetPos = hero; a.Tolerance = 10f; a.TrueEvent = Ev("LOCKED"); }));
+                own.AddState("Locked", FsmStateAction.Create<ActionDoClampVelocity>(a => { a.MinSpeed = 12f; a.MaxSpeed = 12f; a.EveryFrame = true; }));
+                own.AddTransition("Launch", "FINISHED", "Seek");
+                own.AddTransition("Seek", "LOCKED", "Locked");
             }
             var (data, go, fsm) = FamilyKind(key, id, 200, 0, ("Shot", shot));
             var center = Build.Go("ShootCenter", go.transform);
@@ -225,7 +235,8 @@ namespace Start
                     a.CenterPosition = new FsmVector2("Spout");
                     a.Gravity = homing ? 0.1f : 20f;
                     a.TryShootSpeed = 9f;
-                    a.UseLowAngle = true;
+                    // V3 shoots high and lets its shot turn down onto him.
+                    a.UseLowAngle = !homing;
                     a.StoreShootDirection = new FsmVector2("ShotDir");
                     a.StoreShootSpeed = new FsmFloat("ShotSpeed");
                 }),

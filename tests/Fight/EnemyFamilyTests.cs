@@ -61,6 +61,27 @@ namespace Game.Tests.Fight
         }
 
         [Fact]
+        public void ThePotV3sShotTurnsTowardTheHeroAndSpeedsUpOnceHeadedAtHim()
+        {
+            using var run = new GameRun().ToLobby();
+            Meet(run, "PotChaV3");
+            // The next shot it makes.
+            var old = Object.FindObjectsOfType<Bullet>();
+            Bullet shot = null;
+            Assert.True(Until(run, () => shot = Object.FindObjectsOfType<Bullet>().FirstOrDefault(b => b.name.StartsWith("PotChaV3Shot") && !old.Contains(b)), 200));
+            var fsm = shot.GetComponent<PlayMakerFSM>();
+            var movement = shot.GetComponent<ActorComponentMovement>();
+            Assert.True(fsm.ActiveStateName == "Seek", fsm.ActiveStateName + " " + movement.Velocity + " to " + (Hero.CenterPosition - movement.Position));
+            Assert.True(movement.VelMag < 11f);
+            Assert.True(Until(run, () => fsm.ActiveStateName == "Locked", 120));
+            run.Input("wait 1");
+            Assert.Equal(12f, movement.VelMag, 1);
+            // Headed at the hero: within its tolerance of the line to him.
+            Assert.True(Vector2.Angle(movement.Velocity, Hero.CenterPosition - movement.Position) < 15f);
+            Assert.Empty(run.Errors);
+        }
+
+        [Fact]
         public void TheBomberCarriesItsBombOverTheHeroDropsItOnHimAndLetsGoWhenHurt()
         {
             using var run = new GameRun().ToLobby();
