@@ -442,7 +442,7 @@ namespace Start
 
         /// <summary>
         /// The bomber V2: flies at the hero and, once near him, drops and blows itself up: the blast (a short
-        /// field) hurts him, the camera shakes and it dies by its own hurt (ActionDoManuallyHurtSelf).
+        /// field) hurts him, the camera shakes and it dies (ActionDoRunDieLogic).
         /// </summary>
         static StaticDataEnemy BuildBomberV2()
         {
@@ -466,7 +466,7 @@ namespace Start
             fsm.AddState("Blow", FsmStateAction.Create<ActionGetPosition>(a => a.Pos = here),
                 FsmStateAction.Create<ActionDoCameraShake>(a => a.ShakeOrigin = here),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Blast"),
-                FsmStateAction.Create<ActionDoManuallyHurtSelf>(a => a.Damage = 100000));
+                FsmStateAction.Create<ActionDoRunDieLogic>());
             fsm.AddState("Gone");
             fsm.AddTransition("Fly", "NEAR", "Fuse");
             fsm.AddTransition("Fuse", "FINISHED", "Blow");

@@ -35,7 +35,15 @@ namespace Game.Tests.Audio
             Assert.Contains(posted, e => e.EventId == EVENTS.PLAY_UI_BUTTON0 && e.GameObject == boot);
             Assert.Contains(posted, e => e.EventId == EVENTS.PLAY_LOBBYGATEOPEN_LOOP && e.GameObject.GetComponent<LobbyGate>());
             int before = posted.Count;
-            run.Input("click MapNode", "wait 400");
+            run.Input("click MapNode");
+            // The combat music's state as the theme's music starts (the first hurt of a wave enemy moves it on).
+            for (int i = 0; i < 400 && !posted.Skip(before).Any(e => e.EventId == EVENTS.PLAY_BGM_COMBAT_GOBI); i++)
+            {
+                run.Input("wait 1");
+            }
+            Assert.Equal(AKRESULT.AK_Success, AkSoundEngine.GetState(STATES.BGM_COMBAT_STAGE_STATE.GROUP, out uint combatState));
+            Assert.Equal(STATES.BGM_COMBAT_STAGE_STATE.STATE.START, combatState);
+            run.Input("wait 400");
             var ids = posted.Skip(before).Select(e => e.EventId).ToList();
 
             // Into the stage: the gate's loop stops, every music stops and the theme's music starts,
@@ -43,8 +51,6 @@ namespace Game.Tests.Audio
             Assert.Contains(EVENTS.STOP_LOBBYGATEOPEN_LOOP, ids);
             int stop = ids.IndexOf(EVENTS.STOP_BGM_ALL);
             Assert.True(stop >= 0 && ids[stop + 1] == EVENTS.PLAY_BGM_COMBAT_GOBI, string.Join(",", ids));
-            Assert.Equal(AKRESULT.AK_Success, AkSoundEngine.GetState(STATES.BGM_COMBAT_STAGE_STATE.GROUP, out uint combatState));
-            Assert.Equal(STATES.BGM_COMBAT_STAGE_STATE.STATE.START, combatState);
             Assert.Contains(EVENTS.PLAY_INTERMISSION, ids);
             Assert.True(ids.IndexOf(EVENTS.PLAY_FRIEND_MEDITATION) < ids.IndexOf(EVENTS.STOP_FRIEND_MEDITATION));
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());

@@ -108,6 +108,22 @@ namespace Game.Tests.Fight
         }
 
         [Fact]
+        public void TheBomberV2BlowsItselfUpOnlyOnceNearTheHero()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("debug BomberV2");
+            ActorComponentEnemy bomber = null;
+            Assert.True(Until(run, () => bomber = Object.FindObjectsOfType<ActorComponentEnemy>().FirstOrDefault(b => b.name == "Enemy_BomberV2(Clone)" && Brain(b).ActiveStateName == "Fly"), 400));
+            Assert.True(Vector2.Distance(bomber.transform.position, Hero.CenterPosition) > 2f);
+            Assert.True(Until(run, () => Brain(bomber).ActiveStateName != "Fly", 600));
+            // The fuse is lit within its check box about it (2.5 wide and high).
+            Assert.InRange(Mathf.Abs(bomber.transform.position.x - Hero.CenterPosition.x), 0f, 1.3f);
+            Assert.True(Until(run, () => !bomber, 120), "it did not blow up");
+            Assert.True(Hero.AcHp.CurrentHp < Hero.AcHp.MaxHp, "the blast missed the hero");
+            Assert.Empty(run.Errors);
+        }
+
+        [Fact]
         public void ACrowdOfRadishChildrenPartsAsItRunsAtTheHero()
         {
             using var run = new GameRun().ToLobby();
