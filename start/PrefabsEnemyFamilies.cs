@@ -191,11 +191,12 @@ namespace Start
                 var turn = shot.AddComponent<ActorComponentTryMoveRotateToHlb>();
                 turn.RotateSpeedBase = 90;
                 turn.Duration = 2;
-                // Its own FSM: it faces the way it flies and, once headed at the hero, speeds up.
+                // Its own FSM: it faces the way it flies, its model spinning, and, once headed at the hero, speeds up.
                 var own = shot.AddComponent<PlayMakerFSM>();
                 var hero = new FsmVector2("Hero");
                 own.AddState("Launch", FsmStateAction.Create<ActionSetRotationUpdateType>(a => a.RotationUpdateType = ActorComponentMovement.RotationUpdateTypeEnum.AlongVelocity));
                 own.AddState("Seek", FsmStateAction.Create<ActionGetHlbPos>(a => { a.Pos = hero; a.EveryFrame = true; }),
+                    FsmStateAction.Create<ActionTickRotateGameObject>(a => { a.GameObject = shot.transform.Find("Model").gameObject; a.RotateSpeed = 720f; }),
                     FsmStateAction.Create<ActionCheckTowardTarget>(a => { a.TargetPos = hero; a.Tolerance = 10f; a.TrueEvent = Ev("LOCKED"); }));
                 own.AddState("Locked", FsmStateAction.Create<ActionDoClampVelocity>(a => { a.MinSpeed = 12f; a.MaxSpeed = 12f; a.EveryFrame = true; }));
                 own.AddTransition("Launch", "FINISHED", "Seek");
