@@ -95,6 +95,7 @@ namespace Start
         static GameObject BuildHuangDongYu()
         {
             var go = HeroSpell("HuangDongYu", false);
+            go.GetComponent<ActorComponentBase>().DestroyOnStageDestroyed = false;
             Build.AddFilled<ActorComponentCreatable>(go);
             var dongyu = Build.AddFilled<HuangDongYu>(go);
             dongyu.ShootCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();

@@ -61,6 +61,28 @@ namespace Game.Tests.Perks
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
+        /// <summary>
+        /// The drones outlive the stage: bought in the lobby, the same three follow the hero into the
+        /// run's first fight and shoot its grunts while he stands still.
+        /// </summary>
+        [Fact]
+        public void DongYuDronesFollowIntoTheNextStageAndShootItsGrunts()
+        {
+            using var run = new GameRun().ToLobby();
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(Start.Data.PerkDongYuSurround));
+            run.Input("wait 60");
+            var drones = Drones.OrderBy(d => d.GetInstanceID()).ToArray();
+            Assert.Equal(3, drones.Length);
+
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            Assert.Equal(drones, Drones.OrderBy(d => d.GetInstanceID()));
+            var grunts = Object.FindObjectsOfType<ActorComponentEnemy>().Select(e => e.GetComponent<ActorComponentHp>()).ToArray();
+            Assert.NotEmpty(grunts);
+            WaitUntil(run, () => grunts.Any(g => !g || g.CurrentHp < g.MaxHp), 600);
+            Assert.Contains(grunts, g => !g || g.CurrentHp < g.MaxHp);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
         [Fact]
         public void ForeheadPerkBuildsDefenceAndWhenTheHeroIsHurtItsForeheadStrikesTheNearestEnemy()
         {
