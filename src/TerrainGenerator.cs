@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays a random ground outline across the stage into its HyTerrain, with sockets on top of it.
+/// Lays a random ground outline across the stage into its HyTerrain, with sockets on top of it,
+/// then tells the stage's event handlers that the terrain is there.
 /// </summary>
 public class TerrainGenerator : MonoBehaviour
 {
@@ -33,5 +34,9 @@ public class TerrainGenerator : MonoBehaviour
             Terrain.AddSocket($"{SocketKey}.{i}", Terrain.transform.TransformPoint(point));
         }
         Terrain.Bake();
+        foreach (var handler in GetComponentsInParent<IStageEventHandler>())
+        {
+            handler.OnTerrainGenerate();
+        }
     }
 }

@@ -75,6 +75,7 @@ namespace Start
             finalBoss.LevelIndex = 1;
             DebugStarts["FinalBoss"] = finalBoss;
             DebugStarts["WbChallenge"] = WbChallengeDebug();
+            FitStageLayouts(runs, gobi);
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

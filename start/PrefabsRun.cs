@@ -158,7 +158,7 @@ namespace Start
             page0.FinalSocket2 = Build.Child<RectTransform>("FinalSocket2", page0.Container);
             page0.FinalSocket1.anchoredPosition = new Vector2(4 * NodeSpacing, NodeSpacing);
             page0.FinalSocket2.anchoredPosition = new Vector2(4 * NodeSpacing, -NodeSpacing);
-            page0.NodeSocketOrigin = new RectTransform[2];
+            page0.NodeSocketOrigin = new RectTransform[3];
             for (int i = 0; i < page0.NodeSocketOrigin.Length; i++)
             {
                 page0.NodeSocketOrigin[i] = Build.Child<RectTransform>("Row" + i, page0.Container);

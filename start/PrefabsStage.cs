@@ -18,9 +18,12 @@ namespace Start
         /// an OnPlatform socket), the fixed sockets (hero, map friend, main and side vendors, grunts), the
         /// parallax root that holds the far camps; StageComponentCombat runs the fight.
         /// </summary>
-        static GameObject BuildCombatStage()
+        static GameObject BuildCombatStage() => BuildCombatStage("CombatStage", true);
+
+        /// <summary>A stage of this name, with the standard layout or with none (the caller adds its own), and with or without the fight.</summary>
+        static GameObject BuildCombatStage(string name, bool standardLayout, bool fight = true)
         {
-            var go = Prefab("CombatStage");
+            var go = Prefab(name);
             go.AddComponent<StageComponentBase>();
             var config = go.AddComponent<StageConfig>();
             config.StageBoundSize = new Vector2(40, 20);
@@ -36,13 +39,16 @@ namespace Start
             var generator = terrain.gameObject.AddComponent<TerrainGenerator>();
             generator.Terrain = terrain;
 
-            var randomizer = go.AddComponent<StageRandomizerStandard>();
-            randomizer.PlatformGroups = new[] { PlatformGroupPrefab(4), PlatformGroupPrefab(6) };
-            for (int i = 0; i < 2; i++)
+            if (standardLayout)
             {
-                var placer = Build.Child<PlatformPlacer>("PlatformPlacer" + i, go.transform);
-                placer.transform.localPosition = new Vector3(i == 0 ? -6 : 6, 4, 0);
-                placer.LocationBounds = new Bounds(Vector3.zero, new Vector3(4, 1, 0));
+                var randomizer = go.AddComponent<StageRandomizerStandard>();
+                randomizer.PlatformGroups = new[] { PlatformGroupPrefab(4), PlatformGroupPrefab(6) };
+                for (int i = 0; i < 2; i++)
+                {
+                    var placer = Build.Child<PlatformPlacer>("PlatformPlacer" + i, go.transform);
+                    placer.transform.localPosition = new Vector3(i == 0 ? -6 : 6, 4, 0);
+                    placer.LocationBounds = new Bounds(Vector3.zero, new Vector3(4, 1, 0));
+                }
             }
 
             var sockets = go.AddComponent<StageSocketManager>();
@@ -59,7 +65,10 @@ namespace Start
             parallax.FriendFarCampParent = Build.Go("FarCamps", parallax.transform).transform;
             parallax.AllLayers = new ParallaxScrolling.Layer[0];
 
-            go.AddComponent<StageComponentCombat>();
+            if (fight)
+            {
+                go.AddComponent<StageComponentCombat>();
+            }
             return go;
         }
 
