@@ -6,9 +6,9 @@ namespace Start
 {
     /// <summary>
     /// The themes' stage layouts: the Gobi theme fights on the Gobi stage; the mountain run (a third
-    /// run path, the table's Mountain1) on the mountain stage, its strange adventure on the up-flow
-    /// stage. The peace stage, which no node type of the map calls for (a node is done only when its
-    /// fight ends), is entered with the editor's debug start "Peace"; so is the up-flow adventure.
+    /// run path, the table's Mountain1) on the mountain stage and its up-flow stage. The peace stage,
+    /// which no node type of the map calls for (a node is done only when its fight ends), is entered
+    /// with the editor's debug start "Peace"; "UpFlow" fights the mountain's grunts on the up-flow stage.
     /// </summary>
     public static partial class Data
     {
@@ -18,20 +18,35 @@ namespace Start
             gobi.BossAdventures.StagePrefab = gobi.NormalCombatStagePrefabs[0];
 
             var mountain = Theme("Mountain", Prefabs.BossTribe);
-            mountain.NormalCombatStagePrefabs = new[] { Prefabs.BuildMountainStage(false) };
-            mountain.BossAdventures.StagePrefab = mountain.NormalCombatStagePrefabs[0];
-            var upFlow = mountain.StrangeAdventures[0];
-            upFlow.StagePrefab = Prefabs.BuildMountainStage(true);
+            var stage = Prefabs.BuildMountainStage(false);
+            var upFlowStage = Prefabs.BuildMountainStage(true);
+            // Its nodes are laid out on the mountain stage or, drawn at random, on its up-flow stage;
+            // its boss fights on the first, its strange adventure on the second.
+            mountain.NormalCombatStagePrefabs = new[] { stage, upFlowStage };
+            mountain.BossAdventures.StagePrefab = stage;
+            mountain.StrangeAdventures[0].StagePrefab = upFlowStage;
             var mountainRun = Run("Mountain1", mountain, mountain);
             runs.AllRunPath = runs.AllRunPath.Append(new RunManager.RunPath { AllRun = new[] { mountainRun } }).ToArray();
 
-            DebugStarts["UpFlow"] = AdventureDebug("UpFlow", mountainRun, upFlow, MapSideNodeType.StrangeAdventure);
-            var peace = ScriptableObject.CreateInstance<StaticDataAdventure>();
-            peace.name = "StaticDataAdventure_Peace";
-            peace.StagePrefab = Prefabs.BuildPeaceStage();
-            peace.Picks = new PickSpawnWrapper[0];
-            peace.TribePairs = new StaticDataAdventure.Wrapper[0];
+            // The debug starts: an item node fighting the mountain's grunts on the up-flow stage, and
+            // the chef's node on the peace stage.
+            var fight = StageAdventure("UpFlowFight", upFlowStage, mountain.NormalCombatConfig.WaveTribes[0]);
+            DebugStarts["UpFlow"] = AdventureDebug("UpFlow", mountainRun, fight, MapSideNodeType.Null);
+            var peace = StageAdventure("Peace", Prefabs.BuildPeaceStage(), null);
             DebugStarts["Peace"] = AdventureDebug("Peace", mountainRun, peace, MapSideNodeType.Chef);
+        }
+
+        /// <summary>An adventure on this stage that fights one of the tribe as a boss adventure would (none: no fight).</summary>
+        static StaticDataAdventure StageAdventure(string key, GameObject stage, CombatTribe tribe)
+        {
+            var adventure = ScriptableObject.CreateInstance<StaticDataAdventure>();
+            adventure.name = "StaticDataAdventure_" + key;
+            adventure.StagePrefab = stage;
+            adventure.IsBossAdventure = true;
+            adventure.Picks = new PickSpawnWrapper[0];
+            var tribes = tribe ? new[] { new StaticDataAdventure.TribePair { Tribe = tribe, Count = 1 } } : new StaticDataAdventure.TribePair[0];
+            adventure.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = tribes } };
+            return adventure;
         }
 
         /// <summary>A debug start into the run's first level, its node entered as an item node with this adventure and side.</summary>

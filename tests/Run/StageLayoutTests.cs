@@ -8,7 +8,8 @@ namespace Game.Tests.Run
     /// <summary>
     /// The themes' stage layouts: the mountain run's stage is laid out by the mountain placer, in rows
     /// pushed apart and cut under its height limit; at the fight's end its meltable platforms fade
-    /// away while the footholds stay; the Gobi stage's background is set up for the node's step (step 0: bare).
+    /// away while the footholds stay; the up-flow stage's updraft lifts the hero after its warning;
+    /// the Gobi stage's background is set up for the node's step (step 0: bare).
     /// </summary>
     public class StageLayoutTests
     {
@@ -56,6 +57,27 @@ namespace Game.Tests.Run
             Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
             Assert.All(meltable, p => Assert.False(p.gameObject.activeSelf));
             Assert.All(footholds, p => Assert.True(p.gameObject.activeSelf && p.GetComponent<Collider2D>().enabled));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void TheUpFlowStagesUpdraftWarnsThenLiftsTheHeroInIt()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("debug UpFlow", "wait 400");
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            UpFlow flow = null;
+            for (int i = 0; i < 1800 && !flow; i++)
+            {
+                run.Input("wait 1");
+                flow = Object.FindObjectsOfType<UpFlow>().FirstOrDefault();
+            }
+            Assert.NotNull(flow);
+            hero.transform.position = flow.transform.position + Vector3.up;
+            run.Input("wait 60");
+            Assert.Equal(0, hero.LastGetUpFlowTime);
+            run.Input("wait 90");
+            Assert.True(hero.LastGetUpFlowTime > 0);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
