@@ -25,6 +25,11 @@ namespace Start
             mountain.NormalCombatStagePrefabs = new[] { stage, upFlowStage };
             mountain.BossAdventures.StagePrefab = stage;
             mountain.StrangeAdventures[0].StagePrefab = upFlowStage;
+            // Its nodes' clears drop a bing each.
+            foreach (var step in mountain.StepDifficultyConfigGroup.AllStep)
+            {
+                step.BingCount = 1;
+            }
             var mountainRun = Run("Mountain1", mountain, mountain);
             runs.AllRunPath = runs.AllRunPath.Append(new RunManager.RunPath { AllRun = new[] { mountainRun } }).ToArray();
 
