@@ -87,6 +87,7 @@ namespace Start
             DebugStarts["Difficulty"] = difficulty;
             DebugStarts["WbChallenge"] = WbChallengeDebug();
             FillBossRuns(theme);
+            FitStageLayouts(runs, gobi);
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

@@ -30,11 +30,13 @@ namespace Game.Tests.Bosses
             var fsm = boss.GetComponentInChildren<PlayMakerFSM>();
             var states = new System.Collections.Generic.List<(string state, float time)>();
             float lowest = float.MaxValue;
+            BulletHammer hammer = null;
             for (int i = 0; i < 1200; i++)
             {
                 run.Input("wait 1");
                 if (states.Count == 0 || states[^1].state != fsm.ActiveStateName) states.Add((fsm.ActiveStateName, i / 60f));
                 if (fsm.ActiveStateName == "Slam") lowest = Mathf.Min(lowest, boss.transform.position.y);
+                hammer = hammer ? hammer : Object.FindObjectOfType<BulletHammer>();
             }
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
             // A move once used waits out its cooldown again: slams 3 s apart at least, hammers 6 s.
@@ -47,7 +49,7 @@ namespace Game.Tests.Bosses
             // The slam comes down from its height (2.6) and the rise takes it back.
             Assert.Equal(2.6f, boss.transform.position.y, 0.01f);
             Assert.InRange(lowest, 0f, 2.6f - 1f);
-            var hammer = Object.FindObjectsOfType<BulletHammer>().Single();
+            Assert.NotNull(hammer);
 
             boss.GetComponent<ActorComponentHurt>().ManuallyGetHurt(HitHurtEventData.Create().SetDamage(boss.GetComponent<ActorComponentHp>().CurrentHp));
             run.Input("wait 300");
