@@ -105,8 +105,9 @@ namespace Start
         }
 
         /// <summary>
-        /// A theme: one combat stage, the grunt as wave and guest tribe, a difficulty row per step (one
-        /// wave tribe, no guest, no locks, fifteen coins and no bing picks dropped), a boss adventure and a strange
+        /// A theme: one combat stage, the grunt and the theme's enemy families as wave tribes, the grunt
+        /// as guest tribe, a difficulty row per step (one wave tribe, no guest, locked enemies from the
+        /// second step on, fifteen coins and no bing picks dropped), a boss adventure and a strange
         /// adventure on the same stage; the boss adventure fights the given boss tribe.
         /// </summary>
         static HyTheme Theme(string key, CombatTribe bossTribe)
@@ -124,13 +125,15 @@ namespace Start
             // The grunts stand about the stage's enemy socket, a little apart.
             tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = new Vector2(3, 0) };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
-            theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = new[] { tribe }, GuestTribes = new[] { tribe } };
+            var waves = new System.Collections.Generic.List<CombatTribe> { tribe };
+            waves.AddRange(Prefabs.FamilyTribes(key, tribe));
+            theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = waves.ToArray(), GuestTribes = new[] { tribe } };
 
             theme.StepDifficultyConfigGroup = ScriptableObject.CreateInstance<StepDifficultyConfigGroup>();
             theme.StepDifficultyConfigGroup.AllStep = new[]
             {
                 new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 15, BingCount = 0 },
-                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 15, BingCount = 0, NativeRatio01 = 0.5f },
+                new StepDifficultyConfig { WaveTribeCount = 1, GuestTribeCount = 0, MaxWaveTribeTypeCount = 1, MaxGuestTribeTypeCount = 0, TotalCoin = 15, BingCount = 0, NativeRatio01 = 0.5f, OneLockProb = 0.4f, TwoLockProb = 0.2f },
             };
 
             var boss = ScriptableObject.CreateInstance<StaticDataAdventure>();

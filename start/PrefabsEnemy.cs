@@ -10,27 +10,27 @@ namespace Start
         static StaticDataEnemy s_FighterData;
 
         /// <summary>The grunt that the run's combat nodes spawn (registered as StaticDataEnemy).</summary>
-        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100);
+        public static StaticDataEnemy EnemyData => s_EnemyData ? s_EnemyData : s_EnemyData = BuildEnemy("DongYu", StaticDataPkEnemy.DongYu, 100, brain: go => DongYuBrain(go, false));
 
         /// <summary>The fighting grunt (the real brain, contact damage) that the strange adventure's ambush spawns.</summary>
         public static StaticDataEnemy FighterData => s_FighterData ? s_FighterData : s_FighterData = BuildEnemy("DongYuCrazy_Knifes3", StaticDataPkEnemy.DongYuCrazy_Knifes3, 100, true);
 
         /// <summary>
         /// An enemy prefab: the actor parts its scripts look up (EnemyActor) and, if it fights, contact damage to the hero and the fighting brain
-        /// (AddBrain), else a PlayMaker FSM with one waiting state; registered as StaticDataEnemy
-        /// with its hp.
+        /// (the given brain, else AddBrain), else a PlayMaker FSM with one waiting state (for the callers that
+        /// give it their own brain); registered as StaticDataEnemy with its hp.
         /// </summary>
-        public static StaticDataEnemy BuildEnemy(string key, int id, int hp, bool fights = false)
+        public static StaticDataEnemy BuildEnemy(string key, int id, int hp, bool fights = false, System.Action<GameObject> brain = null)
         {
             var enemy = EnemyActor("Enemy_" + key);
             var go = enemy.gameObject;
             // The hurt box, a unit square standing on the ground, takes hits and stomps.
             go.transform.Find("HurtBox").GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
-            if (fights)
+            if (fights || brain != null)
             {
                 Build.Child<BoxCollider2D>("HitBox", go.transform).gameObject.AddComponent<HitBox>();
                 go.AddComponent<ActorComponentDamageHlb>();
-                AddBrain(go);
+                (brain ?? AddBrain)(go);
             }
             else
             {

@@ -20,6 +20,10 @@ namespace Start
             hero.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             // The hit box its stomp hits with.
             Build.Child<BoxCollider2D>("HitBox", hero.transform).gameObject.AddComponent<HitBox>();
+            // The pull on the collectables (coins) about it, which RlAddAttractRadius widens.
+            var attract = hero.AddComponent<ActorComponentAttractCollectable>();
+            attract.CenterTransform = hero.GetComponent<HuangLaoBing>().CenterSocket;
+            attract.BeforeAttract = new UnityEngine.Events.UnityEvent<ActorComponentBase>();
             // The burst of air at the end of an execute or a stun.
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();

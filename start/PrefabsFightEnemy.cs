@@ -36,10 +36,7 @@ namespace Start
         /// </summary>
         public static void AddBrain(GameObject enemy)
         {
-            var brain = Build.Go("Brain", enemy.transform);
-            brain.AddComponent<ActorComponentBrain>();
-            var fsm = brain.AddComponent<PlayMakerFSM>();
-            fsm.FsmName = "Brain";
+            var fsm = NewBrain(enemy);
             var target = new FsmVector2("Target");
             var dir = new FsmVector2("Dir");
             var done = FsmEvent.Finished;
@@ -72,6 +69,16 @@ namespace Start
             fsm.AddTransition("Move", "FINISHED", "Attack");
             fsm.AddTransition("Attack", "FINISHED", "Rest");
             fsm.AddTransition("Rest", "FINISHED", "Find");
+        }
+
+        /// <summary>An enemy's brain child (ActorComponentBrain, which its actor's FSMs start after its birth) with an empty FSM "Brain".</summary>
+        static PlayMakerFSM NewBrain(GameObject enemy)
+        {
+            var brain = Build.Go("Brain", enemy.transform);
+            brain.AddComponent<ActorComponentBrain>();
+            var fsm = brain.AddComponent<PlayMakerFSM>();
+            fsm.FsmName = "Brain";
+            return fsm;
         }
 
         static FsmStateAction HeroDirection(FsmVector2 dir, bool everyFrame) =>

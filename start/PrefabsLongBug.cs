@@ -60,7 +60,7 @@ namespace Start
         /// <summary>The bomber that rides a body slot: an enemy with its Spine skeleton (blank).</summary>
         static StaticDataEnemy BuildBomberLongBug()
         {
-            var data = BuildEnemy("BomberLongBug", StaticDataPkEnemy.BomberLongBug, 30);
+            var data = BuildEnemy("BomberLongBug", StaticDataPkEnemy.BomberLongBug, 30, brain: BomberBrain);
             var go = data.Prefab.gameObject;
             Build.Child<Spine.Unity.SkeletonAnimation>("Spine", go.transform).gameObject.AddComponent<MeshRenderer>();
             var movement = go.GetComponent<ActorComponentMovement>();

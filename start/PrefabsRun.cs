@@ -21,6 +21,7 @@ namespace Start
             s_Line = null;
             s_ClickEffect = null;
             s_EnemyData = null;
+            ClearFamilies();
             s_FighterData = null;
             s_BossTribe = null;
             s_CombatStage = null;
@@ -30,8 +31,8 @@ namespace Start
         static void FillRun(GameObject systems)
         {
             Data.FillRuns(systems.GetComponent<RunManager>());
-            // The vault king that a gold node's clear brings out.
-            BuildEnemy("VaultKing", StaticDataPkEnemy.EnemyTypeEnemy_005, 300);
+            // The vault king that a gold node's clear brings out, with its coins.
+            BuildEnemy("VaultKing", StaticDataPkEnemy.EnemyTypeEnemy_005, 300, brain: VaultKingBrain);
             // Heat: each level's added effect, level 0 adding nothing.
             var heat = systems.GetComponent<HeatSystem>();
             heat.BlackFireRatioAdd = new[] { 0, 0.1f, 0.2f };

@@ -38,6 +38,7 @@ namespace Game.Tests.Bosses
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
             var wave = Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe);
             Assert.Equal(2, wave.Length);
+            Game.Tests.Run.RunTests.StillEnemies();
             Assert.Empty(Enemies(EnemyManager.WhoCreateTypeEnum.WbTribe));
 
             // A third of two kills, rounded up: the first wave kill brings the challenger.
@@ -90,6 +91,11 @@ namespace Game.Tests.Bosses
             Start.Data.DebugStarts["WbChallenge"].DebugStart();
             run.Input("wait 400");
             var other = EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.CreateLogic, Start.Prefabs.EnemyData, new Vector2(-6, 1.2f), Quaternion.identity, false);
+            // The wave, tough enough to outlive the fight's chance hits until it is killed.
+            foreach (var grunt in Enemies(EnemyManager.WhoCreateTypeEnum.WaveTribe))
+            {
+                grunt.GetComponent<ActorComponentHp>().ManuallySetCurrentHp(5000);
+            }
             run.Input("wait 200");
             Kill(run, other);
             BattleLogic.Instance.HuangLaoBing.transform.position = new Vector3(0, 2, 0);

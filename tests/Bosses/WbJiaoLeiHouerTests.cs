@@ -82,6 +82,11 @@ namespace Game.Tests.Bosses
         {
             var (run, lei, hero) = Spawn(() => Start.Prefabs.WbLeiHouer, new Vector2(5, 0));
             using var _ = run;
+            // The wave's grunts taken away: LeiHouer alone fights the hero.
+            foreach (var grunt in Object.FindObjectsOfType<ActorComponentEnemy>().Where(e => e != lei))
+            {
+                Object.Destroy(grunt.gameObject);
+            }
             var fsm = lei.GetComponentInChildren<PlayMakerFSM>(true);
             // Its helper presses the skill button: the spell flies, lands and strikes (back to Idle).
             Watch(run, fsm, 900, () => fsm.ActiveStateName == "Fly");

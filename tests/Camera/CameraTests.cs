@@ -31,7 +31,10 @@ namespace Game.Tests.Camera
             Assert.Equal(hero.position.x, cam.transform.position.x, 1);
             Assert.Equal(8f, cam.transform.position.y, 2);
 
-            // Walking to the right, the view stops at the bound's edge (40 wide, half a 16:9 view in).
+            // Walking to the right (past the grunts, stomped), the view stops at the bound's edge (40
+            // wide, half a 16:9 view in).
+            Game.Tests.Run.RunTests.StompAll(run);
+            hero.position = new Vector3(0, hero.position.y, 0);
             run.Input("hold D 200");
             Assert.True(hero.position.x > 6, hero.position.x.ToString());
             Assert.Equal(20 - 8 * 16f / 9, cam.transform.position.x, 1);

@@ -23,11 +23,7 @@ namespace Game.Tests.EndOfRun
         {
             Start.Data.DebugCombat.DebugStart();
             run.Input("wait 400");
-            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
-            {
-                BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
-                run.Input("wait 60");
-            }
+            Game.Tests.Run.RunTests.StompAll(run);
             run.Input("wait 600");
             var hero = BattleLogic.Instance.HuangLaoBing.transform;
             var portal = FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.GetComponent<FriendPawnPortal>();

@@ -86,7 +86,8 @@ namespace Game.Tests.Fight
             run.Input("2", "wait 10");
             Assert.False(slots.IsEmpty(1), "a can was used in the lobby");
 
-            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 250");
+            // In the fight, before its grunts (born) reach the hero.
             var hero = BattleLogic.Instance.HuangLaoBing;
             hero.SetCurrentHp(100);
             run.Input("1", "wait 10");

@@ -74,11 +74,7 @@ namespace Game.Tests.Hud
             Assert.Contains(run.Log, l => l.StartsWith("[screen] Text: event_"));
 
             // The stage cleared, the map friend's next node ends the event's one stage.
-            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
-            {
-                hero.transform.position = enemy.transform.position + Vector3.up * 2.5f;
-                run.Input("wait 60");
-            }
+            Game.Tests.Run.RunTests.StompAll(run);
             run.Input("wait 600");
             float x = hero.transform.position.x;
             run.Input(x > 0 ? "hold A " + (int)(x * 12) : "hold D " + (int)(-x * 12), "wait 60", "click MapNode", "wait 400");

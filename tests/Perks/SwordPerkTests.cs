@@ -23,11 +23,15 @@ namespace Game.Tests.Perks
         static int Stacks(HuangLaoBing hero) =>
             hero.AcBuff.TryGetBuff(StaticDataPkBuff.JieyinSword, out var buff) ? buff.StackCount : 0;
 
-        static GameRun ToFight()
+        static GameRun ToFight(bool still = true)
         {
             var run = new GameRun().ToLobby();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
+            if (still)
+            {
+                Game.Tests.Run.RunTests.StillEnemies();
+            }
             return run;
         }
 
@@ -94,7 +98,7 @@ namespace Game.Tests.Perks
         [Fact]
         public void EachKillLoadsOneSwordWhileTheKillPerkIsHeld()
         {
-            using var run = ToFight();
+            using var run = ToFight(false);
             var hero = BattleLogic.Instance.HuangLaoBing;
             var perk = DataStorePerk.GetPerk(Start.Data.PerkKillSword);
             var grunts = Object.FindObjectsOfType<ActorComponentEnemy>();

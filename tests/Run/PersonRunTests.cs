@@ -50,6 +50,11 @@ namespace Game.Tests.Run
                     WalkTo(run, enemy.transform.position.x - Mathf.Sign(dx) * 4);
                 }
                 run.Input("Space", "wait 10", "aim " + enemy.name, "J", "wait 70");
+                // A locked enemy's execute window: E leaps at it and breaks its lock.
+                if (enemy && enemy.GetComponent<ActorComponentNanShou>().IsNanShou)
+                {
+                    run.Input("aim " + enemy.name, "E", "wait 90");
+                }
             }
             for (int i = 0; i < 12; i++)
             {

@@ -10,17 +10,35 @@ namespace Game.Tests.Run
     {
         /// <summary>
         /// Stomps each live enemy as the code offers it: the hero drops onto it from just above,
-        /// again while it lives (the grunts move about).
+        /// again while it lives (the grunts move about and fight back).
         /// </summary>
         internal static void StompAll(GameRun run)
         {
-            foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
+            // Again while the waves bring more.
+            for (int wave = 0; wave < 10 && Object.FindObjectsOfType<ActorComponentEnemy>().Length > 0; wave++)
             {
-                for (int i = 0; i < 20 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
+                foreach (var enemy in Object.FindObjectsOfType<ActorComponentEnemy>())
                 {
-                    BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 2.5f;
-                    run.Input("wait 60");
+                    for (int i = 0; i < 80 && enemy && enemy.GetComponent<ActorComponentHp>().CurrentHp > 0; i++)
+                    {
+                        BattleLogic.Instance.HuangLaoBing.transform.position = enemy.transform.position + Vector3.up * 1.6f;
+                        run.Input("wait 15");
+                    }
                 }
+                run.Input("wait 60");
+            }
+        }
+
+        /// <summary>
+        /// Stops the live enemies' brains (ActorComponentPlayMaker.StopFsm) and their moves, for a
+        /// check of another job in a fight: they stand still.
+        /// </summary>
+        internal static void StillEnemies()
+        {
+            foreach (var enemy in Object.FindObjectsOfType<ActorComponentPlayMaker>())
+            {
+                enemy.StopFsm();
+                enemy.GetComponent<ActorComponentMovement>().SetVelocity(Vector2.zero);
             }
         }
 
