@@ -59,6 +59,21 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The runs' waves hold the grunt alone, for tests of other jobs than the enemy families' fights.
+        /// </summary>
+        public GameRun GruntWaves()
+        {
+            foreach (var run in ALRARO.VeldaRia.RunManager.Instance.AllRunPath.SelectMany(p => p.AllRun))
+            {
+                foreach (var level in run.AllWrapper)
+                {
+                    level.Theme.NormalCombatConfig.WaveTribes = level.Theme.NormalCombatConfig.WaveTribes.Take(1).ToArray();
+                }
+            }
+            return this;
+        }
+
+        /// <summary>
         /// Start commands, one a string: a key name, "hold KEY N", "wait N", "click NAME", "hover NAME".
         /// </summary>
         public GameRun Input(params string[] commands)
