@@ -19,13 +19,16 @@ namespace Game.Tests.Camera
         [Fact]
         public void InAStageTheCameraFollowsTheHeroInsideTheStagesBoundAtItsSize()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().ToLobby().GruntWaves();
             var cam = CameraManager.Instance.MainCam;
             // The lobby's size; the view's bottom stays on the ground's line (the bound starts at 0).
             Assert.Equal(6.5f, cam.orthographicSize);
             Assert.Equal(6.5f, cam.transform.position.y, 2);
 
-            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
+            // The wave's grunts stand still, not pushing the hero about.
+            run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 200");
+            Game.Tests.Run.RunTests.StillEnemies();
+            run.Input("wait 200");
             var hero = BattleLogic.Instance.HuangLaoBing.transform;
             Assert.Equal(8f, cam.orthographicSize);
             Assert.Equal(hero.position.x, cam.transform.position.x, 1);

@@ -22,7 +22,7 @@ namespace Game.Tests.Progress
         [Fact]
         public void TwoHeatLevelsAreSetOnThePageAndGrowTheDifficultyRunsWaves()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().ToLobby().GruntWaves();
             StatisticManager.Instance.SetValue(StatisticRuntimeEnemy.GetKillSchema(DataStoreEnemy.GetEnemy(StaticDataPkEnemy.FinalBoss3)), 1);
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HeatMax, 3);
             FriendManager.Instance.GetFriend(FriendType.Gate).TurnOnFriendPanel();

@@ -22,9 +22,12 @@ namespace Game.Tests.Progress
             Assert.Equal("Bow", InventorySystem.Instance.CurrentWeapon.WeaponKey);
             Assert.Contains("[screen] WeaponName: weapon_Bow", run.Log);
 
-            run.Relaunch().ToLobby();
+            run.Relaunch().ToLobby().GruntWaves();
             Assert.Equal("Bow", InventorySystem.Instance.CurrentWeapon.WeaponKey);
-            run.Input("hold D 200", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400", "hold D 60");
+            // The wave's grunts stand still, shot at from afar.
+            run.Input("hold D 200", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 200");
+            Game.Tests.Run.RunTests.StillEnemies();
+            run.Input("wait 200", "hold D 60");
             run.Input("aim Enemy_DongYu(Clone)", "hold J 40", "wait 2");
             Assert.Single(Object.FindObjectsOfType<Arrow>());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
