@@ -38,7 +38,7 @@ namespace Game.Tests.Fight
         [Fact]
         public void AWaveGruntHurtsTheIdleHeroThroughItsFsm()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().ToLobby().GruntWaves();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 200");
             var hero = BattleLogic.Instance.HuangLaoBing;
             var grunt = EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.WaveTribe) > 0

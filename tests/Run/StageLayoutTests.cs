@@ -64,7 +64,13 @@ namespace Game.Tests.Run
         public void TheUpFlowStagesUpdraftWarnsThenLiftsTheHeroInIt()
         {
             using var run = new GameRun().ToLobby();
-            run.Input("debug UpFlow", "wait 400");
+            run.Input("debug UpFlow");
+            // Its grunts, stilled once their brains start, keep the fight on (walking in, they would be stomped out of it).
+            for (int i = 0; i < 400 && !Object.FindObjectsOfType<ActorComponentEnemy>().Any(e => e.GetComponentInChildren<PlayMakerFSM>()); i++)
+            {
+                run.Input("wait 1");
+            }
+            RunTests.StillEnemies();
             var hero = BattleLogic.Instance.HuangLaoBing;
             UpFlow flow = null;
             for (int i = 0; i < 1800 && !flow; i++)
