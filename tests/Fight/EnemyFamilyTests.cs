@@ -192,13 +192,15 @@ namespace Game.Tests.Fight
             run.Input("wait 2");
             Assert.False(box.gameObject.activeSelf, "its hurt box is on while it hides");
             Assert.True(Until(run, () => Brain(radish).ActiveStateName == "Stand", 200));
+            // Where it came up (its movement then holds it its ray length above the ground, as all who stand).
+            var up = radish.transform.position;
             run.Input("wait 2");
             Assert.True(box.gameObject.activeSelf);
             Assert.True(radish.transform.Find("Leaves").gameObject.activeSelf);
             // Up to four either side of the hero, standing on the ground below that point.
-            Assert.InRange(radish.transform.position.x - Hero.CenterPosition.x, -4.01f, 4.01f);
-            var ground = Physics2D.Raycast(radish.transform.position + Vector3.up * 0.5f, Vector2.down, 3, HyLayer.LayerMask_Platform);
-            Assert.True(ground && ground.distance < 0.6f, "not on the ground: " + radish.transform.position);
+            Assert.InRange(up.x - Hero.CenterPosition.x, -4.01f, 4.01f);
+            var ground = Physics2D.Raycast(up + Vector3.up * 0.5f, Vector2.down, 3, HyLayer.LayerMask_Platform);
+            Assert.True(ground && ground.distance < 0.6f, "not on the ground: " + up);
             Assert.Empty(run.Errors);
         }
 
