@@ -14,9 +14,11 @@ namespace Game.Tests.Bosses
     {
         static (GameRun, ActorComponentEnemy, HuangLaoBing) Spawn(System.Func<StaticDataEnemy> enemy, Vector2 offset)
         {
-            var run = new GameRun().ToLobby();
+            // The wave kept to the grunt, stilled: the spawned enemy alone fights the hero.
+            var run = new GameRun().ToLobby().GruntWaves();
             Start.Data.DebugStarts["WbChallenge"].DebugStart();
             run.Input("wait 400");
+            Game.Tests.Run.RunTests.StillEnemies();
             var hero = BattleLogic.Instance.HuangLaoBing;
             var spawned = EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.Other, enemy(), (Vector2)hero.transform.position + offset, Quaternion.identity, false);
             return (run, spawned, hero);
