@@ -142,7 +142,9 @@ namespace Start
             tribe.SocketAcquirement = new SocketAcquirement { SocketKey = "Enemy", Offset = Vector2.zero, Size = new Vector2(3, 0) };
             tribe.StepInfo = new System.Collections.Generic.List<CombatTribe.Step> { new CombatTribe.Step(2, 0), new CombatTribe.Step(3, 0) };
             var waves = new System.Collections.Generic.List<CombatTribe> { tribe };
+            // The families' kinds of this theme join its waves.
             waves.AddRange(Prefabs.FamilyTribes(key, tribe));
+            waves.AddRange(Prefabs.FamilyTribes(key));
             theme.NormalCombatConfig = new HyTheme.NormalRoomWrapper { WaveTribes = waves.ToArray(), GuestTribes = new[] { tribe } };
 
             theme.StepDifficultyConfigGroup = ScriptableObject.CreateInstance<StepDifficultyConfigGroup>();
@@ -173,8 +175,6 @@ namespace Start
             ambush.Picks = new PickSpawnWrapper[0];
             ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
-            // The families' kinds of this theme join its waves.
-            theme.NormalCombatConfig.WaveTribes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(theme.NormalCombatConfig.WaveTribes, Prefabs.FamilyTribes(key)));
             return theme;
         }
     }
