@@ -38,10 +38,9 @@ namespace Start
             runs.FinalRun1 = Run("Final1", theme, final);
             runs.FinalRun2 = Run("Final2", theme, final);
             var cave = Theme("Cave", Prefabs.LongBugTribe);
-            // The difficulty runs go on past the cave to the final theme: HeatSystem ends a heat round at
+            // The difficulty run goes on past the cave to the final theme (the pro run: DataBosses.cs): HeatSystem ends a heat round at
             // FinalBoss3's death.
             runs.DifficultyRun = Run("Difficulty", theme, cave, final);
-            runs.DifficultyProRun = Run("DifficultyPro", theme, cave, final);
 
             var runLock = Asset<StaticDataLock>("StaticDataLock", "Run_Gobi2");
             runLock.Id = StaticDataPkLock.Run_Gobi2;
@@ -88,6 +87,7 @@ namespace Start
             DebugStarts["WbChallenge"] = WbChallengeDebug();
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
+            FillProRun(runs);
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

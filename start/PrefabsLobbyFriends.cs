@@ -46,8 +46,11 @@ namespace Start
             {
                 foreach (var level in run.AllWrapper)
                 {
-                    if (skin.AllSkin.Exists(s => s.AllGo[0].name == "Skin_" + level.Theme.Key))
+                    // A theme of a look already worn (a pro run's theme) wears that skin.
+                    int worn = skin.AllSkin.FindIndex(s => s.AllGo[0].name == "Skin_" + level.Theme.Key);
+                    if (worn >= 0)
                     {
+                        level.Theme.MapFriendSkinIndex = worn;
                         continue;
                     }
                     level.Theme.MapFriendSkinIndex = skin.AllSkin.Count;
