@@ -69,12 +69,13 @@ namespace Start
     public static partial class Data
     {
         /// <summary>
-        /// The foods the market stall sells: a dumpling (5 coins, restores 50 hp, 30 diarrhea) and a
-        /// Food_Hall the player cannot pay (999 coins).
+        /// The foods the market stall sells, which the wiki's food tab lists (each with its Consume_
+        /// quest): a Food_Bbb (5 coins, restores 50 hp, 30 diarrhea) and a Food_Hall the player cannot
+        /// pay (999 coins).
         /// </summary>
         static void RegisterMarketFoods()
         {
-            foreach (var (id, price, heal, diarrhea) in new[] { (StaticDataPkPick.Dumpling, 5, 50, 30), (StaticDataPkPick.Food_Hall, 999, 500, 60) })
+            foreach (var (id, price, heal, diarrhea) in new[] { (StaticDataPkPick.Food_Bbb, 5, 50, 30), (StaticDataPkPick.Food_Hall, 999, 500, 60) })
             {
                 string key = KeyOf(typeof(StaticDataPkPick), id);
                 var food = Asset<StaticDataPick>("StaticDataPick", key);

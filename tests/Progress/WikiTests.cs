@@ -74,6 +74,22 @@ namespace Game.Tests.Progress
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
+        /// <summary>An eaten food of the stall is revealed on the food tab, its red dot counting its bing, which selecting it collects.</summary>
+        [Fact]
+        public void AnEatenFoodsDotIsCollectedOnTheFoodTab()
+        {
+            using var run = new GameRun().ToLobby();
+            Vendors.TreeTests.Visit(run, FriendType.MarketStallMan, 10);
+            run.Input("click Buy_Food_Bbb", "wait 60", "hold A 18").Input(ToWiki);
+            Assert.Equal("20", Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Single(t => t.name == "FoodBadgeText").text);
+
+            run.Input("click WikiFood(Clone) 0", "wait 150");
+            Assert.Contains("[screen] FoodTitle: pick_Food_Bbb", run.Log);
+            Assert.Equal(20, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
+            Assert.False(Object.FindObjectsOfType<WikiRedDot>().Single(d => d.name == "FoodTabRedDot").BadgeRoot.activeSelf);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
         [Fact]
         public void AnUnkilledEnemyStaysHiddenAndSelectingGivesNothing()
         {

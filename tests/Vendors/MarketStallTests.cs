@@ -8,7 +8,7 @@ namespace Game.Tests.Vendors
 {
     /// <summary>
     /// The market stall deals the two foods sold by vendors; the one he cannot pay for stays unbought,
-    /// the dumpling is paid and eaten: coins down, hp restored, diarrhea raised.
+    /// the cheap one is paid and eaten: coins down, hp restored, diarrhea raised.
     /// </summary>
     public class MarketStallTests
     {
@@ -19,11 +19,11 @@ namespace Game.Tests.Vendors
             var hero = BattleLogic.Instance.HuangLaoBing;
             hero.SetCurrentHp(100);
             TreeTests.Visit(run, FriendType.MarketStallMan, 10);
-            Assert.Equal(new[] { "Dumpling", "Food_Hall" }, Object.FindObjectsOfType<PickCard>().Select(c => c.BlackBoard.Pick.PickKey).OrderBy(k => k));
+            Assert.Equal(new[] { "Food_Bbb", "Food_Hall" }, Object.FindObjectsOfType<PickCard>().Select(c => c.BlackBoard.Pick.PickKey).OrderBy(k => k));
 
             run.Input("click Buy_Food_Hall", "wait 60");
             Assert.Equal(10, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
-            run.Input("click Buy_Dumpling", "wait 60");
+            run.Input("click Buy_Food_Bbb", "wait 60");
             Assert.Equal(5, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
             Assert.Equal(150, hero.AcHp.CurrentHp);
             Assert.Equal(30, DiarrheaSystem.Instance.CurrentDiarrheaValue);
