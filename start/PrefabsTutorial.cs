@@ -12,7 +12,7 @@ namespace Start
         /// <summary>
         /// The lobby's checklist (LobbyTutorial, toggled with Tab): the Tab hint, the group of step rows
         /// and the row template (a tick toggle and the step's text); the base steps move and jump,
-        /// each done at its event while the list is shown. Its text keys are the steps' event names.
+        /// each done at its event while the list is shown. The steps carry no text key (the text table holds none for them).
         /// </summary>
         static void BuildLobbyTutorial(Transform stage)
         {
