@@ -31,7 +31,7 @@ namespace Start
                 step.BingCount = 1;
             }
             var mountainRun = Run("Mountain1", mountain, mountain);
-            runs.AllRunPath = runs.AllRunPath.Append(new RunManager.RunPath { AllRun = new[] { mountainRun } }).ToArray();
+            runs.AllRunPath = runs.AllRunPath.Append(new RunManager.RunPath { AllRun = new[] { mountainRun, Mountain2Run(mountain) } }).ToArray();
             DebugStarts["DaLeiHou"] = BossDebug("DaLeiHou", mountainRun);
 
             // The debug starts: an item node fighting the mountain's grunts on the up-flow stage, and
