@@ -86,6 +86,10 @@ namespace Start
             difficulty.LevelIndex = 2;
             DebugStarts["Difficulty"] = difficulty;
             DebugStarts["WbChallenge"] = WbChallengeDebug();
+            // The same node with Duzi's challenge.
+            DebugStarts["WbDuzi"] = WbChallengeDebug();
+            DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
+            DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
         }

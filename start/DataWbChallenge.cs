@@ -46,6 +46,7 @@ namespace Start
             WbLeiHouerHero = WbHero(StaticDataPkHero.Lh, StaticDataPkPick.ElementLh, Prefabs.WbLeiHouer);
             WbLiLaoYiHero = WbHero(StaticDataPkHero.Lly, StaticDataPkPick.ElementLly, Prefabs.WbLiLaoYi);
             WbShuiMuHero = WbHero(StaticDataPkHero.Sm, StaticDataPkPick.ElementSm, Prefabs.WbShuiMu);
+            WbDuziHero = WbHero(StaticDataPkHero.Dz, StaticDataPkPick.ElementDz, Prefabs.WbDuzi);
             // A tavern perk of each (as the tavern's heroes have), which the challenger's container holds.
             TavernPerk(StaticDataPkPerk.DkDash, StaticDataPkHero.Dk);
             TavernPerk(StaticDataPkPerk.LbDash, StaticDataPkHero.Lb);

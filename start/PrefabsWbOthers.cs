@@ -6,9 +6,10 @@ using VeldaRia.AI.HorseRiderBoss;
 namespace Start
 {
     /// <summary>
-    /// The challenge heroes LiLaoYi and ShuiMu as enemies, built as DaKui's are (WbEnemy), each pressing
-    /// its attack button every two seconds (WbAttackInterval): LiLaoYi follows the hero and sweeps a
-    /// field ahead of it, ShuiMu wanders and shoots at him.
+    /// The challenge heroes LiLaoYi, ShuiMu and Duzi as enemies, built as DaKui's are (WbEnemy), each
+    /// pressing its attack button every two seconds (WbAttackInterval): LiLaoYi follows the hero and
+    /// sweeps a field ahead of it, ShuiMu wanders and shoots at him, Duzi follows him and bumps him
+    /// with its belly (a field about its body).
     /// </summary>
     public static partial class Prefabs
     {
@@ -16,9 +17,13 @@ namespace Start
 
         static StaticDataEnemy s_WbShuiMu;
 
+        static StaticDataEnemy s_WbDuzi;
+
         public static StaticDataEnemy WbLiLaoYi => s_WbLiLaoYi && s_WbLiLaoYi.Prefab ? s_WbLiLaoYi : s_WbLiLaoYi = WbAttacker("WB_LiLaoYi", StaticDataPkEnemy.WB_LiLaoYi, WbField("WbLiLaoYiSweep", new Vector2(2, 1), 100, 0.3f, 0.3f), 1, true);
 
         public static StaticDataEnemy WbShuiMu => s_WbShuiMu && s_WbShuiMu.Prefab ? s_WbShuiMu : s_WbShuiMu = WbAttacker("WB_ShuiMu", StaticDataPkEnemy.WB_ShuiMu, WbBullet("WbShuiMuShot", 100), 8, false);
+
+        public static StaticDataEnemy WbDuzi => s_WbDuzi && s_WbDuzi.Prefab ? s_WbDuzi : s_WbDuzi = WbAttacker("Wb_Duzi", StaticDataPkEnemy.Wb_Duzi, WbField("WbDuziBump", new Vector2(1.5f, 1.5f), 100, 0.3f, 0.3f), 0, true);
 
         /// <summary>
         /// A challenge hero whose attack is one spell at the given speed toward the hero (a field
@@ -57,9 +62,11 @@ namespace Start
 {
     public static partial class Data
     {
-        /// <summary>The challenge heroes LiLaoYi and ShuiMu, registered with the others (RegisterWbChallenge).</summary>
+        /// <summary>The challenge heroes LiLaoYi, ShuiMu and Duzi, registered with the others (RegisterWbChallenge).</summary>
         public static StaticDataHero WbLiLaoYiHero { get; private set; }
 
         public static StaticDataHero WbShuiMuHero { get; private set; }
+
+        public static StaticDataHero WbDuziHero { get; private set; }
     }
 }

@@ -8,7 +8,8 @@ namespace Game.Tests.Bosses
     /// <summary>
     /// Lhzl's boss in its theme's boss node (the start's "debug Lhzl"): its cross of rays turned so
     /// that one points at the hero, a laser along each that warns before it hurts, taken away at
-    /// the end of the attack, and gone with the boss at its bye.
+    /// the end of the attack, then a beam from its head at the hero that warns before it hurts; all
+    /// gone with the boss at its bye.
     /// </summary>
     public class LhzlTests
     {
@@ -41,6 +42,17 @@ namespace Game.Tests.Bosses
             for (int i = 0; i < 300 && fsm.ActiveStateName != "Stop"; i++) run.Input("wait 1");
             run.Input("wait 30");
             Assert.DoesNotContain(lasers, l => l.gameObject.activeInHierarchy);
+
+            // Then the beam from its head along the ray at the hero: warning for a second, then hurting.
+            for (int i = 0; i < 300 && fsm.ActiveStateName != "Beam"; i++) run.Input("wait 1");
+            run.Input("wait 2");
+            var beam = Assert.Single(Object.FindObjectsOfType<Laser>());
+            Assert.True(Vector2.Dot(beam.transform.right, toHero) > 0.99f);
+            full = hp.CurrentHp;
+            run.Input("wait 50");
+            Assert.Equal(full, hp.CurrentHp);
+            run.Input("wait 30");
+            Assert.True(hp.CurrentHp < full);
             for (int i = 0; i < 300 && fsm.ActiveStateName != "Fire"; i++) run.Input("wait 1");
             run.Input("wait 10");
             lasers = Object.FindObjectsOfType<Field>().Where(f => f.name.StartsWith("LhzlLaser")).ToArray();
