@@ -6,11 +6,12 @@ namespace Start
 {
     /// <summary>
     /// The second mountain run's boss, DaLeiHou again (StaticDataEnemy "DaLeiHouBoss2", a boss): it
-    /// stands guard, its hammer hung on its rotation controller; once its guard time is over and the
-    /// hero has come within its reach (DaLeiHouBoss2Waiter), it leaps where the hero is heading
-    /// (ActionCalcJumpVelocityLeiHouerBoss, the hero's motion from its VelocityTracker) and, landed,
-    /// calls down a volley of meteors (MeteorLauncher, the bow's arrows) on the spot; a hero who keeps
-    /// away gets the volley on himself once the guard is long, and it watches it fall. Its death is the bye.
+    /// stands guard, its hammer shown on its rotation controller (EnableGameObject, put away for the
+    /// leap); once its guard time is over and the hero has come within its reach
+    /// (DaLeiHouBoss2Waiter), it leaps where the hero is heading (ActionCalcJumpVelocityLeiHouerBoss,
+    /// the hero's motion from its VelocityTracker) and, landed, calls down a volley of meteors
+    /// (MeteorLauncher, the bow's arrows) on the spot; a hero who keeps away gets the volley on
+    /// himself once the guard is long, and it watches it fall. Its death is the bye.
     /// </summary>
     public static partial class Prefabs
     {
@@ -47,13 +48,19 @@ namespace Start
 
             var jump = new FsmVector2("Jump");
             var hero = new FsmVector2("Hero");
-            fsm.AddState("Guard", Do(o =>
+            // Its hammer shows while it guards and is put away for the leap.
+            FsmStateAction Hammer(bool show) => FsmStateAction.Create<_VeldaRia.Scripts.EnableGameObject>(a =>
+            {
+                a.GameObject = new[] { new FsmGameObject { Value = wait.RotationController.gameObject } };
+                a.Enable = new FsmBool { Value = show };
+            });
+            fsm.AddState("Guard", Hammer(true), Do(o =>
                 {
                     o.GetComponent<VelocityTracker>().Target = BattleLogic.Instance.HuangLaoBing.transform;
                     o.transform.parent.GetComponentInChildren<DaLeiHouBoss2Waiter>().StartTimer();
                 }),
                 FsmStateAction.Create<ActionWait>(a => { a.Time = 6f; a.FinishEvent = FsmEvent.Finished; }));
-            fsm.AddState("Leap", FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionCalcJumpVelocityLeiHouerBoss>(a =>
+            fsm.AddState("Leap", Hammer(false), FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionCalcJumpVelocityLeiHouerBoss>(a =>
                 {
                     a.VelocityTracker = tracker;
                     a.JumpHeight = 6;
