@@ -25,7 +25,7 @@ namespace Start
         public static string[] FamilyKeys(string theme) => theme switch
         {
             "Forest" => new[] { "PotChaV1", "ShanLuoBo", "BaiLuoBo_Child", "Maolizi", "Mask", "Chest" },
-            "Gobi" => new[] { "PotChaV2", "UrchinMountain", "HorseRiderWeapon", "HorseRiderJump", "HorseRiderFly", "HorseRiderCrazy", "HorseCactus", "HorseCactus3", "Bomber", "ChestBig" },
+            "Gobi" => new[] { "PotChaV2", "UrchinMountain", "HorseRiderWeapon", "HorseRiderJump", "HorseRiderFly", "HorseRiderCrazy", "HorseCactus", "HorseCactus3", "Bomber", "ChestBig", "KuiHouerQiYu_WeaponAim", "YueHouerFly_Melee" },
             "Cave" => new[] { "PotChaV3", "HaiXingS", "XingXingS", "LanHaiXing", "UrchinSea", "Hailizi", "HaiKuiS", "HaiLuo", "ShuiLuoBo", "ZhenMou", "ChestMonster", "BomberV2" },
             _ => new string[0],
         };
@@ -79,6 +79,8 @@ namespace Start
             "ChestMonster" => BuildChestMonster(),
             "Bomber" => BuildBomber(),
             "BomberV2" => BuildBomberV2(),
+            "KuiHouerQiYu_WeaponAim" => BuildShieldKuiHouer(),
+            "YueHouerFly_Melee" => BuildDiver(),
             _ => BuildSeaKind(key),
         };
 
