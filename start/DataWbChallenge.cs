@@ -93,5 +93,16 @@ namespace Start
             debug.WbChallengeHero = WbDaKuiHero;
             return debug;
         }
+
+        /// <summary>The editor's debug start into a gold node of the first run, whose waves are the grunt's and whose clear brings the vault king.</summary>
+        static HyDebugCombatSO GoldDebug()
+        {
+            var debug = WbChallengeDebug();
+            debug.name = "HyDebugCombat_Gold";
+            debug.MapSideNodeType = MapSideNodeType.Null;
+            debug.WaveGroupPool = new[] { debug.WaveGroupPool[0] };
+            debug.WbChallengeHero = null;
+            return debug;
+        }
     }
 }
