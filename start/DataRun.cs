@@ -89,6 +89,7 @@ namespace Start
             DebugStarts["WbDuzi"] = WbChallengeDebug();
             DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
+            DebugStarts["Gold"] = GoldDebug();
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
             FillProRun(runs);
