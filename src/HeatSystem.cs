@@ -117,6 +117,11 @@ public class HeatSystem : MonoBehaviour
             return;
         }
         var data = obj.GetFirstParaValue<ActorComponentEnemy>().EnemyData;
+        // A leader's followers are made without spawning and have no enemy data.
+        if (!data)
+        {
+            return;
+        }
         // Only this enemy id ends a heat round.
         if (data.Id == 56) //targetEnemyId
         {

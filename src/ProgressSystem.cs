@@ -165,6 +165,8 @@ public class ProgressSystem : MonoBehaviour
         if (!_counting) return;
 
         var enemyData = eventData.GetFirstParaValue<ActorComponentEnemy>().EnemyData;
+        // Actors made without spawning (a leader's followers) have no enemy data and are not counted.
+        if (!enemyData) return;
         // Hero is checked first, so an enemy flagged both hero and boss counts only as a hero.
         if (enemyData.IsWbHero)
         {

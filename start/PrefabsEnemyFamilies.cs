@@ -22,13 +22,13 @@ namespace Start
         public static CombatTribe[] FamilyTribes(string theme) => System.Array.ConvertAll(FamilyKeys(theme), k => FamilyTribe(Kind(k)));
 
         /// <summary>The kinds of each theme's waves: the forest's, the desert's (the HorseRider's folk) and the cave's (the sea's).</summary>
-        public static string[] FamilyKeys(string theme) => theme switch
+        public static string[] FamilyKeys(string theme) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(theme switch
         {
             "Forest" => new[] { "PotChaV1", "ShanLuoBo", "BaiLuoBo_Child", "Maolizi", "Mask", "Chest" },
             "Gobi" => new[] { "PotChaV2", "UrchinMountain", "HorseRiderWeapon", "HorseRiderJump", "HorseRiderFly", "HorseRiderCrazy", "HorseCactus", "HorseCactus3", "Bomber", "ChestBig" },
             "Cave" => new[] { "PotChaV3", "HaiXingS", "XingXingS", "LanHaiXing", "UrchinSea", "Hailizi", "HaiKuiS", "HaiLuo", "ShuiLuoBo", "ZhenMou", "ChestMonster", "BomberV2" },
             _ => new string[0],
-        };
+        }, LeaderKeys(theme)));
 
         /// <summary>
         /// A debug start for each family kind ("debug KEY"): a node of the first run's first level whose
@@ -79,6 +79,10 @@ namespace Start
             "ChestMonster" => BuildChestMonster(),
             "Bomber" => BuildBomber(),
             "BomberV2" => BuildBomberV2(),
+            "NinjaWooGuy" => BuildWooGuy(),
+            "NinjaWooGuy_Next" => BuildFollower(key, StaticDataPkEnemy.NinjaWooGuy_Next),
+            "YueHouer" => BuildYueHouerMother(),
+            "YueHouerKid" => BuildFollower(key, StaticDataPkEnemy.YueHouerKid),
             _ => BuildSeaKind(key),
         };
 

@@ -23,7 +23,7 @@ namespace Game.Tests.Fight
             return Object.FindObjectsOfType<ActorComponentEnemy>().Where(e => e.name == "Enemy_" + key + "(Clone)").ToArray();
         }
 
-        static PlayMakerFSM Brain(ActorComponentEnemy enemy) => enemy.GetComponentInChildren<PlayMakerFSM>(true);
+        static PlayMakerFSM Brain(ActorComponentEnemy enemy) => enemy.GetComponentInChildren<ActorComponentBrain>(true).GetComponent<PlayMakerFSM>();
 
         /// <summary>Lets frames pass until the condition holds (at most the given frames); whether it held.</summary>
         static bool Until(GameRun run, System.Func<bool> condition, int frames)
