@@ -83,6 +83,7 @@ namespace Start
             "NinjaWooGuy_Next" => BuildFollower(key, StaticDataPkEnemy.NinjaWooGuy_Next),
             "YueHouer" => BuildYueHouerMother(),
             "YueHouerKid" => BuildFollower(key, StaticDataPkEnemy.YueHouerKid),
+            "XingXingL" => BuildBigStar(),
             _ => BuildSeaKind(key),
         };
 

@@ -19,6 +19,7 @@ namespace Start
         static string[] LeaderKeys(string theme) => theme switch
         {
             "Gobi" => new[] { "NinjaWooGuy", "YueHouer" },
+            "Cave" => new[] { "XingXingL" },
             _ => new string[0],
         };
 
@@ -150,7 +151,7 @@ namespace Start
             FsmStateAction Follow() => FsmStateAction.Create<ActionGetFollowTargetPosition>(a => { a.StorePosition = aim; a.EveryFrame = true; });
             FsmStateAction ToAim() => FsmStateAction.Create<ActionGetTargetDir>(a => { a.Target = aim; a.StoreDir = dir; a.StoreDistance = gap; a.EveryFrame = true; });
             var body = Body(go);
-            body.AddState("Born", FsmStateAction.Create<ActionTimer2>(a =>
+            body.AddState("Born", FsmStateAction.Create<ActionCheckSkipBorn>(), FsmStateAction.Create<ActionTimer2>(a =>
             {
                 a.BrainObject = Specify(brain);
                 a.ElapsedTime = new FsmFloat { UseVariable = true };
@@ -214,6 +215,54 @@ namespace Start
             fsm.AddTransition("Air", "GotGround", "Land");
             fsm.AddTransition("Air", "SPENT", "Spent");
             fsm.AddTransition("Land", "FINISHED", "Wild");
+            return data;
+        }
+
+        /// <summary>
+        /// The big star (XingXingL): drifts toward the hero's side, glows (ActionDoCreateVfxOnGameObject,
+        /// put out by ActionDoStopVfx) and has its body shed: little stars (XingXingS) on some of the
+        /// stage's platforms (ActionDoCreateOnRandomPlatforms, ActorComponentGetScenePlatforms) and sparks
+        /// toward three points of the floor (ActionDoCreateToPositions), which go out when it dies
+        /// (ActorComponentCreatableEvent).
+        /// </summary>
+        static StaticDataEnemy BuildBigStar()
+        {
+            var spark = FamilyShot("XingXingLSpark", 100, 0);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(spark.AddComponent<ActorComponentCreatableEvent>().OnOwnerDead = new UnityEngine.Events.UnityEvent(),
+                spark.GetComponent<ALRARO.VeldaRia.Bullet>().ForceOver);
+            var (data, go, fsm) = FamilyKind("XingXingL", StaticDataPkEnemy.XingXingL, 400, 0, ("Spark", spark));
+            var create = go.GetComponent<ActorComponentCreateLogic>();
+            create.AllCreateLogicWrappers = new[]
+            {
+                create.AllCreateLogicWrappers[0],
+                new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Young", CreateLogic = EnemyCreateLogic("XingXingLYoung", Kind("XingXingS")), Socket = create.AllCreateLogicWrappers[0].Socket },
+            };
+            go.AddComponent<ActorComponentGetScenePlatforms>();
+            var floor = new FsmArray { ElementType = VariableType.Vector2, Values = new object[] { new Vector2(-8, 0), new Vector2(0, 0), new Vector2(8, 0) } };
+            var body = Body(go);
+            body.AddState("Idle");
+            body.AddState("Shed", FsmStateAction.Create<ActionDoCreateOnRandomPlatforms>(a => { a.CreateLogicName = "Young"; a.Probility = 1f; a.Width = 8f; }),
+                FsmStateAction.Create<ActionDoCreateToPositions>(a => { a.CreateLogicName = "Spark"; a.Num = 3; a.StorePositions = floor; }),
+                FsmStateAction.Create<ActionGetSign>(a => { a.Val = 1f; a.IsPositive = new FsmBool("Shed"); }));
+            body.AddTransition("Idle", "SHED", "Shed");
+            body.AddTransition("Shed", "SHED", "Shed");
+
+            var glow = new FsmObject { Name = "Glow", UseVariable = true };
+            fsm.AddState("Drift", Stick(ActionTickSetGamepadLeftStick.SetTypeEnum.ToHlbOnlyX, 4f), StickMove(1.5f),
+                FsmStateAction.Create<ActionTickRotateModel>(a => a.RotateSpeed = 60f));
+            fsm.AddState("Glow", SlowDown(), FsmStateAction.Create<ActionDoCreateVfxOnGameObject>(a => { a.Target = go; a.Radius = 1f; a.Vfx = BlankVfx(); a.Follow = true; a.GetVfx = glow; }),
+                Pause(1f));
+            fsm.AddState("Shed", FsmStateAction.Create<ActionSendEventAndWaitBool2>(a =>
+            {
+                a.SendTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Specify(go) };
+                a.SendEvent = Ev("SHED");
+                a.FsmObject = Specify(go);
+                a.FsmName = "Body";
+                a.VariableName = "Shed";
+            }));
+            fsm.AddState("Dim", FsmStateAction.Create<ActionDoStopVfx>(a => { a.VfxObj = glow; a.Delay = 0.5f; }), Pause(4f));
+            Cycle(fsm, "Drift", "Glow", "Shed", "Dim");
+            AddStun(fsm, "Dim");
             return data;
         }
     }

@@ -82,6 +82,7 @@ namespace Start
             platform.size = new Vector2(width, 0.5f);
             platform.gameObject.layer = LayerMask.NameToLayer("OneWayPlatform");
             platform.gameObject.AddComponent<Platform>().CreateSplatMaskFrom = Build.Child<SpriteRenderer>("Floor", platform.transform).gameObject;
+            platform.gameObject.AddComponent<_VeldaRia.Scripts.PlatformInfo>().Width = width;
             var socket = Build.Go("OnPlatform", group.transform);
             socket.tag = "SocketMarker";
             socket.transform.localPosition = new Vector3(0, 1, 0);

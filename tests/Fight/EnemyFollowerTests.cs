@@ -127,5 +127,31 @@ namespace Game.Tests.Fight
             Assert.Equal(2.75f, speed.Value, 1);
             Assert.Empty(run.Errors);
         }
+
+        [Fact]
+        public void TheBigStarSowsItsYoungOnPlatformsAndItsSparksGoOutWhenItDies()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("debug XingXingL");
+            ActorComponentEnemy star = null;
+            Assert.True(Until(run, () => star = Object.FindObjectsOfType<ActorComponentEnemy>().FirstOrDefault(e => e.name == "Enemy_XingXingL(Clone)"), 400));
+            Shield(star);
+            Assert.True(Until(run, () => State(star, "Body") == "Shed", 600));
+            // Its young stand at the middles of the stage's platforms.
+            var platforms = Object.FindObjectsOfType<_VeldaRia.Scripts.PlatformInfo>().Select(p => p.Position).ToArray();
+            var young = Object.FindObjectsOfType<ActorComponentEnemy>().Where(e => e.name == "Enemy_XingXingS(Clone)").ToArray();
+            Assert.NotEmpty(young);
+            Assert.All(young, y => Assert.Contains(platforms, p => Vector2.Distance(p, y.transform.position) < 0.3f));
+            // Its three sparks go out when it dies, the other star's fly on.
+            Bullet[] Sparks(bool its) => Object.FindObjectsOfType<Bullet>().Where(b => b.name.StartsWith("XingXingLSpark") && b.gameObject.activeInHierarchy
+                && (b.GetComponent<ActorComponentCreatable>().Owner == star.AcBase) == its).ToArray();
+            var others = Sparks(false);
+            Assert.Equal(3, Sparks(true).Length);
+            Kill(star);
+            run.Input("wait 2");
+            Assert.Empty(Sparks(true));
+            Assert.Equal(others.Length, others.Count(b => b.gameObject.activeInHierarchy));
+            Assert.Empty(run.Errors);
+        }
     }
 }
