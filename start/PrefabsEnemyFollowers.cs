@@ -10,12 +10,13 @@ namespace Start
     /// The family kinds that lead followers (ActorComponentFollowTarget) and the followers
     /// (ActorComponentFollower): NinjaWooGuy calls a line of NinjaWooGuy_Next, each following the
     /// one before it (ActionDoCreateFollowersQueue); the mother YueHouer calls her kids to her sides
-    /// (ActionDoSpawnFollowers). The follow parts sit on the actor itself, so their actions run in an
-    /// FSM "Body" there; the brain moves as the body tells it.
+    /// (ActionDoSpawnFollowers); the big star XingXingL sows its young on the platforms. The follow and
+    /// platform parts sit on the actor itself (the followers are made of its whole prefab), so the
+    /// actions that read them run in an FSM "Body" there; the brain moves as the body tells it.
     /// </summary>
     public static partial class Prefabs
     {
-        /// <summary>The leaders of each theme's waves.</summary>
+        /// <summary>These kinds of each theme's waves.</summary>
         static string[] LeaderKeys(string theme) => theme switch
         {
             "Gobi" => new[] { "NinjaWooGuy", "YueHouer" },
@@ -63,6 +64,17 @@ namespace Start
             body.AddTransition("Call", "FINISHED", "Done");
         }
 
+        /// <summary>The brain sends its body the event until the body's flag is set (ActionSendEventAndWaitBool2).</summary>
+        static FsmStateAction TellBody(GameObject go, string ev, string flag) =>
+            FsmStateAction.Create<ActionSendEventAndWaitBool2>(a =>
+            {
+                a.SendTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Specify(go) };
+                a.SendEvent = Ev(ev);
+                a.FsmObject = Specify(go);
+                a.FsmName = "Body";
+                a.VariableName = flag;
+            });
+
         /// <summary>
         /// NinjaWooGuy: once born it has its body call its line (ActionSendEventAndWaitBool3 waits
         /// for the body's "Queued"), then runs at the hero's side and leaps at him.
@@ -92,8 +104,7 @@ namespace Start
         }
 
         /// <summary>
-        /// The mother YueHouer: once born her body calls her kids to her sides (ActionSendEventAndWaitBool2
-        /// waits for its "Brooded"); she walks toward the hero's side the faster the more she is hurt.
+        /// The mother YueHouer: once born her body calls her kids to her sides (TellBody "Brooded"); she walks toward the hero's side the faster the more she is hurt.
         /// </summary>
         static StaticDataEnemy BuildYueHouerMother()
         {
@@ -101,14 +112,7 @@ namespace Start
             Leader(go, "YueHouerKid", new Vector2(-1.2f, 0), new Vector2(1.2f, 0));
             LeaderBody(go, FsmStateAction.Create<ActionDoSpawnFollowers>(), "BROOD", "Brooded");
 
-            fsm.AddState("Call", FsmStateAction.Create<ActionSendEventAndWaitBool2>(a =>
-            {
-                a.SendTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Specify(go) };
-                a.SendEvent = Ev("BROOD");
-                a.FsmObject = Specify(go);
-                a.FsmName = "Body";
-                a.VariableName = "Brooded";
-            }));
+            fsm.AddState("Call", TellBody(go, "BROOD", "Brooded"));
             // Her hp ratio, 1 to 0, remapped to a speed of 1.5 to 4, kept in that range.
             var speed = new FsmFloat("Speed");
             fsm.AddState("Walk", FsmStateAction.Create<ActionGetHp>(a => { a.StoreHpRatio = speed; a.StoreHp = new FsmInt { UseVariable = true }; a.EveryFrame = true; }),
@@ -252,14 +256,7 @@ namespace Start
                 FsmStateAction.Create<ActionTickRotateModel>(a => a.RotateSpeed = 60f));
             fsm.AddState("Glow", SlowDown(), FsmStateAction.Create<ActionDoCreateVfxOnGameObject>(a => { a.Target = go; a.Radius = 1f; a.Vfx = BlankVfx(); a.Follow = true; a.GetVfx = glow; }),
                 Pause(1f));
-            fsm.AddState("Shed", FsmStateAction.Create<ActionSendEventAndWaitBool2>(a =>
-            {
-                a.SendTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Specify(go) };
-                a.SendEvent = Ev("SHED");
-                a.FsmObject = Specify(go);
-                a.FsmName = "Body";
-                a.VariableName = "Shed";
-            }));
+            fsm.AddState("Shed", TellBody(go, "SHED", "Shed"));
             fsm.AddState("Dim", FsmStateAction.Create<ActionDoStopVfx>(a => { a.VfxObj = glow; a.Delay = 0.5f; }), Pause(4f));
             Cycle(fsm, "Drift", "Glow", "Shed", "Dim");
             AddStun(fsm, "Dim");
