@@ -36,6 +36,7 @@ namespace Start
             unlock.AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 0;
             unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
             QuestUnlockAttack = Quest("StaticDataQuest", StaticDataPkQuest.LongBar_1, "LongBar_1", unlock);
+            RegisterLongBars();
 
             // A second costume, open from the start: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute.
             CostumeExecute = Costume(StaticDataPkCostume.Execute, 1);

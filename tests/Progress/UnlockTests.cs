@@ -55,8 +55,9 @@ namespace Game.Tests.Progress
             using var run = new GameRun().ToLobby();
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 25);
 
-            // The attack bar (prices 10, 20) once unlocked: the first step is paid, the second refused.
-            run.Input(ToLongBar).Input("click PayToUnlock", "wait 30", "click Plus", "wait 5", "click Plus", "wait 5");
+            // The attack bar (prices 10, 20; the third bar open after Unsatisfactory and WishHealth) once
+            // unlocked: the first step is paid, the second refused.
+            run.Input(ToLongBar).Input("click PayToUnlock", "wait 30", "click Plus 2", "wait 5", "click Plus 2", "wait 5");
             Assert.Equal(1, LongBarSystem.Instance.GetLevel(Data.BarAttack));
             Assert.Equal(15, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
             Assert.True(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(Data.BarAttack.BuffToBeAdd));

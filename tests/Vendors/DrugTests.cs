@@ -7,34 +7,40 @@ using Xunit;
 namespace Game.Tests.Vendors
 {
     /// <summary>
-    /// The drug vendor, set out beside the hero as its node sets it out: its card rolls one tonic
-    /// effect; unpaid it does nothing, paid it is consumed and changes its attribute.
+    /// The drug vendor, set out beside the hero as its node sets it out: a card for each of the table's
+    /// archetypes; unpaid a drug does nothing, paid or begged it is consumed and its effects act (an
+    /// attribute, or the saiyan shield); a reroll spends the Unsatisfactory long bar's charge and rolls
+    /// another effect.
     /// </summary>
     public class DrugTests
     {
         static int Value(int id) => AttributeSystem.Instance.GetInstance(id).GetModifiedValue();
+
+        static DrugCard Open(GameRun run, string archetype)
+        {
+            var drugs = FriendManager.Instance.GetFriend(FriendType.DrugMan);
+            drugs.TurnOnFriendPawn(new Vector3(3, 0, 0), Quaternion.identity, true, false);
+            drugs.TurnOnFriendPanel();
+            run.Input("hold D 36", "wait 60");
+            Assert.Equal(3, Object.FindObjectsOfType<DrugCard>().Length);
+            return Object.FindObjectsOfType<DrugCard>().Single(c => c.DrugArchetype.DrugArchetypeKey == archetype);
+        }
 
         [Fact]
         public void APaidDrugIsConsumedAndChangesItsAttribute()
         {
             using var run = new GameRun().ToLobby();
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 10);
-            var drugs = FriendManager.Instance.GetFriend(FriendType.DrugMan);
-            drugs.TurnOnFriendPawn(new Vector3(3, 0, 0), Quaternion.identity, true, false);
-            drugs.TurnOnFriendPanel();
-            run.Input("hold D 36", "wait 60");
-            var card = Object.FindObjectsOfType<DrugCard>().Single();
-            int hp = Value(StaticDataPkAttribute.MaxHp), crit = Value(StaticDataPkAttribute.CriticalRate);
+            Open(run, "HpDrug");
+            int hp = Value(StaticDataPkAttribute.MaxHp);
 
-            run.Input("click Buy_LesserDrug", "wait 60");
-            Assert.Equal((hp, crit), (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
+            run.Input("click Buy_HpDrug", "wait 60");
+            Assert.Equal(hp, Value(StaticDataPkAttribute.MaxHp));
 
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 30);
-            int price = card.RuntimeLogic.Price;
-            run.Input("click Buy_LesserDrug", "wait 60");
-            Assert.Equal(30 - price, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
-            Assert.Equal(price == 15 ? (hp + 100, crit) : (hp, crit + 5),
-                (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
+            run.Input("click Buy_HpDrug", "wait 60");
+            Assert.Equal(15, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
+            Assert.Equal(hp + 100, Value(StaticDataPkAttribute.MaxHp));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
@@ -42,17 +48,41 @@ namespace Game.Tests.Vendors
         public void ABeggedDrugCostsShameAndIsConsumed()
         {
             using var run = new GameRun().ToLobby();
-            var drugs = FriendManager.Instance.GetFriend(FriendType.DrugMan);
-            drugs.TurnOnFriendPawn(new Vector3(3, 0, 0), Quaternion.identity, true, false);
-            drugs.TurnOnFriendPanel();
-            run.Input("hold D 36", "wait 60");
-            int price = Object.FindObjectsOfType<DrugCard>().Single().RuntimeLogic.Price;
-            int hp = Value(StaticDataPkAttribute.MaxHp), crit = Value(StaticDataPkAttribute.CriticalRate);
+            int price = Open(run, "HpDrug").RuntimeLogic.Price;
+            int hp = Value(StaticDataPkAttribute.MaxHp);
 
-            run.Input("click Beg_LesserDrug", "wait 60");
+            run.Input("click Beg_HpDrug", "wait 60");
             Assert.Equal(price, JiongSystem.Instance.CurrentJiongPoint);
-            Assert.Equal(price == 15 ? (hp + 100, crit) : (hp, crit + 5),
-                (Value(StaticDataPkAttribute.MaxHp), Value(StaticDataPkAttribute.CriticalRate)));
+            Assert.Equal(hp + 100, Value(StaticDataPkAttribute.MaxHp));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void TheLesserDrugsEffectActsAndARerollWithTheBarsChargeRollsAnother()
+        {
+            using var run = new GameRun().ToLobby();
+            var card = Open(run, "LesserDrug");
+            int rolled = card.RuntimeLogic.Price;
+
+            // No charge: the drug stays.
+            run.Input("click Reroll_LesserDrug", "wait 60");
+            Assert.Equal(rolled, card.RuntimeLogic.Price);
+            // The Unsatisfactory long bar bought at its vendor gives the charge.
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
+            run.Input("hold A 126", "wait 60", "click Plus 0", "wait 5", "hold D 126");
+            Assert.Equal(1, LongBarSystem.Instance.GetLevel(Start.Data.BarReroll));
+            run.Input("wait 60", "click Reroll_LesserDrug", "wait 90");
+            Assert.NotEqual(rolled, card.RuntimeLogic.Price);
+            Assert.False(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+
+            var hero = BattleLogic.Instance.HuangLaoBing.AcHp;
+            int defence = Value(StaticDataPkAttribute.MultiplierDefense), weapon = Value(StaticDataPkAttribute.MultiplierWeapon);
+            int price = card.RuntimeLogic.Price;
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 20);
+            run.Input("click Buy_LesserDrug", "wait 60");
+            // 10: defence +20, 15: a 1000 shield, 20: weapon +10.
+            Assert.Equal((defence + (price == 10 ? 20 : 0), price == 15 ? 1000 : 0, weapon + (price == 20 ? 10 : 0)),
+                (Value(StaticDataPkAttribute.MultiplierDefense), hero.CurrentSaiyanPoint, Value(StaticDataPkAttribute.MultiplierWeapon)));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

@@ -64,11 +64,12 @@ namespace Game.Tests.Vendors
             run.Input("click Reroll_" + card.Perk.PerkKey, "wait 60");
             Assert.Same(onSale[0], card.Perk);
 
-            // The Unsatisfactory long bar's level is a charge.
+            // The Unsatisfactory long bar, bought at its vendor (its first bar), gives the charge.
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
-            Assert.True(LongBarSystem.Instance.TryUpgrade(Start.Data.BarReroll, 1));
+            run.Input("hold A 126", "wait 60", "click Plus 0", "wait 5", "hold D 126", "wait 60");
+            Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
             Assert.True(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
-            run.Input("wait 2", "click Reroll_" + card.Perk.PerkKey, "wait 90");
+            run.Input("click Reroll_" + card.Perk.PerkKey, "wait 90");
             Assert.DoesNotContain(card.Perk, onSale);
             Assert.Equal(PerkType.Item, card.Perk.Type);
             Assert.False(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
