@@ -4,22 +4,29 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// The picks the lobby drops: the bing flag (id 1, a combo's reward), worth one bing, and the tutorial's ammo.
+    /// The picks the lobby and the runs drop: the bing flag (id 1, a combo's reward and a node's clear), worth one bing,
+    /// the big bing (id 0) worth five, and the tutorial's ammo.
     /// </summary>
     public static partial class Data
     {
         static void RegisterPicks()
         {
-            var bing = Asset<StaticDataPick>("StaticDataPick", "Bing");
-            bing.Id = StaticDataPkPick.Bing;
-            bing.PickKey = "Bing";
-            bing.Type = global::PickType.Drop;
-            bing.TitleKey = "pick_Bing";
-            bing.SfxOnConsume = new AK.Wwise.Event();
-            var logic = Prefabs.Blank("PickLogic_Bing");
-            var add = logic.AddComponent<RlAddMoney>();
-            add.Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Bing");
-            bing.RuntimeLogic = logic;
+            // The bing flag and the big bing (a strange adventure's drop) add their bing when picked up.
+            foreach (var (id, amount) in new[] { (StaticDataPkPick.Bing, 1), (StaticDataPkPick.BigBing, 5) })
+            {
+                string key = KeyOf(typeof(StaticDataPkPick), id);
+                var bing = Asset<StaticDataPick>("StaticDataPick", key);
+                bing.Id = id;
+                bing.PickKey = key;
+                bing.Type = global::PickType.Drop;
+                bing.TitleKey = "pick_" + key;
+                bing.SfxOnConsume = new AK.Wwise.Event();
+                var logic = Prefabs.Blank("PickLogic_" + key);
+                var add = logic.AddComponent<RlAddMoney>();
+                add.Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Bing");
+                add.Amount = amount;
+                bing.RuntimeLogic = logic;
+            }
 
             // The lobby tutorial's reward, dropped from the sky once all its steps are done.
             var ammo = Asset<StaticDataPick>("StaticDataPick", "Ammo");

@@ -161,18 +161,20 @@ namespace Start
             boss.Picks = new PickSpawnWrapper[0];
             boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = bossTribe, Count = 1 } } } };
             theme.BossAdventures = boss;
-            // A strange adventure: a titled fight against the fighting grunts, on the same stage.
+            // A strange adventure (the table's first, SA_00Qmdz): a titled fight against the fighting grunts, on the same stage.
             var fighters = ScriptableObject.CreateInstance<CombatTribe>();
             fighters.name = "CombatTribe_Fighter";
             fighters.Enemy = Prefabs.FighterData;
             fighters.SocketAcquirement = tribe.SocketAcquirement;
             fighters.StepInfo = tribe.StepInfo;
             var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
-            ambush.name = "StaticDataAdventure_Ambush" + key;
-            ambush.AdventureKey = "Ambush";
-            ambush.TitleKey = "adventure_Ambush";
+            ambush.name = "StaticDataAdventure_SA_00Qmdz" + key;
+            ambush.Id = StaticDataPkAdventure.SA_00Qmdz;
+            ambush.AdventureKey = "SA_00Qmdz";
+            ambush.TitleKey = "adventure_SA_00Qmdz";
             ambush.StagePrefab = Prefabs.CombatStage;
-            ambush.Picks = new PickSpawnWrapper[0];
+            // Its clear drops a big bing.
+            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 } };
             ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
             return theme;

@@ -38,6 +38,10 @@ namespace Start
             // the chef's node on the peace stage.
             var fight = StageAdventure("UpFlowFight", upFlowStage, mountain.NormalCombatConfig.WaveTribes[0]);
             DebugStarts["UpFlow"] = AdventureDebug("UpFlow", mountainRun, fight, MapSideNodeType.Null);
+            // The same fight as a drug node, and the mountain's strange adventure (its clear drops a big bing).
+            DebugStarts["Drug"] = AdventureDebug("Drug", mountainRun, fight, MapSideNodeType.Null);
+            DebugStarts["Drug"].MapMainNodeType = MapMainNodeType.Drug;
+            DebugStarts["Strange"] = AdventureDebug("Strange", mountainRun, mountain.StrangeAdventures[0], MapSideNodeType.Null);
             var peace = StageAdventure("Peace", Prefabs.BuildPeaceStage(), null);
             DebugStarts["Peace"] = AdventureDebug("Peace", mountainRun, peace, MapSideNodeType.Chef);
         }

@@ -48,6 +48,16 @@ namespace Start
             state.gameObject.AddComponent<PerkIconGroup>().PerkFocus = Build.Go("PerkFocus", state.transform).transform;
             state.AttributeTrans = Build.Child<RectTransform>("AttributeTrans", state.transform);
             state.PerkPreviewTrans = Build.Child<RectTransform>("PerkPreviewTrans", state.transform);
+            // The hero's attributes beside them, their values refreshed on pause (drug effects show here).
+            var attributes = Build.Child<AttributeView>("AttributeView", state.transform, false);
+            attributes.RendererContainer = state.AttributeTrans;
+            attributes.Attributes = System.Array.ConvertAll(new[] { "MaxHp", "MultiplierDefense", "MultiplierWeapon", "CriticalRate" },
+                key => Resources.Load<StaticDataAttribute>("StaticDataAttribute/StaticDataAttribute_" + key));
+            var attributeItem = Prefab("AttributeViewItem");
+            attributeItem.AddComponent<CanvasGroup>();
+            Build.AddFilled<AttributeViewItem>(attributeItem);
+            attributes.RendererPrefab = attributeItem;
+            attributes.gameObject.SetActive(true);
             state.TavernTreePerkWidget = esc.HyUiWidget.TavernTreePerkWidget;
             state.ItemPerkWidget = esc.HyUiWidget.ItemPerkWidget;
             // The costume row stays in the HUD with its icons hidden; the menu shows their clones.
