@@ -37,9 +37,8 @@ namespace Start
             unlock.AddComponent<RlQuestRewardUnlock>().ToBeUnlock = LockAttack;
             QuestUnlockAttack = Quest("StaticDataQuest", StaticDataPkQuest.LongBar_1, "LongBar_1", unlock);
 
-            // A second costume, open from the start: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute.
+            // A second costume: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute (tiers and lock: RegisterCostumes).
             CostumeExecute = Costume(StaticDataPkCostume.Execute, 1);
-            CostumeExecute.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_Execute_1), UpgradeDescKey = "costume_Execute_level1" } };
 
             // The DongYu costume: locked (2 tokens, its quest met from the start), three levels a token each.
             var dongYuLock = Asset<StaticDataLock>("StaticDataLock", "Costume_DongYu");
@@ -62,6 +61,7 @@ namespace Start
                 };
             }
             dongYuLock.RelatedEntity = new Object[] { CostumeDongYu };
+            RegisterCostumes();
 
             // Progress tiers: the second one's reward key opens the market stall.
             Tier("Tier1", "Progress_1", 10);

@@ -64,7 +64,8 @@ namespace Start
             costume.Id = StaticDataPkCostume.Hp;
             costume.CostumeKey = "Hp";
             costume.TitleKey = "costume_Hp";
-            costume.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = costumePerk } };
+            // Its three tiers each give the ult.
+            Tiers(costume, key => costumePerk.RuntimeLogic);
 
             RegisterWeapons();
             RegisterWeaponPerks(weapon);

@@ -33,6 +33,12 @@ namespace Start
             var ceremony = friendPanel.gameObject.AddComponent<CeremonyClickLock>();
             ceremony.PanelMaskCanvasGroup = Build.Group("CeremonyMask", content, false);
             panel.Ceremony = ceremony;
+            // The second slot is locked (System_Persona2) and paid for with tokens through the same ceremony.
+            panel.PersonaPanel.Slots[1].RequireUnlock = Data.LockPersona2;
+            foreach (var slot in panel.PersonaPanel.Slots)
+            {
+                slot.Ceremony = ceremony;
+            }
             Build.Fill(panel);
 
             var cosplay = Hero.GetComponent<HuangLaoBingCosplay>();
@@ -44,6 +50,7 @@ namespace Start
         static UiPersonaSlot PersonaSlot(string name, Transform parent)
         {
             var slot = Build.Child<UiPersonaSlot>(name, parent);
+            slot.ButtonPayToken = ButtonTo("ButtonPayToken", slot.transform, slot.HandleClickPayToken).gameObject;
             Build.Fill(slot);
             slot.LabelTitleKey = "persona_slot_title";
             slot.LabelDescKey = "persona_slot_desc";

@@ -1,4 +1,5 @@
 using System.Linq;
+using ALRARO;
 using ALRARO.VeldaRia;
 using Start;
 using UnityEngine;
@@ -20,6 +21,7 @@ namespace Game.Tests.Progress
             Assert.Equal("Hp", inventory.PersonaSlots[0].Costume.CostumeKey);
 
             run.Input("hold D 45", "wait 60");
+            LockSystem.Instance.Unlock(DataStoreLock.GetLock(Data.CostumeExecute));
             Object.FindObjectOfType<CosplayPanel>().SelectCostumeManually(Data.CostumeExecute);
             run.Input("wait 10");
             Assert.Equal(Data.CostumeExecute, inventory.PersonaSlots[0].Costume);
@@ -43,7 +45,7 @@ namespace Game.Tests.Progress
         {
             using var run = new GameRun().ToLobby();
             int Tokens() => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
-            run.Input("hold D 45", "wait 60", "click IconControl", "wait 10", "click UnlockButton", "wait 60");
+            run.Input("hold D 45", "wait 60", "click IconControl 3", "wait 10", "click UnlockButton", "wait 60");
             Assert.True(LockSystem.Instance.IsEntityLocked(Data.CostumeDongYu));
             Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
 
