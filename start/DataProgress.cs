@@ -139,6 +139,7 @@ namespace Start
             Spear.DisplayOrder = 1;
             Spear.Swappable = true;
             Spear.WeaponPrefab = first.WeaponPrefab;
+            LockWeapons(Spear);
         }
 
         /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>

@@ -88,7 +88,7 @@ namespace Start
             DebugStarts["WbChallenge"] = WbChallengeDebug();
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
-            AimCostumeQuests(gobi);
+            LockRuns(runs, theme, gobi, runLock);
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

@@ -19,6 +19,7 @@ namespace Game.Tests.Progress
             Assert.Equal(8, qin.transform.position.x, 1);
             Assert.True(qin.activeSelf);
 
+            LockSystem.Instance.Unlock(ALRARO.DataStoreLock.GetLock(DataStoreWeapon.GetWeapon("Qin")));
             run.Input("hold A 45", "wait 60", "click WeaponIcon 3", "wait 10");
             Assert.False(qin.activeSelf);
             Assert.Equal("[log] [Wwise] SetState 2693177681 = 3537977474", run.Log.Last(l => l.Contains("SetState 2693177681")));

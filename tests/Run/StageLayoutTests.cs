@@ -13,6 +13,16 @@ namespace Game.Tests.Run
     /// </summary>
     public class StageLayoutTests
     {
+        /// <summary>The lobby with the locks open (the mountain run's Run_Mountain1 among them), as LockSystem's debug mode has them.</summary>
+        static GameRun ToLobbyMountainOpen()
+        {
+            var run = new GameRun().Boot();
+            LockSystem.Instance.DebugMode = true;
+            run.Input("Space", "wait 300");
+            Random.InitState(1);
+            return run;
+        }
+
         static Platform[] MountainRunFirstNode(GameRun run)
         {
             run.Input("hold D 150", "wait 60", "click DirectoryNode 2", "wait 120", "click MapNode", "wait 400");
@@ -23,7 +33,7 @@ namespace Game.Tests.Run
         [Fact]
         public void TheMountainPlacerLaysRowsOfPlatformsApartAndUnderItsLimit()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = ToLobbyMountainOpen();
             var platforms = MountainRunFirstNode(run);
             Assert.Empty(Object.FindObjectsOfType<PlatformGroup>());
             // Four rows of 2, 3, 3 and 4 slots, the upper three trimmed at random; the lowest row stays whole.
@@ -44,7 +54,7 @@ namespace Game.Tests.Run
         [Fact]
         public void AtTheFightsEndTheMeltablePlatformsFadeAwayAndTheFootholdsStay()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = ToLobbyMountainOpen();
             var platforms = MountainRunFirstNode(run);
             var meltable = platforms.Where(p => p.GetComponent<PlatformMeltable>()).ToArray();
             var footholds = platforms.Where(p => p.GetComponent<_VeldaRia.Scripts.FootHold>()).ToArray();
