@@ -19,7 +19,7 @@ namespace Start
         {
             CostumeLock(StaticDataPkCostume.Bing).AddComponent<RlQuestRequireBing>().RequireTotalAmount = 100;
             Schema(CostumeLock(StaticDataPkCostume.Can), "HlbSkillCan", 10);
-            CostumeLock(StaticDataPkCostume.Charge).AddComponent<RlQuestRequireEnterStage>().RequireEnterCount = 10;
+            CostumeLock(StaticDataPkCostume.Charge).AddComponent<RlQuestRequireEnterStage>().RequireEnterCount = 3;
             Schema(CostumeLock(StaticDataPkCostume.Coin), "maxstagecoin", 50);
             CostumeLock(StaticDataPkCostume.Curse).AddComponent<RlQuestRequireHlbGotHurt>().RequireHurtCount = 20;
             CostumeLock(StaticDataPkCostume.HorseRider).AddComponent<RlQuestRequireStatisticKillEnemy>();

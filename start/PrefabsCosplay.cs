@@ -50,7 +50,9 @@ namespace Start
         static UiPersonaSlot PersonaSlot(string name, Transform parent)
         {
             var slot = Build.Child<UiPersonaSlot>(name, parent);
-            slot.ButtonPayToken = ButtonTo("ButtonPayToken", slot.transform, slot.HandleClickPayToken).gameObject;
+            // The pay button shows with the locked slot's parts.
+            slot.GameObjectLocked = Build.Go("GameObjectLocked", slot.transform);
+            slot.ButtonPayToken = ButtonTo("ButtonPayToken", slot.GameObjectLocked.transform, slot.HandleClickPayToken).gameObject;
             Build.Fill(slot);
             slot.LabelTitleKey = "persona_slot_title";
             slot.LabelDescKey = "persona_slot_desc";
