@@ -13,8 +13,10 @@ namespace Start
     {
         public static StaticDataLock LockCannon;
 
-        static void LockRuns(RunManager runs, HyTheme forest, HyTheme gobi, StaticDataLock gobi2)
+        static void LockRuns(RunManager runs, HyTheme gobi)
         {
+            var forest = runs.AllRunPath[0].AllRun[0].AllWrapper[0].Theme;
+            var gobi2 = Resources.Load<StaticDataLock>("StaticDataLock/StaticDataLock_Run_Gobi2");
             var mountain = runs.AllRunPath[2].AllRun[0];
             KillQuest(gobi2, StaticDataPkQuest.Run_Gobi2, forest);
             var mountain1 = NewLock(StaticDataPkLock.Run_Mountain1, mountain);

@@ -88,7 +88,6 @@ namespace Start
             DebugStarts["WbChallenge"] = WbChallengeDebug();
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
-            LockRuns(runs, theme, gobi, runLock);
         }
 
         /// <summary>A debug start into a boss node of the run's last level, with that level's boss adventure.</summary>

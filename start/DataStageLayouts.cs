@@ -40,6 +40,7 @@ namespace Start
             DebugStarts["UpFlow"] = AdventureDebug("UpFlow", mountainRun, fight, MapSideNodeType.Null);
             var peace = StageAdventure("Peace", Prefabs.BuildPeaceStage(), null);
             DebugStarts["Peace"] = AdventureDebug("Peace", mountainRun, peace, MapSideNodeType.Chef);
+            LockRuns(runs, gobi);
         }
 
         /// <summary>An adventure on this stage that fights one of the tribe as a boss adventure would (none: no fight).</summary>
