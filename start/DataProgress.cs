@@ -38,9 +38,8 @@ namespace Start
             QuestUnlockAttack = Quest("StaticDataQuest", StaticDataPkQuest.LongBar_1, "LongBar_1", unlock);
             RegisterLongBars();
 
-            // A second costume, open from the start: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute.
+            // A second costume: the Execute costume, whose perk (Costume_Execute_1) is the automatic execute (tiers and lock: RegisterCostumes).
             CostumeExecute = Costume(StaticDataPkCostume.Execute, 1);
-            CostumeExecute.LevelEntries = new[] { new StaticDataCostume.LevelEntry { Perk = DataStorePerkAsset(StaticDataPkPerk.Costume_Execute_1), UpgradeDescKey = "costume_Execute_level1" } };
 
             // The DongYu costume: locked (2 tokens, its quest met from the start), three levels a token each.
             var dongYuLock = Asset<StaticDataLock>("StaticDataLock", "Costume_DongYu");
@@ -63,6 +62,7 @@ namespace Start
                 };
             }
             dongYuLock.RelatedEntity = new Object[] { CostumeDongYu };
+            RegisterCostumes();
 
             // Progress tiers: the second one's reward key opens the market stall.
             Tier("Tier1", "Progress_1", 10);
@@ -140,6 +140,7 @@ namespace Start
             Spear.DisplayOrder = 1;
             Spear.Swappable = true;
             Spear.WeaponPrefab = first.WeaponPrefab;
+            LockWeapons(Spear);
         }
 
         /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>
