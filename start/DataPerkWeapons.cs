@@ -18,14 +18,13 @@ namespace Start
             WeaponPerk(StaticDataPkPerk.Cannon_CannonXhzt, cannon, logic => logic.AddComponent<RlCannonXhzt>().Execute);
             var qin = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_Qin");
             WeaponPerk(StaticDataPkPerk.Qin_QinXhzt, qin, logic => logic.AddComponent<RlQinXhzt>().Execute);
+            RegisterPerkNodes();
         }
 
         /// <summary>An item perk of the weapon (15 coins) whose logic runs the node on each enemy's death.</summary>
         static void WeaponPerk(int id, StaticDataWeapon weapon, System.Func<GameObject, UnityEngine.Events.UnityAction> node)
         {
-            var perk = Perk(id, PerkType.Item);
-            perk.Price = 15;
-            perk.BelongsToWeapon = weapon;
+            var perk = WeaponItem(id, weapon, 15);
             var logic = Prefabs.ProgressPrefab("PerkLogic_" + perk.PerkKey);
             var listener = logic.AddComponent<RlEventChannelSOListener>();
             listener.EventChannelSOArr = new[] { EventChannelBus.Lib.OnEnemyDied };

@@ -16,7 +16,6 @@ namespace Start
         public static StaticDataEnemy QuestWikiScarecrowTarget;
         public static StaticDataCostume CostumeExecute, CostumeDongYu;
         public static StaticDataQuest QuestAchievement;
-        public static StaticDataWeapon Spear;
 
         static void RegisterProgress()
         {
@@ -126,19 +125,10 @@ namespace Start
             QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", StaticDataPkQuest.Kill_Scarecrow, "Kill_Scarecrow", kill);
         }
 
-        /// <summary>
-        /// A second weapon (the same blank weapon prefab); both it and the starting one can be swapped.
-        /// </summary>
+        /// <summary>The starting weapon can be swapped back to, as the table's other weapons can.</summary>
         public static void RegisterSwapWeapons(StaticDataWeapon first)
         {
             first.Swappable = true;
-            Spear = Asset<StaticDataWeapon>("StaticDataWeapon", "Spear");
-            Spear.Id = 1;
-            Spear.WeaponKey = "Spear";
-            Spear.Title = "weapon_Spear";
-            Spear.DisplayOrder = 1;
-            Spear.Swappable = true;
-            Spear.WeaponPrefab = first.WeaponPrefab;
         }
 
         /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>

@@ -50,9 +50,11 @@ namespace Start
         /// </summary>
         public static void FillInventory(InventorySystem inventory)
         {
-            var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", "Default");
-            weapon.WeaponKey = "Default";
-            weapon.Title = "Default";
+            // The spear (the table's Qiang) held from the start.
+            var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", "Qiang");
+            weapon.Id = StaticDataPkWeapon.Qiang;
+            weapon.WeaponKey = "Qiang";
+            weapon.Title = "weapon_Qiang";
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
             // The held weapon's data (the item shop deals the perks that belong to it).
             weapon.WeaponPrefab.GetComponent<ActorComponentWeaponCommon>().StaticData = weapon;

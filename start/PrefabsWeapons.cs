@@ -111,6 +111,7 @@ namespace Start
             Build.AddFilled<ActorComponentCreatable>(go);
             var huangAxe = Build.AddFilled<HuangAxe>(go);
             huangAxe.Line.gameObject.AddComponent<AlraroRenderDataSetter>();
+            FitAxeForPerks(go);
             return go;
         }
 
@@ -203,6 +204,7 @@ namespace Start
             var go = BulletBase("BulletShell", new Vector2(0.5f, 0.5f), 500).gameObject;
             var explosion = ScriptableObject.CreateInstance<CreateLogic>();
             explosion.CreateList[0].SpellPrefab = BuildHuangExplosion();
+            FitShellExplosionForPerks(explosion.CreateList[0].SpellPrefab);
             Build.AddFilled<BulletShell>(go).ExplosionCreateLogic = explosion;
             return go;
         }

@@ -16,7 +16,7 @@ namespace Game.Tests.Progress
         public void ChoosingAWeaponArmsTheHeroAndIsSaved()
         {
             using var run = new GameRun().ToLobby();
-            Assert.Equal("Default", InventorySystem.Instance.CurrentWeapon.WeaponKey);
+            Assert.Equal("Qiang", InventorySystem.Instance.CurrentWeapon.WeaponKey);
 
             run.Input("hold A 45", "wait 60", "click WeaponIcon 1", "wait 10");
             Assert.Equal("Bow", InventorySystem.Instance.CurrentWeapon.WeaponKey);
