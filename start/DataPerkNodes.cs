@@ -11,14 +11,12 @@ namespace Start
     /// stack, whose RlHj bursts the hero's explosion at the third and starts over. Axe_Zlmb: the thrown
     /// axe's RlZlmb bursts along its flight while the perk is held. The cannon shell's explosion holds
     /// the nodes of its perks: RlMj (Cannon_Fdmj, Cannon_Zbmj: the burst spares the hero), RlPyapzz
-    /// (Cannon_Pyapzz: a hit may be critical), RlRlx (Cannon_Rlxhdb/Rlxs/Rlxx: a hit enemy burns for
-    /// the perks' summed seconds, the Ignition buff hurting it each half second); Cannon_Zdrhx widens
+    /// (Cannon_Pyapzz: a hit may be critical), RlRlx (Cannon_Rlxhdb/Rlxs/Rlxx: a hit enemy burns, the
+    /// Ignition buff, for the perks' summed seconds); Cannon_Zdrhx widens
     /// the burst (BulletShell reads its RlMultiFloat). The Nj buffs: NjCounter turns into NjCriticalHit.
     /// </summary>
     public static partial class Data
     {
-        public const int IgnitionDamage = 20;
-
         static void RegisterPerkNodes()
         {
             var axe = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_Axe");
@@ -39,7 +37,8 @@ namespace Start
             var wide = Prefabs.NodePrefab<RlMultiFloat>("PerkLogic_Cannon_Zdrhx");
             wide.GetComponent<RlMultiFloat>().All = new[] { new RlMultiFloat.Wrapper { Key = "Radius", FloatValue = 2 } };
             WeaponItem(StaticDataPkPerk.Cannon_Zdrhx, cannon, 20).RuntimeLogic = wide;
-            SurroundBuff("Ignition", Prefabs.IgnitionLogic());
+            // The burning the Rlx perks set: no node of the game's tells its harm, so its logic holds none.
+            SurroundBuff("Ignition", Prefabs.BlankPerkLogic);
             SurroundBuff("NjCounter", Prefabs.NodePrefab<RlNjCounter>("BuffLogic_NjCounter"));
             SurroundBuff("NjCriticalHit", Prefabs.NodePrefab<RlNjModifier>("BuffLogic_NjCriticalHit"));
         }
@@ -72,23 +71,6 @@ namespace Start
             listener.EventChannelSOArr = new[] { channel };
             listener.OnEvent = new UnityEvent();
             UnityEventTools.AddPersistentListener(listener.OnEvent, add.Execute);
-            return go;
-        }
-
-        /// <summary>The burning buff's logic: every half second its actor takes the burn's damage.</summary>
-        public static GameObject IgnitionLogic()
-        {
-            var go = Prefab("BuffLogic_Ignition");
-            var interval = go.AddComponent<RlEventBuffInterval>();
-            interval.Interval = 0.5f;
-            interval.ImmediateStart = false;
-            interval.Next = new UnityEvent();
-            var burn = go.AddComponent<RlDealDamageRunOff>();
-            burn.DealDamageTo = new FlowInput2<ActorComponentBase> { Source = interval, MemberName = nameof(RlEventBuffInterval.BuffActor) };
-            burn.MultiplierFloat = new FlowInput2<float>();
-            burn.MultiplierFloat.SetValueDirectly(1);
-            burn.DamageAmount = Data.IgnitionDamage;
-            UnityEventTools.AddPersistentListener(interval.Next, burn.Execute);
             return go;
         }
 
