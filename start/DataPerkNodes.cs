@@ -23,7 +23,7 @@ namespace Start
             var cannon = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_Cannon");
             var counter = SurroundBuff("HjCounter", Prefabs.NodePrefab<RlHj>("BuffLogic_HjCounter"));
             counter.DefaultStackCapacity = 3;
-            WeaponItem(StaticDataPkPerk.Axe_Hj, axe, 20).RuntimeLogic = Prefabs.ChannelBuffPerkLogic("Axe_Hj", EventChannelBus.Lib.OnHlbSkillAxePrimary, counter);
+            WeaponItem(StaticDataPkPerk.Axe_Hj, axe, 3).RuntimeLogic = Prefabs.ChannelBuffPerkLogic("Axe_Hj", EventChannelBus.Lib.OnHlbSkillAxePrimary, counter);
             WeaponItem(StaticDataPkPerk.Axe_Zlmb, axe, 20);
             WeaponItem(StaticDataPkPerk.Cannon_Fdmj, cannon, 15);
             WeaponItem(StaticDataPkPerk.Cannon_Zbmj, cannon, 25);
