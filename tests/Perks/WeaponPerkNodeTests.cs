@@ -21,6 +21,11 @@ namespace Game.Tests.Perks
         static GameRun ToFight(int weaponIcon, System.Action<GameRun> inLobby = null)
         {
             var run = new GameRun().ToLobby().GruntWaves();
+            // The axe and the cannon stand behind their weapon locks (Weapon_3_Axe, Weapon_2_Cannon).
+            foreach (var key in new[] { "Axe", "Cannon" })
+            {
+                LockSystem.Instance.Unlock(ALRARO.DataStoreLock.GetLock(DataStoreWeapon.GetWeapon(key)));
+            }
             run.Input("hold A 45", "wait 60", "click WeaponIcon " + weaponIcon, "wait 10");
             inLobby?.Invoke(run);
             run.Input("hold D 200", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 200");
