@@ -51,7 +51,8 @@ namespace Start
                 };
                 if (phase == 1)
                 {
-                    createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform } };
+                    createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Rasengan", CreateLogic = SpellLogic("BulletRasengan", BuildBulletRasengan(), 0), Socket = go.transform } };
                 }
             }
 
@@ -129,7 +130,7 @@ namespace Start
 
         /// <summary>
         /// Phase 1's two other skills: the ice bullet (to its point above the hero, one bullet shot
-        /// at him) and the rasengan (to its point, then RasengaMoveDistance toward the hero's side,
+        /// at him) and the rasengan (to its point, dropping a rasengan, then RasengaMoveDistance toward the hero's side,
         /// hurting by touch), from "IceAim" to "RasenganStop".
         /// </summary>
         static void FinalBossSkills(PlayMakerFSM fsm)
@@ -153,7 +154,7 @@ namespace Start
                 FsmStateAction.Create<ActionGetPosition>(a => a.PosX = new FsmFloat("EndX")),
                 FsmStateAction.Create<ActionFloatRemap>(a => { a.Value = new FsmFloat("EndX"); a.From1 = new FsmFloat("Back"); a.To1 = 0; a.From2 = 0; a.To2 = new FsmFloat("Move"); }),
                 FsmStateAction.Create<ActionMathVec2Multiply>(a => { a.Vec = Vector2.right; a.Value = new FsmFloat("EndX"); a.StoreVector = new FsmVector2("Nav"); a.MaxValue = none; }));
-            fsm.AddState("Rasengan",
+            fsm.AddState("Rasengan", FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Rasengan"),
                 FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = new FsmVector2("Dir"); a.TargetSpeed = 10f; a.Acc = 100f; }),
                 ArriveAt("Nav", new Vector2(0.2f, 100f)));
             fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
