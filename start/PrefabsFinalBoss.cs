@@ -52,7 +52,9 @@ namespace Start
                 if (phase == 1)
                 {
                     createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform },
-                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Rasengan", CreateLogic = SpellLogic("BulletRasengan", BuildBulletRasengan(), 0), Socket = go.transform } };
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Rasengan", CreateLogic = SpellLogic("BulletRasengan", BuildBulletRasengan(), 0), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "IceSeeds", CreateLogic = FinalBossIceSeedLogic(), Socket = go.transform } };
+                    go.AddComponent<SeedHelper>();
                 }
             }
 
@@ -130,7 +132,7 @@ namespace Start
 
         /// <summary>
         /// Phase 1's two other skills: the ice bullet (to its point above the hero, one bullet shot
-        /// at him) and the rasengan (to its point, dropping a rasengan, then RasengaMoveDistance toward the hero's side,
+        /// at him, then three ice seeds aimed at him) and the rasengan (to its point, dropping a rasengan, then RasengaMoveDistance toward the hero's side,
         /// hurting by touch), from "IceAim" to "RasenganStop".
         /// </summary>
         static void FinalBossSkills(PlayMakerFSM fsm)
@@ -140,6 +142,13 @@ namespace Start
             fsm.AddState("Ice", HeroDirection(new FsmVector2("Dir"), false),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Ice"; a.VelocityDirection = new FsmVector2("Dir"); }),
                 FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+            fsm.AddState("IceSeeds", FsmStateAction.Create<ActionDoCreateLogic>(a =>
+            {
+                a.CreateLogicName = "IceSeeds";
+                a.WaitForCreation = true;
+                a.StoreCreatedGameObjects = new FsmArray("Seeds") { ElementType = VariableType.GameObject };
+            }));
+            fsm.AddState("IceSeek", Do(b => b.GetComponentInParent<SeedHelper>().SeekHlb(System.Array.ConvertAll(b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Seeds").Values, v => (GameObject)v))));
             fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
             fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             // The move's end: RasengaMoveDistance from here toward the hero's side (his side's sign
@@ -160,7 +169,9 @@ namespace Start
             fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             fsm.AddTransition("IceAim", "FINISHED", "IceHop");
             fsm.AddTransition("IceHop", "FINISHED", "Ice");
-            fsm.AddTransition("Ice", "FINISHED", "RasenganAim");
+            fsm.AddTransition("Ice", "FINISHED", "IceSeeds");
+            fsm.AddTransition("IceSeeds", "FINISHED", "IceSeek");
+            fsm.AddTransition("IceSeek", "FINISHED", "RasenganAim");
             fsm.AddTransition("RasenganAim", "FINISHED", "RasenganHop");
             fsm.AddTransition("RasenganHop", "FINISHED", "RasenganSide");
             fsm.AddTransition("RasenganSide", "FINISHED", "Rasengan");
