@@ -1,4 +1,5 @@
 using _VeldaRia.Scripts;
+using _VeldaRia.Scripts.Alraro;
 using ALRARO.VeldaRia;
 using UnityEngine;
 
@@ -7,7 +8,8 @@ namespace Start
     /// <summary>
     /// The bosses' own projectiles: the final boss's rasengan (BulletRasengan), dropped as it sweeps
     /// along the ceiling, bouncing toward the hero's side faster and smaller each time, gone on its
-    /// second bounce; and its ice seeds (IceSpikeSeed), sent after its ice bullet, which SeedHelper
+    /// second bounce; the rasengan it holds under itself through the sweep (BulletRasenganV2, a grab
+    /// object) and lets go of at the sweep's end or when hurt, which then homes on the hero; and its ice seeds (IceSpikeSeed), sent after its ice bullet, which SeedHelper
     /// aims at the hero and which raise an ice spike (IceSpike, a field) where they reach him.
     /// </summary>
     public static partial class Prefabs
@@ -20,6 +22,21 @@ namespace Start
             var rasengan = go.AddComponent<BulletRasengan>();
             rasengan.SimpleRotate = go.transform.Find("Model").gameObject.AddComponent<SimpleRotate>();
             return go;
+        }
+
+        /// <summary>The boss holds the rasengan at its grab socket below it, made by its "RasenganV2" create logic.</summary>
+        static CreateLogic FinalBossHeldRasengan(GameObject boss)
+        {
+            var subject = Build.AddFilled<ActorComponentGrabSubject>(boss);
+            subject.CreateLogicName = "RasenganV2";
+            boss.transform.Find("GrabSocket").localPosition = new Vector3(0, -1.5f, 0);
+            var go = WbBullet("BulletRasenganV2", 800);
+            go.GetComponent<Bullet>().DefaultMaxLifeTime = 8f;
+            go.AddComponent<ActorComponentGrabObject>();
+            var rasengan = go.AddComponent<BulletRasenganV2>();
+            rasengan.SimpleRotate = go.transform.Find("Model").gameObject.AddComponent<SimpleRotate>();
+            rasengan.OffSfx = new AK.Wwise.Event();
+            return SpellLogic("BulletRasenganV2", go, 0);
         }
 
         /// <summary>Three seeds, each raising an ice spike (warning half a second, then hurting) where it arrives.</summary>

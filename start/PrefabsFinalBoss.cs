@@ -53,7 +53,8 @@ namespace Start
                 {
                     createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform },
                         new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Rasengan", CreateLogic = SpellLogic("BulletRasengan", BuildBulletRasengan(), 0), Socket = go.transform },
-                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "IceSeeds", CreateLogic = FinalBossIceSeedLogic(), Socket = go.transform } };
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "IceSeeds", CreateLogic = FinalBossIceSeedLogic(), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "RasenganV2", CreateLogic = FinalBossHeldRasengan(go), Socket = go.transform } };
                     go.AddComponent<SeedHelper>();
                 }
             }
@@ -132,8 +133,8 @@ namespace Start
 
         /// <summary>
         /// Phase 1's two other skills: the ice bullet (to its point above the hero, one bullet shot
-        /// at him, then three ice seeds aimed at him) and the rasengan (to its point, dropping a rasengan, then RasengaMoveDistance toward the hero's side,
-        /// hurting by touch), from "IceAim" to "RasenganStop".
+        /// at him, then three ice seeds aimed at him) and the rasengan (to its point, holding one rasengan and dropping another, then RasengaMoveDistance toward the hero's side,
+        /// hurting by touch, and letting the held one go), from "IceAim" to "RasenganStop".
         /// </summary>
         static void FinalBossSkills(PlayMakerFSM fsm)
         {
@@ -150,7 +151,8 @@ namespace Start
             }));
             fsm.AddState("IceSeek", Do(b => b.GetComponentInParent<SeedHelper>().SeekHlb(System.Array.ConvertAll(b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Seeds").Values, v => (GameObject)v))));
             fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
-            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f),
+                FsmStateAction.Create<_VeldaRia.Scripts.Alraro.ActionDoSpawnGrabObject>());
             // The move's end: RasengaMoveDistance from here toward the hero's side (his side's sign
             // scaled by the distance, both ways; the boss's x remapped from [−move, 0] onto [0, move]).
             var distance = fsm.transform.parent.GetComponent<FinalBossPhase1>().RasengaMoveDistance;
@@ -166,7 +168,7 @@ namespace Start
             fsm.AddState("Rasengan", FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Rasengan"),
                 FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = new FsmVector2("Dir"); a.TargetSpeed = 10f; a.Acc = 100f; }),
                 ArriveAt("Nav", new Vector2(0.2f, 100f)));
-            fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<ActionDoDropGrabObject>(), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             fsm.AddTransition("IceAim", "FINISHED", "IceHop");
             fsm.AddTransition("IceHop", "FINISHED", "Ice");
             fsm.AddTransition("Ice", "FINISHED", "IceSeeds");
