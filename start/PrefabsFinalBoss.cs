@@ -51,7 +51,11 @@ namespace Start
                 };
                 if (phase == 1)
                 {
-                    createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform } };
+                    createLogic.AllCreateLogicWrappers = new[] { createLogic.AllCreateLogicWrappers[0], new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Ice", CreateLogic = FinalBossIceLogic(), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Rasengan", CreateLogic = SpellLogic("BulletRasengan", BuildBulletRasengan(), 0), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "IceSeeds", CreateLogic = FinalBossIceSeedLogic(), Socket = go.transform },
+                        new ActorComponentCreateLogic.CreateLogicWrapper { Name = "RasenganV2", CreateLogic = FinalBossHeldRasengan(go), Socket = go.transform } };
+                    go.AddComponent<SeedHelper>();
                 }
             }
 
@@ -129,8 +133,8 @@ namespace Start
 
         /// <summary>
         /// Phase 1's two other skills: the ice bullet (to its point above the hero, one bullet shot
-        /// at him) and the rasengan (to its point, then RasengaMoveDistance toward the hero's side,
-        /// hurting by touch), from "IceAim" to "RasenganStop".
+        /// at him, then three ice seeds aimed at him) and the rasengan (to its point, holding one rasengan and dropping another, then RasengaMoveDistance toward the hero's side,
+        /// hurting by touch, and letting the held one go), from "IceAim" to "RasenganStop".
         /// </summary>
         static void FinalBossSkills(PlayMakerFSM fsm)
         {
@@ -139,8 +143,16 @@ namespace Start
             fsm.AddState("Ice", HeroDirection(new FsmVector2("Dir"), false),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Ice"; a.VelocityDirection = new FsmVector2("Dir"); }),
                 FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+            fsm.AddState("IceSeeds", FsmStateAction.Create<ActionDoCreateLogic>(a =>
+            {
+                a.CreateLogicName = "IceSeeds";
+                a.WaitForCreation = true;
+                a.StoreCreatedGameObjects = new FsmArray("Seeds") { ElementType = VariableType.GameObject };
+            }));
+            fsm.AddState("IceSeek", Do(b => b.GetComponentInParent<SeedHelper>().SeekHlb(System.Array.ConvertAll(b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Seeds").Values, v => (GameObject)v))));
             fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
-            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f),
+                FsmStateAction.Create<_VeldaRia.Scripts.Alraro.ActionDoSpawnGrabObject>());
             // The move's end: RasengaMoveDistance from here toward the hero's side (his side's sign
             // scaled by the distance, both ways; the boss's x remapped from [−move, 0] onto [0, move]).
             var distance = fsm.transform.parent.GetComponent<FinalBossPhase1>().RasengaMoveDistance;
@@ -153,13 +165,15 @@ namespace Start
                 FsmStateAction.Create<ActionGetPosition>(a => a.PosX = new FsmFloat("EndX")),
                 FsmStateAction.Create<ActionFloatRemap>(a => { a.Value = new FsmFloat("EndX"); a.From1 = new FsmFloat("Back"); a.To1 = 0; a.From2 = 0; a.To2 = new FsmFloat("Move"); }),
                 FsmStateAction.Create<ActionMathVec2Multiply>(a => { a.Vec = Vector2.right; a.Value = new FsmFloat("EndX"); a.StoreVector = new FsmVector2("Nav"); a.MaxValue = none; }));
-            fsm.AddState("Rasengan",
+            fsm.AddState("Rasengan", FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Rasengan"),
                 FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = new FsmVector2("Dir"); a.TargetSpeed = 10f; a.Acc = 100f; }),
                 ArriveAt("Nav", new Vector2(0.2f, 100f)));
-            fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<ActionDoDropGrabObject>(), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             fsm.AddTransition("IceAim", "FINISHED", "IceHop");
             fsm.AddTransition("IceHop", "FINISHED", "Ice");
-            fsm.AddTransition("Ice", "FINISHED", "RasenganAim");
+            fsm.AddTransition("Ice", "FINISHED", "IceSeeds");
+            fsm.AddTransition("IceSeeds", "FINISHED", "IceSeek");
+            fsm.AddTransition("IceSeek", "FINISHED", "RasenganAim");
             fsm.AddTransition("RasenganAim", "FINISHED", "RasenganHop");
             fsm.AddTransition("RasenganHop", "FINISHED", "RasenganSide");
             fsm.AddTransition("RasenganSide", "FINISHED", "Rasengan");
