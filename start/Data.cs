@@ -56,6 +56,8 @@ namespace Start
             RegisterMarketFoods();
             RegisterCostumeExecute();
             RegisterStallCans();
+            RegisterPerkCans();
+            RegisterPerkTdsg();
             RegisterElements();
             RegisterJiongPick();
             RegisterWbChallenge();

@@ -43,6 +43,8 @@ namespace Start
             data.TitleKey = "enemy_" + key;
             data.LevelHpArr = new System.Collections.Generic.List<int> { hp, hp * 2, hp * 3 };
             data.Prefab = enemy;
+            // Its tag, which the hero's curses and the DongYu kill count check.
+            data.EnemyTags = new[] { key.StartsWith("DongYu") ? EnemyTagEnum.DongYu : EnemyTagEnum.Base };
             // Left out of the wiki's list, whose entries the wiki's own data gives.
             data.ShowEnemyInWiki = false;
             return data;

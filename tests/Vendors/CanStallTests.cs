@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests.Vendors
 {
     /// <summary>
-    /// The can stall deals the cans; the dear one stays unbought, the cola fills the first can slot
+    /// The can stall deals three cans; the dearest stays unbought, the cheapest fills the first can slot
     /// (the HUD's can widget shows its icon); the lobby refuses its key.
     /// </summary>
     public class CanStallTests
@@ -17,16 +17,19 @@ namespace Game.Tests.Vendors
         {
             using var run = new GameRun().ToLobby();
             var slots = InventorySystem.Instance.CanSlots;
-            TreeTests.Visit(run, FriendType.CanStallMan, 10);
-            var dealt = Object.FindObjectsOfType<PerkCard>().Select(c => c.Perk.PerkKey).ToList();
-            Assert.Contains("Can_Jyzh", dealt);
-            Assert.Contains("Can_Djjzh", dealt);
+            TreeTests.Visit(run, FriendType.CanStallMan, 0);
+            // Three of the cans; coins enough for the cheapest only.
+            var dealt = Object.FindObjectsOfType<PerkCard>().Select(c => c.Perk).OrderBy(p => p.Price).ToList();
+            Assert.Equal(3, dealt.Select(p => p.PerkKey).Distinct().Count());
+            Assert.All(dealt, p => Assert.Equal(PerkType.Can, p.Type));
+            var cheap = dealt.First();
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, cheap.Price);
 
-            run.Input("click Buy_Can_Djjzh", "wait 60");
+            run.Input("click Buy_" + dealt.Last().PerkKey, "wait 60");
             Assert.True(slots.IsEmpty(0));
-            run.Input("click Buy_Can_Jyzh", "wait 60");
+            run.Input("click Buy_" + cheap.PerkKey, "wait 60");
             Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi));
-            Assert.Equal("Can_Jyzh", slots.GetAt(0).StaticData.PerkKey);
+            Assert.Equal(cheap.PerkKey, slots.GetAt(0).StaticData.PerkKey);
             var icon = Object.FindObjectOfType<CanWidget>().SlotContainer.GetChild(0).Find("Icon");
             Assert.True(icon.gameObject.activeSelf);
 
