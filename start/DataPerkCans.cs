@@ -15,12 +15,12 @@ namespace Start
     {
         static void RegisterPerkCans()
         {
-            var sbzh = CanLogic(StaticDataPkPerk.Can_Sbzh, 15, out var sbzhUse);
+            var sbzh = CanLogic(StaticDataPkPerk.Can_Sbzh, 1, out _);
             var onUse = sbzh.RuntimeLogic.AddComponent<RlOnUseSbzh>();
             onUse.Next = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(onUse.Next, sbzh.RuntimeLogic.AddComponent<RlSbzh>().Execute);
 
-            var zsmzh = CanLogic(StaticDataPkPerk.Can_Zsmzh, 20, out var zsmzhUse);
+            var zsmzh = CanLogic(StaticDataPkPerk.Can_Zsmzh, 1, out var zsmzhUse);
             UnityEventTools.AddPersistentListener(zsmzhUse.Next, zsmzh.RuntimeLogic.AddComponent<RlZsmzh>().Execute);
             BunSmall();
 
@@ -30,9 +30,26 @@ namespace Start
             {
                 var buff = SurroundBuff(buffKey, Prefabs.HlbCurseLogic(buffKey, interval, curse, longCurse));
                 buff.DefaultLifeTime = 10f;
-                var can = CanLogic(id, 25, out var use);
+                var can = CanLogic(id, 1, out var use);
                 UnityEventTools.AddPersistentListener(use.Next, Prefabs.HeroBuffAdder(can.RuntimeLogic, buff).Execute);
             }
+        }
+
+        /// <summary>
+        /// A debug start into the first run's first fight (the grunt's waves alone) whose side node is
+        /// the can stall: cleared, the stall comes out beside the map friend.
+        /// </summary>
+        static HyDebugCombatSO CanStallDebug(HyTheme theme)
+        {
+            var debug = ScriptableObject.CreateInstance<HyDebugCombatSO>();
+            debug.name = "HyDebugCombat_CanStall";
+            debug.RunSO = FirstRun;
+            debug.MapMainNodeType = MapMainNodeType.Gold;
+            debug.MapSideNodeType = MapSideNodeType.CanStall;
+            debug.WaveGroupPool = new[] { theme.NormalCombatConfig.WaveTribes[0] };
+            debug.GuestTribePool = new CombatTribe[0];
+            debug.PickSpawnWrappers = new PickSpawnWrapper[0];
+            return debug;
         }
 
         /// <summary>A can of the stall at this price, with an icon and its use's events (checking nothing).</summary>

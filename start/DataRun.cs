@@ -86,6 +86,7 @@ namespace Start
             difficulty.LevelIndex = 2;
             DebugStarts["Difficulty"] = difficulty;
             DebugStarts["WbChallenge"] = WbChallengeDebug();
+            DebugStarts["CanStall"] = CanStallDebug(theme);
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
         }
