@@ -7,7 +7,8 @@ namespace Start
     /// <summary>
     /// The cans whose nodes the game has, dealt by the can stall: Can_Sbzh (on its use, RlOnUseSbzh
     /// runs RlSbzh: all held coins go, 30 % of them burst back out), Can_Zsmzh (RlZsmzh: a small bun,
-    /// pick 3, drops on every enemy near the hero) and the curse cans Can_Rszh0/1, which give the hero
+    /// pick 3, drops on every enemy near the hero), Can_Bdzh (RlAddSaiyanToHlbBdzh: saiyan points, the more
+    /// the lower the hero's hp) and the curse cans Can_Rszh0/1, which give the hero
     /// their curse buff (HlbCurseCan0/1): each interval of its life RlHlbCurse spits a homing
     /// HuangCurse at the nearest enemy.
     /// </summary>
@@ -23,6 +24,9 @@ namespace Start
             var zsmzh = CanLogic(StaticDataPkPerk.Can_Zsmzh, 1, out var zsmzhUse);
             UnityEventTools.AddPersistentListener(zsmzhUse.Next, zsmzh.RuntimeLogic.AddComponent<RlZsmzh>().Execute);
             BunSmall();
+
+            var bdzh = CanLogic(StaticDataPkPerk.Can_Bdzh, 1, out var bdzhUse);
+            UnityEventTools.AddPersistentListener(bdzhUse.Next, bdzh.RuntimeLogic.AddComponent<RlAddSaiyanToHlbBdzh>().Execute);
 
             var curse = Prefabs.BuildHuangCurse("HuangCurse", 5);
             var longCurse = Prefabs.BuildHuangCurse("HuangCurseLong", 10);

@@ -68,6 +68,7 @@ namespace Start
 
             RegisterWeapons();
             RegisterWeaponPerks(weapon);
+            RegisterPerkQinNote();
             inventory.DefaultWeapon = weapon;
             inventory.DefaultPersona = costume;
             inventory.ItemSlots ??= new InventorySlots();

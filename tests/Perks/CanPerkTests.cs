@@ -9,15 +9,18 @@ namespace Game.Tests.Perks
     /// <summary>
     /// The cans and the item whose nodes the game has: a can used in a fight runs its node (Can_Sbzh
     /// takes all coins and bursts 30 % back out high above, Can_Zsmzh drops a small bun on each enemy
-    /// near the hero, a curse can spits homing curses); Uni_Tdsg's field stays on the hero until the
+    /// near the hero, Can_Bdzh gives saiyan points, a curse can spits homing curses); Uni_Tdsg's field stays on the hero until the
     /// perk goes.
     /// </summary>
     public class CanPerkTests
     {
-        static GameRun ToFight(int can)
+        static GameRun ToFight(params int[] cans)
         {
             var run = new GameRun().ToLobby().GruntWaves();
-            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(can));
+            foreach (var can in cans)
+            {
+                PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(can));
+            }
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 250");
             return run;
         }
@@ -38,14 +41,20 @@ namespace Game.Tests.Perks
         }
 
         [Fact]
-        public void ZsmzhDropsABunOnEachEnemyNearTheHero()
+        public void ZsmzhDropsABunOnEachEnemyNearTheHeroAndBdzhGivesMoreSaiyanTheLowerTheHp()
         {
-            using var run = ToFight(StaticDataPkPerk.Can_Zsmzh);
+            using var run = ToFight(StaticDataPkPerk.Can_Zsmzh, StaticDataPkPerk.Can_Bdzh);
             var enemies = Object.FindObjectsOfType<ActorComponentEnemy>().Length;
             Assert.True(enemies > 0, "no enemy in the fight");
             run.Input("1", "wait 1");
             var buns = Object.FindObjectsOfType<PickItem>().Count(p => p.Pick.Id == StaticDataPkPick.BunSmall);
             Assert.Equal(enemies, buns);
+
+            // At half hp: half the max hp and 500 more.
+            var hp = BattleLogic.Instance.HuangLaoBing.AcHp;
+            BattleLogic.Instance.HuangLaoBing.SetCurrentHp(hp.MaxHp / 2);
+            run.Input("2", "wait 1");
+            Assert.Equal(hp.MaxHp / 2 + 500, hp.CurrentSaiyanPoint);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
@@ -86,6 +95,23 @@ namespace Game.Tests.Perks
             PerkSystem.Instance.RemovePerk(perk);
             run.Input("wait 30");
             Assert.Empty(Object.FindObjectsOfType<Field>());
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void WithTheNotePerkTheQinGhostMarksTheEnemyItHits()
+        {
+            using var run = new GameRun().ToLobby();
+            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon("Qin"));
+            var scarecrow = Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            run.Input("K", "wait 120");
+            Assert.False(hero.AcBuff.HasBuff(StaticDataPkBuff.MusicNoteTrackForHlb), "marked without the perk");
+
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.TearInto2WithMoreNoteAndMusicNote));
+            run.Input("wait 120", "K", "wait 60");
+            Assert.True(hero.AcBuff.TryGetBuffLogic(StaticDataPkBuff.MusicNoteTrackForHlb, out RlMusicNoteTrackForHlb mark), "no mark");
+            Assert.Equal(scarecrow.gameObject, mark.Target.gameObject);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }
