@@ -40,15 +40,15 @@ namespace Start
         }
 
         /// <summary>
-        /// A debug start into the first run's first fight (the grunt's waves alone) whose side node is
-        /// the can stall: cleared, the stall comes out beside the map friend.
+        /// A debug start into the first run's first fight (the grunt's waves alone) whose main node is
+        /// the item shop and side node the can stall: cleared, they come out left and right of the map friend.
         /// </summary>
         static HyDebugCombatSO CanStallDebug(HyTheme theme)
         {
             var debug = ScriptableObject.CreateInstance<HyDebugCombatSO>();
             debug.name = "HyDebugCombat_CanStall";
             debug.RunSO = FirstRun;
-            debug.MapMainNodeType = MapMainNodeType.Gold;
+            debug.MapMainNodeType = MapMainNodeType.Item;
             debug.MapSideNodeType = MapSideNodeType.CanStall;
             debug.WaveGroupPool = new[] { theme.NormalCombatConfig.WaveTribes[0] };
             debug.GuestTribePool = new CombatTribe[0];
