@@ -90,6 +90,7 @@ namespace Start
             DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
             DebugStarts["Gold"] = GoldDebug();
+            DebugStarts["CanStall"] = CanStallDebug(theme);
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
             FillProRun(runs);
