@@ -10,7 +10,7 @@ namespace Start
     /// leap); once its guard time is over and the hero has come within its reach
     /// (DaLeiHouBoss2Waiter), it leaps where the hero is heading (ActionCalcJumpVelocityLeiHouerBoss,
     /// the hero's motion from its VelocityTracker) and, landed, calls down a volley of meteors
-    /// (MeteorLauncher, the bow's arrows) on the spot; a hero who keeps away gets the volley on
+    /// (MeteorLauncher, the bow's arrows) on the spot; a hero who keeps away gets the volley and a mountain (BulletMtTai) on
     /// himself once the guard is long, and it watches it fall. Its death is the bye.
     /// </summary>
     public static partial class Prefabs
@@ -27,6 +27,7 @@ namespace Start
             go.AddComponent<ActorComponentCreateLogic>().AllCreateLogicWrappers = new[]
             {
                 new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Meteor", CreateLogic = SpellLogic("DaLeiHouMeteor", BuildMeteorLauncher(), 0), Socket = go.transform },
+                new ActorComponentCreateLogic.CreateLogicWrapper { Name = "Tai", CreateLogic = SpellLogic("BulletMtTai", BuildMtTai(gravity), 0), Socket = go.transform },
             };
 
             var fsm = BossBrain(go, "Guard");
@@ -74,7 +75,8 @@ namespace Start
             fsm.AddState("Land", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Meteor"), Wait(1f));
             fsm.AddState("Volley", FsmStateAction.Create<ActionGetHlbPos>(a => a.Pos = hero),
-                FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Meteor"; a.Position = hero; }), Wait(2.5f));
+                FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Meteor"; a.Position = hero; }),
+                FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Tai"; a.Position = hero; }), Wait(2.5f));
             fsm.AddTransition("Guard", "LEAP", "Leap");
             fsm.AddTransition("Guard", "FINISHED", "Volley");
             fsm.AddTransition("Leap", "FINISHED", "Fall");
@@ -82,6 +84,22 @@ namespace Start
             fsm.AddTransition("Land", "FINISHED", "Guard");
             fsm.AddTransition("Volley", "FINISHED", "Guard");
             return data;
+        }
+
+        /// <summary>A mountain (BulletMtTai) that grows where it is made, falls, lands and sinks away.</summary>
+        static GameObject BuildMtTai(float gravity)
+        {
+            var go = WbBullet("BulletMtTai", 400);
+            var bullet = go.GetComponent<Bullet>();
+            (bullet.BreakOnHit, bullet.BreakOnHurt, bullet.DefaultMaxLifeTime) = (false, false, 10f);
+            var movement = go.GetComponent<ActorComponentMovement>();
+            (movement.Gravity, movement.CheckNormalPlatform, movement.CheckOneWayPlatform) = (gravity, true, true);
+            var tai = go.AddComponent<BulletMtTai>();
+            tai.ScaleTransform = go.transform.Find("Model");
+            tai.Sprite = Build.Child<SpriteRenderer>("Sprite", tai.ScaleTransform);
+            tai.EffectController = Build.Child<EffectController>("EffectLand", go.transform);
+            tai.EffectController.FadeParticleSystem = new ParticleSystemRenderer[0];
+            return go;
         }
 
         /// <summary>
