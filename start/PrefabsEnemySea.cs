@@ -22,7 +22,7 @@ namespace Start
             "UrchinSea" => BuildUrchin(key, StaticDataPkEnemy.UrchinSea),
             "UrchinMountain" => BuildUrchin(key, StaticDataPkEnemy.UrchinMountain),
             "Maolizi" => BuildChestnut(key, StaticDataPkEnemy.Maolizi, 30),
-            "Hailizi" => BuildChestnut(key, StaticDataPkEnemy.Hailizi, 10),
+            "Hailizi" => BuildChestnut(key, StaticDataPkEnemy.Hailizi, 10, BuildHlzShell()),
             "HaiKuiS" => BuildCrab(),
             "HaiLuo" => BuildConch(),
             "ShanLuoBo" => BuildHillRadish(),
@@ -169,11 +169,20 @@ namespace Start
         /// <summary>
         /// A chestnut (Maolizi; Hailizi in the water, lighter): rolls toward the hero's side (its sign,
         /// ActionGetSign, scaled to a speed, ActionFloatScale), turning, then hops; a crowd of them parts.
+        /// One with a shell first puts out its shells, which circle it till it dies.
         /// </summary>
-        static StaticDataEnemy BuildChestnut(string key, int id, float gravity)
+        static StaticDataEnemy BuildChestnut(string key, int id, float gravity, GameObject shell = null)
         {
-            var (data, go, fsm) = FamilyKind(key, id, 200, gravity);
+            var (data, go, fsm) = shell ? FamilyKind(key, id, 200, gravity, ("Shell", shell)) : FamilyKind(key, id, 200, gravity);
             AddPush(go);
+            if (shell)
+            {
+                var ring = go.GetComponent<ActorComponentCreateLogic>().AllCreateLogicWrappers[0].CreateLogic.CreateList[0];
+                ring.MinItemCount = ring.MaxItemCount = ring.MaxItemCountPerShot = 3;
+                (ring.ScatterAngle, ring.Offset) = (240, 1.5f);
+                fsm.AddState("Shell", FsmStateAction.Create<ActionDoCreateLogic>(a => a.CreateLogicName = "Shell"), Pause(0.5f));
+                fsm.AddTransition("Shell", "FINISHED", "Roll");
+            }
             fsm.AddState("Roll",
                 FsmStateAction.Create<ActionGetHlbDirection>(a =>
                 {
@@ -187,6 +196,18 @@ namespace Start
                 FsmStateAction.Create<ActionTickRotateModel>(a => a.RotateSpeed = 540f), Pause(1.5f));
             Hop(fsm, "Roll", 8f);
             return data;
+        }
+
+        /// <summary>The sea chestnut's three shells (BulletHlzShell), circling it in a swinging ring; they go with it.</summary>
+        static GameObject BuildHlzShell()
+        {
+            var shell = WbBullet("BulletHlzShell", 100);
+            var bullet = shell.GetComponent<Bullet>();
+            (bullet.BreakOnHit, bullet.BreakOnHurt, bullet.DefaultMaxLifeTime, bullet.DespawnOnOutOfBound) = (false, false, 9999f, false);
+            bullet.MinHitIntervalForEachActor = 1f;
+            var ring = shell.AddComponent<BulletHlzShell>();
+            (ring.MinRadius, ring.MaxRadius) = (1.5f, 3f);
+            return shell;
         }
 
         /// <summary>The crab: walks toward the hero and pinches (a short field) when he is near.</summary>
