@@ -140,8 +140,8 @@ namespace Game.Tests.Bosses
         [Fact]
         public void APersonsRunMeetsAChallengerAtTheThirdStep()
         {
-            // Seed 5 meets Jiao, seed 8 ShuiMu (the second only if the draws shift).
-            foreach (int seed in new[] { 5, 8 })
+            // Seed 4 meets LeiHouer, seed 8 ShuiMu (the second only if the draws shift).
+            foreach (int seed in new[] { 4, 8 })
             {
                 using var run = new GameRun().ToLobby().GruntWaves();
                 run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
