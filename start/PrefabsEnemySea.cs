@@ -138,10 +138,13 @@ namespace Start
             var dir = new FsmVector2("Dir");
             var heading = new FsmVector2("Heading");
             var model = go.transform.Find("Model").gameObject;
+            // It knows its mother (ActionGetCreateOwner), who made it.
+            fsm.AddState("Born", FsmStateAction.Create<ActionGetCreateOwner>(a => a.StoreOwner = new FsmGameObject("Mother")));
             fsm.AddState("Swim", HeroDirection(dir, true),
                 FsmStateAction.Create<ActionTickRotateToPos2DOnGameObject>(a => { a.TargetGo = model; a.Dir = dir; a.RotateSpeed = 90f; }),
                 FsmStateAction.Create<ActionDoGetTransformRight>(a => { a.TargetGo = model; a.StoreRightDirection = heading; a.EveryFrame = true; }),
                 FsmStateAction.Create<ActionTickMoveTowardDir>(a => { a.Dir = heading; a.TargetSpeed = 2.5f; a.Acc = 10f; }));
+            fsm.AddTransition("Born", "FINISHED", "Swim");
             return data;
         }
 

@@ -141,6 +141,18 @@ namespace Game.Tests.Fight
         }
 
         [Fact]
+        public void TheBlueStarfishsYoungKnowTheirMother()
+        {
+            using var run = new GameRun().ToLobby();
+            var mother = Meet(run, "LanHaiXing")[0];
+            ActorComponentEnemy young = null;
+            Assert.True(Until(run, () => young = Object.FindObjectsOfType<ActorComponentEnemy>().FirstOrDefault(e => e.name == "Enemy_LanHaiXing_Child(Clone)"), 600));
+            run.Input("wait 2");
+            Assert.Same(mother.gameObject, Brain(young).FsmVariables.GetFsmGameObject("Mother").Value);
+            Assert.Empty(run.Errors);
+        }
+
+        [Fact]
         public void TheUrchinShedsTheSpikesItGrewAndItsCountStartsAgain()
         {
             using var run = new GameRun().ToLobby();
