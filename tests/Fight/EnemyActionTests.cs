@@ -1,6 +1,7 @@
 using System.Linq;
 using ALRARO.VeldaRia;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests.Fight
@@ -37,6 +38,10 @@ namespace Game.Tests.Fight
         public void TheShieldKuiHouerGuardsWhileAimedAtAndStrikesTheHeroFromItsSpot()
         {
             using var run = new GameRun().ToLobby();
+            // The mouse outlives a run (an earlier test may have left it on an enemy to the hero's right,
+            // where this one comes from); at the screen's corner, as at a fresh start, the hero aims away
+            // from it, so it walks up unguarded until it is aimed at below.
+            InputFeed.MoveMouse(Vector2.zero);
             var kui = Meet(run, "KuiHouerQiYu_WeaponAim");
             var body = Body(kui);
             var hurtBox = kui.transform.Find("HurtBox").gameObject;
