@@ -32,12 +32,12 @@ namespace Start
         }
 
         /// <summary>The weapon locks Weapon_1..4 on the spear, cannon, axe and qin.</summary>
-        static void LockWeapons(StaticDataWeapon qiang)
+        static void LockWeapons()
         {
             string[] keys = { "Qiang", "Cannon", "Axe", "Qin" };
             for (int i = 0; i < 4; i++)
             {
-                var weapon = keys[i] == "Qiang" ? qiang : Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_" + keys[i]);
+                var weapon = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_" + keys[i]);
                 var lockData = NewLock(StaticDataPkLock.Weapon_1_Qiang + i, weapon);
                 lockData.CostToken = 3 + i;
                 LockQuest(lockData, lockData.LockKey, StaticDataPkQuest.Weapon_1_Qiang + i).AddComponent<RlQuestRequireProgress>().RequireLevel = 1 + 2 * i;

@@ -130,7 +130,7 @@ namespace Start
         public static void RegisterSwapWeapons(StaticDataWeapon first)
         {
             first.Swappable = true;
-            LockWeapons(first);
+            LockWeapons();
         }
 
         /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>
