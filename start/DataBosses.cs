@@ -22,7 +22,8 @@ namespace Start
 
         /// <summary>
         /// The pro run: each boss theme (as its debug start reaches it) with its boss's Pro, then the final
-        /// theme; a debug start "&lt;boss&gt;Pro" into each Pro's boss node. DaLeiHouBossPro2 is left out.
+        /// theme; a debug start "&lt;boss&gt;Pro" into each Pro's boss node. The second mountain's DaLeiHouBossPro2
+        /// fights under DaLeiHou's Pro adventure (the table has none of its own).
         /// </summary>
         static void FillProRun(RunManager runs)
         {
@@ -32,6 +33,7 @@ namespace Start
                 ("HorseRider", "HorseRiderPro", StaticDataPkEnemy.HorseRiderBossPro, StaticDataPkAdventure.Boss_HorseRiderPro),
                 ("LongBug", "LongBugPro", StaticDataPkEnemy.LongBugBossPro, StaticDataPkAdventure.Boss_LongBugPro),
                 ("DaLeiHou", "DaLeiHouPro", StaticDataPkEnemy.DaLeiHouBossPro, StaticDataPkAdventure.Boss_DaLeiHouPro),
+                ("DaLeiHou2", "DaLeiHou2Pro", StaticDataPkEnemy.DaLeiHouBossPro2, StaticDataPkAdventure.Boss_DaLeiHouPro),
                 ("Lhzl", "LhzlPro", StaticDataPkEnemy.LhzlBossPro, StaticDataPkAdventure.Boss_LhzlPro),
                 ("HaiKui", "HaiKuiPro", StaticDataPkEnemy.HaiKuiBossPro, StaticDataPkAdventure.Boss_HaiKuiPro),
             };

@@ -33,7 +33,7 @@ namespace Game.Tests.Bosses
             Assert.True(HeatSystem.Instance.Running);
             var pro = RunManager.Instance.CurrentRun.RunSO;
             Assert.Same(RunManager.Instance.DifficultyProRun, pro);
-            Assert.Equal(new[] { "DongYuBossPro", "HorseRiderBossPro", "LongBugBossPro", "DaLeiHouBossPro", "LhzlBossPro", "HaiKuiBossPro", "FinalBoss1" },
+            Assert.Equal(new[] { "DongYuBossPro", "HorseRiderBossPro", "LongBugBossPro", "DaLeiHouBossPro", "DaLeiHouBossPro2", "LhzlBossPro", "HaiKuiBossPro", "FinalBoss1" },
                 pro.AllWrapper.Select(l => l.Theme.BossAdventures.TribePairs[0].AllTribes[0].Tribe.Enemy.EnemyKey));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
