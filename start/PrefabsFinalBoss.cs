@@ -7,7 +7,7 @@ namespace Start
 {
     /// <summary>
     /// The final boss in three phases (StaticDataEnemy FinalBoss1, FinalBoss2, FinalBoss3, each a
-    /// boss): phase 1 greets, then hops to its hou-tou point over the hero and slams down to the
+    /// boss): phase 1 greets, then flies (its stick toward the point) to its hou-tou point over the hero and slams down to the
     /// ground below it (FinalBossPhase1's navigation points); its death is a fake bye that creates
     /// phase 2 (a create logic run from its brain), harmless to touch for its first second. Phase 2
     /// opens the stage's house (FinalBossStage's gate) and spawns a grunt at the house point each
@@ -71,7 +71,8 @@ namespace Start
                 var navigation = go.AddComponent<FinalBossPhase1>();
                 navigation.HouTouOffset = new Vector2(0, 5);
                 fsm.AddState("Aim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouNavigationPoint()));
-                fsm.AddState("Hop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
+                go.AddComponent<ActorComponentGamepad>();
+                FlyToNav(fsm, "Hop", 1f);
                 fsm.AddState("Spark", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetHouTouSparkPoint()));
                 // The slam: a fall down to the ground below until it arrives, then a rest.
                 fsm.AddState("Slam",
@@ -80,7 +81,7 @@ namespace Start
                 fsm.AddState("Slammed", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = 2f));
                 fsm.AddTransition("Hello", "FINISHED", "Aim");
                 fsm.AddTransition("Aim", "FINISHED", "Hop");
-                fsm.AddTransition("Hop", "FINISHED", "Spark");
+                fsm.AddTransition("HopRest", "FINISHED", "Spark");
                 fsm.AddTransition("Spark", "FINISHED", "Slam");
                 FinalBossSkills(fsm);
                 fsm.AddTransition("Slam", "FINISHED", "Slammed");
@@ -139,7 +140,7 @@ namespace Start
         static void FinalBossSkills(PlayMakerFSM fsm)
         {
             fsm.AddState("IceAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetIceBulletNavigationPoint()));
-            fsm.AddState("IceHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
+            FlyToNav(fsm, "IceHop", 0.5f);
             fsm.AddState("Ice", HeroDirection(new FsmVector2("Dir"), false),
                 FsmStateAction.Create<ActionDoCreateLogic>(a => { a.CreateLogicName = "Ice"; a.VelocityDirection = new FsmVector2("Dir"); }),
                 FsmStateAction.Create<WbtWait>(a => a.Time = 1f));
@@ -151,8 +152,7 @@ namespace Start
             }));
             fsm.AddState("IceSeek", Do(b => b.GetComponentInParent<SeedHelper>().SeekHlb(System.Array.ConvertAll(b.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Seeds").Values, v => (GameObject)v))));
             fsm.AddState("RasenganAim", Do(b => Nav(b).Value = b.GetComponentInParent<FinalBossPhase1>().GetRasenganNavigationPoint()));
-            fsm.AddState("RasenganHop", FsmStateAction.Create<ActionSetPosition>(a => a.Position = new FsmVector2("Nav")), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f),
-                FsmStateAction.Create<_VeldaRia.Scripts.Alraro.ActionDoSpawnGrabObject>());
+            FlyToNav(fsm, "RasenganHop", 0.5f, FsmStateAction.Create<_VeldaRia.Scripts.Alraro.ActionDoSpawnGrabObject>());
             // The move's end: RasengaMoveDistance from here toward the hero's side (his side's sign
             // scaled by the distance, both ways; the boss's x remapped from [−move, 0] onto [0, move]).
             var distance = fsm.transform.parent.GetComponent<FinalBossPhase1>().RasengaMoveDistance;
@@ -170,14 +170,29 @@ namespace Start
                 ArriveAt("Nav", new Vector2(0.2f, 100f)));
             fsm.AddState("RasenganStop", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<ActionDoDropGrabObject>(), FsmStateAction.Create<WbtWait>(a => a.Time = 0.5f));
             fsm.AddTransition("IceAim", "FINISHED", "IceHop");
-            fsm.AddTransition("IceHop", "FINISHED", "Ice");
+            fsm.AddTransition("IceHopRest", "FINISHED", "Ice");
             fsm.AddTransition("Ice", "FINISHED", "IceSeeds");
             fsm.AddTransition("IceSeeds", "FINISHED", "IceSeek");
             fsm.AddTransition("IceSeek", "FINISHED", "RasenganAim");
             fsm.AddTransition("RasenganAim", "FINISHED", "RasenganHop");
-            fsm.AddTransition("RasenganHop", "FINISHED", "RasenganSide");
+            fsm.AddTransition("RasenganHopRest", "FINISHED", "RasenganSide");
             fsm.AddTransition("RasenganSide", "FINISHED", "Rasengan");
             fsm.AddTransition("Rasengan", "FINISHED", "RasenganStop");
+        }
+
+        /// <summary>
+        /// A hop: the state flies to the point variable "Nav" (its stick held toward it, the game's
+        /// stick movement) until it arrives, then "&lt;state&gt;Rest" stops there and waits; the rest
+        /// goes on where the state's FINISHED did.
+        /// </summary>
+        static void FlyToNav(PlayMakerFSM fsm, string state, float rest, params FsmStateAction[] more)
+        {
+            fsm.AddState(state, With(more,
+                Stick(_VeldaRia.Scripts.FsmAction.ActionTickSetGamepadLeftStick.SetTypeEnum.ToTargetPos, 0f, a => { a.Infinite = true; a.TargetPos = new FsmVector2("Nav"); }),
+                FsmStateAction.Create<_VeldaRia.Scripts.FsmAction.ActionTickMoveByGamepadStick>(a => { a.TargetSpeed = 12f; a.SpeedUpAcc = 60f; }),
+                ArriveAt("Nav", new Vector2(0.3f, 0.3f))));
+            fsm.AddState(state + "Rest", FsmStateAction.Create<ActionSetVelocity>(a => a.Vector = Vector2.zero), FsmStateAction.Create<WbtWait>(a => a.Time = rest));
+            fsm.AddTransition(state, "FINISHED", state + "Rest");
         }
 
         /// <summary>Finishes once the actor is within these extents of the point variable, or after 3 seconds.</summary>

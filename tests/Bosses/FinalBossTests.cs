@@ -136,7 +136,7 @@ namespace Game.Tests.Bosses
         }
 
         /// <summary>
-        /// Phase 1 after its slam: it takes the ice bullet's point above the hero and shoots a bullet
+        /// Phase 1 after its slam: it flies to the ice bullet's point above the hero and shoots a bullet
         /// that flies down at him and hurts him, then takes the rasengan's point and moves
         /// RasengaMoveDistance toward his side.
         /// </summary>
@@ -147,8 +147,14 @@ namespace Game.Tests.Bosses
             var boss = Boss(1);
             var nav = boss.GetComponent<FinalBossPhase1>();
             var hero = BattleLogic.Instance.HuangLaoBing;
+            // It flies there (no teleport): a few frames into the hop it is on its way.
+            for (int i = 0; i < 600 && State(boss) != "IceHop"; i++) run.Input("wait 1");
+            var start = (Vector2)boss.transform.position;
+            run.Input("wait 5");
+            var way = (nav.GetIceBulletNavigationPoint() - start).magnitude;
+            Assert.InRange(((Vector2)boss.transform.position - start).magnitude, 0.05f, way - 0.3f);
             for (int i = 0; i < 600 && State(boss) != "Ice"; i++) run.Input("wait 1");
-            Assert.Equal(nav.GetIceBulletNavigationPoint(), (Vector2)boss.transform.position, new Vector2Comparer());
+            Assert.InRange((nav.GetIceBulletNavigationPoint() - (Vector2)boss.transform.position).magnitude, 0f, 0.5f);
 
             var hp = hero.GetComponent<ActorComponentHp>();
             var before = hp.CurrentHp;
@@ -161,7 +167,7 @@ namespace Game.Tests.Bosses
 
             for (int i = 0; i < 600 && State(boss) != "Rasengan"; i++) run.Input("wait 1");
             var from = (Vector2)boss.transform.position;
-            Assert.Equal(nav.GetRasenganNavigationPoint(), from, new Vector2Comparer());
+            Assert.InRange((nav.GetRasenganNavigationPoint() - from).magnitude, 0f, 0.5f);
             var side = Mathf.Sign(hero.CenterPosition.x - from.x);
             for (int i = 0; i < 600 && State(boss) == "Rasengan"; i++) run.Input("wait 1");
             Assert.Equal("RasenganStop", State(boss));
