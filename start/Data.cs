@@ -62,6 +62,7 @@ namespace Start
             RegisterJiongPick();
             RegisterWbChallenge();
             RegisterProgress();
+            RegisterCombatEventNodes();
         }
 
         /// <summary>

@@ -25,34 +25,40 @@ namespace Start
                 StaticDataPkCombatEvent.TARGET_RECOVERY_NO_DELAY, StaticDataPkCombatEvent.ForceToWearHat,
                 StaticDataPkCombatEvent.CobblestoneRoadII, StaticDataPkCombatEvent.HydrangeaTimeII, StaticDataPkCombatEvent.EnemyInjuryValue,
             };
-            // The logic prefabs sit under an inactive kept folder, so they never wake; clones come out active.
-            var folder = new GameObject("CombatEventLogic");
-            folder.SetActive(false);
-            Object.DontDestroyOnLoad(folder);
             foreach (int id in ids)
             {
-                string key = KeyOf(typeof(StaticDataPkCombatEvent), id);
-                var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", key);
-                evt.Id = id;
-                evt.EventKey = key;
-                evt.AutoSetKey();
-                evt.EventType = StaticDataCombatEvent.CombatEventType.Jiong;
-                evt.Enable = true;
-                evt.ColorType = key.StartsWith("Neutral") ? StaticDataCombatEvent.ColorTypeEnum.Good : StaticDataCombatEvent.ColorTypeEnum.Bad;
-                string stem = key.TrimEnd('1', '2', '3');
-                int level = stem.Length < key.Length && key.StartsWith("Bad") ? key[^1] - '0' : 0;
-                evt.MutexKeys = new[] { stem };
-                evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo>
-                {
-                    new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = level > 0 ? level : 1, HateLevelMax = level > 0 ? level : 3 },
-                };
-                var logic = new GameObject("CombatEvent_" + key);
-                logic.transform.SetParent(folder.transform, false);
-                var rl = logic.AddComponent<RlEventCombatEvent>();
-                rl.EventStart = new UnityEvent();
-                rl.EventEnd = new UnityEvent();
-                evt.RuntimeLogic = logic;
+                JiongEvent(id);
             }
+        }
+
+        /// <summary>
+        /// The table's Jiong event of this id, lasting one stage, and its logic prefab with its start
+        /// and end events (a blank logic until nodes listen to them).
+        /// </summary>
+        static RlEventCombatEvent JiongEvent(int id)
+        {
+            string key = KeyOf(typeof(StaticDataPkCombatEvent), id);
+            var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", key);
+            evt.Id = id;
+            evt.EventKey = key;
+            evt.AutoSetKey();
+            evt.EventType = StaticDataCombatEvent.CombatEventType.Jiong;
+            evt.Enable = true;
+            evt.ColorType = key.StartsWith("Neutral") ? StaticDataCombatEvent.ColorTypeEnum.Good : StaticDataCombatEvent.ColorTypeEnum.Bad;
+            string stem = key.TrimEnd('1', '2', '3');
+            int level = stem.Length < key.Length && key.StartsWith("Bad") ? key[^1] - '0' : 0;
+            evt.MutexKeys = new[] { stem };
+            evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo>
+            {
+                new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = level > 0 ? level : 1, HateLevelMax = level > 0 ? level : 3 },
+            };
+            // The logic prefabs sit under the inactive prefab root, so they never wake; clones come out active.
+            var logic = Prefabs.Blank("CombatEvent_" + key);
+            var rl = logic.AddComponent<RlEventCombatEvent>();
+            rl.EventStart = new UnityEvent();
+            rl.EventEnd = new UnityEvent();
+            evt.RuntimeLogic = logic;
+            return rl;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Start
             // The model (ActorComponentBase finds it by name) with the face; the hurt box that
             // receives damage and that the stomp probe measures.
             var model = Build.Go("Model", go.transform);
-            Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
+            var face = Build.AddFilled<FacePresentation>(Build.Go("Face", model.transform));
             Build.Child<BoxCollider2D>("HurtBox", go.transform).gameObject.AddComponent<HurtBox>();
 
             var cosplay = Build.AddFilled<HuangLaoBingCosplay>(go);
@@ -53,6 +53,7 @@ namespace Start
             // HuangLaoBing wakes before its presentation, which reads the hero's controller in Awake.
             var hlb = Build.AddFilled<HuangLaoBing>(go);
             var presentation = Build.AddFilled<HuangLaoBingPresentation>(go);
+            presentation.FacePresentation = face;
             // The head and body renderers carry their render data setters (blank).
             foreach (var t in new[] { presentation.HeadRendererTrans, presentation.BodyRendererTrans })
             {

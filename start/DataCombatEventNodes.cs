@@ -1,0 +1,64 @@
+using ALRARO.VeldaRia;
+using UnityEditor.Events;
+
+namespace Start
+{
+    /// <summary>
+    /// The table's hate events whose effect is a logic graph of the game's nodes, run from the
+    /// stage's start to its end: Bad_Kjk draws the jammed character (RlSetKjkChar), Neutral_Hlbtm
+    /// hides the hero (RlSetHlbTransparent), Bad_Fyjd1–3 lower his defence by 25/50/75
+    /// (RlModifyAttribute on MultiplierDefense) and Bad_Hbxs1–2 cut the coins that enemies drop to a
+    /// half/quarter (RlSetHuangBiMultiplier, set back to 1 at the end).
+    /// </summary>
+    public static partial class Data
+    {
+        static void RegisterCombatEventNodes()
+        {
+            var kjk = JiongEvent(StaticDataPkCombatEvent.Bad_Kjk);
+            var chars = kjk.gameObject.AddComponent<RlSetKjkChar>();
+            chars.CharsForCN = new[] { '囧' };
+            chars.CharsForNonCN = new[] { '#' };
+            UnityEventTools.AddPersistentListener(kjk.EventStart, chars.Execute);
+
+            var hlbtm = JiongEvent(StaticDataPkCombatEvent.Neutral_Hlbtm);
+            var transparent = hlbtm.gameObject.AddComponent<RlSetHlbTransparent>();
+            UnityEventTools.AddPersistentListener(hlbtm.EventStart, transparent.Execute);
+            UnityEventTools.AddPersistentListener(hlbtm.EventEnd, transparent.Undo);
+
+            var defense = DataStoreAttributeAsset(StaticDataPkAttribute.MultiplierDefense);
+            foreach (var (id, value) in new[] { (StaticDataPkCombatEvent.Bad_Fyjd1, -25), (StaticDataPkCombatEvent.Bad_Fyjd2, -50), (StaticDataPkCombatEvent.Bad_Fyjd3, -75) })
+            {
+                var fyjd = JiongEvent(id);
+                var modify = fyjd.gameObject.AddComponent<RlModifyAttribute>();
+                modify.ValueSource = new FlowInput2<int>();
+                modify.ValueSource.SetValueDirectly(value);
+                modify.AttributesToBeModify = new[] { defense };
+                UnityEventTools.AddPersistentListener(fyjd.EventStart, modify.Execute);
+                UnityEventTools.AddPersistentListener(fyjd.EventEnd, modify.Undo);
+            }
+
+            foreach (var (id, multiplier) in new[] { (StaticDataPkCombatEvent.Bad_Hbxs1, 0.5f), (StaticDataPkCombatEvent.Bad_Hbxs2, 0.25f) })
+            {
+                var hbxs = JiongEvent(id);
+                var cut = hbxs.gameObject.AddComponent<RlSetHuangBiMultiplier>();
+                cut.Multiplier = multiplier;
+                UnityEventTools.AddPersistentListener(hbxs.EventStart, cut.Execute);
+                UnityEventTools.AddPersistentListener(hbxs.EventEnd, hbxs.gameObject.AddComponent<RlSetHuangBiMultiplier>().Execute);
+            }
+        }
+
+        /// <summary>
+        /// The can stall's grunt fight (CanStallDebug) with the hate events of these nodes prepared, so
+        /// that its stage runs them.
+        /// </summary>
+        static HyDebugCombatSO HateDebug(HyTheme theme)
+        {
+            var debug = CanStallDebug(theme);
+            debug.name = "HyDebugCombat_Hate";
+            debug.CombatEventsToBeHappen = System.Array.ConvertAll(
+                new[] { StaticDataPkCombatEvent.Bad_Hbxs1, StaticDataPkCombatEvent.Bad_Fyjd1, StaticDataPkCombatEvent.Neutral_Hlbtm, StaticDataPkCombatEvent.Bad_Kjk },
+                id => UnityEngine.Resources.Load<StaticDataCombatEvent>("StaticDataCombatEvent/StaticDataCombatEvent_" + KeyOf(typeof(StaticDataPkCombatEvent), id)));
+            return debug;
+        }
+    }
+}
