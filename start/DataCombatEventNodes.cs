@@ -8,7 +8,9 @@ namespace Start
     /// stage's start to its end: Bad_Kjk draws the jammed character (RlSetKjkChar), Neutral_Hlbtm
     /// hides the hero (RlSetHlbTransparent), Bad_Fyjd1–3 lower his defence by 25/50/75
     /// (RlModifyAttribute on MultiplierDefense) and Bad_Hbxs1–2 cut the coins that enemies drop to a
-    /// half/quarter (RlSetHuangBiMultiplier, set back to 1 at the end).
+    /// half/quarter (RlSetHuangBiMultiplier, set back to 1 at the end). Two cans of the stall act on
+    /// them: Can_Xjhzh takes one hate away (RlRemoveHate) and Can_Xzzh ends the running bad events
+    /// (RlRemoveCombatEvent); each refuses with a bark when there is none.
     /// </summary>
     public static partial class Data
     {
@@ -45,6 +47,18 @@ namespace Start
                 UnityEventTools.AddPersistentListener(hbxs.EventStart, cut.Execute);
                 UnityEventTools.AddPersistentListener(hbxs.EventEnd, hbxs.gameObject.AddComponent<RlSetHuangBiMultiplier>().Execute);
             }
+
+            var xjhzh = CanLogic(StaticDataPkPerk.Can_Xjhzh, 1, out var xjhzhUse);
+            var hate = xjhzh.RuntimeLogic.AddComponent<RlRemoveHate>();
+            UnityEventTools.AddPersistentListener(xjhzhUse.Check, hate.Check);
+            UnityEventTools.AddPersistentListener(xjhzhUse.Next, hate.Execute);
+
+            var xzzh = CanLogic(StaticDataPkPerk.Can_Xzzh, 1, out var xzzhUse);
+            var remove = xzzh.RuntimeLogic.AddComponent<RlRemoveCombatEvent>();
+            remove.FilterRunningState = true;
+            remove.FilterColorType = StaticDataCombatEvent.ColorTypeEnum.Bad;
+            UnityEventTools.AddPersistentListener(xzzhUse.Check, remove.Check);
+            UnityEventTools.AddPersistentListener(xzzhUse.Next, remove.Execute);
         }
 
         /// <summary>

@@ -30,5 +30,33 @@ namespace Game.Tests.Hud
             Assert.True(presentation.BodyRenderer.enabled);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        /// <summary>
+        /// Can_Xjhzh takes one hate away, refused while there is none; Can_Xzzh ends the running bad
+        /// events and leaves the good one and those still waiting.
+        /// </summary>
+        [Fact]
+        public void TheCansTakeAwayHateAndEndTheRunningBadEvents()
+        {
+            using var run = new GameRun().ToLobby();
+            Start.Data.DebugStarts["Hate"].DebugStart();
+            run.Input("wait 250");
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Can_Xjhzh));
+            PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Can_Xzzh));
+            run.Input("1", "wait 2");
+            Assert.Contains("[screen] BubbleText(Clone): There is no hate to remove.", run.Log);
+            Assert.False(InventorySystem.Instance.CanSlots.IsEmpty(0));
+
+            JiongSystem.Instance.ChangeJiongManually(100);
+            var waiting = CombatEventSystem.Instance.CurrentEvents.Single(e => !e.Running);
+            run.Input("1", "wait 2");
+            Assert.Equal(0, JiongSystem.Instance.CurrentHate);
+
+            run.Input("2", "wait 2");
+            Assert.Equal(100f, AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDefense).GetModifiedValue());
+            var left = CombatEventSystem.Instance.CurrentEvents;
+            Assert.Equal(new[] { StaticDataPkCombatEvent.Neutral_Hlbtm, waiting.StaticData.Id }, left.Select(e => e.StaticData.Id).OrderBy(id => id != StaticDataPkCombatEvent.Neutral_Hlbtm));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }

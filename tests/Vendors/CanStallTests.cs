@@ -16,6 +16,8 @@ namespace Game.Tests.Vendors
         public void ABoughtCanFillsItsSlotAndTheLobbyKeepsIt()
         {
             using var run = new GameRun().ToLobby();
+            // A draw whose dearest can costs more than the cheapest.
+            UnityEngine.Random.InitState(3);
             var slots = InventorySystem.Instance.CanSlots;
             TreeTests.Visit(run, FriendType.CanStallMan, 0);
             // Three of the cans; coins enough for the cheapest only.
