@@ -6,9 +6,10 @@ namespace Start
     /// <summary>
     /// The table's hate events whose effect is a logic graph of the game's nodes, run from the
     /// stage's start to its end: Bad_Kjk draws the jammed character (RlSetKjkChar), Neutral_Hlbtm
-    /// hides the hero (RlSetHlbTransparent), Bad_Fyjd1–3 lower his defence by 25/50/75
-    /// (RlModifyAttribute on MultiplierDefense) and Bad_Hbxs1–2 cut the coins that enemies drop to a
-    /// half/quarter (RlSetHuangBiMultiplier, set back to 1 at the end). Two cans of the stall act on
+    /// hides the hero (RlSetHlbTransparent), Bad_Fyjd1–3 lower his defence by 25/50/75, Bad_Wq1–2
+    /// his weapon's damage by 25/50 and Bad_Crsh2 his stomp's by 50 (RlModifyAttribute on
+    /// MultiplierDefense, MultiplierWeapon, MultiplierStomp) and Bad_Hbxs1–2 cut the coins that
+    /// enemies drop to a half/quarter (RlSetHuangBiMultiplier, set back to 1 at the end). Two cans of the stall act on
     /// them: Can_Xjhzh takes one hate away (RlRemoveHate) and Can_Xzzh ends the running bad events
     /// (RlRemoveCombatEvent); each refuses with a bark when there is none.
     /// </summary>
@@ -27,16 +28,21 @@ namespace Start
             UnityEventTools.AddPersistentListener(hlbtm.EventStart, transparent.Execute);
             UnityEventTools.AddPersistentListener(hlbtm.EventEnd, transparent.Undo);
 
-            var defense = DataStoreAttributeAsset(StaticDataPkAttribute.MultiplierDefense);
-            foreach (var (id, value) in new[] { (StaticDataPkCombatEvent.Bad_Fyjd1, -25), (StaticDataPkCombatEvent.Bad_Fyjd2, -50), (StaticDataPkCombatEvent.Bad_Fyjd3, -75) })
+            const int defense = StaticDataPkAttribute.MultiplierDefense, weapon = StaticDataPkAttribute.MultiplierWeapon;
+            foreach (var (id, attribute, value) in new[]
             {
-                var fyjd = JiongEvent(id);
-                var modify = fyjd.gameObject.AddComponent<RlModifyAttribute>();
+                (StaticDataPkCombatEvent.Bad_Fyjd1, defense, -25), (StaticDataPkCombatEvent.Bad_Fyjd2, defense, -50), (StaticDataPkCombatEvent.Bad_Fyjd3, defense, -75),
+                (StaticDataPkCombatEvent.Bad_Wq1, weapon, -25), (StaticDataPkCombatEvent.Bad_Wq2, weapon, -50),
+                (StaticDataPkCombatEvent.Bad_Crsh2, StaticDataPkAttribute.MultiplierStomp, -50),
+            })
+            {
+                var evt = JiongEvent(id);
+                var modify = evt.gameObject.AddComponent<RlModifyAttribute>();
                 modify.ValueSource = new FlowInput2<int>();
                 modify.ValueSource.SetValueDirectly(value);
-                modify.AttributesToBeModify = new[] { defense };
-                UnityEventTools.AddPersistentListener(fyjd.EventStart, modify.Execute);
-                UnityEventTools.AddPersistentListener(fyjd.EventEnd, modify.Undo);
+                modify.AttributesToBeModify = new[] { DataStoreAttributeAsset(attribute) };
+                UnityEventTools.AddPersistentListener(evt.EventStart, modify.Execute);
+                UnityEventTools.AddPersistentListener(evt.EventEnd, modify.Undo);
             }
 
             foreach (var (id, multiplier) in new[] { (StaticDataPkCombatEvent.Bad_Hbxs1, 0.5f), (StaticDataPkCombatEvent.Bad_Hbxs2, 0.25f) })
