@@ -88,7 +88,8 @@ namespace Start
             debug.LevelIndex = 0;
             debug.MapMainNodeType = MapMainNodeType.Gold;
             debug.MapSideNodeType = MapSideNodeType.WbChallenge;
-            debug.WaveGroupPool = FirstRun.AllWrapper[0].Theme.NormalCombatConfig.WaveTribes;
+            // The theme's first wave group, the grunts', so that a person knows whom to aim at.
+            debug.WaveGroupPool = new[] { FirstRun.AllWrapper[0].Theme.NormalCombatConfig.WaveTribes[0] };
             debug.GuestTribePool = new CombatTribe[0];
             debug.PickSpawnWrappers = new PickSpawnWrapper[0];
             debug.WbChallengeHero = WbDaKuiHero;
@@ -101,7 +102,6 @@ namespace Start
             var debug = WbChallengeDebug();
             debug.name = "HyDebugCombat_Gold";
             debug.MapSideNodeType = MapSideNodeType.Null;
-            debug.WaveGroupPool = new[] { debug.WaveGroupPool[0] };
             debug.WbChallengeHero = null;
             return debug;
         }

@@ -5,10 +5,10 @@ namespace Start
 {
     public static partial class Prefabs
     {
-        /// <summary>The HUD's money counters (MoneyWidget): the run's coins and the account's bing.</summary>
+        /// <summary>The HUD's money counters (MoneyWidget): the run's coins, the account's bing and its tokens.</summary>
         static void BuildMoneyWidgets(Transform canvas)
         {
-            foreach (var (name, id) in new[] { ("HuangBiCounter", StaticDataPkMoney.HuangBi), ("BingCounterHud", StaticDataPkMoney.Bing) })
+            foreach (var (name, id) in new[] { ("HuangBiCounter", StaticDataPkMoney.HuangBi), ("BingCounterHud", StaticDataPkMoney.Bing), ("TokenCounter", StaticDataPkMoney.Token) })
             {
                 Build.Text(name, canvas).gameObject.AddComponent<MoneyWidget>().Money = DataStoreMoneyAsset(id);
             }
