@@ -6,7 +6,7 @@ namespace Start
     /// <summary>
     /// The costumes of the table besides Hp, DongYu and Execute: each locked (its lock Costume_X, two
     /// tokens, and its quest Costume_X, whose condition is one of the game's quest requirements), with
-    /// its three tiers Costume_X_1..3 (a token an upgrade); the Sports tiers carry RlCostumeSports.
+    /// its three tiers Costume_X_1..3 (a token an upgrade); their logic: DataCostumeLogic.cs.
     /// The second persona slot's lock (System_Persona2, three tokens) opens at progress level 2.
     /// </summary>
     public static partial class Data
@@ -57,7 +57,7 @@ namespace Start
         static GameObject CostumeLock(int id)
         {
             var costume = Costume(id, 4 + id);
-            Tiers(costume, key => id == StaticDataPkCostume.Sports ? Prefabs.Blank(key).AddComponent<RlCostumeSports>().gameObject : Prefabs.Blank(key));
+            Tiers(costume, key => CostumeLogic(id, key));
             return LockOf(costume);
         }
 

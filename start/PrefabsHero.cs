@@ -53,6 +53,8 @@ namespace Start
             // HuangLaoBing wakes before its presentation, which reads the hero's controller in Awake.
             var hlb = Build.AddFilled<HuangLaoBing>(go);
             var presentation = Build.AddFilled<HuangLaoBingPresentation>(go);
+            // The LeiBian costume's lightning follows this socket at the head while the hat is on it.
+            Build.AddFilled<HlbLeiBianHelper>(go).LeiBianSocket.localPosition = new Vector3(0, 1, 0);
             // The head and body renderers carry their render data setters (blank).
             foreach (var t in new[] { presentation.HeadRendererTrans, presentation.BodyRendererTrans })
             {
