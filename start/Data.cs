@@ -49,6 +49,7 @@ namespace Start
             });
             RegisterPerks();
             RegisterPerkHelpers();
+            RegisterPerkJiao();
             RegisterPerkSurround();
             RegisterPerkDuzi();
             RegisterPicks();

@@ -55,17 +55,20 @@ namespace Start
         }
 
         /// <summary>The hammer perk's logic: on the hero's hurt channel, run the DaChui create logic on him.</summary>
-        public static GameObject HammerPerkLogic()
+        public static GameObject HammerPerkLogic() => ChannelCreatePerkLogic("Hammer", EventChannelBus.Lib.OnHlbGotHurt, BuildDaChui());
+
+        /// <summary>A perk's logic: on the channel, run the spell's create logic on the hero.</summary>
+        public static GameObject ChannelCreatePerkLogic(string key, EventChannelSO channel, GameObject spell)
         {
-            var go = Prefab("PerkLogic_Hammer");
+            var go = Prefab("PerkLogic_" + key);
             var hlb = go.AddComponent<RlGetHlb>();
             var create = go.AddComponent<RlRunCreateLogicOnActor>();
             create.CreateLogicToBeRun = ScriptableObject.CreateInstance<CreateLogic>();
-            create.CreateLogicToBeRun.CreateList[0].SpellPrefab = BuildDaChui();
+            create.CreateLogicToBeRun.CreateList[0].SpellPrefab = spell;
             create.CreateOwner = new FlowInput2<ActorComponentBase> { Source = hlb, MemberName = nameof(RlGetHlb.GetHlbAcBase) };
             create.OnSpawn = new UnityEngine.Events.UnityEvent();
             var listener = go.AddComponent<RlEventChannelSOListener>();
-            listener.EventChannelSOArr = new[] { EventChannelBus.Lib.OnHlbGotHurt };
+            listener.EventChannelSOArr = new[] { channel };
             listener.OnEvent = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(listener.OnEvent, create.Execute);
             return go;

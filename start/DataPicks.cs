@@ -36,6 +36,7 @@ namespace Start
             ammo.TitleKey = "pick_Ammo";
             ammo.SfxOnConsume = new AK.Wwise.Event();
             ammo.RuntimeLogic = Prefabs.Blank("PickLogic_Ammo");
+            RegisterPickDrops();
         }
     }
 }

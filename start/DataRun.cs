@@ -179,8 +179,9 @@ namespace Start
             ambush.AdventureKey = "SA_00Qmdz";
             ambush.TitleKey = "adventure_SA_00Qmdz";
             ambush.StagePrefab = Prefabs.CombatStage;
-            // Its clear drops a big bing.
-            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 } };
+            // Its clear drops a big bing and a lucky bag.
+            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 },
+                new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_LuckyBag"), Count = 1 } };
             ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
             return theme;

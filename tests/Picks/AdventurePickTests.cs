@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.Picks
 {
     /// <summary>
-    /// A strange adventure's pick: its clear drops the adventure's big bing, which the hero walks over for five bing.
+    /// A strange adventure's pick: its clear drops the adventure's big bing and a lucky bag, which the hero walks over for five bing.
     /// </summary>
     public class AdventurePickTests
     {
@@ -21,8 +21,9 @@ namespace Game.Tests.Picks
                 enemy.TriggerEnemyDie();
             }
             run.Input("wait 200");
-            var pick = Object.FindObjectsOfType<PickItem>().Single();
-            Assert.Equal("BigBing", pick.Pick.PickKey);
+            var picks = Object.FindObjectsOfType<PickItem>();
+            Assert.Equal(new[] { "BigBing", "LuckyBag" }, picks.Select(p => p.Pick.PickKey).OrderBy(k => k));
+            var pick = picks.Single(p => p.Pick.PickKey == "BigBing");
 
             Game.Tests.Run.PersonRunTests.WalkTo(run, pick.transform.position.x);
             run.Input("wait 30");
