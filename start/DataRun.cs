@@ -89,6 +89,11 @@ namespace Start
             DebugStarts["WbDuzi"] = WbChallengeDebug();
             DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
+            // And with Jiao's among the grunt's waves, whose fall drops his tavern perk JStomp.
+            DebugStarts["WbJiao"] = WbChallengeDebug();
+            DebugStarts["WbJiao"].name = "HyDebugCombat_WbJiao";
+            DebugStarts["WbJiao"].WbChallengeHero = WbJiaoHero;
+            DebugStarts["WbJiao"].WaveGroupPool = new[] { DebugStarts["WbJiao"].WaveGroupPool[0] };
             DebugStarts["Gold"] = GoldDebug();
             DebugStarts["CanStall"] = CanStallDebug(theme);
             FillBossRuns(theme);

@@ -57,6 +57,8 @@ namespace Game.Tests.Perks
             {
                 MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 20);
                 var shop = FriendManager.Instance.GetFriend(FriendType.ItemMan);
+                // The deal on set numbers, one that holds Axe_Hj.
+                UnityEngine.Random.InitState(1);
                 shop.TurnOnFriendPawn(Hero.transform.position + new Vector3(3, 0, 0), Quaternion.identity, true, false);
                 shop.TurnOnFriendPanel();
                 lobby.Input("hold D 36", "wait 60", "click Buy_Axe_Hj", "wait 60", "hold A 36", "wait 30");

@@ -58,7 +58,7 @@ namespace Game.Tests.Vendors
 
             JiongSystem.Instance.ChangeJiongManually(2000);
             Assert.Equal(21, JiongSystem.Instance.CurrentHate);
-            var groups = DataStoreCombatEvent.AllEvents.Select(e => e.MutexKeys[0]).Distinct().Count();
+            var groups = DataStoreCombatEvent.AllEvents.Where(e => e.EventType == StaticDataCombatEvent.CombatEventType.Jiong).Select(e => e.MutexKeys[0]).Distinct().Count();
             Assert.Equal(groups, events.Select(e => e.StaticData.MutexKeys[0]).Distinct().Count());
             Assert.Equal(groups, events.Count);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
