@@ -89,6 +89,11 @@ namespace Start
             DebugStarts["WbDuzi"] = WbChallengeDebug();
             DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
+            // And with Jiao's among the grunt's waves, whose fall drops his tavern perk JStomp.
+            DebugStarts["WbJiao"] = WbChallengeDebug();
+            DebugStarts["WbJiao"].name = "HyDebugCombat_WbJiao";
+            DebugStarts["WbJiao"].WbChallengeHero = WbJiaoHero;
+            DebugStarts["WbJiao"].WaveGroupPool = new[] { DebugStarts["WbJiao"].WaveGroupPool[0] };
             DebugStarts["Gold"] = GoldDebug();
             DebugStarts["CanStall"] = CanStallDebug(theme);
             DebugStarts["Hate"] = HateDebug(theme);
@@ -180,8 +185,9 @@ namespace Start
             ambush.AdventureKey = "SA_00Qmdz";
             ambush.TitleKey = "adventure_SA_00Qmdz";
             ambush.StagePrefab = Prefabs.CombatStage;
-            // Its clear drops a big bing.
-            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 } };
+            // Its clear drops a big bing and a lucky bag.
+            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 },
+                new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_LuckyBag"), Count = 1 } };
             ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
             theme.StrangeAdventures = new[] { ambush };
             return theme;
