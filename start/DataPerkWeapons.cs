@@ -19,6 +19,7 @@ namespace Start
             var qin = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_Qin");
             WeaponPerk(StaticDataPkPerk.Qin_QinXhzt, qin, logic => logic.AddComponent<RlQinXhzt>().Execute);
             RegisterPerkNodes();
+            RegisterPerkValues();
         }
 
         /// <summary>An item perk of the weapon (15 coins) whose logic runs the node on each enemy's death.</summary>

@@ -127,12 +127,13 @@ namespace Start
             presentation.HighLightSetter = Build.Go("HighLight", presentation.transform).AddComponent<AlraroRenderDataSetter>();
             var arrow = BuildArrow();
             common.BaseSkill = Data.WeaponSkill(StaticDataPkSkill.BowShoot, "BowShoot", typeof(RlSkill_BowShoot),
-                ("DefaultCreateLogic", arrow, 24), ("AdvancedCreateLogic", arrow, 24));
+                ("DefaultCreateLogic", arrow, 24), ("AdvancedCreateLogic", arrow, 24), ("FcqCreateLogic", arrow, 24));
             var shoot = Resources.Load<RlSkill_BowShoot>("RuntimeLogicSkill/RuntimeLogicSkill_BowShoot");
             shoot.FakeArrowPrefab = Build.Go("FakeArrow", go.transform, false);
             // The volley spreads its arrows.
             shoot.AdvancedCreateLogic.CreateList[0].ScatterAngle = 20;
             shoot.AdvancedCreateLogic.CreateList[0].ScatterType = CreateLogic.ScatterTypeEnum.Divided;
+            shoot.FcqCreateLogic.CreateList[0].ScatterType = CreateLogic.ScatterTypeEnum.Divided;
             // The empowering buff (the bow's debris) that turns the next shot into a volley; the bow's
             // special skill gives it.
             shoot.Buff = Resources.Load<StaticDataBuff>("StaticDataBuff/StaticDataBuff_BowDebris");
@@ -173,8 +174,8 @@ namespace Start
             var shell = BuildBulletShell();
             var flame = BlankSpell("CannonFlame");
             common.BaseSkill = CannonSkill(StaticDataPkSkill.CannonShootShellNormal, "CannonShootShellNormal", shell, flame, 1);
-            // The special shot: two shells' worth, one harder shell.
-            common.SpecialSkill = CannonSkill(StaticDataPkSkill.CannonShootShellAdv, "CannonShootShellAdv", shell, flame, 2);
+            // The special shot: two shells' worth, a shell that scatters debris as it ends.
+            common.SpecialSkill = CannonSkill(StaticDataPkSkill.CannonShootShellAdv, "CannonShootShellAdv", BuildBulletShellAdv(), flame, 2);
             return go;
         }
 

@@ -12,7 +12,7 @@ namespace Game.Tests.Fight
     /// </summary>
     public class WeaponTests
     {
-        static GameRun Equip(string key)
+        internal static GameRun Equip(string key)
         {
             var run = new GameRun().ToLobby();
             InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon(key));

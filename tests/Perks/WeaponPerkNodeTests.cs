@@ -56,6 +56,8 @@ namespace Game.Tests.Perks
             using var run = ToFight(0, lobby =>
             {
                 MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 20);
+                // A draw of the axe's deck that deals Axe_Hj.
+                UnityEngine.Random.InitState(4);
                 var shop = FriendManager.Instance.GetFriend(FriendType.ItemMan);
                 shop.TurnOnFriendPawn(Hero.transform.position + new Vector3(3, 0, 0), Quaternion.identity, true, false);
                 shop.TurnOnFriendPanel();
