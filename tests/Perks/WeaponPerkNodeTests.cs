@@ -56,6 +56,8 @@ namespace Game.Tests.Perks
             using var run = ToFight(0, lobby =>
             {
                 MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 20);
+                // A draw of the axe's deck that deals Axe_Hj.
+                UnityEngine.Random.InitState(4);
                 var shop = FriendManager.Instance.GetFriend(FriendType.ItemMan);
                 // The deal on set numbers, one that holds Axe_Hj.
                 UnityEngine.Random.InitState(1);
