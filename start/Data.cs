@@ -61,6 +61,7 @@ namespace Start
             RegisterElements();
             RegisterJiongPick();
             RegisterWbChallenge();
+            RegisterPerkHeroes();
             RegisterProgress();
         }
 

@@ -91,6 +91,7 @@ namespace Start
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
             DebugStarts["Gold"] = GoldDebug();
             DebugStarts["CanStall"] = CanStallDebug(theme);
+            DebugStarts["Tavern"] = TavernDebug(theme);
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
             FillProRun(runs);

@@ -1,0 +1,98 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Perks
+{
+    /// <summary>
+    /// The tavern heroes' perks. ShuiMu's stomp (SmStomp) paralyses the enemy the hero lands on; the
+    /// pair perk SmLh can be had only with a perk of ShuiMu and one of LeiHouer, and then a paralysis
+    /// chains to the enemies about it, a hop fewer each time, two hops in all. The ult perks set their
+    /// hero's ult: LiLaoYi's sends a sword off at the aim, which hits the scarecrow; DaKui's buff, as it
+    /// ends, gives the hero 1000 saiyan points.
+    /// </summary>
+    public class HeroPerkTests
+    {
+        static StaticDataPerk Perk(int id) => DataStorePerk.GetPerk(id);
+
+        /// <summary>Four grunts of 2000 hp in a row, 3 m apart, on the lobby's left, stilled once born.</summary>
+        static ActorComponentBase[] GruntRow(GameRun run)
+        {
+            var grunts = Enumerable.Range(0, 4).Select(i => EnemyManager.Instance.CreateEnemy(EnemyManager.WhoCreateTypeEnum.Other,
+                Start.Prefabs.EnemyData, new Vector2(-16 + 3 * i, 1), Quaternion.identity, false)).ToArray();
+            run.Input("wait 200");
+            Game.Tests.Run.RunTests.StillEnemies();
+            foreach (var (grunt, i) in grunts.Select((g, i) => (g, i)))
+            {
+                grunt.GetComponent<ActorComponentHp>().InitHp(2000);
+                grunt.transform.position = new Vector3(-16 + 3 * i, grunt.transform.position.y, 0);
+            }
+            return grunts.Select(g => g.GetComponent<ActorComponentBase>()).ToArray();
+        }
+
+        static bool[] StompFirst(GameRun run, ActorComponentBase[] grunts)
+        {
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            for (int i = 0; i < 60 && !grunts[0].AcBuff.HasBuff(StaticDataPkBuff.Paralysed); i++)
+            {
+                hero.transform.position = grunts[0].transform.position + Vector3.up * 1.6f;
+                run.Input("wait 5");
+            }
+            hero.transform.position = new Vector3(-4, 0.5f, 0);
+            run.Input("wait 10");
+            var paralysed = grunts.Select(g => g.AcBuff.HasBuff(StaticDataPkBuff.Paralysed)).ToArray();
+            // The paralysis lasts 2 s.
+            run.Input("wait 150");
+            Assert.DoesNotContain(grunts, g => g.AcBuff.HasBuff(StaticDataPkBuff.Paralysed));
+            return paralysed;
+        }
+
+        [Fact]
+        public void TheStompParalysesAndWithSmLhTheParalysisChainsTwoHops()
+        {
+            using var run = new GameRun().ToLobby();
+            var grunts = GruntRow(run);
+            var chain = Perk(StaticDataPkPerk.SmLh);
+
+            PerkSystem.Instance.AcquirePerk(Perk(StaticDataPkPerk.SmStomp));
+            Assert.False(PerkSystem.Instance.CanAcquire(chain));
+            Assert.Equal(new[] { true, false, false, false }, StompFirst(run, grunts));
+
+            PerkSystem.Instance.AcquirePerk(Perk(StaticDataPkPerk.LhStomp));
+            Assert.True(PerkSystem.Instance.CanAcquire(chain));
+            Assert.Contains(chain, DataStorePerk.GetRelatedPerks(chain.BelongsToHero));
+            PerkSystem.Instance.AcquirePerk(chain);
+            Assert.Equal(new[] { true, true, true, false }, StompFirst(run, grunts));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void TheUltPerksSwordHitsTheAimedScarecrowAndDaKuisEndsInSaiyanPoints()
+        {
+            using var run = new GameRun().ToLobby();
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
+            PerkSystem.Instance.AcquirePerk(Perk(StaticDataPkPerk.LlyUlt));
+            hero.AddGp(hero.MaxGp);
+            run.Input("U", "wait 100");
+            Assert.True(hero.AcBuff.HasBuff(StaticDataPkBuff.UltLly));
+            Assert.Contains(Object.FindObjectsOfType<Sword>(), s => s.gameObject.activeInHierarchy);
+            run.Input("wait 120");
+            Assert.Contains("[screen] Text: 3.<size=70%>0", run.Log);
+
+            // The ult perks are exclusive: DaKui's takes the place of LiLaoYi's.
+            PerkSystem.Instance.AcquirePerk(Perk(StaticDataPkPerk.DkUlt));
+            Assert.False(PerkSystem.Instance.HasPerk(StaticDataPkPerk.LlyUlt));
+            hero.AddGp(hero.MaxGp);
+            run.Input("U", "wait 100");
+            Assert.True(hero.AcBuff.HasBuff(StaticDataPkBuff.UltDk));
+            Assert.Equal(0, hero.AcHp.CurrentSaiyanPoint);
+            run.Input("wait 300");
+            Assert.False(hero.AcBuff.HasBuff(StaticDataPkBuff.UltDk));
+            Assert.Equal(1000, hero.AcHp.CurrentSaiyanPoint);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
