@@ -13,6 +13,8 @@ namespace Start
     /// Duzi's exchange (DataPerkDuzi). ShuiMu's stomp stings: the enemies under the stomping hero are
     /// paralysed (Paralysed, 2 s: they stand still). With SmLh held a paralysis chains: each new one
     /// hands itself on to the unparalysed enemies about its enemy (RlSmLh), a hop fewer each time, two hops in all.
+    /// The ult perks (one group, "Ult": a new one takes the old one's place) set their hero's ult:
+    /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points.
     /// </summary>
     public static partial class Data
     {
@@ -56,7 +58,7 @@ namespace Start
             paralysed.DefaultLifeTime = 2f;
             DataStorePerkAsset(StaticDataPkPerk.SmStomp).RuntimeLogic = Prefabs.StompStingLogic(paralysed);
 
-            // The ults: each sets its hero's ult skill, whose buff (BuffOnActive) the hero gets as it ends.
+            // The ults: each sets its hero's ult skill, whose buff (BuffOnActive) the hero gets as he leaps.
             UltPerk(StaticDataPkPerk.LlyUlt, StaticDataPkSkill.UltLly, "UltLly").RuntimeLogic = Prefabs.LlyUltLogic();
             var dk = UltPerk(StaticDataPkPerk.DkUlt, StaticDataPkSkill.UltDk, "UltDk");
             dk.RuntimeLogic = Prefabs.SaiyanOnRemoveLogic();
