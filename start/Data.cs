@@ -62,6 +62,7 @@ namespace Start
             RegisterElements();
             RegisterJiongPick();
             RegisterWbChallenge();
+            RegisterPerkHeroes();
             RegisterProgress();
             RegisterCombatEventNodes();
         }

@@ -97,6 +97,7 @@ namespace Start
             DebugStarts["Gold"] = GoldDebug();
             DebugStarts["CanStall"] = CanStallDebug(theme);
             DebugStarts["Hate"] = HateDebug(theme);
+            DebugStarts["Tavern"] = TavernDebug(theme);
             FillBossRuns(theme);
             FitStageLayouts(runs, gobi);
             FillProRun(runs);
