@@ -58,6 +58,7 @@ namespace Start
             RegisterStallCans();
             RegisterPerkCans();
             RegisterPerkTdsg();
+            RegisterPerkUni();
             RegisterElements();
             RegisterJiongPick();
             RegisterWbChallenge();

@@ -14,7 +14,7 @@ namespace Game.Tests.Perks
     /// </summary>
     public class CanPerkTests
     {
-        static GameRun ToFight(params int[] cans)
+        internal static GameRun ToFight(params int[] cans)
         {
             var run = new GameRun().ToLobby().GruntWaves();
             foreach (var can in cans)

@@ -1,0 +1,82 @@
+using System.Linq;
+using ALRARO;
+using ALRARO.VeldaRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Perks
+{
+    /// <summary>
+    /// The universal items on the game's generic nodes: Uni_Bhc turns a lethal hit into 1 hp and
+    /// saiyan points once, Uni_Yys spits curses while held, Uni_Tdqg and Uni_Wj give air jumps and
+    /// take them back, Uni_Hbzw doubles an enemy's coins; the can Can_Zldzh heals 30 % of max hp.
+    /// </summary>
+    public class UniPerkTests
+    {
+        [Fact]
+        public void BhcSavesTheHeroFromALethalHitOnce()
+        {
+            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Bhc);
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            Assert.True(hero.AcBuff.HasBuff(StaticDataPkBuff.Bhc), "no Bhc buff");
+            hero.GetComponent<ActorComponentHurt>().ManuallyGetHurt(HitHurtEventData.Create().SetDamage(hero.AcHp.CurrentHp * 3));
+            run.Input("wait 2");
+            Assert.Equal(1, hero.AcHp.CurrentHp);
+            Assert.Equal(hero.AcHp.MaxHp / 2, hero.AcHp.CurrentSaiyanPoint);
+            run.Input("wait 60");
+            Assert.False(hero.AcBuff.HasBuff(StaticDataPkBuff.Bhc), "the buff outlived its save");
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void TheYysCurseSpitsWhileThePerkIsHeld()
+        {
+            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Yys);
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            Assert.True(hero.AcBuff.HasBuff(StaticDataPkBuff.HlbCurseYys), "no curse buff");
+            run.Input("wait 70");
+            Assert.NotEmpty(Object.FindObjectsOfType<HuangCurse>());
+            PerkSystem.Instance.RemovePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Uni_Yys));
+            run.Input("wait 2");
+            Assert.False(hero.AcBuff.HasBuff(StaticDataPkBuff.HlbCurseYys));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        [Fact]
+        public void TdqgAddsAnAirJumpAndWjMakesThemEndlessUntilRemoved()
+        {
+            using var run = new GameRun().ToLobby();
+            var controller = BattleLogic.Instance.HuangLaoBing.Controller;
+            int jumps = controller.AirJumpCount;
+            var tdqg = DataStorePerk.GetPerk(StaticDataPkPerk.Uni_Tdqg);
+            var wj = DataStorePerk.GetPerk(StaticDataPkPerk.Uni_Wj);
+            PerkSystem.Instance.AcquirePerk(tdqg);
+            PerkSystem.Instance.AcquirePerk(wj);
+            run.Input("wait 2");
+            Assert.Equal(jumps + 1, controller.AirJumpCount);
+            Assert.True(controller.InfiniteAirJump);
+            PerkSystem.Instance.RemovePerk(tdqg);
+            PerkSystem.Instance.RemovePerk(wj);
+            run.Input("wait 2");
+            Assert.Equal(jumps, controller.AirJumpCount);
+            Assert.False(controller.InfiniteAirJump);
+        }
+
+        [Fact]
+        public void HbzwDoublesTheCoinsAnEnemyDropsAndZldzhHeals()
+        {
+            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Hbzw, StaticDataPkPerk.Can_Zldzh);
+            var enemy = Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.DropCoin > 0);
+            int before = Object.FindObjectsOfType<HuangBiItem>().Sum(c => c.Value);
+            enemy.GetComponent<ActorComponentHp>().HpRunOff(HitHurtEventData.Create().SetDamage(99999, DamageType.Default));
+            run.Input("wait 2");
+            Assert.Equal(before + 2 * enemy.DropCoin, Object.FindObjectsOfType<HuangBiItem>().Sum(c => c.Value));
+
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            hero.SetCurrentHp(100);
+            run.Input("1", "wait 2");
+            Assert.Equal(100 + hero.AcHp.MaxHp * 3 / 10, hero.AcHp.CurrentHp);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    }
+}
