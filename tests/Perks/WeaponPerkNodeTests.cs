@@ -58,6 +58,8 @@ namespace Game.Tests.Perks
                 MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, 20);
                 var shop = FriendManager.Instance.GetFriend(FriendType.ItemMan);
                 shop.TurnOnFriendPawn(Hero.transform.position + new Vector3(3, 0, 0), Quaternion.identity, true, false);
+                // Seeded as the shop opens, its three cards hold Axe_Hj among the weapon and universal items.
+                UnityEngine.Random.InitState(1);
                 shop.TurnOnFriendPanel();
                 lobby.Input("hold D 36", "wait 60", "click Buy_Axe_Hj", "wait 60", "hold A 36", "wait 30");
                 Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Axe_Hj));
