@@ -13,7 +13,8 @@ namespace Start
     /// enemies drop (RlSetHuangBiMultiplier); Uni_Ltlhb's coins bounce longer (RlEventSpawnGameObject,
     /// RlSetHuangBiBounce). The game reads Uni_Hkc (a stomp cuts the secondary's cooldown), Uni_Jzlsxl
     /// (the hat's speed-up, RlSimpleFloat) and Uni_Jhbd (the diarrhea's modifiers, RlMultiFloat) by
-    /// their ids. The can Can_Zldzh (healing) restores a share of the hero's max hp (RlRestoreHlbHpPercent).
+    /// their ids. The can Can_Zldzh (healing) restores a share of the hero's max hp (RlRestoreHlbHpPercent),
+    /// Can_Jqzh (money) bursts coins (RlSpawnHuangBi).
     /// </summary>
     public static partial class Data
     {
@@ -51,6 +52,12 @@ namespace Start
             restore.Percentage.SetValueDirectly(30);
             restore.Next = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(healUse.Next, restore.Execute);
+            // The money can: coins burst high above the stage's middle, where Can_Sbzh's share comes out.
+            var money = CanLogic(StaticDataPkPerk.Can_Jqzh, 1, out var moneyUse);
+            var spawn = money.RuntimeLogic.AddComponent<RlSpawnHuangBi>();
+            spawn.SpawnPoint = new Vector2(0, 24f);
+            spawn.SpawnAmount = 20;
+            UnityEventTools.AddPersistentListener(moneyUse.Next, spawn.Execute);
         }
     }
 

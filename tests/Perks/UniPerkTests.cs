@@ -9,7 +9,8 @@ namespace Game.Tests.Perks
     /// <summary>
     /// The universal items on the game's generic nodes: Uni_Bhc turns a lethal hit into 1 hp and
     /// saiyan points once, Uni_Yys spits curses while held, Uni_Tdqg and Uni_Wj give air jumps and
-    /// take them back, Uni_Hbzw doubles an enemy's coins; the can Can_Zldzh heals 30 % of max hp.
+    /// take them back, Uni_Hbzw doubles an enemy's coins; the can Can_Zldzh heals 30 % of max hp, Can_Jqzh
+    /// bursts coins high above.
     /// </summary>
     public class UniPerkTests
     {
@@ -63,9 +64,9 @@ namespace Game.Tests.Perks
         }
 
         [Fact]
-        public void HbzwDoublesTheCoinsAnEnemyDropsAndZldzhHeals()
+        public void HbzwDoublesTheCoinsAnEnemyDropsZldzhHealsAndJqzhBurstsCoins()
         {
-            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Hbzw, StaticDataPkPerk.Can_Zldzh);
+            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Hbzw, StaticDataPkPerk.Can_Zldzh, StaticDataPkPerk.Can_Jqzh);
             var enemy = Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.DropCoin > 0);
             int before = Object.FindObjectsOfType<HuangBiItem>().Sum(c => c.Value);
             enemy.GetComponent<ActorComponentHp>().HpRunOff(HitHurtEventData.Create().SetDamage(99999, DamageType.Default));
@@ -76,6 +77,8 @@ namespace Game.Tests.Perks
             hero.SetCurrentHp(100);
             run.Input("1", "wait 2");
             Assert.Equal(100 + hero.AcHp.MaxHp * 3 / 10, hero.AcHp.CurrentHp);
+            run.Input("2", "wait 2");
+            Assert.Contains(Object.FindObjectsOfType<HuangBiItem>(), c => c.transform.position.y > 20);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

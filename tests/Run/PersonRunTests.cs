@@ -72,9 +72,9 @@ namespace Game.Tests.Run
         {
             using var run = new GameRun().ToLobby().GruntWaves();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
-            // The run's draws on the same numbers, however many heroes its start shuffled. Seed 5's
-            // route: an item shop with too few coins, a tree vendor's 5-coin card, a drug node, the boss.
-            UnityEngine.Random.InitState(5);
+            // The run's draws on the same numbers, however many heroes its start shuffled. Seed 6's
+            // route: an item shop with too few coins, a tavern's 10-coin card, an item shop, the boss.
+            UnityEngine.Random.InitState(6);
             var level = RunManager.Instance.CurrentRun.GetCurrentLevel();
             StaticDataPerk bought = null;
             RuntimeMapNode node = null;
