@@ -46,14 +46,14 @@ namespace Start
             };
             Item(StaticDataPkPerk.Uni_Jhbd, 20).RuntimeLogic = rhumba;
 
-            var heal = CanLogic(StaticDataPkPerk.Can_Zldzh, 1, out var healUse);
+            var heal = CanLogic(StaticDataPkPerk.Can_Zldzh, 15, out var healUse);
             var restore = heal.RuntimeLogic.AddComponent<RlRestoreHlbHpPercent>();
             restore.Percentage = new FlowInput2<int>();
             restore.Percentage.SetValueDirectly(30);
             restore.Next = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(healUse.Next, restore.Execute);
             // The money can: coins burst high above the stage's middle, where Can_Sbzh's share comes out.
-            var money = CanLogic(StaticDataPkPerk.Can_Jqzh, 1, out var moneyUse);
+            var money = CanLogic(StaticDataPkPerk.Can_Jqzh, 10, out var moneyUse);
             var spawn = money.RuntimeLogic.AddComponent<RlSpawnHuangBi>();
             spawn.SpawnPoint = new Vector2(0, 24f);
             spawn.SpawnAmount = 20;

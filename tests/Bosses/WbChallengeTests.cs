@@ -140,8 +140,8 @@ namespace Game.Tests.Bosses
         [Fact]
         public void APersonsRunMeetsAChallengerAtTheThirdStep()
         {
-            // Seed 4 meets LeiHouer, seed 8 ShuiMu (the second only if the draws shift).
-            foreach (int seed in new[] { 4, 8 })
+            // Seed 9 meets LeiHouer (the universal items in the vendor decks moved seeds 4 and 8 off the challenge).
+            foreach (int seed in new[] { 9 })
             {
                 using var run = new GameRun().ToLobby().GruntWaves();
                 run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
