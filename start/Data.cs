@@ -59,6 +59,7 @@ namespace Start
             RegisterStallCans();
             RegisterPerkCans();
             RegisterPerkTdsg();
+            RegisterPerkUni();
             RegisterElements();
             RegisterJiongPick();
             RegisterWbChallenge();

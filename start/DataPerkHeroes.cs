@@ -14,14 +14,15 @@ namespace Start
     /// paralysed (Paralysed, 2 s: they stand still). With SmLh held a paralysis chains: each new one
     /// hands itself on to the unparalysed enemies about its enemy (RlSmLh), a hop fewer each time, two hops in all.
     /// The ult perks (one group, "Ult": a new one takes the old one's place) set their hero's ult:
-    /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points.
+    /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points. JStomp, with its big foot, is
+    /// DataPerkJiao's.
     /// </summary>
     public static partial class Data
     {
         static readonly int[] s_HeroPerks =
         {
             StaticDataPkPerk.DkSecondary, StaticDataPkPerk.DkStomp, StaticDataPkPerk.DkUlt, StaticDataPkPerk.DzStomp,
-            StaticDataPkPerk.DzUlt, StaticDataPkPerk.JPrimary, StaticDataPkPerk.JSecondary, StaticDataPkPerk.JStomp,
+            StaticDataPkPerk.DzUlt, StaticDataPkPerk.JPrimary, StaticDataPkPerk.JSecondary,
             StaticDataPkPerk.JUlt, StaticDataPkPerk.LbPassive, StaticDataPkPerk.LbSecondary, StaticDataPkPerk.LbStomp,
             StaticDataPkPerk.LbUlt, StaticDataPkPerk.LhPrimary, StaticDataPkPerk.LhSecondary, StaticDataPkPerk.LhStomp,
             StaticDataPkPerk.LhUlt, StaticDataPkPerk.LlyPrimary, StaticDataPkPerk.LlySecondary, StaticDataPkPerk.LlyStomp,
