@@ -60,6 +60,7 @@ namespace Start
             fsm.AddTransition("Rest", "FINISHED", "Think");
             fsm.AddTransition("Hammer", "FINISHED", "Think");
             fsm.AddTransition("Slam", "FINISHED", "Rise");
+            FitDaLeiHouPoop(go, fsm, helper);
             return data;
         }
 

@@ -7,8 +7,8 @@ namespace Game.Tests.Bosses
 {
     /// <summary>
     /// DaLeiHou in the Mountain theme's boss node (the start's "debug DaLeiHou"): its helper picks
-    /// each move among those whose cooldown is over, its hammer swings until the boss dies, and its
-    /// death is the bye.
+    /// each move among those whose cooldown is over, its hammer swings until the boss dies, its poop
+    /// sticks to its neck, and its death is the bye.
     /// </summary>
     public class DaLeiHouTests
     {
@@ -21,12 +21,7 @@ namespace Game.Tests.Bosses
         public void MovesWaitTheirCooldownsAndTheDeathIsTheBye()
         {
             using var run = new GameRun().ToLobby();
-            Start.Data.DebugStarts["DaLeiHou"].DebugStart();
-            run.Input("wait 10");
-            BattleLogic.Instance.HuangLaoBing.GetComponent<ActorComponentHurt>().EnableAllBoxes(false);
-            run.Input("wait 390");
-            Assert.Contains("[screen] BossEnterText1: enemy_DaLeiHouBoss", run.Log);
-            var boss = Object.FindObjectsOfType<ActorComponentEnemy>().Single(e => e.EnemyData.EnemyKey == "DaLeiHouBoss");
+            var boss = StartFight(run);
             var fsm = boss.GetComponentInChildren<PlayMakerFSM>();
             var states = new System.Collections.Generic.List<(string state, float time)>();
             float lowest = float.MaxValue;
@@ -57,6 +52,45 @@ namespace Game.Tests.Bosses
             Assert.Contains("[screen] BossDieText0: Victory!", run.Log);
             Assert.True(BattleLogic.Instance.IsCombatWaitForTeleporting());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+        }
+
+        /// <summary>The boss node's fight, the hero out of harm's way, its greeting shown.</summary>
+        static ActorComponentEnemy StartFight(GameRun run)
+        {
+            Start.Data.DebugStarts["DaLeiHou"].DebugStart();
+            run.Input("wait 10");
+            BattleLogic.Instance.HuangLaoBing.GetComponent<ActorComponentHurt>().EnableAllBoxes(false);
+            run.Input("wait 390");
+            Assert.Contains("[screen] BossEnterText1: enemy_DaLeiHouBoss", run.Log);
+            return Object.FindObjectsOfType<ActorComponentEnemy>().Single(e => e.EnemyData.EnemyKey == "DaLeiHouBoss");
+        }
+
+        /// <summary>
+        /// His poop magic: the poop falling on him sticks to his neck (following his slam) until he
+        /// dies; his pelvis, once, throws a poop back up.
+        /// </summary>
+        [Fact]
+        public void PoopSticksToTheNeckUntilTheBossDiesAndThePelvisThrowsOneUp()
+        {
+            using var run = new GameRun().ToLobby();
+            var boss = StartFight(run);
+            var (neck, pelvis) = (boss.transform.Find("Neck"), boss.transform.Find("Pelvis"));
+            DeathPoop stuck = null;
+            bool thrownUp = false, followedSlam = false;
+            for (int i = 0; i < 1200 && !(thrownUp && followedSlam); i++)
+            {
+                run.Input("wait 1");
+                stuck = stuck ? stuck : Object.FindObjectsOfType<DeathPoop>().FirstOrDefault(p => p.transform.position == neck.position);
+                followedSlam |= stuck && boss.transform.position.y < 2.5f && stuck.transform.position == neck.position;
+                thrownUp |= !pelvis.gameObject.activeSelf && Object.FindObjectsOfType<DeathPoop>().Any(p => p.GetComponent<ActorComponentMovement>().Velocity.y > 0);
+            }
+            Assert.True(followedSlam && thrownUp, $"{followedSlam} {thrownUp}");
+            Assert.False(neck.gameObject.activeSelf);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+
+            boss.GetComponent<ActorComponentHurt>().ManuallyGetHurt(HitHurtEventData.Create().SetDamage(boss.GetComponent<ActorComponentHp>().CurrentHp));
+            run.Input("wait 120");
+            Assert.False(stuck.gameObject.activeInHierarchy);
         }
     }
 }
