@@ -64,6 +64,7 @@ namespace Start
             RegisterJiongPick();
             RegisterWbChallenge();
             RegisterPerkHeroes();
+            RegisterPerkRadish();
             RegisterProgress();
             RegisterCombatEventNodes();
         }
