@@ -10,8 +10,8 @@ namespace Start
     /// seed (RlRunCreateLogicOnActor consuming RadishCount); the seed lands, grows, pops into a radish
     /// that seeks an enemy and bursts for the radish damage (RadishController). Below capacity the
     /// stacks reload (RlReloadRadish adds RadishReloading; as it times out it adds a stack back). The
-    /// pair perk LbJ spins the radishes and makes them seek faster, XBR1 (a tree perk) makes them bigger:
-    /// RadishController checks both.
+    /// pair perk LbJ spins the radishes and makes them seek faster (RadishController checks it, as it
+    /// checks XBR1 for bigger radishes).
     /// </summary>
     public static partial class Data
     {
@@ -24,7 +24,6 @@ namespace Start
             var reloading = SurroundBuff("RadishReloading", Prefabs.RadishReloadingLogic(count));
             reloading.DefaultLifeTime = 2f;
             DataStorePerkAsset(StaticDataPkPerk.LbStomp).RuntimeLogic = Prefabs.RadishStompLogic(count);
-            TreePerk(StaticDataPkPerk.XBR1);
         }
     }
 
