@@ -12,7 +12,8 @@ namespace Start
     /// Uni_Wj (limitless) makes them endless (RlHlbInfinityJump). Uni_Hbzw multiplies the coins the
     /// enemies drop (RlSetHuangBiMultiplier); Uni_Ltlhb's coins bounce longer (RlEventSpawnGameObject,
     /// RlSetHuangBiBounce). The game reads Uni_Hkc (a stomp cuts the secondary's cooldown), Uni_Jzlsxl
-    /// (the hat's speed-up, RlSimpleFloat) and Uni_Jhbd (the diarrhea's modifiers, RlMultiFloat) by
+    /// (the hat's speed-up, RlSimpleFloat), Uni_Jzgssc (the
+    /// throw's sneeze and the hat's speed-ups, RlMultiFloat "Jzkfzn" and "Jzlsxl", and a field on the hat dash, Prefabs.BuildJzgsscField) and Uni_Jhbd (the diarrhea's modifiers, RlMultiFloat) by
     /// their ids. The can Can_Zldzh (healing) restores a share of the hero's max hp (RlRestoreHlbHpPercent),
     /// Can_Jqzh (money) bursts coins (RlSpawnHuangBi).
     /// </summary>
@@ -36,6 +37,13 @@ namespace Start
             var hat = Prefabs.NodePrefab<RlSimpleFloat>("PerkLogic_Uni_Jzlsxl");
             hat.GetComponent<RlSimpleFloat>().FloatValue = 1.5f;
             Item(StaticDataPkPerk.Uni_Jzlsxl, 15).RuntimeLogic = hat;
+            var sneeze = Prefabs.NodePrefab<RlMultiFloat>("PerkLogic_Uni_Jzgssc");
+            sneeze.GetComponent<RlMultiFloat>().All = new[]
+            {
+                new RlMultiFloat.Wrapper { Key = "Jzkfzn", FloatValue = 1.5f },
+                new RlMultiFloat.Wrapper { Key = "Jzlsxl", FloatValue = 1.5f },
+            };
+            Item(StaticDataPkPerk.Uni_Jzgssc, 20).RuntimeLogic = sneeze;
             var rhumba = Prefabs.NodePrefab<RlMultiFloat>("PerkLogic_Uni_Jhbd");
             rhumba.GetComponent<RlMultiFloat>().All = new[]
             {

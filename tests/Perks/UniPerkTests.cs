@@ -2,6 +2,7 @@ using System.Linq;
 using ALRARO;
 using ALRARO.VeldaRia;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests.Perks
@@ -10,7 +11,7 @@ namespace Game.Tests.Perks
     /// The universal items on the game's generic nodes: Uni_Bhc turns a lethal hit into 1 hp and
     /// saiyan points once, Uni_Yys spits curses while held, Uni_Tdqg and Uni_Wj give air jumps and
     /// take them back, Uni_Hbzw doubles an enemy's coins; the can Can_Zldzh heals 30 % of max hp, Can_Jqzh
-    /// bursts coins high above.
+    /// bursts coins high above; Uni_Jzgssc's field hits the enemies the hat dash passes and ends with it.
     /// </summary>
     public class UniPerkTests
     {
@@ -79,6 +80,30 @@ namespace Game.Tests.Perks
             Assert.Equal(100 + hero.AcHp.MaxHp * 3 / 10, hero.AcHp.CurrentHp);
             run.Input("2", "wait 2");
             Assert.Contains(Object.FindObjectsOfType<HuangBiItem>(), c => c.transform.position.y > 20);
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+    
+
+        [Fact]
+        public void TheJzgsscFieldHitsTheGruntTheHatDashPassesAndEndsWithTheDash()
+        {
+            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Jzgssc);
+            Game.Tests.Run.RunTests.StillEnemies();
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            var grunt = Object.FindObjectsOfType<ActorComponentEnemy>().OrderBy(e => e.transform.position.x).First();
+            grunt.GetComponent<ActorComponentHp>().ManuallySetCurrentHp(5000);
+            hero.transform.position = grunt.transform.position + new Vector3(-4, 0, 0);
+            run.Input("wait 20");
+            // The hat flies past the grunt; the dash follows it through him.
+            InputFeed.MoveMouse(CameraManager.Instance.MainCam.WorldToScreenPoint(grunt.transform.position + new Vector3(6, 0, 0)));
+            run.Input("L", "wait 15", "L");
+            var field = Object.FindObjectsOfType<Field>().Single(f => f.name.StartsWith("FieldJzgssc"));
+            var hits = new System.Collections.Generic.List<HurtBox>();
+            field.OnApplyComplete += hits.Add;
+            run.Input("wait 60");
+            Assert.Contains(hits, h => h.GetComponentInParent<ActorComponentEnemy>() == grunt);
+            Assert.DoesNotContain(Object.FindObjectsOfType<Field>(), f => f.name.StartsWith("FieldJzgssc") && f.isActiveAndEnabled);
+            Assert.True(hero.HandleSkill.HatOnHead, "the dash did not bring the hat back");
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }
