@@ -140,8 +140,8 @@ namespace Game.Tests.Bosses
         [Fact]
         public void APersonsRunMeetsAChallengerAtTheThirdStep()
         {
-            // Seed 9 meets a challenger other than DaKui (the draws shift as the vendors' decks grow).
-            foreach (int seed in new[] { 9 })
+            // Seed 1 meets a challenger other than DaKui (the draws shift as the vendors' decks grow).
+            foreach (int seed in new[] { 1 })
             {
                 using var run = new GameRun().ToLobby().GruntWaves();
                 run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
