@@ -38,20 +38,27 @@ namespace Start
         static RlEventCombatEvent JiongEvent(int id)
         {
             string key = KeyOf(typeof(StaticDataPkCombatEvent), id);
+            string stem = key.TrimEnd('1', '2', '3');
+            int level = stem.Length < key.Length && key.StartsWith("Bad") ? key[^1] - '0' : 0;
+            return CombatEvent(key, id, StaticDataCombatEvent.CombatEventType.Jiong,
+                key.StartsWith("Neutral") ? StaticDataCombatEvent.ColorTypeEnum.Good : StaticDataCombatEvent.ColorTypeEnum.Bad,
+                new[] { stem },
+                new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = level > 0 ? level : 1, HateLevelMax = level > 0 ? level : 3 });
+        }
+
+        /// <summary>The table's combat event of this key and its logic prefab with its start and end events.</summary>
+        static RlEventCombatEvent CombatEvent(string key, int id, StaticDataCombatEvent.CombatEventType type,
+            StaticDataCombatEvent.ColorTypeEnum color, string[] mutexKeys, StaticDataCombatEvent.LifeTimeInfo lifeTime)
+        {
             var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", key);
             evt.Id = id;
             evt.EventKey = key;
             evt.AutoSetKey();
-            evt.EventType = StaticDataCombatEvent.CombatEventType.Jiong;
+            evt.EventType = type;
             evt.Enable = true;
-            evt.ColorType = key.StartsWith("Neutral") ? StaticDataCombatEvent.ColorTypeEnum.Good : StaticDataCombatEvent.ColorTypeEnum.Bad;
-            string stem = key.TrimEnd('1', '2', '3');
-            int level = stem.Length < key.Length && key.StartsWith("Bad") ? key[^1] - '0' : 0;
-            evt.MutexKeys = new[] { stem };
-            evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo>
-            {
-                new StaticDataCombatEvent.LifeTimeInfo { HateLevelMin = level > 0 ? level : 1, HateLevelMax = level > 0 ? level : 3 },
-            };
+            evt.ColorType = color;
+            evt.MutexKeys = mutexKeys;
+            evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo> { lifeTime };
             // The logic prefabs sit under the inactive prefab root, so they never wake; clones come out active.
             var logic = Prefabs.Blank("CombatEvent_" + key);
             var rl = logic.AddComponent<RlEventCombatEvent>();

@@ -25,19 +25,9 @@ namespace Start
                 {
                     return;
                 }
-                var evt = Asset<StaticDataCombatEvent>("StaticDataCombatEvent", key);
-                evt.Id = id;
-                evt.EventKey = key;
-                evt.AutoSetKey();
-                evt.EventType = StaticDataCombatEvent.CombatEventType.LuckyBag;
-                evt.Enable = true;
-                evt.ColorType = StaticDataCombatEvent.ColorTypeEnum.Good;
-                evt.MutexKeys = new string[0];
-                evt.LifeTimeInfos = new List<StaticDataCombatEvent.LifeTimeInfo> { new StaticDataCombatEvent.LifeTimeInfo() };
-                var logic = Prefabs.Blank("CombatEvent_" + key);
-                var start = logic.AddComponent<RlEventCombatEvent>();
-                start.EventStart = new UnityEvent();
-                start.EventEnd = new UnityEvent();
+                var start = CombatEvent(key, id, StaticDataCombatEvent.CombatEventType.LuckyBag, StaticDataCombatEvent.ColorTypeEnum.Good,
+                    new string[0], new StaticDataCombatEvent.LifeTimeInfo());
+                var logic = start.gameObject;
                 var sky = logic.AddComponent<RlGetCurrentTopCenterPos>();
                 sky.RandomWidth = 8;
                 var spawn = logic.AddComponent<RlSpawnPick>();
@@ -46,8 +36,7 @@ namespace Start
                 spawn.PointSource = new FlowInput2<Vector2> { Source = sky, MemberName = nameof(RlGetCurrentTopCenterPos.GetPos) };
                 spawn.SetupPick = new UnityEvent();
                 UnityEventTools.AddPersistentListener(start.EventStart, spawn.Execute);
-                evt.RuntimeLogic = logic;
-                bags.Add(evt);
+                bags.Add(Resources.Load<StaticDataCombatEvent>("StaticDataCombatEvent/StaticDataCombatEvent_" + key));
             });
 
             var bag = DropPick(StaticDataPkPick.LuckyBag);
