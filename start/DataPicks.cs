@@ -11,7 +11,8 @@ namespace Start
     {
         static void RegisterPicks()
         {
-            // The bing flag and the big bing (a strange adventure's drop) add their bing when picked up.
+            // The bing flag and the big bing (a strange adventure's drop) add their bing when picked up
+            // and report the pickup to analytics.
             foreach (var (id, amount) in new[] { (StaticDataPkPick.Bing, 1), (StaticDataPkPick.BigBing, 5) })
             {
                 string key = KeyOf(typeof(StaticDataPkPick), id);
@@ -25,6 +26,7 @@ namespace Start
                 var add = logic.AddComponent<RlAddMoney>();
                 add.Money = Resources.Load<StaticDataMoney>("StaticDataMoney/StaticDataMoney_Bing");
                 add.Amount = amount;
+                logic.AddComponent<RlBingAnalytics>();
                 bing.RuntimeLogic = logic;
             }
 

@@ -25,6 +25,8 @@ namespace Start
             progress.BgGroup = Build.Group("Bg", progress.RootGo.transform);
             progress.Title = Build.Text("ProgressTitle", progress.RootGo.transform);
             progress.SpaceToRestartText = Build.Text("SpaceToRestart", progress.RootGo.transform);
+            // The restart prompt names the key to press, as the title's does.
+            progress.SpaceToRestartText.gameObject.AddComponent<LocalizationItem>().Key = "key_Space";
             progress.OnShow = new UnityEngine.Events.UnityEvent();
             var scores = Build.Child<ProgressScoreController>("Scores", progress.RootGo.transform);
             Build.Fill(scores);

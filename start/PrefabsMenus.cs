@@ -40,6 +40,8 @@ namespace Start
             esc.OnShow = new UnityEngine.Events.UnityEvent();
             esc.ToggleState = Build.Child<Toggle>("ToggleState", esc.RootGo.transform);
             esc.ToggleSystem = Build.Child<Toggle>("ToggleSystem", esc.RootGo.transform);
+            // The two tabs' toggles share a group: switching one on switches the other off.
+            esc.ToggleState.group = esc.ToggleSystem.group = Build.Child<ToggleGroup>("TabGroup", esc.RootGo.transform);
             esc.HyUiWidget = canvas.GetComponentInChildren<HyUiWidgets>(true);
             esc.DiarrheaGo = Build.Go("DiarrheaGo", esc.RootGo.transform);
 
@@ -125,11 +127,14 @@ namespace Start
             var panel = Build.Child<OptionsPanel>("OptionsPanel", canvas);
             panel.RootGo = Build.Go("Root", panel.transform);
             Transform root = panel.RootGo.transform;
+            var tabGroup = Build.Child<ToggleGroup>("TabGroup", root);
             OptionsPanel.Wrapper Tab<T>(string name, out T script) where T : Component
             {
-                var tab = Build.Child<OptionsTab>(name, root);
+                var tab = Build.Child<OptionsTab>(name, root, false); // shown by its toggle
                 script = Build.AddFilled<T>(tab.gameObject);
-                return new OptionsPanel.Wrapper { Toggle = Build.Child<Toggle>(name + "Toggle", root), Tab = tab };
+                var toggle = Build.Child<Toggle>(name + "Toggle", root);
+                toggle.group = tabGroup;
+                return new OptionsPanel.Wrapper { Toggle = toggle, Tab = tab };
             }
 
             panel.WrapperAudio = Tab("AudioTab", out OptionsTabAudio _);

@@ -45,7 +45,12 @@ namespace Start
             // builder's `spells` stays the prefab's, never filled).
             fsm.AddState("Thrown", Do(o => o.GetComponent<WbDaKuiHelper>().SetupAxe(System.Array.ConvertAll(o.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmArray("Spells").Values, v => (GameObject)v))), Do(o => o.GetComponent<WbDaKuiHelper>().AfterThrow()));
             fsm.AddState("Hold", WbWalk(), WbFaceHero(), WbButtons(a => a.Button0Stay = FsmEvent.GetFsmEvent("RECALL")));
-            fsm.AddState("Recall", Do(o => o.GetComponent<WbDaKuiHelper>().Recall()));
+            // The axe is recalled only while it is out (HasAxe); one that is gone counts as received.
+            fsm.AddState("Recall", Do(o =>
+            {
+                var recaller = o.GetComponent<WbDaKuiHelper>();
+                if (recaller.HasAxe()) recaller.Recall();
+            }));
             fsm.AddState("Wait", WbWalk(), WbButtons(a => a.Button1Stay = FsmEvent.GetFsmEvent("RECEIVED")));
             fsm.AddState("Receive", Do(o => o.GetComponent<WbDaKuiHelper>().AfterReceive()));
             fsm.AddTransition("Idle", "THROW", "Throw");

@@ -69,6 +69,17 @@ namespace Game.Tests.Bosses
             Assert.True(heroHp.CurrentHp < heroHp.MaxHp);
             Assert.Equal(new[] { "Hold", "Wait", "Throw", "Hold" }, states.Take(4));
 
+            // An axe that is gone by the recall counts as caught: no recall of it, and the next throw.
+            AlraroPool.Despawn(Object.FindObjectsOfType<WbDaiKuiAxe>().Single().gameObject);
+            states.Clear();
+            for (int i = 0; i < 300; i++)
+            {
+                run.Input("wait 1");
+                if (states.LastOrDefault() != fsm.ActiveStateName) states.Add(fsm.ActiveStateName);
+            }
+            Assert.Equal(new[] { "Hold", "Throw", "Hold" }, states.Take(3));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
+
             Kill(run, dakui);
             run.Input("wait 30");
             // Its hero's pick and the token dropped at its death.

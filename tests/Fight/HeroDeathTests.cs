@@ -35,6 +35,7 @@ namespace Game.Tests.Fight
             Assert.Contains("[screen] ProgressTitle: Defeat", run.Log);
             Assert.Equal(5, run.Log.Count(l => l.StartsWith("[screen] RuleText: ")));
             Assert.Contains("[screen] SumScoreText: +0", run.Log);
+            Assert.Contains("[screen] SpaceToRestart: Space", run.Log);
 
             run.Input("Space", "wait 120");
             Assert.False(hero, "the dead hero was kept");

@@ -149,7 +149,8 @@ namespace Game.Tests.Hud
             using var run = new GameRun().ToLobby();
             HyAnalytics.HandleClickMapNode(default, default);
             HyAnalytics.HandleGetBingPick();
-            new GameObject("Bing").AddComponent<RlBingAnalytics>().OnConsume(null);
+            // The bing pick's logic reports it.
+            Resources.Load<ALRARO.VeldaRia.StaticDataPick>("StaticDataPick/StaticDataPick_Bing").RuntimeLogic.GetComponent<RlBingAnalytics>().OnConsume(null);
             HyAnalytics.HandleRestart(BootLogic.RestartReasonEnum.HlbDie);
             run.Input("wait 2");
             Assert.Empty(run.Errors);

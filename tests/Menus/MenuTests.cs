@@ -45,6 +45,23 @@ namespace Game.Tests.Menus
         }
 
         [Fact]
+        public void EachMenuShowsOneTabAtATimeAcrossOpens()
+        {
+            using var run = new GameRun().ToLobby();
+            run.Input("Escape", "wait 5", "click ToggleSystem", "wait 5", "Escape", "wait 5", "Escape", "wait 5");
+            Assert.False(EscPanel.Instance.TabSystem.gameObject.activeSelf);
+            run.Input("click ToggleSystem", "wait 5");
+            Assert.True(EscPanel.Instance.TabSystem.gameObject.activeSelf && !EscPanel.Instance.TabState.gameObject.activeSelf);
+
+            run.Input("click OptionsButton", "wait 5", "click GraphicsTabToggle", "Escape", "wait 5", "click OptionsButton", "wait 5");
+            var panel = EscPanel.Instance.TabSystem.OptionsPanel;
+            Assert.Equal(new[] { true, false, false, false }, new[] { panel.WrapperAudio, panel.WrapperGraphics, panel.WrapperInput,
+                panel.WrapperMiscellaneous }.Select(w => w.Tab.gameObject.activeSelf));
+            run.Input("click GraphicsTabToggle", "wait 5");
+            Assert.True(panel.WrapperGraphics.Tab.gameObject.activeSelf && !panel.WrapperAudio.Tab.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void OptionsAreKeptAcrossARelaunchAndTheKeyBindingIsSavedAsJsonAndReset()
         {
             using var run = new GameRun().ToLobby();
