@@ -5,8 +5,8 @@ namespace Start
 {
     /// <summary>
     /// The run and weapon locks of the table with their quests: the runs' quests (collected at the gate
-    /// once met) ask for a boss killed or other runs unlocked; the weapons' quests a progress level,
-    /// their locks three to six tokens. Run_Mountain2, Run_Sea1 and Run_Sea2 have no run in the start's
+    /// once met) ask for a boss killed or other runs unlocked; the weapons' quests a progress level
+    /// (0 to the three tiers' 3), their locks the tokens SlotStoreV1 refunds for them. Run_Mountain2, Run_Sea1 and Run_Sea2 have no run in the start's
     /// paths and lock nothing.
     /// </summary>
     public static partial class Data
@@ -32,15 +32,16 @@ namespace Start
         }
 
         /// <summary>The weapon locks Weapon_1..4 on the spear, cannon, axe and qin.</summary>
-        static void LockWeapons()
+        public static void LockWeapons()
         {
             string[] keys = { "Qiang", "Cannon", "Axe", "Qin" };
+            int[] tokens = { 1, 5, 5, 7 };
             for (int i = 0; i < 4; i++)
             {
                 var weapon = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_" + keys[i]);
                 var lockData = NewLock(StaticDataPkLock.Weapon_1_Qiang + i, weapon);
-                lockData.CostToken = 3 + i;
-                LockQuest(lockData, lockData.LockKey, StaticDataPkQuest.Weapon_1_Qiang + i).AddComponent<RlQuestRequireProgress>().RequireLevel = 1 + 2 * i;
+                lockData.CostToken = tokens[i];
+                LockQuest(lockData, lockData.LockKey, StaticDataPkQuest.Weapon_1_Qiang + i).AddComponent<RlQuestRequireProgress>().RequireLevel = i;
                 if (i == 1)
                 {
                     LockCannon = lockData;

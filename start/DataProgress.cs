@@ -126,13 +126,6 @@ namespace Start
             QuestWikiScarecrow = Quest("StaticDataQuest/Wiki", StaticDataPkQuest.Kill_Scarecrow, "Kill_Scarecrow", kill);
         }
 
-        /// <summary>The starting weapon can be swapped back to, as the table's other weapons can.</summary>
-        public static void RegisterSwapWeapons(StaticDataWeapon first)
-        {
-            first.Swappable = true;
-            LockWeapons();
-        }
-
         /// <summary>The costume of this id (StaticDataPkCostume) with its texts, shown in this order.</summary>
         static StaticDataCostume Costume(int id, int order)
         {

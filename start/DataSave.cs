@@ -44,17 +44,18 @@ namespace Start
         }
 
         /// <summary>
-        /// The starting weapon and persona, registered with the data stores and given to
-        /// InventorySystem (its fallbacks for a new save), with two persona slots; the costume's
-        /// level-0 perk gives the hero its ult.
+        /// The weapons and the starting persona, registered with the data stores and given to
+        /// InventorySystem (its fallbacks for a new save: the Bow, as SlotStoreV0.CreateInitialData
+        /// starts a save), with two persona slots; the costume's level-0 perk gives the hero its ult.
         /// </summary>
         public static void FillInventory(InventorySystem inventory)
         {
-            // The spear (the table's Qiang) held from the start.
+            // The spear (the table's Qiang), behind its lock Weapon_1_Qiang; swappable, shown last.
             var weapon = Asset<StaticDataWeapon>("StaticDataWeapon", "Qiang");
             weapon.Id = StaticDataPkWeapon.Qiang;
             weapon.WeaponKey = "Qiang";
             weapon.Title = "weapon_Qiang";
+            weapon.Swappable = true;
             weapon.WeaponPrefab = Prefabs.WeaponQiang;
             // The held weapon's data (the item shop deals the perks that belong to it).
             weapon.WeaponPrefab.GetComponent<ActorComponentWeaponCommon>().StaticData = weapon;
@@ -72,7 +73,7 @@ namespace Start
             RegisterWeapons();
             RegisterWeaponPerks(weapon);
             RegisterPerkQinNote();
-            inventory.DefaultWeapon = weapon;
+            inventory.DefaultWeapon = Resources.Load<StaticDataWeapon>("StaticDataWeapon/StaticDataWeapon_Bow");
             inventory.DefaultPersona = costume;
             inventory.ItemSlots ??= new InventorySlots();
             inventory.CanSlots ??= new InventorySlots();

@@ -29,7 +29,7 @@ namespace Start
             friends.FriendProgressPrefab.FriendPanelPrefab = BuildProgressOverviewPanel();
             friends.FriendWeaponSwapper.FriendPawnPrefab = FriendPawn("WeaponSwapPawn");
             friends.FriendWeaponSwapper.FriendPanelPrefab = BuildWeaponSwapPanel();
-            Data.RegisterSwapWeapons(friends.GetComponent<InventorySystem>().DefaultWeapon);
+            Data.LockWeapons();
             FillMusicFriend(friends);
             FillLobbyTutorialPacks();
         }

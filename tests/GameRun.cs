@@ -47,6 +47,20 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Before the boot, slot 0 holds a save whose hero chose this weapon (its CurrentWeapon) with the
+        /// weapon's lock paid (its UnlockKeys), as the swapper leaves it; a fresh save holds the Bow.
+        /// </summary>
+        public GameRun Holding(string weapon)
+        {
+            var store = new SystemStoreV2();
+            store.Reset(2);
+            var lockKeys = typeof(StaticDataPkLock).GetFields().Select(f => f.Name).Where(k => k.StartsWith("Weapon_") && k.EndsWith("_" + weapon));
+            var data = new HySaveDataV1 { CurrentWeapon = weapon, UnlockKeys = lockKeys.ToArray() };
+            store.WriteSlot(0, JsonUtility.ToJson(new HySaveSlotV2 { Version = 1, Data = JsonUtility.ToJson(data) }));
+            return this;
+        }
+
+        /// <summary>
         /// Boots, presses Space at the title and waits until the hero stands in the lobby.
         /// </summary>
         public GameRun ToLobby()

@@ -14,7 +14,7 @@ namespace Game.Tests.Audio
         [Fact]
         public void TheLobbyAndARunPostTheirMusicAndTheirActionsSounds()
         {
-            using var run = new GameRun();
+            using var run = new GameRun().Holding("Qiang");
             AkSoundEngine.ClearRecords();
             run.ToLobby();
             var boot = HyAudio.Instance.gameObject;

@@ -143,7 +143,7 @@ namespace Game.Tests.Bosses
             // Seed 1 meets a challenger other than DaKui (the draws shift as the vendors' decks grow).
             foreach (int seed in new[] { 1 })
             {
-                using var run = new GameRun().ToLobby().GruntWaves();
+                using var run = new GameRun().Holding("Qiang").ToLobby().GruntWaves();
                 run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
                 Random.InitState(seed);
                 var fallen = new System.Collections.Generic.List<StaticDataEnemy>();

@@ -16,7 +16,7 @@ namespace Game.Tests.Fight
         [Fact]
         public void ExecuteInSlowMotionBreaksTheLockThenHitsKillTheScarecrow()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().Holding("Qiang").ToLobby();
             int died = 0;
             EventChannelBus.Lib.OnEnemyDied.AddListener(_ => died++);
             var scarecrow = SkillHitTests.AimAtScarecrow(run);

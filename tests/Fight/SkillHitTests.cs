@@ -28,7 +28,7 @@ namespace Game.Tests.Fight
         [Fact]
         public void SpearVolleyHitsTheScarecrowPopsUpDamageAndOpensTheExecuteWindow()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().Holding("Qiang").ToLobby();
             var scarecrow = AimAtScarecrow(run);
             var stagger = scarecrow.GetComponent<ActorComponentNanShou>();
             BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out RlWeaponQiangReloading qi);
@@ -65,7 +65,7 @@ namespace Game.Tests.Fight
         [Fact]
         public void StabDashesAndTheHudSkillIconFollowsItsCoolDown()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().Holding("Qiang").ToLobby();
             AimAtScarecrow(run);
             var icon = Object.FindObjectsOfType<SkillIcon>().Single();
             Assert.True(icon.Icon.enabled, "the special skill's icon is hidden");

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.Fight
 {
     /// <summary>
-    /// The other weapons, equipped as the swapper equips them (InventorySystem.ChangeWeapon), in the
+    /// The other weapons, held from a save that chose them (its CurrentWeapon), in the
     /// lobby before the scarecrow: each main skill spawns its projectile or swings, hits the
     /// scarecrow and pops up its damage.
     /// </summary>
@@ -14,8 +14,7 @@ namespace Game.Tests.Fight
     {
         internal static GameRun Equip(string key)
         {
-            var run = new GameRun().ToLobby();
-            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon(key));
+            var run = new GameRun().Holding(key).ToLobby();
             SkillHitTests.AimAtScarecrow(run);
             return run;
         }

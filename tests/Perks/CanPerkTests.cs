@@ -101,8 +101,7 @@ namespace Game.Tests.Perks
         [Fact]
         public void WithTheNotePerkTheQinGhostMarksTheEnemyItHits()
         {
-            using var run = new GameRun().ToLobby();
-            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon("Qin"));
+            using var run = new GameRun().Holding("Qin").ToLobby();
             var scarecrow = Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
             var hero = BattleLogic.Instance.HuangLaoBing;
             run.Input("K", "wait 120");

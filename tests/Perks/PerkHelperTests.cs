@@ -49,7 +49,7 @@ namespace Game.Tests.Perks
         [Fact]
         public void AKillRefillsTheSpearWithItsReloadPerk()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().Holding("Qiang").ToLobby();
             PerkSystem.Instance.AcquirePerk(DataStorePerk.GetPerk(StaticDataPkPerk.Qiang_QiangXhzt));
             var scarecrow = Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
             BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out RlWeaponQiangReloading qi);

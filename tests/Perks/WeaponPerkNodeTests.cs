@@ -79,8 +79,7 @@ namespace Game.Tests.Perks
         [Fact]
         public void TheThrownAxeBurstsAlongItsFlightOnlyWhileAxeZlmbIsHeld()
         {
-            using var run = new GameRun().ToLobby();
-            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon("Axe"));
+            using var run = new GameRun().Holding("Axe").ToLobby();
             Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
             run.Input("K");
             Assert.False(ExplosionSeen(run, "ExplosionZlmb", 50), "a burst without the perk");
@@ -122,8 +121,7 @@ namespace Game.Tests.Perks
         [Fact]
         public void TheCannonsBurstIsCriticalWithPyapzzAndBurnsForTheRlxPerksSummedSeconds()
         {
-            using var run = new GameRun().ToLobby();
-            InventorySystem.Instance.ChangeWeapon(DataStoreWeapon.GetWeapon("Cannon"));
+            using var run = new GameRun().Holding("Cannon").ToLobby();
             var scarecrow = Game.Tests.Fight.SkillHitTests.AimAtScarecrow(run);
             var buffs = scarecrow.GetComponent<ActorComponentBuff>();
             // The shell (500) and its burst (100), as damage shown over the scarecrow.

@@ -45,7 +45,7 @@ namespace Game.Tests.Progress
         {
             using var run = new GameRun().ToLobby();
             int Tokens() => MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
-            run.Input("hold D 45", "wait 60", "click IconControl 3", "wait 10", "click UnlockButton", "wait 60");
+            run.Input("hold D 45", "wait 60", "click IconControl 2", "wait 10", "click UnlockButton", "wait 60");
             Assert.True(LockSystem.Instance.IsEntityLocked(Data.CostumeDongYu));
             Assert.Contains(Object.FindObjectsOfType<BubbleItem>(), b => b.Tmp.text.Length > 0);
 

@@ -27,7 +27,7 @@ namespace Game.Tests.Progress
         public void StompsRevealTheSportsCostumeTokensOpenItAndItsNodeTurnsSpeedIntoCrit()
         {
             using var run = new GameRun().ToLobby();
-            run.Input("hold D 45", "wait 60", "click IconControl 11", "wait 10");
+            run.Input("hold D 45", "wait 60", "click IconControl 10", "wait 10");
             Assert.Equal(LockState.Unrevealed, LockUtil.GetLockState(Data.CostumeSports));
             Assert.Contains("[screen] QuestDescControl: quest_Costume_Sports", run.Log);
             Assert.False(Object.FindObjectOfType<CosplayPanel>().UnlockButtonGo.activeInHierarchy);
@@ -36,7 +36,7 @@ namespace Game.Tests.Progress
             run.Input("hold D 10", "Space", "hold D 12", "wait 60", "Space", "wait 60", "hold A 150", "wait 30", "hold D 120", "wait 60");
             Assert.True(StatisticManager.Instance.GetRuntime<StatisticRuntimeHlbStomp>().GetHlbStompCount() >= 3);
             MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, 2);
-            run.Input("click IconControl 11", "wait 10");
+            run.Input("click IconControl 10", "wait 10");
             Assert.Contains("[screen] UnlockLabel: Unlock (2 tokens)", run.Log);
             run.Input("click UnlockButton", "wait 120");
             Assert.Equal(0, Tokens);

@@ -26,7 +26,7 @@ namespace Game.Tests.Progress
             Assert.Equal(2, Ticks.Count(t => t));
             Assert.False(LobbyTutorial.Instance.TutorialDone);
 
-            run.Input("J", "wait 60");
+            run.Input("hold J 40", "wait 60");
             Assert.All(Ticks, Assert.True);
             Assert.True(LobbyTutorial.Instance.TutorialDone);
             Assert.Equal("Ammo", Object.FindObjectOfType<PickItem>().Pick.PickKey);
@@ -35,7 +35,7 @@ namespace Game.Tests.Progress
             HySaveSystem.Instance.SaveCurrentData();
             run.Relaunch().ToLobby();
             Assert.True(LobbyTutorial.Instance.TutorialDone);
-            run.Input("Tab", "hold D 10", "Space", "wait 10", "J", "wait 60");
+            run.Input("Tab", "hold D 10", "Space", "wait 10", "hold J 40", "wait 60");
             Assert.All(Ticks, Assert.True);
             Assert.Null(Object.FindObjectOfType<PickItem>());
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));

@@ -70,7 +70,7 @@ namespace Game.Tests.Run
         [Fact]
         public void FromTheLobbyThroughANodeVendorToTheBossBye()
         {
-            using var run = new GameRun().ToLobby().GruntWaves();
+            using var run = new GameRun().Holding("Qiang").ToLobby().GruntWaves();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120");
             // The run's draws on the same numbers, however many heroes its start shuffled. Seed 8's
             // route buys at a vendor on its way to the boss.

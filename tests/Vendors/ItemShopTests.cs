@@ -29,7 +29,7 @@ namespace Game.Tests.Vendors
         [Fact]
         public void WalkingUpOpensTheShopAPayableCardIsBoughtAnUnpayableOneIsNot()
         {
-            using var run = new GameRun().ToLobby();
+            using var run = new GameRun().Holding("Qiang").ToLobby();
             var cards = OpenShop(run, 0);
             Assert.Equal("ItemShopPanel(Clone)", BattleLogic.Instance.HuangLaoBing.FriendChecker.CurrentFriendPanel?.name);
             Assert.Equal(3, cards.Length);
