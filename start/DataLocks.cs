@@ -6,8 +6,8 @@ namespace Start
     /// <summary>
     /// The run and weapon locks of the table with their quests: the runs' quests (collected at the gate
     /// once met) ask for a boss killed or other runs unlocked; the weapons' quests a progress level
-    /// (0 to the three tiers' 3), their locks the tokens SlotStoreV1 refunds for them. Run_Mountain2, Run_Sea1 and Run_Sea2 have no run in the start's
-    /// paths and lock nothing.
+    /// (0 to the three tiers' 3), their locks the tokens SlotStoreV1 refunds for them. Run_Mountain2,
+    /// Run_Sea1 and Run_Sea2 have no run in the start's paths and lock nothing.
     /// </summary>
     public static partial class Data
     {
