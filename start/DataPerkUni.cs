@@ -13,7 +13,7 @@ namespace Start
     /// enemies drop (RlSetHuangBiMultiplier); Uni_Ltlhb's coins bounce longer (RlEventSpawnGameObject,
     /// RlSetHuangBiBounce). The game reads Uni_Hkc (a stomp cuts the secondary's cooldown), Uni_Jzlsxl
     /// (the hat's speed-up, RlSimpleFloat), Uni_Jzgssc (the
-    /// throw's sneeze and the hat's speed-ups, RlMultiFloat "Jzkfzn" and "Jzlsxl", and a field on the hat dash, Prefabs.BuildJzgsscField) and Uni_Jhbd (the diarrhea's modifiers, RlMultiFloat) by
+    /// throw's sneeze and the hat's speed-ups, RlMultiFloat "Jzkfzn" and "Jzlsxl", and a field on the hat dash, Prefabs.BuildDashField) and Uni_Jhbd (the diarrhea's modifiers, RlMultiFloat) by
     /// their ids. The can Can_Zldzh (healing) restores a share of the hero's max hp (RlRestoreHlbHpPercent),
     /// Can_Jqzh (money) bursts coins (RlSpawnHuangBi).
     /// </summary>

@@ -40,10 +40,12 @@ namespace Start
             // The ult slot starts empty (the Null skill): the hero's ult comes with the hero chosen later.
             skills.HatThrowSkillData = Data.Skill(StaticDataPkSkill.HatThrow, "HatThrow");
             skills.HatDashSkillData = Data.Skill(StaticDataPkSkill.HatDash, "HatDash");
-            // The field that the dash spawns with Uni_Jzgssc held.
+            // The fields that the dash spawns with JDash and Uni_Jzgssc held.
             var dash = Resources.Load<RlSkill_HatDash>("RuntimeLogicSkill/RuntimeLogicSkill_HatDash");
+            dash.JDashFieldCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();
+            dash.JDashFieldCreateLogic.CreateList[0].SpellPrefab = BuildDashField("FieldJDash");
             dash.JzgsscFieldCreateLogic = ScriptableObject.CreateInstance<CreateLogic>();
-            dash.JzgsscFieldCreateLogic.CreateList[0].SpellPrefab = BuildJzgsscField();
+            dash.JzgsscFieldCreateLogic.CreateList[0].SpellPrefab = BuildDashField("FieldJzgssc");
             skills.UltSkillData = Data.Skill(StaticDataPkSkill.Null, "Null");
             skills.ExecuteSkillData = Data.Skill(StaticDataPkSkill.Execute, "Execute");
             skills.UseCan1SkillData = Data.Skill(StaticDataPkSkill.Can1, "Can1");
@@ -70,10 +72,10 @@ namespace Start
             return hlb;
         }
 
-        /// <summary>Uni_Jzgssc's dash field: a 3×2 box before the hero, active until the dash ends it, a hit on each enemy it passes.</summary>
-        static GameObject BuildJzgsscField()
+        /// <summary>A hat dash field (JDash's, Uni_Jzgssc's): a 3×2 box before the hero, active until the dash ends it, a hit on each enemy it passes.</summary>
+        static GameObject BuildDashField(string name)
         {
-            var go = WbField("FieldJzgssc", new Vector2(3, 2), 30, 0, -1);
+            var go = WbField(name, new Vector2(3, 2), 30, 0, -1);
             go.GetComponent<ActorComponentBase>().ActorType = ActorType.HlbSpell;
             go.GetComponent<Field>().HitActorType = new[] { ActorType.Enemy };
             return go;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests.Perks
 {
-    /// <summary>Jiao's stomp perk (JStomp): the hero's stomp puts down a big foot that kicks for its life.</summary>
+    /// <summary>Jiao's stomp perk (JStomp): the hero's stomp puts down a big foot that kicks for its life; his dash perk (JDash): the hat dash carries a field.</summary>
     public class JiaoPerkTests
     {
         [Fact]
@@ -27,5 +27,9 @@ namespace Game.Tests.Perks
             Assert.False(foot.gameObject.activeInHierarchy);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        [Fact]
+        public void TheJDashFieldHitsTheGruntTheHatDashPassesAndEndsWithTheDash() =>
+            UniPerkTests.TheDashFieldHitsTheGruntItPassesAndEndsWithTheDash(StaticDataPkPerk.JDash, "FieldJDash");
     }
 }

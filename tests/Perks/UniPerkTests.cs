@@ -85,9 +85,13 @@ namespace Game.Tests.Perks
     
 
         [Fact]
-        public void TheJzgsscFieldHitsTheGruntTheHatDashPassesAndEndsWithTheDash()
+        public void TheJzgsscFieldHitsTheGruntTheHatDashPassesAndEndsWithTheDash() =>
+            TheDashFieldHitsTheGruntItPassesAndEndsWithTheDash(StaticDataPkPerk.Uni_Jzgssc, "FieldJzgssc");
+
+        /// <summary>With the perk held, the hat thrown past a tough grunt and the dash after it: the perk's dash field hits him and ends with the dash.</summary>
+        internal static void TheDashFieldHitsTheGruntItPassesAndEndsWithTheDash(int perk, string fieldName)
         {
-            using var run = CanPerkTests.ToFight(StaticDataPkPerk.Uni_Jzgssc);
+            using var run = CanPerkTests.ToFight(perk);
             Game.Tests.Run.RunTests.StillEnemies();
             var hero = BattleLogic.Instance.HuangLaoBing;
             var grunt = Object.FindObjectsOfType<ActorComponentEnemy>().OrderBy(e => e.transform.position.x).First();
@@ -96,13 +100,14 @@ namespace Game.Tests.Perks
             run.Input("wait 20");
             // The hat flies past the grunt; the dash follows it through him.
             InputFeed.MoveMouse(CameraManager.Instance.MainCam.WorldToScreenPoint(grunt.transform.position + new Vector3(6, 0, 0)));
-            run.Input("L", "wait 15", "L");
-            var field = Object.FindObjectsOfType<Field>().Single(f => f.name.StartsWith("FieldJzgssc"));
+            // The dash is refused for 0.1 s after the hat spawns, which comes later without Uni_Jzgssc's quicker sneeze.
+            run.Input("L", "wait 25", "L");
+            var field = Object.FindObjectsOfType<Field>().Single(f => f.name.StartsWith(fieldName));
             var hits = new System.Collections.Generic.List<HurtBox>();
             field.OnApplyComplete += hits.Add;
             run.Input("wait 60");
             Assert.Contains(hits, h => h.GetComponentInParent<ActorComponentEnemy>() == grunt);
-            Assert.DoesNotContain(Object.FindObjectsOfType<Field>(), f => f.name.StartsWith("FieldJzgssc") && f.isActiveAndEnabled);
+            Assert.DoesNotContain(Object.FindObjectsOfType<Field>(), f => f.name.StartsWith(fieldName) && f.isActiveAndEnabled);
             Assert.True(hero.HandleSkill.HatOnHead, "the dash did not bring the hat back");
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
