@@ -89,7 +89,7 @@ namespace Start
             DebugStarts["WbDuzi"] = WbChallengeDebug();
             DebugStarts["WbDuzi"].name = "HyDebugCombat_WbDuzi";
             DebugStarts["WbDuzi"].WbChallengeHero = WbDuziHero;
-            // And with Jiao's among the grunt's waves, whose fall drops his tavern perk JStomp.
+            // And with Jiao's among the grunt's waves, whose fall drops one of his tavern perks (JDash, JStomp, …).
             DebugStarts["WbJiao"] = WbChallengeDebug();
             DebugStarts["WbJiao"].name = "HyDebugCombat_WbJiao";
             DebugStarts["WbJiao"].WbChallengeHero = WbJiaoHero;
