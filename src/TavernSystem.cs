@@ -66,7 +66,7 @@ public class TavernSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// The other tavern perks of the perk's hero that can still be acquired, for rerolls.
+    /// The other tavern and ult perks of the perk's hero that can still be acquired, for rerolls.
     /// </summary>
     public static RandomSequence<StaticDataPerk> GenerateDeck(StaticDataPerk perk)
     {
@@ -76,7 +76,7 @@ public class TavernSystem : MonoBehaviour
     private static RandomSequence<StaticDataPerk> HeroDeck(StaticDataHero hero, StaticDataPerk except)
     {
         return new RandomSequence<StaticDataPerk>(DataStorePerk.GetRelatedPerks(hero)
-            .Where(perk => perk != except && perk.Enabled && perk.Type == PerkType.Tavern)
+            .Where(perk => perk != except && perk.Enabled && perk.Type is PerkType.Tavern or PerkType.Ult)
             .Where(perk => !PerkSystem.Instance.HasPerk(perk) && PerkSystem.Instance.CanAcquire(perk))
             .Where(perk => !ProgressSystem.Instance.IsLocked(perk.PerkKey)));
     }

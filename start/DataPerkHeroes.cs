@@ -13,7 +13,7 @@ namespace Start
     /// Duzi's exchange (DataPerkDuzi). ShuiMu's stomp stings: the enemies under the stomping hero are
     /// paralysed (Paralysed, 2 s: they stand still). With SmLh held a paralysis chains: each new one
     /// hands itself on to the unparalysed enemies about its enemy (RlSmLh), a hop fewer each time, two hops in all.
-    /// The ult perks (one group, "Ult": a new one takes the old one's place) set their hero's ult:
+    /// The ult perks (type Ult, one group, "Ult": a new one takes the old one's place) set their hero's ult:
     /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points. JStomp, with its big foot, is
     /// DataPerkJiao's.
     /// </summary>
@@ -38,6 +38,7 @@ namespace Start
                 var perk = TavernPerk(id, HeroIds(key)[0]);
                 if (key.EndsWith("Ult"))
                 {
+                    perk.Type = PerkType.Ult;
                     perk.Exclusive = true;
                     perk.ExclusiveGroupKey = "Ult";
                 }

@@ -36,7 +36,8 @@ namespace Start
             perk.Id = id;
             perk.PerkKey = key;
             perk.Type = type;
-            perk.TitleKey = "perk_" + key;
+            // Its title and description keys as the asset's own AutoGenerateKeys makes them from PerkKey.
+            typeof(StaticDataPerk).GetMethod("AutoGenerateKeys", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(perk, null);
             perk.PrerequisiteKeys = new string[0];
             perk.ProvideGroupKeys = new string[0];
             perk.BypassKeys = new string[0];

@@ -17,6 +17,8 @@ namespace Start
             var tree = go.AddComponent<TreePanel>();
             tree.MutualCardPrefab = BuildPerkCard("TreeCard");
             tree.UltCardPrefab = BuildPerkCard("UltCard");
+            // The ult card's reroll is a perk card's (CardRerollPerk), which TreePanel hides.
+            tree.UltCardPrefab.transform.Find("Reroll").gameObject.AddComponent<CardRerollPerk>();
             AddCardPanelFsm(go, o => o.GetComponent<TreePanel>().RefreshCards(), o => o.GetComponent<TreePanel>().HandleCardLogic());
             friend.FriendPanelPrefab = go;
         }

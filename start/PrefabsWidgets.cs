@@ -52,7 +52,7 @@ namespace Start
             widgets.CanUi.SlotPrefab = BuildCanSlot();
             widgets.CanUi.InputActionCan = new[] { Action("ActionCan1"), Action("ActionCan2"), Action("ActionCan3"), Action("ActionCan4") };
 
-            widgets.TavernTreePerkWidget = PerkRow("TavernTreePerkWidget", widgets.transform, PerkType.Tavern, PerkType.Tree);
+            widgets.TavernTreePerkWidget = PerkRow("TavernTreePerkWidget", widgets.transform, PerkType.Tavern, PerkType.Tree, PerkType.Ult);
             widgets.ItemPerkWidget = PerkRow("ItemPerkWidget", widgets.transform, PerkType.Item);
 
             widgets.Skill = new HyUiWidgets.Wrapper { Ui = Build.Child<RectTransform>("Skill", widgets.transform) };

@@ -23,7 +23,7 @@ namespace Game.Tests.Menus
             run.Input("Escape", "wait 30");
             Assert.True(MomentController.Instance.GamePause);
             Assert.True(EscPanel.Instance.RootGo.activeSelf);
-            Assert.Contains("[screen] Title: perk_Costume_Hp_1", run.Log);
+            Assert.Contains("[screen] Title: perk_title_Costume_Hp_1", run.Log);
 
             // Escape again closes the menu.
             run.Input("Escape", "wait 5");

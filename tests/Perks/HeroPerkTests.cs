@@ -94,5 +94,26 @@ namespace Game.Tests.Perks
             Assert.Equal(1000, hero.AcHp.CurrentSaiyanPoint);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
+
+        /// <summary>
+        /// An ult perk, dealt among its hero's tavern perks and held, shows in the pause menu's preview
+        /// (its description takes the ult key's name), and the tree deals its ult card besides its two.
+        /// </summary>
+        [Fact]
+        public void AHeldUltShowsInThePausePreviewAndTheTreeDealsItsUltCard()
+        {
+            using var run = new GameRun().ToLobby();
+            var ult = Perk(StaticDataPkPerk.DzUlt);
+            Assert.Equal(ult, TavernSystem.GenerateDeck(Perk(StaticDataPkPerk.DzStomp)).FindAndTake(p => p == ult));
+            PerkSystem.Instance.AcquirePerk(ult);
+            run.Input("Escape", "wait 30");
+            Assert.Contains("[screen] StaticDesc: perk_desc_DzUlt", run.Log);
+            Assert.Contains("[screen] Title: perk_title_DzUlt ult_level_0", run.Log);
+            run.Input("Escape", "wait 5");
+
+            Game.Tests.Vendors.TreeTests.Visit(run, FriendType.TreeMan, 50);
+            Assert.Contains(Object.FindObjectsOfType<PerkCard>(), c => c.Perk == ult && c.name.StartsWith("UltCard"));
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
     }
 }

@@ -68,7 +68,7 @@ namespace Game.Tests.Progress
                 Object.FindObjectsOfType<WikiPerkGridItem>().Count(p => p.name.StartsWith("HeroPerkEntry")));
 
             run.Input("click WikiPerkLevel", "wait 150");
-            Assert.Contains("[screen] PerkPerkTitle: perk_Can_Tszh0", run.Log);
+            Assert.Contains("[screen] PerkPerkTitle: perk_title_Can_Tszh0", run.Log);
             Assert.Equal(20, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
             Assert.False(Object.FindObjectsOfType<WikiRedDot>().Single(d => d.name == "PerkTabRedDot").BadgeRoot.activeSelf);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
