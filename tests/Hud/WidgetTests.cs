@@ -18,8 +18,8 @@ namespace Game.Tests.Hud
             using var run = new GameRun().ToLobby();
             var widgets = HyUiWidgets.Instance;
             Assert.Equal(1f, widgets.GetComponent<CanvasGroup>().alpha);
-            // No ult unlocked: its widget stays hidden. The bottom bar takes the ink.
-            Assert.False(widgets.UltUi.gameObject.activeSelf);
+            // The ult perks are unlocked (no progress tier holds them): the ult widget shows. The bottom bar takes the ink.
+            Assert.True(widgets.UltUi.gameObject.activeSelf);
             Assert.Equal(AlraroInkGlobal.Instance.GetCurrentAmbientColor(AmbientColorType.UiBottomImage), widgets.BottomBgImage.color);
 
             var auto = Object.FindObjectOfType<UiAutoExecuteWidget>();
