@@ -13,7 +13,7 @@ namespace Start
             var theme = Theme("Mountain", Prefabs.DaLeiHou2Tribe);
             theme.NormalCombatStagePrefabs = mountain.NormalCombatStagePrefabs;
             theme.BossAdventures.StagePrefab = mountain.BossAdventures.StagePrefab;
-            theme.StrangeAdventures[0].StagePrefab = mountain.StrangeAdventures[0].StagePrefab;
+            theme.StrangeAdventures = mountain.StrangeAdventures;
             theme.StepDifficultyConfigGroup = mountain.StepDifficultyConfigGroup;
             var run = Run("Mountain2", mountain, theme);
             DebugStarts["DaLeiHou2"] = BossDebug("DaLeiHou2", run);

@@ -136,8 +136,8 @@ namespace Start
         /// <summary>
         /// A theme: one combat stage, the grunt and the theme's enemy families as wave tribes, the grunt
         /// as guest tribe, a difficulty row per step (one wave tribe, no guest, locked enemies from the
-        /// second step on, fifteen coins and no bing picks dropped), a boss adventure and a strange
-        /// adventure on the same stage; the boss adventure fights the given boss tribe.
+        /// second step on, fifteen coins and no bing picks dropped), a boss adventure and the table's strange
+        /// adventures on the same stage; the boss adventure fights the given boss tribe.
         /// </summary>
         static HyTheme Theme(string key, CombatTribe bossTribe)
         {
@@ -174,23 +174,32 @@ namespace Start
             boss.Picks = new PickSpawnWrapper[0];
             boss.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = bossTribe, Count = 1 } } } };
             theme.BossAdventures = boss;
-            // A strange adventure (the table's first, SA_00Qmdz): a titled fight against the fighting grunts, on the same stage.
+            // The table's strange adventures (SA_*), each a titled fight against the fighting grunts, on the same stage.
             var fighters = ScriptableObject.CreateInstance<CombatTribe>();
             fighters.name = "CombatTribe_Fighter";
             fighters.Enemy = Prefabs.FighterData;
             fighters.SocketAcquirement = tribe.SocketAcquirement;
             fighters.StepInfo = tribe.StepInfo;
-            var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
-            ambush.name = "StaticDataAdventure_SA_00Qmdz" + key;
-            ambush.Id = StaticDataPkAdventure.SA_00Qmdz;
-            ambush.AdventureKey = "SA_00Qmdz";
-            ambush.TitleKey = "adventure_SA_00Qmdz";
-            ambush.StagePrefab = Prefabs.CombatStage;
-            // Its clear drops a big bing and a lucky bag.
-            ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 },
-                new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_LuckyBag"), Count = 1 } };
-            ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
-            theme.StrangeAdventures = new[] { ambush };
+            var strange = new System.Collections.Generic.List<StaticDataAdventure>();
+            Each(typeof(StaticDataPkAdventure), (adventureKey, id) =>
+            {
+                if (!adventureKey.StartsWith("SA_"))
+                {
+                    return;
+                }
+                var ambush = ScriptableObject.CreateInstance<StaticDataAdventure>();
+                ambush.name = "StaticDataAdventure_" + adventureKey + key;
+                ambush.Id = id;
+                ambush.AdventureKey = adventureKey;
+                ambush.TitleKey = "adventure_" + adventureKey;
+                ambush.StagePrefab = Prefabs.CombatStage;
+                // Its clear drops a big bing and a lucky bag.
+                ambush.Picks = new[] { new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_BigBing"), Count = 1 },
+                    new PickSpawnWrapper { PickData = Resources.Load<StaticDataPick>("StaticDataPick/StaticDataPick_LuckyBag"), Count = 1 } };
+                ambush.TribePairs = new[] { new StaticDataAdventure.Wrapper { AllTribes = new[] { new StaticDataAdventure.TribePair { Tribe = fighters, Count = 1 } } } };
+                strange.Add(ambush);
+            });
+            theme.StrangeAdventures = strange.ToArray();
             return theme;
         }
     }

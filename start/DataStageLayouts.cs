@@ -8,7 +8,8 @@ namespace Start
     /// The themes' stage layouts: the Gobi theme fights on the Gobi stage; the mountain run (a third
     /// run path, the table's Mountain1) on the mountain stage and its up-flow stage. The peace stage,
     /// which no node type of the map calls for (a node is done only when its fight ends), is entered
-    /// with the editor's debug start "Peace"; "UpFlow" fights the mountain's grunts on the up-flow stage.
+    /// with the editor's debug start "Peace"; "UpFlow" fights the mountain's grunts on the up-flow stage;
+    /// "Strange" and each strange adventure's key enter the mountain's strange adventures.
     /// </summary>
     public static partial class Data
     {
@@ -21,10 +22,13 @@ namespace Start
             var stage = Prefabs.BuildMountainStage(false);
             var upFlowStage = Prefabs.BuildMountainStage(true);
             // Its nodes are laid out on the mountain stage or, drawn at random, on its up-flow stage;
-            // its boss fights on the first, its strange adventure on the second.
+            // its boss fights on the first, its strange adventures on the second.
             mountain.NormalCombatStagePrefabs = new[] { stage, upFlowStage };
             mountain.BossAdventures.StagePrefab = stage;
-            mountain.StrangeAdventures[0].StagePrefab = upFlowStage;
+            foreach (var adventure in mountain.StrangeAdventures)
+            {
+                adventure.StagePrefab = upFlowStage;
+            }
             // Its nodes' clears drop a bing each.
             foreach (var step in mountain.StepDifficultyConfigGroup.AllStep)
             {
@@ -42,6 +46,11 @@ namespace Start
             DebugStarts["Drug"] = AdventureDebug("Drug", mountainRun, fight, MapSideNodeType.Null);
             DebugStarts["Drug"].MapMainNodeType = MapMainNodeType.Drug;
             DebugStarts["Strange"] = AdventureDebug("Strange", mountainRun, mountain.StrangeAdventures[0], MapSideNodeType.Null);
+            // And each of its strange adventures by its key.
+            foreach (var adventure in mountain.StrangeAdventures)
+            {
+                DebugStarts[adventure.AdventureKey] = AdventureDebug(adventure.AdventureKey, mountainRun, adventure, MapSideNodeType.Null);
+            }
             var peace = StageAdventure("Peace", Prefabs.BuildPeaceStage(), null);
             DebugStarts["Peace"] = AdventureDebug("Peace", mountainRun, peace, MapSideNodeType.Chef);
             LockRuns(runs, gobi);

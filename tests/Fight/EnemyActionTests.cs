@@ -17,7 +17,10 @@ namespace Game.Tests.Fight
 
         static ActorComponentEnemy Meet(GameRun run, string key)
         {
-            run.Input("debug " + key, "wait 300");
+            run.Input("debug " + key);
+            // The draws from here on are the same, however many strange adventures the run's levels shuffled.
+            UnityEngine.Random.InitState(1);
+            run.Input("wait 300");
             return Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.name == "Enemy_" + key + "(Clone)");
         }
 

@@ -112,6 +112,8 @@ namespace Game.Tests.Fight
         {
             using var run = new GameRun().ToLobby();
             run.Input("debug BomberV2");
+            // The draws from here on are the same, however many strange adventures the run's levels shuffled.
+            UnityEngine.Random.InitState(1);
             ActorComponentEnemy bomber = null;
             Assert.True(Until(run, () => bomber = Object.FindObjectsOfType<ActorComponentEnemy>().FirstOrDefault(b => b.name == "Enemy_BomberV2(Clone)" && Brain(b).ActiveStateName == "Fly"), 400));
             Assert.True(Vector2.Distance(bomber.transform.position, Hero.CenterPosition) > 2f);

@@ -17,7 +17,10 @@ namespace Game.Tests.Hud
             using var run = new GameRun().ToLobby();
             var hpBar = Object.FindObjectOfType<UiHpBar>();
             Assert.Equal(1f, hpBar.FrontFill);
-            run.Input("debug Boss", "wait 400");
+            run.Input("debug Boss");
+            // The draws from here on are the same, however many strange adventures the run's levels shuffled.
+            UnityEngine.Random.InitState(1);
+            run.Input("wait 400");
 
             var bossBars = Object.FindObjectsOfType<BossBars>(true).Single(b => b.transform.root.gameObject.activeSelf);
             Assert.True(bossBars.gameObject.activeSelf);

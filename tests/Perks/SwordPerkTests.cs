@@ -25,7 +25,7 @@ namespace Game.Tests.Perks
 
         static GameRun ToFight(bool still = true)
         {
-            var run = new GameRun().ToLobby();
+            var run = new GameRun().ToLobby().GruntWaves();
             run.Input("hold D 150", "wait 60", "click DirectoryNode 0", "wait 120", "click MapNode", "wait 400");
             Assert.True(BattleLogic.Instance.IsCombatStateFighting());
             if (still)

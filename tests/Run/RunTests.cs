@@ -145,6 +145,32 @@ namespace Game.Tests.Run
         }
 
         /// <summary>
+        /// The first run fights the Forest theme at both levels: each level's strange nodes still find an
+        /// adventure the run has not met, with its stage.
+        /// </summary>
+        [Fact]
+        public void StrangeNodesOfBothForestLevelsFindAnAdventureNotMetYet()
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var current = RunManager.Instance.CurrentRun;
+            for (int level = 0; level < 2; level++)
+            {
+                if (level > 0)
+                {
+                    current.GenerateNewLevel();
+                }
+                for (int i = 0; i < 3; i++)
+                {
+                    var node = new RuntimeMapNode { MainNodeType = MapMainNodeType.Item, SideNodeType = MapSideNodeType.StrangeAdventure };
+                    new MapNodeFiller(current.GetCurrentLevel()).Fill(node);
+                    Assert.NotNull(node.StagePrefab);
+                }
+            }
+            Assert.Equal(6, current.GetStrangeAdventureHistory().Distinct().Count());
+        }
+
+        /// <summary>
         /// Started from the lobby, a run's first step offers two nodes of the first step's main types
         /// with no side vendor; the second run path is locked.
         /// </summary>
