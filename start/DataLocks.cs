@@ -11,8 +11,6 @@ namespace Start
     /// </summary>
     public static partial class Data
     {
-        public static StaticDataLock LockCannon;
-
         static void LockRuns(RunManager runs, HyTheme gobi)
         {
             var forest = runs.AllRunPath[0].AllRun[0].AllWrapper[0].Theme;
@@ -42,10 +40,6 @@ namespace Start
                 var lockData = NewLock(StaticDataPkLock.Weapon_1_Qiang + i, weapon);
                 lockData.CostToken = tokens[i];
                 LockQuest(lockData, lockData.LockKey, StaticDataPkQuest.Weapon_1_Qiang + i).AddComponent<RlQuestRequireProgress>().RequireLevel = i;
-                if (i == 1)
-                {
-                    LockCannon = lockData;
-                }
             }
         }
 

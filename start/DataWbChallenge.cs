@@ -71,6 +71,8 @@ namespace Start
             hero.IconHalf = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
             hero.IconHalf.name = "IconHalf_" + hero.HeroKey;
             hero.Tribe = Prefabs.TribeOf(enemy);
+            // A challenger scores the progress panel's hero rule and loses its stagger at the hero's rate.
+            enemy.IsWbHero = true;
             hero.Pick = pick;
             return hero;
         }

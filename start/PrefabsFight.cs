@@ -93,7 +93,7 @@ namespace Start
 
         static GameObject s_WeaponQiang;
 
-        /// <summary>The spear: the save's starting weapon, with its shoot and stab skills and its qi buff.</summary>
+        /// <summary>The spear, behind its lock: its shoot and stab skills, its qi buff and the HUD's qi slots.</summary>
         public static GameObject WeaponQiang => s_WeaponQiang ? s_WeaponQiang : s_WeaponQiang = BuildWeaponQiang();
 
         /// <summary>
@@ -130,6 +130,9 @@ namespace Start
             common.BaseSkill = Data.QiangSkill(StaticDataPkSkill.QiangShoot, "QiangShoot", BuildBulletQiang());
             common.SpecialSkill = Data.QiangSkill(StaticDataPkSkill.QiangStab, "QiangStab", null);
             WeaponBuff<RlWeaponQiangReloading>(common, "WeaponQiangReloading");
+            // The HUD's qi: one cool-down item per qi slot, full, filling or empty.
+            var (ui, item) = CdItemsUi(common, "UiQiang", "QiSlot");
+            ui.AddComponent<UiQiang>().ItemTemplate = item;
             return go;
         }
 

@@ -158,6 +158,15 @@ namespace Start
             return go;
         }
 
+        /// <summary>A weapon's HUD widget (its UiPrefab) of cool-down items: the widget and its blank item template.</summary>
+        static (GameObject ui, UiCdItem item) CdItemsUi(ActorComponentWeaponCommon common, string name, string itemName)
+        {
+            var ui = Prefab(name);
+            ui.AddComponent<RectTransform>();
+            common.UiPrefab = ui;
+            return (ui, Build.Fill(Build.Child<UiCdItem>(itemName, ui.transform, false)));
+        }
+
         static GameObject BuildWeaponCannon()
         {
             var (go, cannon, common) = WeaponBase<WeaponCannon>("WeaponCannon");
@@ -166,11 +175,8 @@ namespace Start
             presentation.Setter = Build.Go("Setter", presentation.transform).AddComponent<AlraroRenderDataSetter>();
             WeaponBuff<RlWeaponCannonReloading>(common, "CannonShellReloading");
             // The HUD's shells: one cool-down item (its cover fills as it reloads) per shell.
-            var ui = Prefab("UiCannon");
-            ui.AddComponent<RectTransform>();
-            var item = Build.Fill(Build.Child<UiCdItem>("Shell", ui.transform, false));
+            var (ui, item) = CdItemsUi(common, "UiCannon", "Shell");
             ui.AddComponent<UiCannon>().ItemTemplate = item;
-            common.UiPrefab = ui;
             var shell = BuildBulletShell();
             var flame = BlankSpell("CannonFlame");
             common.BaseSkill = CannonSkill(StaticDataPkSkill.CannonShootShellNormal, "CannonShootShellNormal", shell, flame, 1);

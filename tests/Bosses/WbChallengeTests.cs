@@ -88,6 +88,8 @@ namespace Game.Tests.Bosses
             Assert.Contains("Token", picks);
             // And the container of DaKui's tavern perk.
             Assert.Contains("Perk", picks);
+            // It scores the progress panel's hero rule, not the enemy rule.
+            Assert.Equal(1, ProgressSystem.Instance.Counters().Single(c => c.TextKey == "progress_rule_hero").Count);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
         }
 

@@ -38,6 +38,9 @@ namespace Game.Tests.Fight
 
             Assert.Equal(3, run.Log.Count(l => l == "[screen] Text: 3.<size=70%>0"));
             Assert.True(qi.CurrentQi < 2f, "no qi spent");
+            // The HUD's qi slots follow: the first full, the second filling again.
+            var slots = Object.FindObjectsOfType<UiCdItem>().Where(i => i.transform.parent.GetComponent<UiQiang>()).ToArray();
+            Assert.Equal(new[] { 1f, qi.CurrentQi - 1 }, slots.Select(i => i.Cover.fillAmount));
             Assert.True(stagger.IsNanShou, "no execute window at np " + stagger.CurrentNp);
             Assert.Equal(1000, stagger.AcHp.CurrentHp);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(3)));
