@@ -13,7 +13,8 @@ namespace Start
     /// Duzi's exchange (DataPerkDuzi). ShuiMu's stomp stings: the enemies under the stomping hero are
     /// paralysed (Paralysed, 2 s: they stand still). With SmLh held a paralysis chains: each new one
     /// hands itself on to the unparalysed enemies about its enemy (RlSmLh), a hop fewer each time, two hops in all.
-    /// The ult perks (type Ult, one group, "Ult": a new one takes the old one's place) set their hero's ult:
+    /// The ult perks (type Ult, one group, "Ult": a new one takes the old one's place) set their hero's ult
+    /// (UltLogic):
     /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points. JStomp, with its big foot, is
     /// DataPerkJiao's.
     /// </summary>
@@ -41,6 +42,7 @@ namespace Start
                     perk.Type = PerkType.Ult;
                     perk.Exclusive = true;
                     perk.ExclusiveGroupKey = "Ult";
+                    perk.RuntimeLogic = UltLogic("Ult" + key.Substring(0, key.Length - 3));
                 }
             }
             for (int id = StaticDataPkPerk.DkDk; id <= StaticDataPkPerk.SmSm; id++)
@@ -60,19 +62,20 @@ namespace Start
             paralysed.DefaultLifeTime = 2f;
             DataStorePerkAsset(StaticDataPkPerk.SmStomp).RuntimeLogic = Prefabs.StompStingLogic(paralysed);
 
-            // The ults: each sets its hero's ult skill, whose buff (BuffOnActive) the hero gets as he leaps.
-            UltPerk(StaticDataPkPerk.LlyUlt, StaticDataPkSkill.UltLly, "UltLly").RuntimeLogic = Prefabs.LlyUltLogic();
-            var dk = UltPerk(StaticDataPkPerk.DkUlt, StaticDataPkSkill.UltDk, "UltDk");
-            dk.RuntimeLogic = Prefabs.SaiyanOnRemoveLogic();
-            dk.DefaultLifeTime = 5f;
+            // The ults' buffs that src/ gives logic; the others stay blank.
+            SurroundBuff("UltLly", Prefabs.LlyUltLogic());
+            SurroundBuff("UltDk", Prefabs.SaiyanOnRemoveLogic()).DefaultLifeTime = 5f;
         }
 
-        /// <summary>The ult perk's logic sets the skill (RlSkill_Ult) in the ult slot; the skill gives the buff of its key.</summary>
-        static StaticDataBuff UltPerk(int perkId, int skillId, string key)
+        /// <summary>
+        /// An ult perk's logic: acquired, it sets the ult skill of the key (RlSkill_Ult, a full gauge's) in the ult slot,
+        /// removed, the Null skill; the skill gives the buff of its key as the hero leaps.
+        /// </summary>
+        static GameObject UltLogic(string key)
         {
-            var skill = WeaponSkill(skillId, key, typeof(RlSkill_Ult));
+            var skill = WeaponSkill((int)typeof(StaticDataPkSkill).GetField(key).GetRawConstantValue(), key, typeof(RlSkill_Ult));
             skill.CostGp = true;
-            var buff = SurroundBuff(key, null);
+            var buff = SurroundBuff(key, Prefabs.Blank("BuffLogic_" + key));
             Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_" + key).BuffOnActive = buff;
             var go = Prefabs.ProgressPrefab("RuntimeLogicPerk_" + key);
             var events = Prefabs.AcquireEvents(go);
@@ -82,8 +85,7 @@ namespace Start
             var unset = go.AddComponent<RlSetUlt>();
             unset.SkillToBeSet = Skill(StaticDataPkSkill.Null, "Null");
             UnityEventTools.AddPersistentListener(events.OnRemove, unset.Execute);
-            DataStorePerkAsset(perkId).RuntimeLogic = go;
-            return buff;
+            return go;
         }
 
         /// <summary>The can stall's debug start with a tavern for its main node and no side node: the tavern comes out once the grunts are felled.</summary>

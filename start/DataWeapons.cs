@@ -43,19 +43,8 @@ namespace Start
         /// </summary>
         static GameObject UltPerkLogic()
         {
-            var ult = WeaponSkill(StaticDataPkSkill.UltJ, "UltJ", typeof(RlSkill_Ult));
-            ult.CostGp = true;
-            var logic = Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_UltJ");
-            logic.SpellCreateLogicOnActive = Prefabs.UltBurst();
-            var go = Prefabs.ProgressPrefab("RuntimeLogicPerk_UltJ");
-            var events = Prefabs.AcquireEvents(go);
-            var set = go.AddComponent<RlSetUlt>();
-            set.SkillToBeSet = ult;
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.OnAcquire, set.Execute);
-            // Taken off, the slot goes back to the Null skill.
-            var unset = go.AddComponent<RlSetUlt>();
-            unset.SkillToBeSet = Skill(StaticDataPkSkill.Null, "Null");
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(events.OnRemove, unset.Execute);
+            var go = UltLogic("UltJ");
+            Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_UltJ").SpellCreateLogicOnActive = Prefabs.UltBurst();
             return go;
         }
 

@@ -96,6 +96,28 @@ namespace Game.Tests.Perks
         }
 
         /// <summary>
+        /// Each of the seven hero ults sets its own skill in the ult slot, which with a full gauge gives the
+        /// buff of its key as the hero leaps.
+        /// </summary>
+        [Fact]
+        public void EachHeroUltSetsItsSkillAndGivesTheBuffOfItsKey()
+        {
+            using var run = new GameRun().ToLobby();
+            var hero = BattleLogic.Instance.HuangLaoBing;
+            foreach (var ult in new[] { "Dk", "Dz", "J", "Lb", "Lh", "Lly", "Sm" })
+            {
+                PerkSystem.Instance.AcquirePerk(Perk(Id(typeof(StaticDataPkPerk), ult + "Ult")));
+                Assert.Equal(Id(typeof(StaticDataPkSkill), "Ult" + ult), hero.HandleSkill.GetSkill(HlbHandleSkill.SkillSlot.Ult).Data.Id);
+                hero.AddGp(hero.MaxGp);
+                run.Input("U", "wait 100");
+                Assert.True(hero.AcBuff.HasBuff(Id(typeof(StaticDataPkBuff), "Ult" + ult)), ult);
+            }
+            Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
+        }
+
+        static int Id(System.Type keys, string key) => (int)keys.GetField(key).GetRawConstantValue();
+
+        /// <summary>
         /// An ult perk, dealt among its hero's tavern perks and held, shows in the pause menu's preview
         /// (its description takes the ult key's name), and the tree deals its ult card besides its two.
         /// </summary>
