@@ -38,7 +38,8 @@ namespace Start
                 a.TitleKey = "attribute_" + key;
                 // Multipliers are percentages (100 = as is); the hero starts with 3000 hp.
                 a.InitialValue = key.StartsWith("Multiplier") ? 100 : id == StaticDataPkAttribute.MaxHp ? 3000 : 0;
-                a.MaxValue = 99999;
+                // The ult level and the perk points that the hero ults raise end at 3 (ult_level_1..3).
+                a.MaxValue = id is StaticDataPkAttribute.UltLevel or StaticDataPkAttribute.PerkPoint ? 3 : 99999;
                 a.Type = id == StaticDataPkAttribute.MaxHp ? StaticDataAttribute.TypeEnum.Hp : StaticDataAttribute.TypeEnum.Default;
             });
             Each(typeof(StaticDataPkBuff), (key, id) =>

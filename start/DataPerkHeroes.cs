@@ -14,7 +14,7 @@ namespace Start
     /// paralysed (Paralysed, 2 s: they stand still). With SmLh held a paralysis chains: each new one
     /// hands itself on to the unparalysed enemies about its enemy (RlSmLh), a hop fewer each time, two hops in all.
     /// The ult perks (type Ult, one group, "Ult": a new one takes the old one's place) set their hero's ult
-    /// (UltLogic):
+    /// (UltLogic), each acquisition a level more (to 3: the tree deals the held ult's card until then):
     /// LiLaoYi's sends a sword off at the aim, DaKui's ends in saiyan points. JStomp, with its big foot, is
     /// DataPerkJiao's.
     /// </summary>
@@ -42,7 +42,7 @@ namespace Start
                     perk.Type = PerkType.Ult;
                     perk.Exclusive = true;
                     perk.ExclusiveGroupKey = "Ult";
-                    perk.RuntimeLogic = UltLogic("Ult" + key.Substring(0, key.Length - 3));
+                    perk.RuntimeLogic = UltLogic("Ult" + key.Substring(0, key.Length - 3), true);
                 }
             }
             for (int id = StaticDataPkPerk.DkDk; id <= StaticDataPkPerk.SmSm; id++)
@@ -69,9 +69,10 @@ namespace Start
 
         /// <summary>
         /// An ult perk's logic: acquired, it sets the ult skill of the key (RlSkill_Ult, a full gauge's) in the ult slot,
-        /// removed, the Null skill; the skill gives the buff of its key as the hero leaps.
+        /// removed, the Null skill; the skill gives the buff of its key as the hero leaps. A hero ult's acquisition also
+        /// raises the ult level and the perk points by one (RlModifyAttribute, whose fresh key each time stacks) to their max.
         /// </summary>
-        static GameObject UltLogic(string key)
+        static GameObject UltLogic(string key, bool hero)
         {
             var skill = WeaponSkill((int)typeof(StaticDataPkSkill).GetField(key).GetRawConstantValue(), key, typeof(RlSkill_Ult));
             skill.CostGp = true;
@@ -85,6 +86,14 @@ namespace Start
             var unset = go.AddComponent<RlSetUlt>();
             unset.SkillToBeSet = Skill(StaticDataPkSkill.Null, "Null");
             UnityEventTools.AddPersistentListener(events.OnRemove, unset.Execute);
+            if (hero)
+            {
+                var level = go.AddComponent<RlModifyAttribute>();
+                level.ValueSource = new FlowInput2<int>();
+                level.ValueSource.SetValueDirectly(1);
+                level.AttributesToBeModify = new[] { DataStoreAttributeAsset(StaticDataPkAttribute.UltLevel), DataStoreAttributeAsset(StaticDataPkAttribute.PerkPoint) };
+                UnityEventTools.AddPersistentListener(events.OnAcquire, level.Execute);
+            }
             return go;
         }
 

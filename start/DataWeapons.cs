@@ -43,7 +43,8 @@ namespace Start
         /// </summary>
         static GameObject UltPerkLogic()
         {
-            var go = UltLogic("UltJ");
+            // A costume's perk (not PerkType.Ult): no hero ult, it raises no ult level.
+            var go = UltLogic("UltJ", false);
             Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_UltJ").SpellCreateLogicOnActive = Prefabs.UltBurst();
             return go;
         }

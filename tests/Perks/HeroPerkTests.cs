@@ -119,10 +119,12 @@ namespace Game.Tests.Perks
 
         /// <summary>
         /// An ult perk, dealt among its hero's tavern perks and held, shows in the pause menu's preview
-        /// (its description takes the ult key's name), and the tree deals its ult card besides its two.
+        /// (its description takes the ult key's name) at Lv 1, and the tree deals its ult card at the next
+        /// level; bought, the ult is at Lv 2 (the preview, the HUD's perk row); at Lv 3 the card is no
+        /// longer dealt.
         /// </summary>
         [Fact]
-        public void AHeldUltShowsInThePausePreviewAndTheTreeDealsItsUltCard()
+        public void AHeldUltShowsItsLevelAndTheTreesUltCardRaisesItToThree()
         {
             using var run = new GameRun().ToLobby();
             var ult = Perk(StaticDataPkPerk.DzUlt);
@@ -130,11 +132,24 @@ namespace Game.Tests.Perks
             PerkSystem.Instance.AcquirePerk(ult);
             run.Input("Escape", "wait 30");
             Assert.Contains("[screen] StaticDesc: perk_desc_DzUlt", run.Log);
-            Assert.Contains("[screen] Title: perk_title_DzUlt ult_level_0", run.Log);
+            Assert.Contains("[screen] Title: perk_title_DzUlt Lv 1", run.Log);
             run.Input("Escape", "wait 5");
 
             Game.Tests.Vendors.TreeTests.Visit(run, FriendType.TreeMan, 50);
             Assert.Contains(Object.FindObjectsOfType<PerkCard>(), c => c.Perk == ult && c.name.StartsWith("UltCard"));
+            Assert.Contains("[screen] TitleControl: perk_title_DzUlt Lv 2", run.Log);
+            run.Input("click Buy_DzUlt", "wait 60");
+            Assert.Equal(2, AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel).GetModifiedValue());
+            Assert.Contains("[screen] CornerText: Lv 2", run.Log);
+            run.Input("Escape", "wait 30");
+            Assert.Contains("[screen] Title: perk_title_DzUlt Lv 2", run.Log);
+            run.Input("Escape", "wait 5");
+
+            PerkSystem.Instance.AcquirePerk(ult);
+            Assert.Equal(3, AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.PerkPoint).GetModifiedValue());
+            FriendManager.Instance.GetFriend(FriendType.TreeMan).TurnOffFriendPanel();
+            Game.Tests.Vendors.TreeTests.Visit(run, FriendType.TreeMan, 50);
+            Assert.DoesNotContain(Object.FindObjectsOfType<PerkCard>(), c => c.name.StartsWith("UltCard"));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }
