@@ -15,7 +15,7 @@ namespace Start
         {
             friend.FriendPawnPrefab = BuildPawn("CanStall");
             var go = BuildPanel("CanStall");
-            go.AddComponent<CanStallPanel>().CardPrefab = BuildPerkCard("CanCard");
+            go.AddComponent<CanStallPanel>().CardPrefab = BuildPerkCard<CardRerollPerk>("CanCard");
             AddCardPanelFsm(go, o => o.GetComponent<CanStallPanel>().RefreshCards(), o => o.GetComponent<CanStallPanel>().HandleChooseCard());
             friend.FriendPanelPrefab = go;
         }

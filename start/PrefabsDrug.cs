@@ -30,8 +30,7 @@ namespace Start
             // Begging: the price taken in shame.
             UnityEventTools.AddPersistentListener(Build.Button("Beg", card.transform).onClick, drugCard.TryPurchaseWithFace);
             // A reroll spends a charge of the Unsatisfactory long bar's buff.
-            var reroll = Build.Button("Reroll", card.transform);
-            UnityEventTools.AddPersistentListener(reroll.onClick, reroll.gameObject.AddComponent<CardRerollDrug>().HandleClick);
+            AddCardToolbar<CardRerollDrug>(card);
             AddSaleCardFsm(card, o =>
             {
                 var c = o.GetComponent<DrugCard>();
@@ -39,7 +38,7 @@ namespace Start
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.DrugArchetype.DrugArchetypeKey;
                 o.transform.Find("Beg").name = "Beg_" + c.DrugArchetype.DrugArchetypeKey;
-                o.transform.Find("Reroll").name = "Reroll_" + c.DrugArchetype.DrugArchetypeKey;
+                NameReroll(o, c.DrugArchetype.DrugArchetypeKey);
             });
             panel.CardPrefab = card;
 

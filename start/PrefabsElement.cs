@@ -23,7 +23,7 @@ namespace Start
             friend.FriendPanelPrefab = go;
         }
 
-        /// <summary>An element card: its texts, a "Buy" button (Buy_KEY once dealt) and the sale FSM.</summary>
+        /// <summary>An element card: its texts, a "Buy" button and its reroll (Buy_KEY, Reroll_KEY once dealt) and the sale FSM.</summary>
         static GameObject BuildElementCard()
         {
             var go = Prefab("ElementCard");
@@ -33,11 +33,14 @@ namespace Start
             var card = Build.AddFilled<ElementCard>(go);
             card.DescTemplate = "{0}: {1} > {2}";
             UnityEventTools.AddPersistentListener(Build.Button("Buy", go.transform).onClick, card.TryPurchaseWithHuangBi);
+            AddCardToolbar<CardRerollElement>(go);
             AddSaleCardFsm(go, o =>
             {
                 var c = o.GetComponent<ElementCard>();
                 c.Refresh();
-                o.transform.Find("Buy").name = "Buy_" + c.Element.name.Substring(c.Element.name.LastIndexOf('_') + 1);
+                string key = c.Element.name.Substring(c.Element.name.LastIndexOf('_') + 1);
+                o.transform.Find("Buy").name = "Buy_" + key;
+                NameReroll(o, key);
             });
             return go;
         }

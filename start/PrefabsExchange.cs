@@ -15,7 +15,7 @@ namespace Start
             friend.FriendPawnPrefab = BuildPawn("Exchange");
             var go = BuildPanel("Exchange");
             var exchange = go.AddComponent<ExchangePanel>();
-            exchange.CardPrefab = BuildPerkCard("ExchangeCard");
+            exchange.CardPrefab = BuildPerkCard<CardRerollPerk>("ExchangeCard");
             UnityEventTools.AddPersistentListener(go.GetComponent<PanelFsmHelper>().BeforeClean, exchange.BeforeCleanPreviousCards);
             AddCardPanelFsm(go, o => o.GetComponent<ExchangePanel>().RefreshCards(), o => o.GetComponent<ExchangePanel>().ExecuteExchange());
             friend.FriendPanelPrefab = go;

@@ -45,7 +45,7 @@ namespace Start
             friend.FriendPanelPrefab = go;
         }
 
-        /// <summary>A food card: PickCard with its blackboard and texts, a "Buy" button (Buy_KEY once dealt).</summary>
+        /// <summary>A food card: PickCard with its blackboard and texts, a "Buy" button and its reroll (Buy_KEY, Reroll_KEY once dealt).</summary>
         static GameObject BuildPickCard()
         {
             var go = Prefab("PickCard");
@@ -57,10 +57,13 @@ namespace Start
             card.CardHelper = helper;
             card.BlackBoard = board;
             UnityEventTools.AddPersistentListener(Build.Button("Buy", go.transform).onClick, card.TryPurchaseWithHuangBi);
+            AddCardToolbar<CardRerollPick>(go);
             AddSaleCardFsm(go, o =>
             {
                 o.GetComponent<PickCard>().Refresh();
-                o.transform.Find("Buy").name = "Buy_" + o.GetComponent<PickCardBlackBoard>().Pick.PickKey;
+                string key = o.GetComponent<PickCardBlackBoard>().Pick.PickKey;
+                o.transform.Find("Buy").name = "Buy_" + key;
+                NameReroll(o, key);
             });
             return go;
         }

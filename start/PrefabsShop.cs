@@ -83,13 +83,36 @@ namespace Start
         }
 
         /// <summary>
-        /// A perk card: PerkCard's texts and icons, CardFsmHelper with the card FSM, the tweener the
-        /// reroll shakes, a "Buy" button (coins), a "Beg" button (shame) and a "Reroll" button. The
-        /// card FSM refreshes on INITIALIZE (and names its buttons after the perk, Buy_KEY / Beg_KEY /
-        /// Reroll_KEY, for the start's click command); on PAY it tells the panel, waits out its stamp
-        /// and completes.
+        /// A card's reroll, the game's CardToolbar: its "Reroll" button (UnsatisfactoryRoot, shown while
+        /// the Unsatisfactory long bar is raised and a charge is held, hidden after one reroll) and the
+        /// five CardReroll parts, of which only the card kind's T is active, so the toolbar gives the
+        /// button to it. The card itself is the Selectable whose interactability the toolbar reads.
         /// </summary>
-        static GameObject BuildPerkCard(string name)
+        static void AddCardToolbar<T>(GameObject card) where T : MonoBehaviour
+        {
+            card.AddComponent<Selectable>();
+            var toolbar = Build.Child<CardToolbar>("Toolbar", card.transform);
+            toolbar.UnsatisfactoryRoot = Build.Button("Reroll", toolbar.transform).gameObject;
+            TPart Part<TPart>() where TPart : MonoBehaviour => Build.Child<TPart>(typeof(TPart).Name, toolbar.transform, typeof(TPart) == typeof(T));
+            toolbar.Perk = Part<CardRerollPerk>();
+            toolbar.Element = Part<CardRerollElement>();
+            toolbar.Drug = Part<CardRerollDrug>();
+            toolbar.Item = Part<CardRerollItem>();
+            toolbar.Pick = Part<CardRerollPick>();
+        }
+
+        /// <summary>Names a dealt card's reroll button Reroll_KEY, for the start's click command.</summary>
+        static void NameReroll(GameObject card, string key) => card.GetComponentInChildren<CardToolbar>().UnsatisfactoryRoot.name = "Reroll_" + key;
+
+        /// <summary>
+        /// A perk card: PerkCard's texts and icons, CardFsmHelper with the card FSM, the tweener the
+        /// reroll shakes, a "Buy" button (coins), a "Beg" button (shame) and the reroll of kind T
+        /// (CardRerollItem on the item shop's cards, whose panel draws the next perk, CardRerollPerk on
+        /// the cards whose panel hands them their Deck). The card FSM refreshes on INITIALIZE (and names
+        /// its buttons after the perk, Buy_KEY / Beg_KEY / Reroll_KEY, for the start's click command); on
+        /// PAY it tells the panel, waits out its stamp and completes.
+        /// </summary>
+        static GameObject BuildPerkCard<T>(string name) where T : MonoBehaviour
         {
             var go = Prefab(name);
             go.AddComponent<RectTransform>();
@@ -102,16 +125,14 @@ namespace Start
             UnityEventTools.AddPersistentListener(buy.onClick, card.TryPurchaseWithHuangBi);
             // Begging: the card's price taken in shame (JiongSystem) in place of coins.
             UnityEventTools.AddPersistentListener(Build.Button("Beg", go.transform).onClick, card.TryPurchaseWithFace);
-            var reroll = Build.Button("Reroll", go.transform);
-            var rerollItem = reroll.gameObject.AddComponent<CardRerollItem>();
-            UnityEventTools.AddPersistentListener(reroll.onClick, rerollItem.HandleClick);
+            AddCardToolbar<T>(go);
 
             AddSaleCardFsm(go, o =>
             {
                 var c = o.GetComponent<PerkCard>();
                 c.Refresh();
                 o.transform.Find("Buy").name = "Buy_" + c.Perk.PerkKey;
-                o.transform.Find("Reroll").name = "Reroll_" + c.Perk.PerkKey;
+                NameReroll(o, c.Perk.PerkKey);
                 o.transform.Find("Beg").name = "Beg_" + c.Perk.PerkKey;
             });
             return go;
@@ -127,7 +148,7 @@ namespace Start
             friend.FriendPawnPrefab = BuildPawn("ItemShop");
             var go = BuildPanel("ItemShop");
             var shop = go.AddComponent<PurchaseItemPanel>();
-            shop.CardPrefab = BuildPerkCard("ItemCard");
+            shop.CardPrefab = BuildPerkCard<CardRerollItem>("ItemCard");
             UnityEventTools.AddPersistentListener(go.GetComponent<PanelFsmHelper>().BeforeClean, shop.BeforeCleanPreviousCards);
             AddPerkPanelFsm(go, o => o.GetComponent<PurchaseItemPanel>().RefreshCards(), o => o.GetComponent<PurchaseItemPanel>().CurrentPerk);
             AddDropItemPanel(go);
@@ -142,7 +163,7 @@ namespace Start
         {
             friend.FriendPawnPrefab = BuildPawn("Tavern");
             var go = BuildPanel("Tavern");
-            go.AddComponent<TavernPanel>().CardPrefab = BuildPerkCard("TavernCard");
+            go.AddComponent<TavernPanel>().CardPrefab = BuildPerkCard<CardRerollPerk>("TavernCard");
             AddPerkPanelFsm(go, o => o.GetComponent<TavernPanel>().RefreshCards(), o => o.GetComponent<TavernPanel>().CurrentPerk);
             friend.FriendPanelPrefab = go;
         }

@@ -15,10 +15,9 @@ namespace Start
             friend.FriendPawnPrefab = BuildPawn("Tree");
             var go = BuildPanel("Tree");
             var tree = go.AddComponent<TreePanel>();
-            tree.MutualCardPrefab = BuildPerkCard("TreeCard");
-            tree.UltCardPrefab = BuildPerkCard("UltCard");
-            // The ult card's reroll is a perk card's (CardRerollPerk), which TreePanel hides.
-            tree.UltCardPrefab.transform.Find("Reroll").gameObject.AddComponent<CardRerollPerk>();
+            tree.MutualCardPrefab = BuildPerkCard<CardRerollPerk>("TreeCard");
+            // The ult card's reroll is a perk card's too (CardRerollPerk), whose part TreePanel hides.
+            tree.UltCardPrefab = BuildPerkCard<CardRerollPerk>("UltCard");
             AddCardPanelFsm(go, o => o.GetComponent<TreePanel>().RefreshCards(), o => o.GetComponent<TreePanel>().HandleCardLogic());
             friend.FriendPanelPrefab = go;
         }

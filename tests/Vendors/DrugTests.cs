@@ -64,14 +64,9 @@ namespace Game.Tests.Vendors
             var card = Open(run, "LesserDrug");
             int rolled = card.RuntimeLogic.Price;
 
-            // No charge: the drug stays.
-            run.Input("click Reroll_LesserDrug", "wait 60");
-            Assert.Equal(rolled, card.RuntimeLogic.Price);
-            // The Unsatisfactory long bar bought at its vendor gives the charge.
-            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
-            run.Input("hold A 126", "wait 60", "click Plus 0", "wait 5", "hold D 126");
+            ItemShopTests.RaiseUnsatisfactory(run);
             Assert.Equal(1, LongBarSystem.Instance.GetLevel(Start.Data.BarReroll));
-            run.Input("wait 60", "click Reroll_LesserDrug", "wait 90");
+            run.Input("click Reroll_LesserDrug", "wait 90");
             Assert.NotEqual(rolled, card.RuntimeLogic.Price);
             Assert.False(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
 

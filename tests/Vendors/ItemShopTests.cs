@@ -9,8 +9,8 @@ namespace Game.Tests.Vendors
     /// <summary>
     /// The item shop, set out beside the hero as a shop node sets it out: walking up opens its panel
     /// with three of its item perks on sale; a card he can pay for is bought (coins down, perk
-    /// acquired, an item slot filled), one he cannot stays unbought; a reroll spends a charge (the
-    /// Unsatisfactory long bar's) and draws a perk that was left out.
+    /// acquired, an item slot filled), one he cannot stays unbought; the reroll is offered only
+    /// with a charge (the Unsatisfactory long bar's), spends it and draws a perk that was left out.
     /// </summary>
     public class ItemShopTests
     {
@@ -51,28 +51,41 @@ namespace Game.Tests.Vendors
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
 
+        /// <summary>
+        /// Buys the Unsatisfactory long bar at its vendor (its first bar), left of the hero, and walks back:
+        /// its level is a reroll charge.
+        /// </summary>
+        internal static void RaiseUnsatisfactory(GameRun run)
+        {
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
+            run.Input("hold A 126", "wait 60", "click Plus 0", "wait 5", "hold D 126", "wait 60");
+            Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
+            Assert.True(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+        }
+
+        /// <summary>Whether the card's reroll button (its CardToolbar's) is shown.</summary>
+        internal static bool RerollShown(Component card) => card.GetComponentInChildren<CardToolbar>().UnsatisfactoryRoot.activeInHierarchy;
+
         [Fact]
         public void ARerollSpendsAChargeAndDrawsThePerkLeftOut()
         {
             using var run = new GameRun().ToLobby();
-            var hero = BattleLogic.Instance.HuangLaoBing.AcBuff;
             var cards = OpenShop(run, 0);
             var onSale = cards.Select(c => c.Perk).ToList();
             var card = cards[0];
 
-            // No charge: the card stays.
+            // Without the bar no reroll is offered.
+            Assert.DoesNotContain(cards, RerollShown);
             run.Input("click Reroll_" + card.Perk.PerkKey, "wait 60");
             Assert.Same(onSale[0], card.Perk);
 
-            // The Unsatisfactory long bar, bought at its vendor (its first bar), gives the charge.
-            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Bing, 2);
-            run.Input("hold A 126", "wait 60", "click Plus 0", "wait 5", "hold D 126", "wait 60");
-            Assert.Equal(0, MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Bing));
-            Assert.True(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+            RaiseUnsatisfactory(run);
+            Assert.True(RerollShown(card));
             run.Input("click Reroll_" + card.Perk.PerkKey, "wait 90");
             Assert.DoesNotContain(card.Perk, onSale);
             Assert.Equal(PerkType.Item, card.Perk.Type);
-            Assert.False(hero.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+            Assert.False(BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory));
+            Assert.DoesNotContain(cards, RerollShown);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }
