@@ -64,12 +64,12 @@ namespace Start
 
             // The ults' buffs that src/ gives logic; the others stay blank.
             SurroundBuff("UltLly", Prefabs.LlyUltLogic());
-            SurroundBuff("UltDk", Prefabs.SaiyanOnRemoveLogic()).DefaultLifeTime = 5f;
+            SurroundBuff("UltDk", Prefabs.SaiyanOnRemoveLogic());
         }
 
         /// <summary>
         /// An ult perk's logic: acquired, it sets the ult skill of the key (RlSkill_Ult, a full gauge's) in the ult slot,
-        /// removed, the Null skill; the skill gives the buff of its key as the hero leaps. A hero ult's acquisition also
+        /// removed, the Null skill; the skill gives the buff of its key (5 s) as the hero leaps. A hero ult's acquisition also
         /// raises the ult level and the perk points by one (RlModifyAttribute, whose fresh key each time stacks) to their max.
         /// </summary>
         static GameObject UltLogic(string key, bool hero)
@@ -77,6 +77,8 @@ namespace Start
             var skill = WeaponSkill((int)typeof(StaticDataPkSkill).GetField(key).GetRawConstantValue(), key, typeof(RlSkill_Ult));
             skill.CostGp = true;
             var buff = SurroundBuff(key, Prefabs.Blank("BuffLogic_" + key));
+            // The ult lasts 5 s: its buff's end ends what it started (DaKui's saiyan points, Duzi's field).
+            buff.DefaultLifeTime = 5f;
             Resources.Load<RlSkill_Ult>("RuntimeLogicSkill/RuntimeLogicSkill_" + key).BuffOnActive = buff;
             var go = Prefabs.ProgressPrefab("RuntimeLogicPerk_" + key);
             var events = Prefabs.AcquireEvents(go);

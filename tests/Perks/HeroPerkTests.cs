@@ -97,7 +97,7 @@ namespace Game.Tests.Perks
 
         /// <summary>
         /// Each of the seven hero ults sets its own skill in the ult slot, which with a full gauge gives the
-        /// buff of its key as the hero leaps.
+        /// buff of its key, for 5 s, as the hero leaps.
         /// </summary>
         [Fact]
         public void EachHeroUltSetsItsSkillAndGivesTheBuffOfItsKey()
@@ -111,6 +111,9 @@ namespace Game.Tests.Perks
                 hero.AddGp(hero.MaxGp);
                 run.Input("U", "wait 100");
                 Assert.True(hero.AcBuff.HasBuff(Id(typeof(StaticDataPkBuff), "Ult" + ult)), ult);
+                // The ult ends: its buff lasts 5 s.
+                run.Input("wait 300");
+                Assert.False(hero.AcBuff.HasBuff(Id(typeof(StaticDataPkBuff), "Ult" + ult)), ult);
             }
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
