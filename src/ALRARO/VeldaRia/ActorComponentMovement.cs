@@ -326,14 +326,14 @@ namespace ALRARO.VeldaRia
             Vector2 verticalRaycastDir = vel.y > 0 ? Vector2.up : Vector2.down;
             if (RaycastAndCorrectPos(ref pos, verticalRaycastDir, raycastDistance, layerMask))
             {
-                verticalContact = (int)Mathf.Sign(vel.y);
+                verticalContact = verticalRaycastDir.y > 0 ? 1 : -1;
                 vel.y = 0;
             }
 
             Vector2 horizontalRaycastDir = vel.x > 0 ? Vector2.right : Vector2.left;
             if (RaycastAndCorrectPos(ref pos, horizontalRaycastDir, raycastDistance, layerMask))
             {
-                horizontalContact = (int)Mathf.Sign(vel.x);
+                horizontalContact = horizontalRaycastDir.x > 0 ? 1 : -1;
                 vel.x = 0;
             }
         }
