@@ -136,7 +136,7 @@ namespace ALRARO.VeldaRia
         /// </summary>
         private void FixedUpdate()
         {
-            if (_lifeTime > MAX_LIFT_TIME)
+            if (_lifeTime > MAX_LIFT_TIME && CurrentArrowState != ArrowState.WaitTrailDisappear)
             {
                 Stop();
             }
