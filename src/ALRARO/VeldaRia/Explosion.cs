@@ -214,6 +214,7 @@ namespace ALRARO.VeldaRia
             _radius = DefaultRadius;
             _damage = DefaultDamage;
             _force = DefaultForce;
+            _follow = null;
 
             _vo = VfxManager.SpawnEffect(Vfx, tmr.position, Quaternion.identity, null);
             // Values reset to defaults on each spawn, so overrides must be applied after spawning.
