@@ -352,6 +352,7 @@ namespace ALRARO.VeldaRia
         
         private RuntimeAttribute _findSpeedAttr;
         private RuntimeAttribute _downSpeedAttr;
+        private RuntimeAttribute _maxHpAttr;
         private VfxObject _ultFire;
 
         void Awake() {
@@ -403,6 +404,7 @@ namespace ALRARO.VeldaRia
             // arrives.
             OnAttributeMaxHpChanged(hpAttribute);
             hpAttribute.OnValueChanged += OnAttributeMaxHpChanged;
+            _maxHpAttr = hpAttribute;
             _findSpeedAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierFineSpeed);
             _downSpeedAttr = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.MultiplierDownSpeed);
         }
@@ -414,6 +416,8 @@ namespace ALRARO.VeldaRia
             _acHurt.OnBeforeGetHurt -= OnBeforeGetHurt;
             _acHp.OnGotDamageAlive -= OnGotDamageAlive;
             _acHp.OnGotDamageDead -= OnGotDamageDead;
+            if (_maxHpAttr != null)
+                _maxHpAttr.OnValueChanged -= OnAttributeMaxHpChanged;
         }
 
         private void OnEnemyGotHurt(EventChannelSO eventChannelSO) {
