@@ -61,8 +61,10 @@ namespace ALRARO.VeldaRia
             else
             {
                 before = GetModifiedValue();
-                // For a new key the result is not clamped to MaxValue, unlike the replace branch.
-                after = before + modifierValue;
+                // For a new key the modifier is added temporarily and then removed.
+                _modifiers[key] = modifierValue;
+                after = GetModifiedValue();
+                _modifiers.Remove(key);
             }
         }
 
