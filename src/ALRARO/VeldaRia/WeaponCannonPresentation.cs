@@ -41,7 +41,7 @@ namespace ALRARO.VeldaRia
                 float scaleValue= Utility.ClampRemap(Ratio01,0,0.35f,-180,180f);
                 RotateTrans.localEulerAngles = new Vector3(0,0, scaleValue);
             }
-            else if (Ratio01 > 0.5 && Ratio01 < 1)
+            else if (Ratio01 >= 0.5 && Ratio01 <= 1)
             {
                 targetScale = new Vector3(1f, 2f, 1f);
                 RotateTrans.localEulerAngles = new Vector3(0,0,180);
