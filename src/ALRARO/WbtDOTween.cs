@@ -316,10 +316,9 @@ namespace ALRARO
                 case CanvasFadeInType.Normal: break;
                 case CanvasFadeInType.MoveUp:
                     // From() starts 25 units lower and moves to the current anchored position; the
-                    // offset is taken from world position.y while the tween drives
-                    // anchoredPosition, so both must agree for the start to be 25 below the
-                    // resting place.
-                    DOAnchorPosY(scaleType, self as RectTransform, self.position.y - 25, duration)
+                    // offset is taken from anchoredPosition.y, the same value the tween drives,
+                    // so the start is 25 below the resting place.
+                    DOAnchorPosY(scaleType, self as RectTransform, ((RectTransform)self).anchoredPosition.y - 25, duration)
                         .From();
                     break;
                 case CanvasFadeInType.Stamp:
