@@ -24,5 +24,7 @@ public class ActionNoEnemies : FsmStateAction
                 actorComponentEnemy.ForceRunDieLogic();
             }
         }
+
+        Finish();
     }
 }
