@@ -67,16 +67,18 @@ public class ActionSendEventAndWaitBool2 : FsmStateAction
     private void InitFinishVariable()
     {
         PlayMakerFSM fsm = ActionHelpers.GetGameObjectFsm(Fsm.GetOwnerDefaultTarget(FsmObject), FsmName.Value);
-        _finishVariable = fsm.FsmVariables.GetFsmBool(VariableName.Value);
+        _finishVariable = string.IsNullOrEmpty(VariableName.Value) ? null : fsm.FsmVariables.GetFsmBool(VariableName.Value);
     }
 
     private void SetFinishVariable(bool value)
     {
+        if (_finishVariable == null) return;
         _finishVariable.Value = Invert ? !value : value;
     }
 
     private bool GetFinishVariable()
     {
+        if (_finishVariable == null) return true;
         return Invert ? !_finishVariable.Value : _finishVariable.Value;
     }
 }
