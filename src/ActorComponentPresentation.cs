@@ -191,7 +191,7 @@ public class ActorComponentPresentation : MonoBehaviour
 
         public override void Tick(float deltaTime)
         {
-            if (!_tweener.IsComplete())
+            if (!_tweener.IsActive() || _tweener.IsComplete())
                 ChangeState<FineState>();
         }
     }
@@ -359,24 +359,28 @@ public class ActorComponentPresentation : MonoBehaviour
             scope = 1 + (scope - 1) * Context.InkScopeMultiplier;
             foreach (var r in Context._hurtRenderers)
             {
+                var rColor = color;
+                var rScope = scope;
                 if (Context.HurtExceptRenderers.Contains(r))
                 {
-                    color = Color.Lerp(color, EndColor, 0.5f);
-                    scope = Mathf.Lerp(scope, 1f, 0.5f);
+                    rColor = Color.Lerp(color, EndColor, 0.5f);
+                    rScope = Mathf.Lerp(scope, 1f, 0.5f);
                 }
 
-                r.SetRuntimeMultiplier("_TintColor", color);
-                r.SetRuntimeMultiplier("_Scope", scope);
+                r.SetRuntimeMultiplier("_TintColor", rColor);
+                r.SetRuntimeMultiplier("_Scope", rScope);
             }
         }
 
         public override void Exit()
         {
+            _tweener.Kill(true);
+            _tweener = null;
         }
 
         public override void Tick(float deltaTime)
         {
-            if (_tweener.IsActive() && !_tweener.IsComplete())
+            if (!_tweener.IsActive() || _tweener.IsComplete())
             {
                 _tweener = null;
                 ChangeState<FineState>();
@@ -488,10 +492,11 @@ public class ActorComponentPresentation : MonoBehaviour
 
         private Transform _socket;
         private VfxObject _deathStruggleVfx;
+        private Tweener _tweener;
         
         public override void Enter()
         {
-            WbtDOTween.Float(WbtTree.ScaleType.General, 0, 1, BornHalfCycle, OnTweenerUpdate)
+            _tweener = WbtDOTween.Float(WbtTree.ScaleType.General, 0, 1, BornHalfCycle, OnTweenerUpdate)
                 .SetLoops(-1, LoopType.Yoyo)
                 .SetEase(Ease.Linear);
         }
@@ -512,6 +517,9 @@ public class ActorComponentPresentation : MonoBehaviour
 
         public override void Exit()
         {
+            _tweener.Kill();
+            _tweener = null;
+
             _deathStruggleVfx.StopAll();
             _deathStruggleVfx = null;
 
