@@ -43,7 +43,7 @@ public class BulletHlzShell : MonoBehaviour
       {
             var ownerPosition = _acCreatable.Owner.EffectSocket.position;
             _localOffset = transform.position - ownerPosition;
-            _angle = Utility.Vec2ToAngle(_localOffset);
+            _angle = Utility.Vec2ToAngle(-_localOffset);
             _radius = MinRadius;
             _radiusToMax = true;
             
