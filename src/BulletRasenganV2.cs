@@ -91,9 +91,9 @@ public class BulletRasenganV2 : MonoBehaviour
                   var timeSinceGetOff = WbtTree.GeneralTimeSinceLoad - _getOffTime;
                   if (timeSinceGetOff < TrackTime)
                   {
-                        var toHlb = BattleLogic.Instance.HuangLaoBing.CenterPosition - (Vector2) _acBase.EffectSocket.position;
-                        // toHlb is not normalized, so _moveDir can grow longer than 1 while
-                        // tracking. The target velocity below then scales with that length.
+                        var toHlb = (BattleLogic.Instance.HuangLaoBing.CenterPosition - (Vector2) _acBase.EffectSocket.position).normalized;
+                        // toHlb is normalized, so _moveDir stays at most 1 long while
+                        // tracking. The target velocity below then stays within motor speed.
                         _moveDir = Vector2.MoveTowards(_moveDir, toHlb, WbtTree.GeneralDeltaTime * TrackAcc);   
                   }
 
