@@ -69,6 +69,16 @@ public class CSVReader
                          }
                          else
                          {
+                              if (c == '\n' || c == '\r')
+                              {
+                                   if (lineList.Count > 0 || sb.Length > 0)
+                                   {
+                                        lineList.Add(sb.ToString());
+                                        csv.Add(lineList);
+                                   }
+                                   break;
+                              }
+
                               //空行だった(空行はデータでは無く無視)
                               if (lineList.Count == 0 && string.Empty.Equals(c.ToString().Trim()))
                               {

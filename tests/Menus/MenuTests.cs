@@ -112,6 +112,8 @@ namespace Game.Tests.Menus
                 Assert.True(EscPanel.Instance.RootGo.activeSelf);
                 run.Input("click ToggleSystem", "click LanguageButton", "click CancelButton", "wait 5");
                 Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
+                // The table's last row ends the file with a line feed that is no part of its text.
+                Assert.EndsWith("50%", LocalizationManager.Get("event_bad_crsh2"));
 
                 // English, the first of the two toggles, is picked back.
                 run.Input("click LanguageButton", "wait 5", "click LanguageButton(Clone) 0", "click ApplyButton", "wait 200");
