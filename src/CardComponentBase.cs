@@ -47,6 +47,7 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
 
     private void OnDestroy()
     {
+        DOTween.Kill(this);
         OnChargeStart = null;
         OnChargeComplete = null;
         OnStampHeavyStart = null;
@@ -107,7 +108,8 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
                 })
                 .SetEase(Ease.InOutQuad)
                 .SetLoops(-1, LoopType.Yoyo)
-                .SetDelay(UnityEngine.Random.Range(0f, 0.2f));
+                .SetDelay(UnityEngine.Random.Range(0f, 0.2f))
+                .SetTarget(Context);
 
             Context.OnDefault?.Invoke();
         }

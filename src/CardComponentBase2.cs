@@ -9,7 +9,7 @@ using ALRARO;
 
 [HideMonoScript]
 [DisallowMultipleComponent]
-public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
 {
     #region Event
     public event Action OnDefault;
@@ -79,6 +79,7 @@ public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerE
     /// </summary>
     private void OnDestroy()
     {
+        DOTween.Kill(this);
         OnChargeStart = null;
         OnChargeComplete = null;
         OnStampHeavyStart = null;
@@ -234,7 +235,8 @@ public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerE
             _breathTween = WbtDOTween.Float(WbtTree.ScaleType.Moment, -1f, 1f, 0.2f, f => _breathFloat = f)
                 .SetEase(Ease.InOutQuad)
                 .SetLoops(-1, LoopType.Yoyo)
-                .SetDelay(UnityEngine.Random.Range(0f, 0.2f));
+                .SetDelay(UnityEngine.Random.Range(0f, 0.2f))
+                .SetTarget(Context);
 
             Context.OnDefault?.Invoke();
         }

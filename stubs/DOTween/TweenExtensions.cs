@@ -138,7 +138,7 @@ namespace DG.Tweening
             return s;
         }
 
-        internal static T SetTarget<T>(this T t, object target) where T : Tween
+        public static T SetTarget<T>(this T t, object target) where T : Tween
         {
             t.target = target;
             return t;
