@@ -70,7 +70,7 @@ public class ComboSystem : MonoBehaviour
         {
             Context._currentCombo++;
             Context._progress01 = 1;
-            Context.OnComboChanged();
+            Context.OnComboChanged?.Invoke();
         }
     }
 
