@@ -217,7 +217,8 @@ public class CosplayPanel : MonoBehaviour, IHyPanel
                 InventorySystem.Instance.UpgradeCostume(_currentCostume);
                 RefreshIcons();
                 RefreshPanelText(_currentCostume, LockState.Normal);
-                InventorySystem.Instance.ChangePersona(PersonaPanel.CurrentIndex, _currentCostume);
+                int slotIndex = _inventorySystem.FindIndexByPersona(_currentCostume);
+                InventorySystem.Instance.ChangePersona(slotIndex != -1 ? slotIndex : PersonaPanel.CurrentIndex, _currentCostume);
                 
                 HySaveSystem.Instance.SaveCurrentData();
             });
