@@ -244,6 +244,9 @@ public class CreateLogic : ScriptableObject
         float scatterAngle = _enableOverrideScatterAngle ? _overrideScatterAngle : createOnce.ScatterAngle;
         float timeIntervalPerShot = _enableOverrideTimeIntervalPerShot? _overrideTimeIntervalPerShot : createOnce.TimeIntervalPerShot;
         int maxItemCountPerShot = _enableOverrideMaxItemCountPerShot ? _overrideMaxItemCountPerShot : createOnce.MaxItemCountPerShot;
+        if (maxItemCountPerShot <= 0)
+            maxItemCountPerShot = count;
+        ActorComponentBase owner = _owner;
         
         ScatterTypeEnum scatterType = createOnce.ScatterType;
         switch (scatterType)
@@ -256,7 +259,7 @@ public class CreateLogic : ScriptableObject
                     while (remainCount > 0)
                     {
                         // Items come in bursts of maxItemCountPerShot with a wait between bursts;
-                        // a value of 0 or less spawns nothing and never ends the loop.
+                        // a value of 0 or less spawns them all in one burst.
                         for (int i = 0; i < maxItemCountPerShot; i++)
                         {
                             // Position and direction are read again for each item, so a moving
@@ -279,6 +282,7 @@ public class CreateLogic : ScriptableObject
                         // an override only takes effect when the asset value is positive.
                         if (createOnce.TimeIntervalPerShot > 0)
                             yield return WbtTree.WaitForSeconds(timeIntervalPerShot, WbtTree.ScaleType.General);
+                        _owner = owner;
                     }
                 
                 break;
@@ -319,6 +323,7 @@ public class CreateLogic : ScriptableObject
                         
                     if (createOnce.TimeIntervalPerShot > 0)
                         yield return WbtTree.WaitForSeconds(timeIntervalPerShot, WbtTree.ScaleType.General);
+                    _owner = owner;
                 }
                 break;
             }
@@ -353,6 +358,7 @@ public class CreateLogic : ScriptableObject
                         
                     if (createOnce.TimeIntervalPerShot > 0)
                         yield return WbtTree.WaitForSeconds(timeIntervalPerShot, WbtTree.ScaleType.General);
+                    _owner = owner;
                 }
                 break;
             }
