@@ -78,7 +78,7 @@ public class DaLeiHouHelper : MonoBehaviour
 
     /// <summary>
     /// Picks a ready action by weight, restarts its cooldown and returns its EventName; with no
-    /// ready action the array is empty.
+    /// ready action it returns an empty name.
     /// </summary>
     public string TriggerAction()
     {
@@ -86,6 +86,10 @@ public class DaLeiHouHelper : MonoBehaviour
             .Where(action => action.RemainingTime == 0f)
             .Where(action => action.EventName != "BIAN MOUNTAIN" || BianMountainCondition())
             .ToArray();
+        if (currentActions.Length == 0)
+        {
+            return string.Empty;
+        }
         var weights = currentActions.Select(action => action.Weight).ToArray();
         var index = _randomFilter.Next(() => RandomUtil.GetRandomWeightedIndex(weights));
         var behaviorAction = currentActions[index];
