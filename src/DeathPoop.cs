@@ -28,6 +28,11 @@ public class DeathPoop: MonoBehaviour
         _acMovement.OnGotGround -= HandleGotGround;
     }
 
+    private void OnDestroy()
+    {
+        EventChannelBus.Lib.OnEnemyDied.RemoveListener(HandleEnemyDied);
+    }
+
     /// <summary>
     /// Sticks the effect to the socket and ends it when the owning enemy dies.
     /// </summary>
