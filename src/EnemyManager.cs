@@ -121,9 +121,8 @@ public class EnemyManager : MonoBehaviour
         int hp = enemyData.GetMaxHp(hpTier);
         if (HeatSystem.Instance.Running)
         {
-            // The percent is cast to int after adding 1, so the multiplier only goes up by whole
-            // numbers, e.g. 1.5 becomes 1 and HP is unchanged.
-            hp *= (int)(1.0f + HeatSystem.Instance.GetEnemyHpAddPercentLevel());
+            // HP is scaled by 1 plus the percent, and the result is cast to int.
+            hp = (int)(hp * (1.0f + HeatSystem.Instance.GetEnemyHpAddPercentLevel()));
         }
 
         enemy.GetComponent<ActorComponentHp>().InitHp(hp);

@@ -39,6 +39,9 @@ namespace Game.Tests.Progress
             run.Input("click NodeNormal", "wait 120", "click MapNode", "wait 400");
             Assert.True(HeatSystem.Instance.Running);
             Assert.Contains(run.Log.Skip(seen), l => l.Contains("tribe:DongYu, 个数:3"));
+            // The heat HP level's +25% on the first level's HP tier (0).
+            var grunt = Object.FindObjectsOfType<ActorComponentEnemy>().First(e => e.name == "Enemy_DongYu(Clone)");
+            Assert.Equal((int)(grunt.EnemyData.GetMaxHp(0) * 1.25f), grunt.GetComponent<ActorComponentHp>().MaxHp);
 
             run.Relaunch().ToLobby();
             Assert.Equal(2, Level(StaticDataPkMoney.HeatEnemyCount));
