@@ -106,7 +106,7 @@ public class Field : MonoBehaviour, IPoolable
     private IEnumerator Apply_Co(List<ALRARO.VeldaRia.HurtBox> overlapResultList, Action complete)
     {
         // Walks backwards, applying one target every 0.06 seconds; the list must not be cleared
-        // meanwhile, yet StateNormal reuses it on the next hit tick.
+        // meanwhile, so StateNormal passes a copy of the list it reuses on the next hit tick.
         for (int i = overlapResultList.Count - 1; i >= 0; i--)
         {
             var hurtBox = overlapResultList[i];
@@ -172,6 +172,7 @@ public class Field : MonoBehaviour, IPoolable
         _stateMachine.ChangeState<StateWarning>();
         // Cleared after entering Warning; SetFollow must come after spawn or it is reset.
         _hasFollow = false;
+        _follow = null;
         OnFieldSpawn.Invoke();
     }
 
@@ -387,7 +388,7 @@ public class Field : MonoBehaviour, IPoolable
                         Context._acHit.Overlap(_overlapResultList, true, true);
                         // Shuffled so sequential hits land in random order.
                         RandomUtil.Shuffle(_overlapResultList);
-                        Context.StartCoroutine(Context.Apply_Co(_overlapResultList, () =>
+                        Context.StartCoroutine(Context.Apply_Co(new List<ALRARO.VeldaRia.HurtBox>(_overlapResultList), () =>
                         {
                             if (Context.DespawnAfterFirstHit)
                             {
