@@ -123,8 +123,12 @@ public class Friend : MonoBehaviour
     /// <param name="parent">露营坐标跟随谁</param>
     public void TurnOnCampFar(Vector3 spawnPoint, Transform parent, bool alignToGround, bool fadeIn)
     {
+        if (!_friendCampFar)
+            return;
+
         // 在某个随机范围内随机生成
         spawnPoint.x += Random.Range(-1f, 1f);
+        _friendCampFar.transform.position = spawnPoint;
         
         // 对齐地面
         if (alignToGround)
