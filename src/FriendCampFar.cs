@@ -13,6 +13,7 @@ public class FriendCampFar : MonoBehaviour
     private ParentConstraint _constraint;
     private AlraroRenderDataSetter[] _allSetter;
     private const float FadeDuration = 1;
+    private int _fadeOutVersion;
 
     private void Awake()
     {
@@ -39,6 +40,7 @@ public class FriendCampFar : MonoBehaviour
     public void FadeIn()
     {
         // Alpha is zeroed before activation, so the first visible frame is not opaque.
+        _fadeOutVersion++;
         SetFadeEffect(0);
         gameObject.SetActive(true);
         
@@ -52,6 +54,7 @@ public class FriendCampFar : MonoBehaviour
     
     public void Show()
     {
+        _fadeOutVersion++;
         SetFadeEffect(1);
         gameObject.SetActive(true);
     }
@@ -59,12 +62,16 @@ public class FriendCampFar : MonoBehaviour
     public void FadeOut()
     {
         SetFadeEffect(1);
+        var version = ++_fadeOutVersion;
 
-        // The object is deactivated only when the fade finishes.
-        WbtDOTween.Float(WbtTree.ScaleType.General, 1, 0, FadeDuration, SetFadeEffect)
+        // The object is deactivated only when the fade finishes, unless it was shown again meanwhile.
+        WbtDOTween.Float(WbtTree.ScaleType.General, 1, 0, FadeDuration, a =>
+            {
+                if (version == _fadeOutVersion) SetFadeEffect(a);
+            })
             .OnComplete(() =>
             {
-                gameObject.SetActive(false);
+                if (version == _fadeOutVersion) gameObject.SetActive(false);
             });
     }
 

@@ -12,6 +12,7 @@ public class FriendCampNear : MonoBehaviour
     private AlraroRenderDataSetter[] _allSetter;
     private const float FadeDuration = 1;
     private Transform _follow;
+    private int _fadeOutVersion;
 
     private void Awake()
     {
@@ -29,6 +30,7 @@ public class FriendCampNear : MonoBehaviour
 
     public void FadeIn()
     {
+        _fadeOutVersion++;
         SetAlpha(0);
         gameObject.SetActive(true);
         
@@ -42,6 +44,7 @@ public class FriendCampNear : MonoBehaviour
 
     public void Show()
     {
+        _fadeOutVersion++;
         SetAlpha(1);
         gameObject.SetActive(true);
     }
@@ -49,11 +52,15 @@ public class FriendCampNear : MonoBehaviour
     public void FadeOut()
     {
         SetAlpha(1);
+        var version = ++_fadeOutVersion;
 
-        WbtDOTween.Float(WbtTree.ScaleType.General, 1, 0, FadeDuration, SetAlpha)
+        WbtDOTween.Float(WbtTree.ScaleType.General, 1, 0, FadeDuration, a =>
+            {
+                if (version == _fadeOutVersion) SetAlpha(a);
+            })
             .OnComplete(() =>
             {
-                gameObject.SetActive(false);
+                if (version == _fadeOutVersion) gameObject.SetActive(false);
             });
     }
 
