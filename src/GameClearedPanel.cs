@@ -63,7 +63,7 @@ public class GameClearedPanel : MonoBehaviour
         // The beat callback drives Stress, so page switching and credits changes follow the music
         // rather than frame time.
         HyAudio.PostEventGlobal(370979079u, 256u, BgmBeatCallBack, this);
-        _waitingSpaceReturn = true;
+        _waitingSpaceReturn = false;
         _onComplete = onComplete;
     }
 
