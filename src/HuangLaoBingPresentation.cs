@@ -122,8 +122,8 @@ public class HuangLaoBingPresentation : MonoBehaviour
 
         // Dividing by 13 maps vertical speed to about -1..1. Example: rising at 6.5 per second
         // gives 0.5.
-        float yDirNormalized = Mathf.Clamp(diff.y / Time.deltaTime / 13f, -1f,
-            1f); // velocity.y 在空中应该表现的值：处于起跳初速度时 1 ，不受重力，受限最大速度时 -1 ，受重力
+        float yDirNormalized = Time.deltaTime > 0f ? Mathf.Clamp(diff.y / Time.deltaTime / 13f, -1f,
+            1f) : 0f; // velocity.y 在空中应该表现的值：处于起跳初速度时 1 ，不受重力，受限最大速度时 -1 ，受重力
 
         bool keepExpression = HyInputManager.GetSkillKey(HlbHandleSkill.SkillSlot.Primary, GetKeyTypeEnum.Stay);
         _facePresentation.SetLayer0(keepExpression

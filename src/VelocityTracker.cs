@@ -17,7 +17,8 @@ public class VelocityTracker : MonoBehaviour
 
     private void Update()
     {
-        if (!Target)
+        // A paused frame (no time passed) records nothing, as 0/0 would give NaN.
+        if (!Target || Time.deltaTime <= 0f)
         {
             return;
         }
