@@ -38,7 +38,8 @@ public class HyCameraTitle : MonoBehaviour
             var yRemap = Utility.Remap(yClamp01, 0, 1, -1, 1);
             var v = new Vector2(xRemap, yRemap);
 
-            var targetPos = _titleCamStartPos + v * 1f;
+            Vector3 targetPos = _titleCamStartPos + v * 1f;
+            targetPos.z = transform.position.z;
             // Eases toward the target at a frame-rate scaled rate of 3 per second instead of
             // snapping.
             transform.position = Vector3.Lerp(transform.position, targetPos, 3 * Time.deltaTime);
