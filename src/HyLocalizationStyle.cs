@@ -57,6 +57,8 @@ public class HyLocalizationStyle : ScriptableObject
     }
     public void ApplyTo(TextMesh comp)
     {
-        comp.font = GetCurrentWrapper().Font;
+        var font = GetCurrentWrapper().Font;
+        comp.font = font;
+        comp.GetComponent<MeshRenderer>().sharedMaterial = font.material;
     }
 }

@@ -69,6 +69,8 @@ namespace UnityEngine
 
     public class Font : Object
     {
+        public Material material;
+
         public Font()
         {
         }
