@@ -520,7 +520,7 @@ public class HyPlatformController : MonoBehaviour
         bool hitted = DirectionRaycast(out RaycastHit2D hit, _verticalRaycastOrigin, rayDir, VerticalRaycastDistance, Color.yellow);
         // Surfaces steeper than 45° are not treated as floor or ceiling; a missed hit has a zero
         // normal, whose angle is 0.
-        if (Vector2.Angle(hit.normal, Vector2.up) > 45)
+        if (Vector2.Angle(hit.normal, -rayDir) > 45)
         {
             hitted = false;
         }
@@ -542,7 +542,7 @@ public class HyPlatformController : MonoBehaviour
             {
                 // While dropping through, hits on the ignored platform are skipped until a
                 // different collider is hit.
-                if (_currentGroundCollider != _ignoreGroundCollider)
+                if (hit.collider != _ignoreGroundCollider)
                 {
                     _collideBottom = true;
                     _collideBottomNormal = hit.normal;
