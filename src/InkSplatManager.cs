@@ -123,15 +123,15 @@ public class InkSplatManager : MonoBehaviour
         }
         else if (randomValue01 < 0.5f)
         {
-            ret = Color.Lerp(c0, c1, Utility.Remap(randomValue01, 0.25f, 0.5f, 0, 1));
+            ret = Color.Lerp(c1, c2, Utility.Remap(randomValue01, 0.25f, 0.5f, 0, 1));
         }
         else if (randomValue01 < 0.75f)
         {
-            ret = Color.Lerp(c0, c1, Utility.Remap(randomValue01, 0.5f, 0.75f, 0, 1));
+            ret = Color.Lerp(c2, c3, Utility.Remap(randomValue01, 0.5f, 0.75f, 0, 1));
         }
         else
         {
-            ret = Color.Lerp(c0, c1, Utility.Remap(randomValue01, 0.75f, 1f, 0, 1));
+            ret = Color.Lerp(c3, c0, Utility.Remap(randomValue01, 0.75f, 1f, 0, 1));
         }
 
         return ret;
