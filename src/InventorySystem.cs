@@ -156,12 +156,18 @@ public class InventorySystem : MonoBehaviour, ISaver<HySaveDataV1>
         if (instance.StaticData.Type == PerkType.Item)
         {
             var index = ItemSlots.Find(instance);
-            ItemSlots.RemoveAt(index);
+            if (index >= 0)
+            {
+                ItemSlots.RemoveAt(index);
+            }
         }
         else if (instance.StaticData.Type == PerkType.Can)
         {
             var index = CanSlots.Find(instance);
-            CanSlots.RemoveAt(index);
+            if (index >= 0)
+            {
+                CanSlots.RemoveAt(index);
+            }
         }
     }
 
@@ -178,12 +184,12 @@ public class InventorySystem : MonoBehaviour, ISaver<HySaveDataV1>
 
 
     /// <summary>
-    /// Slot 0 also drives the character's skin. The old costume's perk for its current level is
+    /// Slot 0 also drives the character's skin. The old costume's held perk, whatever its level, is
     /// removed before the new one is granted.
     /// </summary>
     public void ChangePersona(int index, StaticDataCostume costume)
     {
-        if (index == 0)
+        if (index == 0 && costume)
         {
             ChangeSkin(costume);
         }
@@ -191,12 +197,15 @@ public class InventorySystem : MonoBehaviour, ISaver<HySaveDataV1>
         var previousCostume = PersonaSlots[index].Costume;
         if (previousCostume)
         {
-            // The level is read now, so upgrading a worn costume before it is swapped out leaves
-            // the removal looking up the new level's perk.
-            var previousPerk = previousCostume.LevelEntries[GetCostumeLevel(previousCostume)].Perk;
-            if (previousPerk && PerkSystem.Instance.HasPerk(previousPerk))
+            // The costume may have been upgraded while worn, so whichever level's perk is held is
+            // removed.
+            foreach (var entry in previousCostume.LevelEntries)
             {
-                PerkSystem.Instance.RemovePerk(previousPerk);
+                var previousPerk = entry.Perk;
+                if (previousPerk && PerkSystem.Instance.HasPerk(previousPerk))
+                {
+                    PerkSystem.Instance.RemovePerk(previousPerk);
+                }
             }
         }
 

@@ -38,7 +38,8 @@ namespace Game.Tests.Progress
 
         /// <summary>
         /// The locked DongYu costume: unlocking is refused without its two tokens, then paid (the
-        /// costume worn, its first level's perk on the hero); an upgrade costs a token a level.
+        /// costume worn, its first level's perk on the hero); an upgrade costs a token a level and
+        /// swaps the worn costume's perk for the next level's.
         /// </summary>
         [Fact]
         public void ALockedCostumeIsUnlockedAndUpgradedWithTokens()
@@ -60,6 +61,7 @@ namespace Game.Tests.Progress
             Assert.Equal(1, InventorySystem.Instance.GetCostumeLevel(Data.CostumeDongYu));
             Assert.Equal(0, Tokens());
             Assert.True(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_DongYu_2));
+            Assert.False(PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_DongYu_1));
             run.Input("click UpgradeButton", "wait 120");
             Assert.Equal(1, InventorySystem.Instance.GetCostumeLevel(Data.CostumeDongYu));
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
