@@ -132,7 +132,7 @@ public class Laser : MonoBehaviour, IPoolable
     }
 
     /// <summary>
-    /// _endFollow must already be set when Vfx is assigned, or reading its position throws here.
+    /// When _endFollow is not set yet, the end effect starts at the laser position until SetFollow runs.
     /// </summary>
     public void OnSpawn()
     {
@@ -140,7 +140,7 @@ public class Laser : MonoBehaviour, IPoolable
         if (Vfx)
         {
             _startVo = VfxManager.SpawnEffect(Vfx, myTransform.position, Quaternion.identity);
-            _endVo = VfxManager.SpawnEffect(Vfx, _endFollow.position, Quaternion.identity);
+            _endVo = VfxManager.SpawnEffect(Vfx, _endFollow ? _endFollow.position : myTransform.position, Quaternion.identity);
         }
         
         HyAudio.PostEvent(Sfx, gameObject);
