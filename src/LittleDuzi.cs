@@ -150,6 +150,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
         // Losing buff 9 on the hero destroys this object, since that buff's stacks set the level.
         if (runtimeBuff.StaticData.Id == 9)
         {
+            _hlb.AcBuff.OnRemoveBuff -= OnHlbRemoveBuff;
             Destroy(gameObject);
         }
     }
