@@ -42,6 +42,10 @@ public class LobbyTutorialStep : MonoBehaviour
         // Resets visuals before binding, so reused templates never show a stale tick.
         SetState(false);
         _step = step;
+        if (_eventSO != null)
+        {
+            _eventSO.RemoveListener(OnEventChannelTriggered);
+        }
         _eventSO = step.EventSO;
         _eventSO.AddListener(OnEventChannelTriggered);
         _finish = false;
