@@ -50,6 +50,14 @@ public class LongBarItem : MonoBehaviour
         OnLevelChange(LongBar, level);
     }
 
+    private void OnDestroy()
+    {
+        if (_longBarSystem)
+        {
+            _longBarSystem.OnLevelChange.RemoveListener(OnLevelChange);
+        }
+    }
+
     private void Update()
     {
         if (Hover)

@@ -59,8 +59,8 @@ public class LongBarPanel : MonoBehaviour, IHyPanel
 
     public void RefreshContent()
     {
-        // Items are bound to the level-change event in Bind and are destroyed here without
-        // unsubscribing.
+        // Items are bound to the level-change event in Bind and unbind themselves when destroyed
+        // here.
         _items.Clear();
         
         // LockContainer is a child of ItemContainer, so it is kept while its own children are
