@@ -141,10 +141,17 @@ public class MapNodeFiller
             if (mapNode.MainNodeType == MapMainNodeType.Tavern)
             {
                 // Picks the first pooled hero not already offered by the tavern. If every pooled
-                // hero is in the tavern, FindIndex returns -1 and the indexing throws.
+                // hero is in the tavern, the node loses its challenge side.
                 var index = wbPool.FindIndex(hero => !mapNode.TavernHero.Contains(hero));
-                mapNode.WbChallengeHero = wbPool[index];
-                wbPool.RemoveAt(index);
+                if (index >= 0)
+                {
+                    mapNode.WbChallengeHero = wbPool[index];
+                    wbPool.RemoveAt(index);
+                }
+                else
+                {
+                    mapNode.SideNodeType = MapSideNodeType.Null;
+                }
             }
             else
             {
