@@ -171,8 +171,8 @@ public class MomentController : MonoBehaviour
     }
     
     /// <summary>
-    /// Over() has to run before the switch to Idle, because Exit only turns off the vignette and
-    /// does not restore scales or the animator.
+    /// Over() has to run before the switch to Idle, because Exit does not restore the scale or
+    /// play the executed effect.
     /// </summary>
     public void EndExecuteState()
     {
@@ -357,10 +357,12 @@ public class MomentController : MonoBehaviour
     {
         private System.Action _onComplete;
         private Transform _target;
+        private bool _isOver;
 
         public void Setup(Transform target)
         {
             _target = target;
+            _isOver = false;
             var blb = BattleLogic.Instance.HuangLaoBing;
             var pr = blb.HlbPresentation;
             pr.WbtAnimator.TimeScaleType = WbtTree.ScaleType.Moment;
@@ -378,6 +380,7 @@ public class MomentController : MonoBehaviour
 
         public void Over()
         {
+            _isOver = true;
             Context._generalScale = 1;
             BattleLogic.Instance.HuangLaoBing.HlbPresentation.WbtAnimator.TimeScaleType = WbtTree.ScaleType.General;
             UpdateHelperPos();
@@ -401,6 +404,11 @@ public class MomentController : MonoBehaviour
         public override void Exit()
         {
             CameraManager.Instance.SetVignette(false, 1.33f);
+            if (!_isOver)
+            {
+                BattleLogic.Instance.HuangLaoBing.HlbPresentation.WbtAnimator.TimeScaleType = WbtTree.ScaleType.General;
+                CameraManager.Instance.Layer2_ToFree(0.2f, Ease.InOutSine);
+            }
         }
 
         public override void Tick(float deltaTime)
