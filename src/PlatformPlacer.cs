@@ -50,13 +50,13 @@ public class PlatformPlacer : MonoBehaviour
         if (group.NeedFlip)
         {
             Debug.Log("平台翻转");
-            // Once set to -1, the scale is never set back, so later non-flipped placements stay
-            // mirrored.
+            // Set to -1 here; the else branch sets it back for later non-flipped placements.
             transform.localScale = new Vector3(-1, 1, 1);
         }
         else
         {
             Debug.Log("平台不翻转");
+            transform.localScale = new Vector3(1, 1, 1);
         }
 
         // This toggles the field on the prefab asset itself, so placers sharing a group alternate
