@@ -21,9 +21,8 @@ public class PositionRecorder : MonoBehaviour
 
     private void Awake()
     {
-        // "is null" skips Unity's overridden null check, so only an unassigned reference falls
-        // back to this transform.
-        if (TargetTransform is null)
+        // An unassigned reference falls back to this transform.
+        if (TargetTransform == null)
         {
             TargetTransform = transform;
         }
@@ -67,20 +66,22 @@ public class PositionRecorder : MonoBehaviour
         // Time since the last sample counts toward the delay before any recorded interval.
         float timePassed = WbtTree.GeneralTimeSinceLoad - _latestRecordTime;
         var latestPoint = TargetTransform.position;
+        float latestInterval = timePassed;
         
         foreach (var (pointRecorded, timeInterval) in _points.Reverse())
         {
             if (timePassed > delay)
             {
-                // f is how far past the target time this interval reaches; delay 0.05, timePassed
-                // 0.07, interval 0.02 gives f = 1, the recorded point.
-                var f = (timePassed - delay) / timeInterval;
+                // f is how far the target time lies from the newer sample toward the recorded point;
+                // delay 0.05, timePassed 0.07, span 0.02 gives f = 0, the newer sample.
+                var f = 1f - (timePassed - delay) / latestInterval;
                 point = Vector3.Lerp(latestPoint, pointRecorded, f);
                 return true;
             }
 
             timePassed += timeInterval;
             latestPoint = pointRecorded;
+            latestInterval = timeInterval;
         }
         
         return false;
