@@ -168,18 +168,18 @@ public static class RandomUtil
     /// </summary>
     public static float RandomValueWithExpect(float expect)
     {
-        // Inverse-CDF sample of a triangular distribution on [0, 1] peaking at expect; expect must
-        // be in [0, 1] or Sqrt yields NaN.
+        // Power sample on [0, 1]: u^k has mean 1/(k+1), so k = (1-expect)/expect gives mean expect;
+        // the upper half mirrors it. expect must be in [0, 1].
         float random_value = Random.value;
         float result;
-        if (random_value < expect)
+        if (expect <= 0.5f)
         {
-            // With expect 0.25 and a roll of 0.04, the result is sqrt(0.01) = 0.1.
-            result = Mathf.Sqrt(expect * random_value);
+            // With expect 0.25 the exponent is 3, so a roll of 0.5 gives 0.125.
+            result = Mathf.Pow(random_value, (1 - expect) / expect);
         }
         else
         {
-            result = 1 - Mathf.Sqrt((expect - 1) * (random_value - 1));
+            result = 1 - Mathf.Pow(random_value, expect / (1 - expect));
         }
 
         return result;
