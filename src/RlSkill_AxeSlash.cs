@@ -84,8 +84,8 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
         this._stateMachine.ChangeState<State_Empty>();
         
 
-        // The buff logic may be absent; the hit callback calls MeleeHit on it without a null
-        // check, so hits that deal damage need this buff present.
+        // The buff logic may be absent; the hit callback calls MeleeHit on it only when it is
+        // present.
         Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponAxeReloading, out _weaponAxeReloadingBuff);
         
         
@@ -386,7 +386,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
                 .SetContact(hitPos, slashDir * formatedForce);
 
             hurtbox.GetHurt(hitHurtData);
-            if (hurtbox.ReceiveDamage)
+            if (hurtbox.ReceiveDamage && Context._weaponAxeReloadingBuff != null)
             {
                 Context._weaponAxeReloadingBuff.MeleeHit();
             }
