@@ -221,6 +221,11 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             {
                 HyAudio.PostEvent(3710384471u, Context.Hlb.gameObject);
                 Context.ResetBowParameters();
+                if (Context._bowChargingVfx)
+                {
+                    Context._bowChargingVfx.StopAll();
+                    Context._bowChargingVfx = null;
+                }
                 this.ChangeState<State_Empty>();
             }
 
