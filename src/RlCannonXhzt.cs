@@ -8,11 +8,12 @@ public class RlCannonXhzt : MonoBehaviour
 {
     public void Execute()
     {
-        // Buff logic 5 is assumed present; the out value is used without checking the lookup.
-        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(
+        // Does nothing when buff 5 is absent.
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic(
             5,
             out RlWeaponCannonReloading reloadingLogic
-        );
+        ))
+            return;
         reloadingLogic.CurrentShellCount = reloadingLogic.CurrentMaxShellCount();
     }
 }

@@ -463,8 +463,9 @@ public class RlQiangXhzt : MonoBehaviour
 {
     public void Execute()
     {
-        // The TryGetBuffLogic result is ignored, so logic is used even when buff 49 is absent.
-        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(49, out var logic);
+        // Does nothing when buff 49 is absent.
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(49, out var logic))
+            return;
         logic.CurrentQi = logic.CurrentMaxQi;
     }
 }
@@ -473,7 +474,8 @@ public class RlQinXhzt : MonoBehaviour
 {
     public void Execute()
     {
-        BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(50, out var logic);
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(50, out var logic))
+            return;
         // Sets the extra Qi to half the current maximum, for example 5 when the maximum is 10.
         logic.ExtraQi = logic.CurrentMaxQi / 2f;
     }
@@ -754,9 +756,10 @@ public class RlRadishOnSword : MonoBehaviour
         if (_hasRadish)
         {
             // The explosion is created only for a sword that spawned with a radish. The renderer
-            // is then hidden, though the _hasRadish flag stays true for later hits.
+            // is then hidden and the _hasRadish flag cleared, so later hits create no explosion.
             CreateExplosion.Run(CreateLogicOwner, (Vector2)CreateLogicOwner.EffectSocket.position, Vector2.right, null, null);
             RadishRendererGo.SetActive(false);
+            _hasRadish = false;
         }
     }
 }
