@@ -346,7 +346,8 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
 
             // 黄金叹息不生成营地红灯
             // 首领节点不生成营地红灯
-            if (Context._mapMainNodeType != MapMainNodeType.Gold && Context._mapMainNodeType != MapMainNodeType.Boss)
+            if (Context._mapMainNodeType != MapMainNodeType.Gold && Context._mapMainNodeType != MapMainNodeType.Boss
+                && Context._mainFriendType != FriendType.Null)
             {
                 Friend _friend = FriendManager.Instance.GetFriend(Context._mainFriendType);
                 _friend.TurnOnCampNear(mainCampPoint.position, true, true);
