@@ -34,7 +34,12 @@ public class StageRandomizerStandard : MonoBehaviour, IStageRandomizer
         // The count is groups to the power of placers, e.g. 3 groups and 4 placers gives 81, all
         // built before filtering, so it grows fast.
         Debug.Log($"共有 {Mathf.Pow(this.PlatformGroups.Length, placers.Length)} 种平台组合，满足需求的解有 {solutionSpace.Length} 个");
-        // An empty solution space after filtering is handed straight to RandomPick.
+        // An empty solution space after filtering places nothing.
+        if (solutionSpace.Length == 0)
+        {
+            Debug.LogWarning($"没有满足至少 {this.MinSocketCount} 个 OnPlatform 的平台组合");
+            yield break;
+        }
         Solution picked = RandomUtil.RandomPick(solutionSpace);
         Debug.Log("选中的解为：" + string.Join(", ", picked.GroupByPlacer.Values));
         foreach (var pair in picked.GroupByPlacer)
