@@ -49,6 +49,7 @@ public static class StepGenerator
             for (var i = 0; i < 2; i++)
             {
                 var type = RandomUtil.RandomPickAndRemove(mainNodeTypeOptions);
+                mainNodeTypeOptions.RemoveAll(t => t == type);
                 result.Add(new Node { Main = type });
             }
         }

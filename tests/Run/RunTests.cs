@@ -145,6 +145,24 @@ namespace Game.Tests.Run
         }
 
         /// <summary>
+        /// Come to a drug node from an item node, the tavern stands twice among the options, yet the two
+        /// nodes offered never share a main type.
+        /// </summary>
+        [Fact]
+        public void StepGeneratorNeverOffersTwoTaverns()
+        {
+            using var run = new GameRun().ToLobby();
+            RunManager.Instance.InitRun(Start.Data.FirstRun);
+            var history = new System.Collections.Generic.List<RuntimeMapNode> { new RuntimeMapNode { MainNodeType = MapMainNodeType.Item } };
+            var stay = new RuntimeMapNode { MainNodeType = MapMainNodeType.Drug };
+            for (int i = 0; i < 60; i++)
+            {
+                var nodes = StepGenerator.GenerateStepData(2, new System.Collections.Generic.List<RuntimeStep>(), history, stay, 1, false);
+                Assert.NotEqual(nodes[0].Main, nodes[1].Main);
+            }
+        }
+
+        /// <summary>
         /// The first run fights the Forest theme at both levels: each level's strange nodes still find an
         /// adventure the run has not met, with its stage.
         /// </summary>
