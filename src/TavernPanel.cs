@@ -26,9 +26,9 @@ public class TavernPanel : MonoBehaviour
         // 该战斗事件存在时，每次刷新卡牌为1张
         if (CombatEventSystem.Instance.IsExist(42, true))
         {
-            // While combat event 42 is active, only the first confirmed perk is offered, whatever
+            // While combat event 42 is active, at most the first confirmed perk is offered, whatever
             // the list length.
-            numTavernCard = 1;
+            numTavernCard = Mathf.Min(1, tavernList.Count);
         }
         for (int i = 0; i < numTavernCard; i++)
         {
