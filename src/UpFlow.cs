@@ -81,7 +81,10 @@ public class UpFlow : MonoBehaviour, IPoolable
             // The integer Random.Range excludes its max, so the offset is a whole number from -5
             // to 4. With the default 6, the force is 1 to 10.
             float realForceForNonHlb = ForceForNonHlb + UnityEngine.Random.Range(-5, 5);
-            acMove.SetAttractedVelocity(transform.up * realForceForNonHlb, AttractDurationForNonHlb);
+            if (other.AcHurt.AcBase != BattleLogic.Instance.HuangLaoBing.AcBase)
+            {
+                acMove.SetAttractedVelocity(transform.up * realForceForNonHlb, AttractDurationForNonHlb);
+            }
             
             // 加个南手
             var acNanShou = acMove.GetComponent<ActorComponentNanShou>();
@@ -91,8 +94,7 @@ public class UpFlow : MonoBehaviour, IPoolable
             }
         }
 
-        // Hlb also receives the movement push above, and gets GetUpFlow with ForceForHlb on top of
-        // it.
+        // Hlb skips the movement push above, and gets GetUpFlow with ForceForHlb instead.
         var acHlb = BattleLogic.Instance.HuangLaoBing.AcBase;
         if (other.AcHurt.AcBase == acHlb)
         {
