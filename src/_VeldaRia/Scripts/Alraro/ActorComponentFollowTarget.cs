@@ -68,6 +68,7 @@ namespace _VeldaRia.Scripts.Alraro
             {
                 Debug.Log("Reset Follower");
                 Follower.SetTarget(_followerSelf.FollowTarget, _followerSelf.FollowTarget.GetDefaultFollowSocket());
+                _followerSelf.FollowTarget.SetFollower(Follower);
             }
         }
 
