@@ -17,13 +17,17 @@ namespace _VeldaRia.Scripts.Alraro
         public event Action OnTargetDead;
 
         /// <summary>
-        /// Each call adds another death handler, and the earlier target's handler is not removed
-        /// first. The target must have an hp component.
+        /// Each call removes the earlier target's death handler before adding one for the new
+        /// target. The target must have an hp component.
         /// </summary>
         public void SetTarget(ActorComponentFollowTarget followTarget, Transform aimTarget)
         {
             FollowTarget = followTarget;
             AimTarget = aimTarget;
+            if (_followTargetAcHp)
+            {
+                _followTargetAcHp.OnGotDamageDead -= TargetOnGotDamageDead;
+            }
             _followTargetAcHp = FollowTarget.GetComponent<ActorComponentHp>();
             _followTargetAcHp.OnGotDamageDead += TargetOnGotDamageDead;
         }
