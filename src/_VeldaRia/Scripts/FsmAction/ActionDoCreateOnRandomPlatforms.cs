@@ -26,6 +26,7 @@ namespace _VeldaRia.Scripts.FsmAction
         public override void OnEnter()
         {
             DoCreate();
+            Finish();
         }
         private void DoCreate()
         {
