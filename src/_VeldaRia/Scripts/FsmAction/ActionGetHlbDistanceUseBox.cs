@@ -43,8 +43,8 @@ namespace _VeldaRia.Scripts.FsmAction
 
         public override void OnEnter()
         {
-            // Sample points are built only on entry; with EveryFrame the distance updates but the
-            // outline stays where it was on entry.
+            // Sample points are built on entry; with EveryFrame they are rebuilt each update so the
+            // outline follows the current boxes.
             GetCheckPoints();
             DoGetDistance();
 
@@ -131,6 +131,7 @@ namespace _VeldaRia.Scripts.FsmAction
         {
             if (EveryFrame)
             {
+                GetCheckPoints();
                 DoGetDistance();
             }
         }
