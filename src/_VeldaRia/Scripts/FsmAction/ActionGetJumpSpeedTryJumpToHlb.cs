@@ -48,8 +48,8 @@ namespace _VeldaRia.Scripts.FsmAction
 
             _speed = TryJumpSpeed.Value;
 
-            // Without a cap this loop only ends once a hit is possible; raising speed by 20% per
-            // try, e.g. 10, 12, 14.4, eventually reaches any reachable target.
+            // Without a cap this loop only ends once a hit is possible or the speed is not positive;
+            // raising speed by 20% per try, e.g. 10, 12, 14.4, eventually reaches any reachable target.
             while (!found)
             {
                 canHit = Kinematic.AngleRequiredToHit2D(
@@ -74,7 +74,7 @@ namespace _VeldaRia.Scripts.FsmAction
                     // fallback angle below is used.
                     _speed = Mathf.Clamp(_speed, 0, MaxJumpSpeed.Value);
                 }
-                else if (canHit)
+                else if (canHit || _speed <= 0f)
                 {
                     found = true;
                 }

@@ -47,8 +47,8 @@ namespace _VeldaRia.Scripts.FsmAction
             var success = false;
             _speed = TryShootSpeed.Value;
             // An unreachable target raises the speed by 20% per attempt, e.g. 10, 12, 14.4, until
-            // a solution exists.
-            while (!success)
+            // a solution exists or the speed is not positive.
+            while (!success && _speed > 0f)
             {
                 // The gravity magnitude is passed, so the sign of the Gravity variable does not
                 // matter.
