@@ -38,13 +38,13 @@ namespace _VeldaRia.Scripts.FsmAction
                 {
                     var shootCenter = ShootCenter.Value.transform.position;
                     var shootDir = (Vector2)(ShootSocket.Value.transform.position - shootCenter).normalized;
-                    // Vector2.Angle is unsigned in the range 0..180. The rebuilt position
-                    // therefore always has y >= 0 relative to the center.
-                    var ang1 = Vector2.Angle(Vector2.right, shootDir);
-                    var ang2 = Vector2.Angle(Vector2.right, Direction.Value);
+                    // Vector2.SignedAngle is in the range -180..180, so the rebuilt position
+                    // can lie on either side of the center.
+                    var ang1 = Vector2.SignedAngle(Vector2.right, shootDir);
+                    var ang2 = Vector2.SignedAngle(Vector2.right, Direction.Value);
                     // Moves at most RotateSpeed degrees per second. For example, at 90 deg/s with
                     // a 0.1 s step, the angle moves 9 degrees toward the target.
-                    ang1 = Mathf.MoveTowards(ang1, ang2, RotateSpeed.Value * _acBase.LocalDeltaTime);
+                    ang1 = Mathf.MoveTowardsAngle(ang1, ang2, RotateSpeed.Value * _acBase.LocalDeltaTime);
                     ShootSocket.Value.transform.position = shootCenter + Length.Value *
                         new Vector3(
                             Mathf.Cos(ang1 * Mathf.Deg2Rad),
@@ -55,9 +55,9 @@ namespace _VeldaRia.Scripts.FsmAction
                 case Space.Self:
                 {
                     var shootDir = (Vector2)ShootSocket.Value.transform.localPosition.normalized;
-                    var ang1 = Vector2.Angle(Vector2.right, shootDir);
-                    var ang2 = Vector2.Angle(Vector2.right, Direction.Value);
-                    ang1 = Mathf.MoveTowards(ang1, ang2, RotateSpeed.Value * _acBase.LocalDeltaTime);
+                    var ang1 = Vector2.SignedAngle(Vector2.right, shootDir);
+                    var ang2 = Vector2.SignedAngle(Vector2.right, Direction.Value);
+                    ang1 = Mathf.MoveTowardsAngle(ang1, ang2, RotateSpeed.Value * _acBase.LocalDeltaTime);
                     ShootSocket.Value.transform.localPosition = Length.Value *
                         new Vector3(
                             Mathf.Cos(ang1 * Mathf.Deg2Rad),
