@@ -47,7 +47,7 @@ namespace _VeldaRia.Scripts.FsmAction
             float angleZ = Utility.Remap(_acMovement.VelMag, SpeedL.Value, SpeedR.Value, AngleL.Value, AngleR.Value);
             if (Clamp)
             {
-                angleZ = Mathf.Clamp(angleZ, AngleL.Value, AngleR.Value);
+                angleZ = Mathf.Clamp(angleZ, Mathf.Min(AngleL.Value, AngleR.Value), Mathf.Max(AngleL.Value, AngleR.Value));
             }
             _acBase.SetModelLocalAngleZ(angleZ);
         }
