@@ -33,11 +33,12 @@ namespace _VeldaRia.Scripts
 
 
             // Needs at least two nodes. With five nodes and a 4-unit span the spacing is 1,
-            // putting the nodes at 0, 1, 2, 3 and 4.
+            // putting the nodes at 0, 1, 2, 3 and 4 units past the offset origin. The nodes sit
+            // under Origin, so the offset origin is StartOffset along the line in Origin's frame.
             var posOffset = (1f / (ChainNodeNum - 1)) * (targetPos - originPos);
             for (int i = 0; i < ChainNodeNum; i++)
             {
-                ChainNodes[i].localPosition = i * posOffset;
+                ChainNodes[i].localPosition = StartOffset * dir + i * posOffset;
             }
         }
     }
