@@ -1,5 +1,5 @@
 using System.Linq;
-using AKID;
+using AK;
 using ALRARO.VeldaRia;
 using UnityEngine;
 using Xunit;

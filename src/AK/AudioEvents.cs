@@ -3,7 +3,7 @@
 /// You should not modify this file, as changes will be lost when regenerating.
 /// </summary>
 
-namespace AKID
+namespace AK
 {
     public partial class BANKS
     {
