@@ -306,8 +306,8 @@ public class MomentController : MonoBehaviour
         public void Setup(System.Action onComplete)
         {
             _onComplete = onComplete;
-            var blb = BattleLogic.Instance.HuangLaoBing;
-            var pr = blb.HlbPresentation;
+            var hlb = BattleLogic.Instance.HuangLaoBing;
+            var pr = hlb.HlbPresentation;
             // The player animator switches to the moment clock so the player keeps animating while
             // general time is 0.
             pr.WbtAnimator.TimeScaleType = WbtTree.ScaleType.Moment;
@@ -316,8 +316,8 @@ public class MomentController : MonoBehaviour
             var hlbPos = (Vector2) pr.transform.position;
             CameraManager.Instance.FocusStart(hlbPos, Vector2.one);
             CameraManager.Instance.SetVignette(true, 1);
-            CameraManager.Instance.SetVignetteCenter((Vector2)blb.CenterSocket.position);
-            CameraManager.Instance.Layer2_ToCloseUp(blb.CenterSocket, UltFrozenTime, 5.5f);
+            CameraManager.Instance.SetVignetteCenter((Vector2)hlb.CenterSocket.position);
+            CameraManager.Instance.Layer2_ToCloseUp(hlb.CenterSocket, UltFrozenTime, 5.5f);
             _timer = 0;
         }
 
@@ -363,8 +363,8 @@ public class MomentController : MonoBehaviour
         {
             _target = target;
             _isOver = false;
-            var blb = BattleLogic.Instance.HuangLaoBing;
-            var pr = blb.HlbPresentation;
+            var hlb = BattleLogic.Instance.HuangLaoBing;
+            var pr = hlb.HlbPresentation;
             pr.WbtAnimator.TimeScaleType = WbtTree.ScaleType.Moment;
             Context._generalScale = 0.2f;
             UpdateHelperPos();

@@ -12,7 +12,7 @@ public class RlAddMoney : MonoBehaviour, IPick
 
     public void OnConsume(PickItem pickItem)
     {
-        var bb = BattleLogic.Instance.HuangLaoBing;
+        var hlb = BattleLogic.Instance.HuangLaoBing;
         EventChannelBus.Lib.OnHlbGotPick.Trigger(pickItem.Pick);
         // Picks with id 0 or 1 also count as a bing pickup for listeners.
         if (pickItem.Pick.Id is 1 or 0)
@@ -20,7 +20,7 @@ public class RlAddMoney : MonoBehaviour, IPick
         // Read-modify-write: new total = current + Amount, e.g. 12 + 1 = 13.
         var newAmount = MoneySystem.Instance.GetMoneyAmount(Money.Id) + Amount;
         MoneySystem.Instance.SetMoneyAmount(Money.Id, newAmount);
-        bb.HlbPresentation.AnimationBounceOnce(1f, 1f);
+        hlb.HlbPresentation.AnimationBounceOnce(1f, 1f);
     }
 
     public void OnBreak(PickItem pickItem)

@@ -30,7 +30,7 @@ namespace ALRARO.VeldaRia
         public VfxPtrSO BrokenArrowVfx;
 
         /// <summary>
-        /// Seconds spent in IgnoreHlb or Active; once past MAX_LIFT_TIME the arrow stops even if it
+        /// Seconds spent in IgnoreHlb or Active; once past MAX_LIFE_TIME the arrow stops even if it
         /// hit nothing.
         /// </summary>
         private float _lifeTime = 0;
@@ -46,7 +46,7 @@ namespace ALRARO.VeldaRia
         /// </summary>
         private const float IGNORE_HLB_DISTANCE = 2f;
 
-        private const float MAX_LIFT_TIME = 10f;
+        private const float MAX_LIFE_TIME = 10f;
 
         [SerializeField] private float KnockBackForce = 5f;
 
@@ -136,7 +136,7 @@ namespace ALRARO.VeldaRia
         /// </summary>
         private void FixedUpdate()
         {
-            if (_lifeTime > MAX_LIFT_TIME && CurrentArrowState != ArrowState.WaitTrailDisappear)
+            if (_lifeTime > MAX_LIFE_TIME && CurrentArrowState != ArrowState.WaitTrailDisappear)
             {
                 Stop();
             }
