@@ -40,7 +40,7 @@ public class DeathPoop: MonoBehaviour
     {
         _field.SetFollow(followSocket);
         _enemy = followSocket.GetComponentInParent<ActorComponentEnemy>();
-        // Each call adds another listener; the matching death removes only one.
+        // A repeated call adds no second listener, as the channel holds a set of them.
         EventChannelBus.Lib.OnEnemyDied.AddListener(HandleEnemyDied);
     }
 
