@@ -26,7 +26,7 @@ public class CardRerollDrug : MonoBehaviour
         BattleLogic battleLogic = BattleLogic.Instance;
         HuangLaoBing model = battleLogic.HuangLaoBing;
 
-        if (!model.AcBuff.HasBuff(82))
+        if (!model.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory))
         {
             BarkSystem.Instance.Bark("huanglaobing", "friend_reroll_notimes");
             return;
@@ -40,7 +40,7 @@ public class CardRerollDrug : MonoBehaviour
         }
 
         // Removed here, so a reroll that is started is already paid for.
-        model.AcBuff.RemoveBuff(82, false);
+        model.AcBuff.RemoveBuff(StaticDataPkBuff.LongBarUnsatisfactory, false);
         _ceremony.Execute(_cardHelper.transform, Execute);
     }
 

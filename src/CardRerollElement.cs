@@ -34,7 +34,7 @@ public class CardRerollElement : MonoBehaviour
         BattleLogic battleLogic = BattleLogic.Instance;
         HuangLaoBing model = battleLogic.HuangLaoBing;
 
-        if (!model.AcBuff.HasBuff(82))
+        if (!model.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory))
         {
             BarkSystem.Instance.Bark("huanglaobing", "friend_reroll_notimes");
             return;
@@ -42,7 +42,7 @@ public class CardRerollElement : MonoBehaviour
 
         // The charge is spent before the ceremony, so its callback runs with the buff already
         // gone.
-        model.AcBuff.RemoveBuff(82, false);
+        model.AcBuff.RemoveBuff(StaticDataPkBuff.LongBarUnsatisfactory, false);
 
         _ceremony.Execute(_cardHelper.transform, Execute);
     }

@@ -36,14 +36,14 @@ public class CardRerollItem : MonoBehaviour
         var battleLogic = ALRARO.VeldaRia.BattleLogic.Instance;
         var model = battleLogic.HuangLaoBing;
 
-        if (!model.AcBuff.HasBuff(82))
+        if (!model.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory))
         {
             BarkSystem.Instance.Bark("huanglaobing", "friend_reroll_notimes");
             return;
         }
 
         // One buff 82 charge is spent per reroll, before the ceremony runs.
-        model.AcBuff.RemoveBuff(82, false);
+        model.AcBuff.RemoveBuff(StaticDataPkBuff.LongBarUnsatisfactory, false);
         _ceremony.Execute(_cardHelper.transform, Execute);
     }
 

@@ -32,14 +32,14 @@ public class CardRerollPerk : MonoBehaviour
         var battleLogic = ALRARO.VeldaRia.BattleLogic.Instance;
         var model = battleLogic.HuangLaoBing;
 
-        if (!model.AcBuff.HasBuff(82))
+        if (!model.AcBuff.HasBuff(StaticDataPkBuff.LongBarUnsatisfactory))
         {
             BarkSystem.Instance.Bark("huanglaobing", "friend_reroll_notimes");
             return;
         }
 
         // The charge is spent here; Execute runs later from the ceremony.
-        model.AcBuff.RemoveBuff(82, false);
+        model.AcBuff.RemoveBuff(StaticDataPkBuff.LongBarUnsatisfactory, false);
         _ceremony.Execute(_cardHelper.transform, Execute);
     }
 

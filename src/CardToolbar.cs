@@ -87,7 +87,7 @@ public class CardToolbar : MonoBehaviour
         
         var isLevel = LongBarSystem.Instance.GetLevel(9) > 0;
         var isRerollHuanlao = false;
-        if (BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuff(82, out var buff))
+        if (BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuff(StaticDataPkBuff.LongBarUnsatisfactory, out var buff))
         {
             isRerollHuanlao = buff.StackCount > 0;
         }

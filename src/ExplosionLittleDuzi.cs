@@ -18,7 +18,7 @@ public class ExplosionLittleDuzi : MonoBehaviour
         if(PerkSystem.Instance.HasPerk(236))
         {
             var hitActor = _explosion.HitActor;
-            if (hitActor && hitActor.AcBuff && hitActor.AcBuff.TryGetBuffLogic(11,
+            if (hitActor && hitActor.AcBuff && hitActor.AcBuff.TryGetBuffLogic(StaticDataPkBuff.Foot,
                     out RlFootController bleedController))
             {
                 bleedController.AlphaStrike();

@@ -391,7 +391,7 @@ public class HuangHat : MonoBehaviour, IPoolable
             _goAcc *= multiFloat.GetValue("Jzlsxl");
         }
 
-        if (hlb.AcBuff.TryGetBuffLogic(58, out multiFloat))
+        if (hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.Can_Jyszh, out multiFloat))
         {
             _goAcc *= multiFloat.GetValue("Acc");
         }

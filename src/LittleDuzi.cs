@@ -148,7 +148,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
     private void OnHlbRemoveBuff(RuntimeBuff runtimeBuff)
     {
         // Losing buff 9 on the hero destroys this object, since that buff's stacks set the level.
-        if (runtimeBuff.StaticData.Id == 9)
+        if (runtimeBuff.StaticData.Id == StaticDataPkBuff.DzLevel)
         {
             _hlb.AcBuff.OnRemoveBuff -= OnHlbRemoveBuff;
             Destroy(gameObject);
@@ -221,7 +221,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
         {
             moveMulti += 2;
         }
-        if (PerkSystem.Instance.HasPerk(230) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(12))
+        if (PerkSystem.Instance.HasPerk(230) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.ForeheadBarrier))
         {
             moveMulti += 2;
             isStrengthen = true;
@@ -237,7 +237,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
         // Needs _hlb, which is set in OnSpawn, so this runs only on a pooled spawn. The field is
         // created on the rising edge of buff 41 and ended on the falling edge.
-        var ultRunning = _hlb.AcBuff.HasBuff(41);
+        var ultRunning = _hlb.AcBuff.HasBuff(StaticDataPkBuff.UltDz);
         if (ultRunning != _ultRunning)
         {
             _ultRunning = ultRunning;
@@ -256,9 +256,9 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             }
         }
 
-        if (PerkSystem.Instance.HasPerk(238) && !_acBuff.HasBuff(38))
+        if (PerkSystem.Instance.HasPerk(238) && !_acBuff.HasBuff(StaticDataPkBuff.SwordDzSpawner))
         {
-            _acBuff.AddBuff(38);
+            _acBuff.AddBuff(StaticDataPkBuff.SwordDzSpawner);
         }
 
         bool progressActive = false;
@@ -346,7 +346,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
     private void CheckLevelChange()
     {
         // With no buff 9 the level keeps its last value, so a missing buff never resets it.
-        _hlb.AcBuff.TryGetBuff(9, out var buff);
+        _hlb.AcBuff.TryGetBuff(StaticDataPkBuff.DzLevel, out var buff);
         if (buff == null)
         {
             return;

@@ -38,7 +38,7 @@ public class RerollCounter : MonoBehaviour
     private void OnRemoveBuff(RuntimeBuff instance)
     {
         // Must use the same buff id as the TryGetBuff call in Refresh.
-        if (instance.StaticData.Id == 82)
+        if (instance.StaticData.Id == StaticDataPkBuff.LongBarUnsatisfactory)
         {
             Refresh();
         }
@@ -52,7 +52,7 @@ public class RerollCounter : MonoBehaviour
             RootGo.SetActive(false);
             return;
         }
-        if (_buffSubject.TryGetBuff(82, out var buff))
+        if (_buffSubject.TryGetBuff(StaticDataPkBuff.LongBarUnsatisfactory, out var buff))
         {
             // Pops from scale 2 down to 1 over 0.2 s, only when the buff is present.
             CounterControl.transform.DOScale(1, 0.2f).From(2, true);

@@ -8,7 +8,7 @@ public class RlNjCounter : MonoBehaviour, IBuffAddHandler
     /// </summary>
     public void OnBuffAdd(RuntimeBuff instance)
     {
-        instance.Subject.AddBuff(30);
+        instance.Subject.AddBuff(StaticDataPkBuff.NjCriticalHit);
         instance.Subject.RemoveBuff(instance, false);
     }
 }

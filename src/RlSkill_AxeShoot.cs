@@ -50,7 +50,7 @@ public class RlSkill_AxeShoot : RuntimeLogicSkill
         _stateMachine.ChangeState<State_Empty>();
         // Buff 48 supplies the spirit pool. If it is absent, the field stays null and
         // AxeControlLogic will throw.
-        Hlb.AcBuff.TryGetBuffLogic(48, out _weaponAxeReloadingBuff);
+        Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponAxeReloading, out _weaponAxeReloadingBuff);
         
         EventChannelBus.Lib.OnStageDestroy.AddListener(OnStageDestroy);
     }

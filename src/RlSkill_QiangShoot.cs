@@ -61,7 +61,7 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
 
         // Reads buff logic 49 for CurrentQi. Startup dereferences it without a check, so this
         // skill expects that buff to be present when acquired.
-        Hlb.AcBuff.TryGetBuffLogic(49, out _weaponQiangReloadingBuff);
+        Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out _weaponQiangReloadingBuff);
     }
 
     public bool IsActiveState()

@@ -53,7 +53,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
         _stateMachine.AddState<State_Active>();
         _stateMachine.AddState<State_Recovery>();
         _stateMachine.ChangeState<State_Empty>();
-        Hlb.AcBuff.TryGetBuffLogic(49, out _reloading);
+        Hlb.AcBuff.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out _reloading);
 
         // Must stay paired with the RemoveListener in OnWashOff, or the handler keeps firing after
         // the skill is removed.
@@ -302,7 +302,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.补刀, out var logic) && _hitCount > 0)
             {
                 float time = logic.GetValue("SpeedUpTime") * _hitCount;
-                Context.Hlb.AcBuff.AddBuffWithOverrideDuration(22, time);
+                Context.Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.HlbCurseWeaponSpeedUp, time);
             }
         }
 

@@ -464,7 +464,7 @@ public class RlQiangXhzt : MonoBehaviour
     public void Execute()
     {
         // Does nothing when buff 49 is absent.
-        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(49, out var logic))
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(StaticDataPkBuff.WeaponQiangReloading, out var logic))
             return;
         logic.CurrentQi = logic.CurrentMaxQi;
     }
@@ -474,7 +474,7 @@ public class RlQinXhzt : MonoBehaviour
 {
     public void Execute()
     {
-        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(50, out var logic))
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(StaticDataPkBuff.WeaponQinReloading, out var logic))
             return;
         // Sets the extra Qi to half the current maximum, for example 5 when the maximum is 10.
         logic.ExtraQi = logic.CurrentMaxQi / 2f;
@@ -827,15 +827,15 @@ public class RlReloadRadish : MonoBehaviour, IBuffCreateHandler, IBuffRemoveHand
 
     private void OnStackChange(RuntimeBuff instance)
     {
-        if (instance.StaticData.Id != 33)
+        if (instance.StaticData.Id != StaticDataPkBuff.RadishCount)
             return;
         // Reloading buff 34 is added only while buff 33 is below capacity and 34 is not already
         // present, which keeps 34 from stacking.
         if (instance.StackCount >= DataStoreBuff.GetCapacity(instance.StaticData))
             return;
-        if (instance.Subject.HasBuff(34))
+        if (instance.Subject.HasBuff(StaticDataPkBuff.RadishReloading))
             return;
-        instance.Subject.AddBuff(34);
+        instance.Subject.AddBuff(StaticDataPkBuff.RadishReloading);
     }
 }
 
@@ -949,12 +949,12 @@ public class RlResupplyRadish : MonoBehaviour
     public void Execute()
     {
         var acBuff = BattleLogic.Instance.HuangLaoBing.AcBuff;
-        var capacity = DataStoreBuff.GetCapacity(33);
+        var capacity = DataStoreBuff.GetCapacity(StaticDataPkBuff.RadishCount);
         // Adds buff 33 once per capacity slot to fill the stacks. If the buff already has stacks,
         // further adds depend on how AddBuff handles capacity.
         for (int i = 0; i < capacity; i++)
         {
-            acBuff.AddBuff(33);
+            acBuff.AddBuff(StaticDataPkBuff.RadishCount);
         }
     }
 }

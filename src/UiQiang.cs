@@ -18,7 +18,7 @@ public class UiQiang : MonoBehaviour
     private void Awake()
     {
         var owner = BattleLogic.Instance.HuangLaoBing.AcBuff;
-        owner.TryGetBuffLogic(49, out _buff);
+        owner.TryGetBuffLogic(StaticDataPkBuff.WeaponQiangReloading, out _buff);
     }
 
     private void Update()

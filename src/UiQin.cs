@@ -10,7 +10,7 @@ public class UiQin : MonoBehaviour
     void Awake()
     {
         var owner = BattleLogic.Instance.HuangLaoBing.AcBuff;
-        owner.TryGetBuffLogic(50, out _buff);
+        owner.TryGetBuffLogic(StaticDataPkBuff.WeaponQinReloading, out _buff);
     }
 
     void Update()

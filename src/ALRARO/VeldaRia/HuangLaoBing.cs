@@ -803,7 +803,7 @@ namespace ALRARO.VeldaRia
             
             // Buff 12 or a revive turns the hit into an explosion with no stun. The hero keeps its
             // current state but still gets hit protection.
-            bool isHuangExplosionEnable = _acBuff.HasBuff(12) || _rebornFlag;
+            bool isHuangExplosionEnable = _acBuff.HasBuff(StaticDataPkBuff.ForeheadBarrier) || _rebornFlag;
             if (_rebornFlag)
             {
                 BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_zlym");

@@ -29,7 +29,7 @@ namespace ALRARO.VeldaRia
             _spinCenter = instance.Subject.AcBase.EffectSocket;
             _socketContainer = transform;
             // The initial socket count comes from the capacity stored for buff id 36.
-            SetSocketCount(DataStoreBuff.GetCapacity(36));
+            SetSocketCount(DataStoreBuff.GetCapacity(StaticDataPkBuff.Sword));
         }
 
         public void OnBuffRemove(RuntimeBuff instance)
