@@ -36,12 +36,12 @@ public class BulletMusicNote : MonoBehaviour
 
         var lifeTime = _bullet.DefaultMaxLifeTime;
         // Perks 156 and 148 each add their float to the lifetime, and both can apply together.
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(156, out var rl156))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Sx, out var rl156))
         {
             lifeTime += rl156.FloatValue;
         }
         
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(148, out var rl148))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Hpsx, out var rl148))
         {
             lifeTime += rl148.FloatValue;
         }

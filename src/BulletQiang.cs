@@ -32,7 +32,7 @@ public class BulletQiang : MonoBehaviour
       /// </summary>
       private void FixedUpdate()
       {
-            if (PerkSystem.Instance.HasPerk(130))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Qiang_Cnst))
             {
                   TrackLogicExecutor.Execute(
                         toTarget =>
@@ -63,7 +63,7 @@ public class BulletQiang : MonoBehaviour
 
       private void OnCreateFinish(Vector2 dir, float speed)
       {
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(138, out var rl))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Qiang_QiangDlhw, out var rl))
             {
                   // With perk 138 the base is the Bullet's own DefaultMaxLifeTime plus the perk's
                   // "Range" value. Without it, this component's DefaultMaxLifeTime of 0.3 is used.

@@ -33,7 +33,7 @@ public class BulletShell : MonoBehaviour
                   Vector2.right,
                   o =>
                   {
-                        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(129, out var rl))
+                        if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Zdrhx, out var rl))
                         {
                               var e = o.GetComponent<Explosion>();
                               // The radius is scaled from DefaultRadius, not the current radius,

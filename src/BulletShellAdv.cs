@@ -33,17 +33,17 @@ public class BulletShellAdv : MonoBehaviour
       private void OnBulletOver()
       {
             var count = DefaultCount;
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(119, out var rl))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddh, out var rl))
             {
                   count += rl.IntValue;
             }
             
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(120, out var rl120))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddl, out var rl120))
             {
                   count += rl120.IntValue;
             }
             
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(121, out var rl121))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddxc, out var rl121))
             {
                   count += rl121.IntValue;
             }

@@ -79,7 +79,7 @@ public class DropItemPanel : MonoBehaviour, IHyPanel
     private void OnClickDropItem(InventoryItem item)
     {
         // Perk id 0 cannot be dropped; clicking it only plays a bark.
-        if (item.Perk.Id == 0)
+        if (item.Perk.Id == StaticDataPkPerk.Uni_Wotou)
         {
             // 扔出去的是“悲伤”
             BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_throw_misery");

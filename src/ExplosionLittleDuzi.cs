@@ -15,7 +15,7 @@ public class ExplosionLittleDuzi : MonoBehaviour
     /// </summary>
     public void Execute()
     {
-        if(PerkSystem.Instance.HasPerk(236))
+        if(PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzJ))
         {
             var hitActor = _explosion.HitActor;
             if (hitActor && hitActor.AcBuff && hitActor.AcBuff.TryGetBuffLogic(StaticDataPkBuff.Foot,

@@ -38,7 +38,7 @@ public class ForeheadController : MonoBehaviour, IPoolable
 
     private IEnumerator ForeheadProcedure(Transform revengeTarget, ActorComponentHurt hurtComponent)
     {
-        if (PerkSystem.Instance.HasPerk(244))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.LbDk))
         {
             LbRenderer.gameObject.SetActive(true);
         }

@@ -154,9 +154,9 @@ public class HuangHat : MonoBehaviour, IPoolable
     {
         // The first of perks 73, 74, 75 that exists supplies the tele-control values; later ones
         // are not checked once one succeeds.
-        return PerkSystem.Instance.TryGetPerkLogic(73, out multiFloat)
-               || PerkSystem.Instance.TryGetPerkLogic(74, out multiFloat)
-               || PerkSystem.Instance.TryGetPerkLogic(75, out multiFloat);
+        return PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Telecontrol_1, out multiFloat)
+               || PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Telecontrol_2, out multiFloat)
+               || PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Costume_Telecontrol_3, out multiFloat);
     }
     #endregion
 
@@ -209,7 +209,7 @@ public class HuangHat : MonoBehaviour, IPoolable
                 }
 
                 var stayElapsed = WbtTree.GeneralTimeSinceLoad - _stayStateStartTime;
-                if (PerkSystem.Instance.HasPerk(225))
+                if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.SmHat))
                 {
                     _hatTrailTimer -= WbtTree.GeneralFixedDeltaTime;
                     if (_hatTrailTimer <= 0)
@@ -279,7 +279,7 @@ public class HuangHat : MonoBehaviour, IPoolable
         _state = State.Go;
         _goStateStartTime = WbtTree.GeneralTimeSinceLoad;
 
-        if (PerkSystem.Instance.HasPerk(214))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.LhHat))
         {
             // Only one lightning field follows the hat; a still-active one is ended before a new
             // one is created on each re-entry into Go.
@@ -381,12 +381,12 @@ public class HuangHat : MonoBehaviour, IPoolable
             _goAcc *= 1.33f;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(175, out RlSimpleFloat simpleFloat))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Uni_Jzlsxl, out RlSimpleFloat simpleFloat))
         {
             _goAcc *= simpleFloat.FloatValue;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(173, out RlMultiFloat multiFloat))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Uni_Jzgssc, out RlMultiFloat multiFloat))
         {
             _goAcc *= multiFloat.GetValue("Jzlsxl");
         }

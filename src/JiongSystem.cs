@@ -122,8 +122,8 @@ public class JiongSystem : MonoBehaviour
     //返回等价气量，按当前生命值比例计算
     public int PrizeToJiong(int prize)
     {
-        bool hasPerk = PerkSystem.Instance.HasPerk(49) || PerkSystem.Instance.HasPerk(50) ||
-                       PerkSystem.Instance.HasPerk(51);
+        bool hasPerk = PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Coin_1) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Coin_2) ||
+                       PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Coin_3);
         if (hasPerk)
         {
             var ratio01 = EvroVel.Tool.Utility.ClampRemap(

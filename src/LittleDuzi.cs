@@ -120,7 +120,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
         _acMovement.SetVelocity(eventdata.Impact * HurtImpactDiscount);
         AddStamina(StRecoverPercentOnGetHurt);
 
-        if (eventdata.DamageType == DamageType.HlbBody && PerkSystem.Instance.HasPerk(202))
+        if (eventdata.DamageType == DamageType.HlbBody && PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzStomp))
         {
             // This is on top of the normal gain, so a body hit with perk 202 adds 11 times
             // StRecoverPercentOnGetHurt in total.
@@ -157,7 +157,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private void HlbActivateSpecialSkill(EventChannelSO eventChannelSO)
     {
-        if (PerkSystem.Instance.HasPerk(201))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzSecondary))
         {
             _lastSpecialSkillActivateTime = WbtTree.GeneralTimeSinceLoad;
             Animator.SetTrigger("WakeUp");
@@ -166,7 +166,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private void OnHlbSkillHatDashFinish(EventChannelSO eventChannelSO)
     {
-        if (PerkSystem.Instance.HasPerk(199))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzDash))
         {
             _lastHatDashCompleteTime = WbtTree.GeneralTimeSinceLoad;
             Animator.SetTrigger("WakeUp");
@@ -217,11 +217,11 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             atkMulti += 1;
             isStrengthen = true;
         }
-        if (PerkSystem.Instance.HasPerk(235))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzDz))
         {
             moveMulti += 2;
         }
-        if (PerkSystem.Instance.HasPerk(230) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.ForeheadBarrier))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DkDz) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.ForeheadBarrier))
         {
             moveMulti += 2;
             isStrengthen = true;
@@ -256,7 +256,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             }
         }
 
-        if (PerkSystem.Instance.HasPerk(238) && !_acBuff.HasBuff(StaticDataPkBuff.SwordDzSpawner))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzLly) && !_acBuff.HasBuff(StaticDataPkBuff.SwordDzSpawner))
         {
             _acBuff.AddBuff(StaticDataPkBuff.SwordDzSpawner);
         }
@@ -585,7 +585,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             Context.Animator.SetBool("Sleep", true);
             Context._acMovement.SetVelocity(Context._acMovement.Velocity / 2);
 
-            if (PerkSystem.Instance.HasPerk(237))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzLh))
             {
                 Context.DzLhCreateLogic.Run(Context._acBase, Context.transform.position, Vector2.right, o =>
                 {

@@ -70,9 +70,9 @@ public class RlDongYuSurround : MonoBehaviour, IBuffCreateHandler, IBuffAddHandl
         var num = 0;
         num += GetCountFromBuff(instance.Subject, 54);
         num += GetCountFromBuff(instance.Subject, 55);
-        num += GetCountFromPerk(55);
-        num += GetCountFromPerk(56);
-        num += GetCountFromPerk(57);
+        num += GetCountFromPerk(StaticDataPkPerk.Costume_DongYu_1);
+        num += GetCountFromPerk(StaticDataPkPerk.Costume_DongYu_2);
+        num += GetCountFromPerk(StaticDataPkPerk.Costume_DongYu_3);
 
         // Rebuilds only when the total changes, so objects are not recreated each half second.
         if (_list.Count != num)

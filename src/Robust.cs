@@ -19,7 +19,7 @@ public class RlMj : MonoBehaviour
         var a = GetComponent<ActorComponentHit>();
         // With perk 117 or 128, the explosion leaves out Hlb from its targets, so it no longer
         // hits the player.
-        if (PerkSystem.Instance.HasPerk(117) || PerkSystem.Instance.HasPerk(128))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Fdmj) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Zbmj))
         {
             a.SetTargetActorType(ActorType.Enemy, ActorType.Collectable, ActorType.Prop, ActorType.HlbSpell, ActorType.EnemySpell);
         }
@@ -156,7 +156,7 @@ public class RlOnUseSbzh : MonoBehaviour
     private void OnHlbSkillCan(EventChannelSO obj)
     {
         // Only perk 24 triggers Next.
-        if (obj.GetFirstParaValue<StaticDataPerk>().Id == 24)
+        if (obj.GetFirstParaValue<StaticDataPerk>().Id == StaticDataPkPerk.Can_Sbzh)
         {
             Next.Invoke();
         }
@@ -447,7 +447,7 @@ public class RlPyapzz : MonoBehaviour
 
     public void Execute()
     {
-        if (!PerkSystem.Instance.HasPerk(122))
+        if (!PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Pyapzz))
             return;
         var e = EventData.Pull();
         if (RandomUtil.Check(CriticalRate))
@@ -969,19 +969,19 @@ public class RlRlx : MonoBehaviour
         float addValue = 0;
         // Bonus values from perks 125, 126 and 124 add up. The burn buff is applied only when at
         // least one of them is owned.
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(125, out var logic))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Cannon_Rlxs, out var logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(126, out logic))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Cannon_Rlxx, out logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(124, out logic))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Cannon_Rlxhdb, out logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;

@@ -61,7 +61,7 @@ public class Sword : MonoBehaviour, IPoolable
         var force = KnockBackForce;
         // Perk 242 doubles both knockback and flight speed, and knockback scales with the current
         // velocity.
-        if (PerkSystem.Instance.HasPerk(242))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JLly))
             force *= 2f;
         var knockBackVelocity = force * _acMovement.Velocity;
         var contactPoint = Vector2.Lerp(self.transform.position, other.transform.position, 0.5f);
@@ -112,7 +112,7 @@ public class Sword : MonoBehaviour, IPoolable
             {
                 _acHit.Overlap(HitCallback);
                 var speed = FlySpeed;
-                if (PerkSystem.Instance.HasPerk(242))
+                if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JLly))
                     speed *= 2f;
                 var lookRotation = Utility.XLookRotation2D(_wanderDir);
                 // While wandering the turn rate is always the minimum.
@@ -157,7 +157,7 @@ public class Sword : MonoBehaviour, IPoolable
 
                 {
                     var speed = FlySpeed;
-                    if (PerkSystem.Instance.HasPerk(242))
+                    if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JLly))
                         speed *= 2f;
                     _acMovement.SetVelocity(tf.right * speed);
                 }

@@ -18,7 +18,7 @@ public class UiAutoExecuteWidget : MonoBehaviour
         // destroyed widget.
         PerkSystem.Instance.OnAcquirePerk += OnAcquirePerk;
         PerkSystem.Instance.OnRemovePerk += OnRemovePerk;
-        var exist = PerkSystem.Instance.HasPerk(58) || PerkSystem.Instance.HasPerk(59) || PerkSystem.Instance.HasPerk(60);
+        var exist = PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_1) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_2) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Costume_Execute_3);
         RootGo.SetActive(exist);
     }
 
@@ -40,7 +40,7 @@ public class UiAutoExecuteWidget : MonoBehaviour
 
     private void OnAcquirePerk(RuntimePerk obj)
     {
-        if(obj.StaticData.Id == 58 ||obj.StaticData.Id == 59 || obj.StaticData.Id == 60)
+        if(obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_1 ||obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_2 || obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_3)
         {
             _rlCostumeExecute = obj.Object.GetComponent<RlCostumeExecute>();
             Utility.SetActive(RootGo, true);
@@ -49,7 +49,7 @@ public class UiAutoExecuteWidget : MonoBehaviour
 
     private void OnRemovePerk(RuntimePerk obj)
     {
-        if(obj.StaticData.Id == 58 ||obj.StaticData.Id == 59 || obj.StaticData.Id == 60)
+        if(obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_1 ||obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_2 || obj.StaticData.Id == StaticDataPkPerk.Costume_Execute_3)
         {
             _rlCostumeExecute = null;
             Utility.SetActive(RootGo, false);

@@ -14,7 +14,7 @@ public class WotouSystem : MonoBehaviour, ISaver<HySaveDataV1>
         Instance = this;
         HySaveSystem.Instance.RegisterSaver(this, 0);
 
-        _wotouPerk = DataStorePerk.GetPerk(0);
+        _wotouPerk = DataStorePerk.GetPerk(StaticDataPkPerk.Uni_Wotou);
     }
 
     public void ApplyData(HySaveDataV1 data)

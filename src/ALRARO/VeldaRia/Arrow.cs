@@ -178,7 +178,7 @@ namespace ALRARO.VeldaRia
 
             // With perk 112 the scale grows linearly with distance: start 1, Scale 0.05 and 20
             // units travelled give a scale of 2.
-            if (_perkSystem.TryGetPerkLogic<RlMultiFloat>(112, out var perkLogic))
+            if (_perkSystem.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Bow_Xlhx, out var perkLogic))
             {
                 var extraScale = perkLogic.GetValue("Scale");
                 transform.localScale = Vector3.one * (_startScale + extraScale * _totalMoveDistance);
@@ -244,7 +244,7 @@ namespace ALRARO.VeldaRia
             // This adds to DamageMultiplier and never resets it, so every qualifying hit in one
             // flight raises it again. Distance is capped at MaxDistance: Mul 0.01 and 30 units add
             // 0.3.
-            if (_perkSystem.TryGetPerkLogic<RlMultiFloat>(112, out var perkLogic))
+            if (_perkSystem.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Bow_Xlhx, out var perkLogic))
             {
                 var distance = Mathf.Clamp(_totalMoveDistance, 0f, perkLogic.GetValue("MaxDistance"));
                 DamageMultiplier += perkLogic.GetValue("Mul") * distance;
@@ -279,12 +279,12 @@ namespace ALRARO.VeldaRia
             if (_critical)
             {
                 float scale = 1.2f;
-                if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(104, out var scaleBonus))
+                if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Bow_Rhbdwms, out var scaleBonus))
                 {
                     scale += scaleBonus.FloatValue;
                 }
 
-                if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(105, out var multiLogicValue))
+                if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Bow_Rhbdwmwmb, out var multiLogicValue))
                 {
                     scale += multiLogicValue.GetValue("DamageScale");
 
@@ -292,7 +292,7 @@ namespace ALRARO.VeldaRia
                     // take damage.
                     if (other.ReceiveDamage && RandomUtil.Check(.25f))
                     {
-                        PerkSystem.Instance.TryGetPerkLogic<RlRestoreHlbHp>(105, out var restoreHlbHpLogic);
+                        PerkSystem.Instance.TryGetPerkLogic<RlRestoreHlbHp>(StaticDataPkPerk.Bow_Rhbdwmwmb, out var restoreHlbHpLogic);
 
                         restoreHlbHpLogic.Execute();
                     }
@@ -404,11 +404,11 @@ namespace ALRARO.VeldaRia
 
             // Perk 101 takes precedence over 107, and with neither the extra time scale is reset
             // to 0 so a pooled arrow does not carry an old value.
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(101, out var perkLogic))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Bow_Jsjd, out var perkLogic))
             {
                 _acBase.SetExtraLocalTimeScale(perkLogic.GetValue("ExtraTimeScale"));
             }
-            else if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(107, out var perkLogic2))
+            else if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Bow_Sljd, out var perkLogic2))
             {
                 _acBase.SetExtraLocalTimeScale(perkLogic2.GetValue("ExtraTimeScale"));
             }

@@ -94,7 +94,7 @@ namespace ALRARO.VeldaRia
 
             float localRadius = Radius;
             float localSpinSpeed = SpinSpeed;
-            if (PerkSystem.Instance.HasPerk(242))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.JLly))
             {
                 localRadius *= 1.2f;
                 localSpinSpeed *= 2f;
@@ -164,7 +164,7 @@ namespace ALRARO.VeldaRia
 
         private void HlbActivateHatThrow(EventChannelSO eventChannelSO)
         {
-            if (PerkSystem.Instance.HasPerk(219))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.LlyHat))
             {
                 AlphaStrike();
             }

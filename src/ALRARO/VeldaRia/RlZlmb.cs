@@ -66,7 +66,7 @@ namespace ALRARO.VeldaRia
 
         private void RunCreateLogic()
         {
-            if (PerkSystem.Instance.HasPerk(94))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Axe_Zlmb))
             {
                 CreateLogicToBeRun.Run(_acBase, transform.position, Vector2.up, null, null);
             }
