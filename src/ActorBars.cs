@@ -35,7 +35,7 @@ public class ActorBars : MonoBehaviour
 
     private void OnEnable()
     {
-        if (CombatEventSystem.Instance.IsExist(55, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Neutral_Xzxt, true))
         {
             _angle = Random.Range(0, 360);
             // Random.Range with ints excludes 10, giving -10..9; Sign maps 0 to +1, so clockwise
@@ -62,7 +62,7 @@ public class ActorBars : MonoBehaviour
 
         // In this mode the bar orbits the follow point on a circle whose radius equals the
         // vertical offset, overriding the position set above.
-        if (CombatEventSystem.Instance.IsExist(55, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Neutral_Xzxt, true))
         {
             _angle += _rotateSpeed * WbtTree.GeneralDeltaTime;
             var offset = _upOffset;
@@ -74,7 +74,7 @@ public class ActorBars : MonoBehaviour
         }
 
         var target = transform;
-        if (CombatEventSystem.Instance.IsExist(54, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Neutral_Jxxt, true))
         {
             target.localScale = 4 * Vector3.one;
         }

@@ -63,8 +63,8 @@ public class ActorBarsHpRoot : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (CombatEventSystem.Instance.IsExist(38, true) ||
-            CombatEventSystem.Instance.IsExist(39, true) || !_show)
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc2, true) ||
+            CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc3, true) || !_show)
         {
             Utility.SetActive(Root, false);
             return;

@@ -53,8 +53,8 @@ public class ActorBarsNpRoot : MonoBehaviour
     {
         // Hidden while either combat event is active, outside the Show state, when the feature is
         // off, during the executable state, or when np is zero.
-        if ((CombatEventSystem.Instance.IsExist(38, true) ||
-             CombatEventSystem.Instance.IsExist(39, true)) || _state!=StateEnum.Show||!_acNanShou.EnableNanShou|| (_acNanShou.IsNanShou ||
+        if ((CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc2, true) ||
+             CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc3, true)) || _state!=StateEnum.Show||!_acNanShou.EnableNanShou|| (_acNanShou.IsNanShou ||
                 (_acNanShou.CurrentNp == 0)))
         {
             Utility.SetActive(Root, false);

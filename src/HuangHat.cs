@@ -371,12 +371,12 @@ public class HuangHat : MonoBehaviour, IPoolable
         // * 1.33 = 399 before perks and buffs.
         _goAcc = DefaultGoAcc;
 
-        if (CombatEventSystem.Instance.IsExist(43))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Rmjl))
         {
             _goAcc *= 2;
         }
 
-        if (CombatEventSystem.Instance.IsExist(18))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Food_Rjm))
         {
             _goAcc *= 1.33f;
         }

@@ -236,7 +236,7 @@ public class LevelPaper : MonoBehaviour
         if (hover)
         {
             PreviewPanel.SetMapNode(mapNodeController.MapNode);
-            if (!CombatEventSystem.Instance.IsExist(41))
+            if (!CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Map))
             {
                 PreviewPanel.Show(true);
             }

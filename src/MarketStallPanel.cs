@@ -23,7 +23,7 @@ public class MarketStallPanel : MonoBehaviour
     {
         var deck = GenerateMarketStallDeck();
         _availableCount = MaxCards;
-        if (CombatEventSystem.Instance.IsExist(42, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
             _availableCount = 1;
         }

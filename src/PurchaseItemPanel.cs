@@ -82,7 +82,7 @@ public class PurchaseItemPanel : MonoBehaviour
         int remainingWeaponCardCount = RandomUtil.Check(0.5f) ? 2 : 1;
 
         int maxCardCount = PerkCardCount;
-        if (CombatEventSystem.Instance.IsExist(42))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice))
         {
             // 这是泊坦的事件，让只剩下1张牌
             maxCardCount = 1;

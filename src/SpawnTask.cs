@@ -64,11 +64,11 @@ public class SpawnTask
             {
                 blackFire = true;
             }
-            else if (CombatEventSystem.Instance.IsExist(31, true) && RandomUtil.Check(0.5f))
+            else if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Ghzj1, true) && RandomUtil.Check(0.5f))
             {
                 blackFire = true;
             }
-            else if (CombatEventSystem.Instance.IsExist(32, true))
+            else if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Ghzj2, true))
             {
                 blackFire = true;
             }

@@ -24,7 +24,7 @@ public class TavernPanel : MonoBehaviour
         List<StaticDataPerk> tavernList = TavernSystem.Instance.GetConfirmedPerks();
         int numTavernCard = tavernList.Count;
         // 该战斗事件存在时，每次刷新卡牌为1张
-        if (CombatEventSystem.Instance.IsExist(42, true))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice, true))
         {
             // While combat event 42 is active, at most the first confirmed perk is offered, whatever
             // the list length.

@@ -241,7 +241,7 @@ namespace ALRARO.VeldaRia
             // 发射时spawn的效果
             var dir2D = Hlb.Face == HlbFaceDirEnum.Left ? Vector2.left : Vector2.right;
             // While this combat event exists, the hat flies opposite to the facing direction.
-            if (CombatEventSystem.Instance.IsExist(36, true))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Jzfz, true))
             {
                 dir2D *= -1;
             }

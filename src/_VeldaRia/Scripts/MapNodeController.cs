@@ -238,7 +238,7 @@ namespace _VeldaRia.Scripts
 
             // Event 41 overrides both icons with the unknown sprite after the type switch has run,
             // so this check must stay after it.
-            if (CombatEventSystem.Instance.IsExist(41, true))
+            if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Map, true))
             {
                 MainIconRenderer.sprite = UnknownIcon;
                 SideIconRenderer.sprite = UnknownIcon;
