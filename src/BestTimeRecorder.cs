@@ -35,7 +35,7 @@ public class BestTimeRecorder : MonoBehaviour
     {
         Instance = this;
         // Only changes to these money ids trigger a schema refresh and OnHeatTotalChanged.
-        _moneyIds = new HashSet<int>() { 3, 4, 5, 7, 9, 10, 6 };
+        _moneyIds = new HashSet<int>() { StaticDataPkMoney.HeatBlackFire, StaticDataPkMoney.HeatEnemyCount, StaticDataPkMoney.HeatEnemyDamage, StaticDataPkMoney.HeatHp, StaticDataPkMoney.HeatProBoss, StaticDataPkMoney.HeatWbBoss, StaticDataPkMoney.HeatExecuteInjury };
         MoneySystem.Instance.OnMoneyChanged += HandleMoneyChanged;
         EventChannelBus.Instance.EventChannelLib.OnTitleToLobby.AddListener(HandleTitleToLobby);
         EventChannelBus.Instance.EventChannelLib.OnCombatStart.AddListener(HandleCombatStart);

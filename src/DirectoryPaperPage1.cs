@@ -39,7 +39,7 @@ public class DirectoryPaperPage1 : MonoBehaviour
         Utility.SetActive(this.NodeNormal.gameObject, !pro);
         Utility.SetActive(this.NodePro.gameObject, pro);
 
-        int max = MoneySystem.Instance.GetMoneyAmount(8);
+        int max = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HeatMax);
         int tempCurrentBeHeat = max - HeatSystem.Instance.GetRemainHeat();
         // 1f forces float division. With max 10 and 4 remaining, this shows 6/10 and the slider is
         // at 0.6.

@@ -224,7 +224,7 @@ public class PerkCard : MonoBehaviour
         }
 
         // Currency 11 is the coin balance this card charges.
-        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(11);
+        int currentHuangBi = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
         if (currentHuangBi < Perk.Price)
         {
             BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_poor_hb");
@@ -234,7 +234,7 @@ public class PerkCard : MonoBehaviour
         // Coins are taken only inside the pay callback, from the balance read above.
         _cardHelper.HandlePayHuangBi(() =>
         {
-            MoneySystem.Instance.SetMoneyAmount(11, currentHuangBi - Perk.Price);
+            MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.HuangBi, currentHuangBi - Perk.Price);
 
             if (BuyWithJiong)
             {

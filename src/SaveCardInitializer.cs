@@ -222,8 +222,8 @@ public class SaveCardInitializer : MonoBehaviour
             return initialAmount;
         }
 
-        var money0 = GetSlotMoney(0);
-        var money15 = GetSlotMoney(15);
+        var money0 = GetSlotMoney(StaticDataPkMoney.Bing);
+        var money15 = GetSlotMoney(StaticDataPkMoney.Token);
 
         return $"<sprite name=bing>{money0}   <sprite name=token>{money15}";
     }

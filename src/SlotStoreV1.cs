@@ -54,8 +54,8 @@ public class SlotStoreV1 : ISlotStore
         var oldDataV0 = JsonUtility.FromJson<HySaveDataV0>(previousData);
 
         // 读取本局 饼、豆
-        var bing = DataStoreMoney.GetMoneyById(0);
-        var doubiao = DataStoreMoney.GetMoneyById(15);
+        var bing = DataStoreMoney.GetMoneyById(StaticDataPkMoney.Bing);
+        var doubiao = DataStoreMoney.GetMoneyById(StaticDataPkMoney.Token);
 
         var dict = oldDataV0.MoneyAmount.ToDictionary();
         // A save without either currency key throws here, before the try block.

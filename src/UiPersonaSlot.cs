@@ -107,7 +107,7 @@ public class UiPersonaSlot : MonoBehaviour
 
     public void HandleClickPayToken()
     {
-        var token = MoneySystem.Instance.GetMoneyAmount(15);
+        var token = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.Token);
         if (!RequireUnlock) return;
         var cost = RequireUnlock.CostToken;
         // An equal amount passes; a short balance only barks and deducts nothing.
@@ -119,7 +119,7 @@ public class UiPersonaSlot : MonoBehaviour
 
         // Tokens are deducted before the ceremony starts; the quest reward and Refresh run only
         // inside its callback.
-        MoneySystem.Instance.SetMoneyAmount(15, token - cost);
+        MoneySystem.Instance.SetMoneyAmount(StaticDataPkMoney.Token, token - cost);
         
         Ceremony.Execute(ButtonPayToken.transform, () =>
         {

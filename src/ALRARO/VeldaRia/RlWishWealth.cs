@@ -12,7 +12,7 @@ namespace ALRARO.VeldaRia
 
         public void Execute()
         {
-            HuangBiSystem.Instance.Coin = DataStoreMoney.GetMoneyById(11).InitialAmount + ValueFrom.Pull();
+            HuangBiSystem.Instance.Coin = DataStoreMoney.GetMoneyById(StaticDataPkMoney.HuangBi).InitialAmount + ValueFrom.Pull();
         }
     }
 }
