@@ -58,7 +58,7 @@ public class ComboSystem : MonoBehaviour
                     for (var p = 0; p < count; p++)
                     {
                         var flagPos = CameraManager.Instance.GetCurrentTopCenterPos() + Vector2.up * 3 + (Vector2)RandomUtil.RandomPointInRectangle(new Vector3(5, 3));
-                        PickSystem.Instance.SpawnPick(DataStorePick.GetPick(1), flagPos);
+                        PickSystem.Instance.SpawnPick(DataStorePick.GetPick(StaticDataPkPick.Bing), flagPos);
                     }
                     
                     ChangeState<StateIdle>();

@@ -90,14 +90,14 @@ public class JiongSystem : MonoBehaviour
         }
         else if (instance.WhoCreateType == EnemyManager.WhoCreateTypeEnum.WbTribe)
         {
-            var perk = DataStorePick.GetPick(14);
+            var perk = DataStorePick.GetPick(StaticDataPkPick.Jiong);
             PickSystem.Instance.SpawnPick(perk, instance.AcBase.EffectSocket.position);
         }
 
         if (spawn && RandomUtil.Check(_spawnJiongPickRatio))
         {
             _spawnJiongPickRatio = 0f;
-            var perk = DataStorePick.GetPick(14);
+            var perk = DataStorePick.GetPick(StaticDataPkPick.Jiong);
             PickSystem.Instance.SpawnPick(perk, instance.AcBase.EffectSocket.position);
         }
     }

@@ -80,7 +80,7 @@ public class MapNodeFiller
             // 生成初始兵牌
             var initialPickSpawnInfo = new PickSpawnWrapper
             {
-                PickData = DataStorePick.GetPick(1), // 兵牌的Id为1
+                PickData = DataStorePick.GetPick(StaticDataPkPick.Bing),
                 Count = stepDifficultyConfig.BingCount
             };
 

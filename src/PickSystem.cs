@@ -100,7 +100,7 @@ public class PickSystem : MonoBehaviour
         SpawnPick(beTribed.Pick, enemyComponent.AcBase.EffectSocket.position);
         
         // Every qualifying death also drops pick 17 at the same socket as the hero's own pick.
-        SpawnPick(DataStorePick.GetPick(17), enemyComponent.AcBase.EffectSocket.position);
+        SpawnPick(DataStorePick.GetPick(StaticDataPkPick.Token), enemyComponent.AcBase.EffectSocket.position);
 
         
         // When the exclusive "Ult" perk is already owned, perks in the "Ult" exclusive group are
@@ -122,7 +122,7 @@ public class PickSystem : MonoBehaviour
         {
             // Pick 16 is the container; its runtime logic is set to grant the chosen perk and its
             // icon shows that perk.
-            var container = DataStorePick.GetPick(16);
+            var container = DataStorePick.GetPick(StaticDataPkPick.Perk);
             var pickItem = SpawnPick(container, enemyComponent.AcBase.EffectSocket.position);
             var rl = pickItem.RuntimeLogic.GetComponent<RlAcquirePerk>();
             rl.Perk = new FlowInput2<StaticDataPerk>();

@@ -15,7 +15,7 @@ public class RlAddMoney : MonoBehaviour, IPick
         var bb = BattleLogic.Instance.HuangLaoBing;
         EventChannelBus.Lib.OnHlbGotPick.Trigger(pickItem.Pick);
         // Picks with id 0 or 1 also count as a bing pickup for listeners.
-        if (pickItem.Pick.Id is 1 or 0)
+        if (pickItem.Pick.Id is StaticDataPkPick.Bing or StaticDataPkPick.BigBing)
             EventChannelBus.Lib.OnHlbGotBing.Trigger();
         // Read-modify-write: new total = current + Amount, e.g. 12 + 1 = 13.
         var newAmount = MoneySystem.Instance.GetMoneyAmount(Money.Id) + Amount;

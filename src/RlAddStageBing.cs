@@ -10,6 +10,6 @@ public class RlAddStageBing : MonoBehaviour
 
     public void Execute()
     {
-        PickSystem.Instance.AddExtraPickSpawn(DataStorePick.GetPick(1), DeltaAmount);
+        PickSystem.Instance.AddExtraPickSpawn(DataStorePick.GetPick(StaticDataPkPick.Bing), DeltaAmount);
     }
 }

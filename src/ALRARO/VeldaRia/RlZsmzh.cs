@@ -15,7 +15,7 @@ namespace ALRARO.VeldaRia
             ActorUtil.OverlapActorBase(BattleLogic.Instance.HuangLaoBing.CenterPosition, 99, ActorType.Enemy, list);
             foreach (ActorComponentBase actor in list)
             {
-                StaticDataPick jinBi = DataStorePick.GetPick(3);
+                StaticDataPick jinBi = DataStorePick.GetPick(StaticDataPkPick.BunSmall);
                 PickSystem.Instance.SpawnPick(jinBi, actor.EffectSocket.position, 10f);
             }
         }
