@@ -382,7 +382,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private int GetCurrentExplosionDamage()
     {
-        var attribute = AttributeSystem.Instance.GetInstance(0);
+        var attribute = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageDuzi);
 
         return AllLevelData[_currentLevel].ExtraDamage + attribute.GetModifiedValue();
     }

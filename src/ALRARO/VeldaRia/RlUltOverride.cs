@@ -20,7 +20,7 @@ namespace ALRARO.VeldaRia
 
             // Attribute 13 at 2 selects OverrideValue[0], at 3 selects [1]; anything out of range
             // falls back.
-            int index = AttributeSystem.Instance.GetInstance(13).GetModifiedValue() - 2;
+            int index = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel).GetModifiedValue() - 2;
             if (index < 0 || index >= OverrideValue.Length)
             {
                 return DefaultValue;
