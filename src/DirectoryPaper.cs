@@ -86,7 +86,7 @@ public class DirectoryPaper : MonoBehaviour
         }
 
         StatisticRuntimeEnemy runtime = StatisticManager.Instance.GetRuntime<StatisticRuntimeEnemy>();
-        StaticDataEnemy enemy = DataStoreEnemy.GetEnemy(56);
+        StaticDataEnemy enemy = DataStoreEnemy.GetEnemy(StaticDataPkEnemy.FinalBoss3);
         // Tab 1 unlocks once this enemy has been killed at least once.
         bool unlock = runtime.GetEnemyKillCount(enemy) > 0;
 

@@ -123,7 +123,7 @@ public class HeatSystem : MonoBehaviour
             return;
         }
         // Only this enemy id ends a heat round.
-        if (data.Id == 56) //targetEnemyId
+        if (data.Id == StaticDataPkEnemy.FinalBoss3)
         {
             // Heat is raised by one only when every available point has already been assigned; the
             // heat-ended event fires either way.
