@@ -85,7 +85,7 @@ public class HyUiWidgets : MonoBehaviour
         if (slot != HlbHandleSkill.SkillSlot.Ult)
             return;
         // This id shows the ult bar with no icon.
-        if (rlSkill.Data.Id == 13)
+        if (rlSkill.Data.Id == StaticDataPkSkill.Null)
         {
             RefreshUi(false, null);
         }

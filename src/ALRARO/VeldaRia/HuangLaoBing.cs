@@ -763,7 +763,7 @@ namespace ALRARO.VeldaRia
         {
             if (StopAddGp) return;
             // The ultimate with data id 13 never gains gauge.
-            if (HandleSkill.GetSkill(HlbHandleSkill.SkillSlot.Ult).Data.Id == 13)
+            if (HandleSkill.GetSkill(HlbHandleSkill.SkillSlot.Ult).Data.Id == StaticDataPkSkill.Null)
                 return;
             SetGp(_currentGp + delta);
         }
