@@ -21,7 +21,7 @@ public class FriendPawnMusicMen : MonoBehaviour
         
         // With weapon Id 4 held, the musician's own instrument is hidden and the other music state
         // is used.
-        if (BattleLogic.Instance.HuangLaoBing.HandleWeapon.CurrentWeaponCommon.StaticData.Id == 4)
+        if (BattleLogic.Instance.HuangLaoBing.HandleWeapon.CurrentWeaponCommon.StaticData.Id == StaticDataPkWeapon.Qin)
         {
             this.QinWeaponGo.SetActive(false);
             HyAudio.SetState(2693177681u, 3537977474u);
