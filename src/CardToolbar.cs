@@ -85,7 +85,7 @@ public class CardToolbar : MonoBehaviour
             return;
         }
         
-        var isLevel = LongBarSystem.Instance.GetLevel(9) > 0;
+        var isLevel = LongBarSystem.Instance.GetLevel(StaticDataPkLongBar.Unsatisfactory) > 0;
         var isRerollHuanlao = false;
         if (BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuff(StaticDataPkBuff.LongBarUnsatisfactory, out var buff))
         {

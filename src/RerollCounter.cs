@@ -47,7 +47,7 @@ public class RerollCounter : MonoBehaviour
     private void Refresh()
     {
         // The counter stays hidden while level 9 of LongBarSystem is 0.
-        if (LongBarSystem.Instance.GetLevel(9) == 0)
+        if (LongBarSystem.Instance.GetLevel(StaticDataPkLongBar.Unsatisfactory) == 0)
         {
             RootGo.SetActive(false);
             return;
