@@ -139,7 +139,7 @@ public class EscPerkPreview : MonoBehaviour
 
     private void RefreshUlt()
     {
-        var ultAttribute = AttributeSystem.Instance.GetInstance((int)StaticDataPkAttribute.UltLevel);
+        var ultAttribute = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.UltLevel);
         var modifiedValue = ultAttribute.GetModifiedValue();
         // Only the upper bound applies; a value of 5 with a max of 3 becomes 3 and yields the key
         // "ult_level_3".

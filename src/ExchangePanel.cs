@@ -48,7 +48,7 @@ public class ExchangePanel : MonoBehaviour
     {
         var maxCardSpawn = MaxExchangeCards;
 
-        if (CombatEventSystem.Instance.IsExist((int)StaticDataPkCombatEvent.Bad_Nochoice))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Nochoice))
         {
             maxCardSpawn = 1;
         }

@@ -19,7 +19,7 @@ public class StatisticRuntimeMaxStageCoin : StatisticRuntime
     private void HandleSekiroStart(EventChannelSO obj)
     {
         var currentMax = GetMaxStageCoin();
-        var currentMoney = MoneySystem.Instance.GetMoneyAmount((int)StaticDataPkMoney.HuangBi);
+        var currentMoney = MoneySystem.Instance.GetMoneyAmount(StaticDataPkMoney.HuangBi);
         // Adds one event per coin above the stored max, e.g. max 30 and 42 coins gives 12 events,
         // raising it to 42; when coins are at or below the max the diff is not positive and
         // nothing changes.

@@ -21,8 +21,8 @@ public class UiHideByKbc : MonoBehaviour
     void Update()
     {
         _targetAlpha = 1;
-        if (CombatEventSystem.Instance.IsExist((int)StaticDataPkCombatEvent.Bad_Kbc1) ||
-            CombatEventSystem.Instance.IsExist((int)StaticDataPkCombatEvent.Bad_Kbc3))
+        if (CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc1) ||
+            CombatEventSystem.Instance.IsExist(StaticDataPkCombatEvent.Bad_Kbc3))
         {
             _targetAlpha = 0;
         }
