@@ -85,9 +85,9 @@ public class CardToolbar : MonoBehaviour
             return;
         }
         
-        var isLevel = LongBarSystem.Instance.GetLevel(9) > 0;
+        var isLevel = LongBarSystem.Instance.GetLevel(StaticDataPkLongBar.Unsatisfactory) > 0;
         var isRerollHuanlao = false;
-        if (BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuff(82, out var buff))
+        if (BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuff(StaticDataPkBuff.LongBarUnsatisfactory, out var buff))
         {
             isRerollHuanlao = buff.StackCount > 0;
         }

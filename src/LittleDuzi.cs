@@ -120,7 +120,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
         _acMovement.SetVelocity(eventdata.Impact * HurtImpactDiscount);
         AddStamina(StRecoverPercentOnGetHurt);
 
-        if (eventdata.DamageType == DamageType.HlbBody && PerkSystem.Instance.HasPerk(202))
+        if (eventdata.DamageType == DamageType.HlbBody && PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzStomp))
         {
             // This is on top of the normal gain, so a body hit with perk 202 adds 11 times
             // StRecoverPercentOnGetHurt in total.
@@ -148,7 +148,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
     private void OnHlbRemoveBuff(RuntimeBuff runtimeBuff)
     {
         // Losing buff 9 on the hero destroys this object, since that buff's stacks set the level.
-        if (runtimeBuff.StaticData.Id == 9)
+        if (runtimeBuff.StaticData.Id == StaticDataPkBuff.DzLevel)
         {
             _hlb.AcBuff.OnRemoveBuff -= OnHlbRemoveBuff;
             Destroy(gameObject);
@@ -157,7 +157,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private void HlbActivateSpecialSkill(EventChannelSO eventChannelSO)
     {
-        if (PerkSystem.Instance.HasPerk(201))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzSecondary))
         {
             _lastSpecialSkillActivateTime = WbtTree.GeneralTimeSinceLoad;
             Animator.SetTrigger("WakeUp");
@@ -166,7 +166,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private void OnHlbSkillHatDashFinish(EventChannelSO eventChannelSO)
     {
-        if (PerkSystem.Instance.HasPerk(199))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzDash))
         {
             _lastHatDashCompleteTime = WbtTree.GeneralTimeSinceLoad;
             Animator.SetTrigger("WakeUp");
@@ -217,11 +217,11 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             atkMulti += 1;
             isStrengthen = true;
         }
-        if (PerkSystem.Instance.HasPerk(235))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzDz))
         {
             moveMulti += 2;
         }
-        if (PerkSystem.Instance.HasPerk(230) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(12))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DkDz) && BattleLogic.Instance.HuangLaoBing.AcBuff.HasBuff(StaticDataPkBuff.ForeheadBarrier))
         {
             moveMulti += 2;
             isStrengthen = true;
@@ -237,7 +237,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
         // Needs _hlb, which is set in OnSpawn, so this runs only on a pooled spawn. The field is
         // created on the rising edge of buff 41 and ended on the falling edge.
-        var ultRunning = _hlb.AcBuff.HasBuff(41);
+        var ultRunning = _hlb.AcBuff.HasBuff(StaticDataPkBuff.UltDz);
         if (ultRunning != _ultRunning)
         {
             _ultRunning = ultRunning;
@@ -256,9 +256,9 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             }
         }
 
-        if (PerkSystem.Instance.HasPerk(238) && !_acBuff.HasBuff(38))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzLly) && !_acBuff.HasBuff(StaticDataPkBuff.SwordDzSpawner))
         {
-            _acBuff.AddBuff(38);
+            _acBuff.AddBuff(StaticDataPkBuff.SwordDzSpawner);
         }
 
         bool progressActive = false;
@@ -346,7 +346,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
     private void CheckLevelChange()
     {
         // With no buff 9 the level keeps its last value, so a missing buff never resets it.
-        _hlb.AcBuff.TryGetBuff(9, out var buff);
+        _hlb.AcBuff.TryGetBuff(StaticDataPkBuff.DzLevel, out var buff);
         if (buff == null)
         {
             return;
@@ -382,7 +382,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
 
     private int GetCurrentExplosionDamage()
     {
-        var attribute = AttributeSystem.Instance.GetInstance(0);
+        var attribute = AttributeSystem.Instance.GetInstance(StaticDataPkAttribute.DamageDuzi);
 
         return AllLevelData[_currentLevel].ExtraDamage + attribute.GetModifiedValue();
     }
@@ -585,7 +585,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             Context.Animator.SetBool("Sleep", true);
             Context._acMovement.SetVelocity(Context._acMovement.Velocity / 2);
 
-            if (PerkSystem.Instance.HasPerk(237))
+            if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.DzLh))
             {
                 Context.DzLhCreateLogic.Run(Context._acBase, Context.transform.position, Vector2.right, o =>
                 {

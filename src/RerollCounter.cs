@@ -38,7 +38,7 @@ public class RerollCounter : MonoBehaviour
     private void OnRemoveBuff(RuntimeBuff instance)
     {
         // Must use the same buff id as the TryGetBuff call in Refresh.
-        if (instance.StaticData.Id == 82)
+        if (instance.StaticData.Id == StaticDataPkBuff.LongBarUnsatisfactory)
         {
             Refresh();
         }
@@ -47,12 +47,12 @@ public class RerollCounter : MonoBehaviour
     private void Refresh()
     {
         // The counter stays hidden while level 9 of LongBarSystem is 0.
-        if (LongBarSystem.Instance.GetLevel(9) == 0)
+        if (LongBarSystem.Instance.GetLevel(StaticDataPkLongBar.Unsatisfactory) == 0)
         {
             RootGo.SetActive(false);
             return;
         }
-        if (_buffSubject.TryGetBuff(82, out var buff))
+        if (_buffSubject.TryGetBuff(StaticDataPkBuff.LongBarUnsatisfactory, out var buff))
         {
             // Pops from scale 2 down to 1 over 0.2 s, only when the buff is present.
             CounterControl.transform.DOScale(1, 0.2f).From(2, true);

@@ -19,7 +19,7 @@ public class RlMj : MonoBehaviour
         var a = GetComponent<ActorComponentHit>();
         // With perk 117 or 128, the explosion leaves out Hlb from its targets, so it no longer
         // hits the player.
-        if (PerkSystem.Instance.HasPerk(117) || PerkSystem.Instance.HasPerk(128))
+        if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Fdmj) || PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Zbmj))
         {
             a.SetTargetActorType(ActorType.Enemy, ActorType.Collectable, ActorType.Prop, ActorType.HlbSpell, ActorType.EnemySpell);
         }
@@ -156,7 +156,7 @@ public class RlOnUseSbzh : MonoBehaviour
     private void OnHlbSkillCan(EventChannelSO obj)
     {
         // Only perk 24 triggers Next.
-        if (obj.GetFirstParaValue<StaticDataPerk>().Id == 24)
+        if (obj.GetFirstParaValue<StaticDataPerk>().Id == StaticDataPkPerk.Can_Sbzh)
         {
             Next.Invoke();
         }
@@ -447,7 +447,7 @@ public class RlPyapzz : MonoBehaviour
 
     public void Execute()
     {
-        if (!PerkSystem.Instance.HasPerk(122))
+        if (!PerkSystem.Instance.HasPerk(StaticDataPkPerk.Cannon_Pyapzz))
             return;
         var e = EventData.Pull();
         if (RandomUtil.Check(CriticalRate))
@@ -464,7 +464,7 @@ public class RlQiangXhzt : MonoBehaviour
     public void Execute()
     {
         // Does nothing when buff 49 is absent.
-        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(49, out var logic))
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQiangReloading>(StaticDataPkBuff.WeaponQiangReloading, out var logic))
             return;
         logic.CurrentQi = logic.CurrentMaxQi;
     }
@@ -474,7 +474,7 @@ public class RlQinXhzt : MonoBehaviour
 {
     public void Execute()
     {
-        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(50, out var logic))
+        if (!BattleLogic.Instance.HuangLaoBing.AcBuff.TryGetBuffLogic<RlWeaponQinReloading>(StaticDataPkBuff.WeaponQinReloading, out var logic))
             return;
         // Sets the extra Qi to half the current maximum, for example 5 when the maximum is 10.
         logic.ExtraQi = logic.CurrentMaxQi / 2f;
@@ -827,15 +827,15 @@ public class RlReloadRadish : MonoBehaviour, IBuffCreateHandler, IBuffRemoveHand
 
     private void OnStackChange(RuntimeBuff instance)
     {
-        if (instance.StaticData.Id != 33)
+        if (instance.StaticData.Id != StaticDataPkBuff.RadishCount)
             return;
         // Reloading buff 34 is added only while buff 33 is below capacity and 34 is not already
         // present, which keeps 34 from stacking.
         if (instance.StackCount >= DataStoreBuff.GetCapacity(instance.StaticData))
             return;
-        if (instance.Subject.HasBuff(34))
+        if (instance.Subject.HasBuff(StaticDataPkBuff.RadishReloading))
             return;
-        instance.Subject.AddBuff(34);
+        instance.Subject.AddBuff(StaticDataPkBuff.RadishReloading);
     }
 }
 
@@ -949,12 +949,12 @@ public class RlResupplyRadish : MonoBehaviour
     public void Execute()
     {
         var acBuff = BattleLogic.Instance.HuangLaoBing.AcBuff;
-        var capacity = DataStoreBuff.GetCapacity(33);
+        var capacity = DataStoreBuff.GetCapacity(StaticDataPkBuff.RadishCount);
         // Adds buff 33 once per capacity slot to fill the stacks. If the buff already has stacks,
         // further adds depend on how AddBuff handles capacity.
         for (int i = 0; i < capacity; i++)
         {
-            acBuff.AddBuff(33);
+            acBuff.AddBuff(StaticDataPkBuff.RadishCount);
         }
     }
 }
@@ -969,19 +969,19 @@ public class RlRlx : MonoBehaviour
         float addValue = 0;
         // Bonus values from perks 125, 126 and 124 add up. The burn buff is applied only when at
         // least one of them is owned.
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(125, out var logic))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Cannon_Rlxs, out var logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(126, out logic))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Cannon_Rlxx, out logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;
         }
 
-        if (PerkSystem.Instance.TryGetPerkLogic(124, out logic))
+        if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Cannon_Rlxhdb, out logic))
         {
             addValue += logic.FloatValue;
             hasPerk = true;
