@@ -36,14 +36,14 @@ public class BulletMusicNote : MonoBehaviour
 
         var lifeTime = _bullet.DefaultMaxLifeTime;
         // Perks 156 and 148 each add their float to the lifetime, and both can apply together.
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Sx, out var rl156))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Sx, out var sxLogic))
         {
-            lifeTime += rl156.FloatValue;
+            lifeTime += sxLogic.FloatValue;
         }
         
-        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Hpsx, out var rl148))
+        if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleFloat>(StaticDataPkPerk.Qin_Hpsx, out var hpsxLogic))
         {
-            lifeTime += rl148.FloatValue;
+            lifeTime += hpsxLogic.FloatValue;
         }
         _bullet.OverrideMaxLifeTime(lifeTime);
     }

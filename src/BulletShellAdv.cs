@@ -38,14 +38,14 @@ public class BulletShellAdv : MonoBehaviour
                   count += rl.IntValue;
             }
             
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddl, out var rl120))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddl, out var jxddlLogic))
             {
-                  count += rl120.IntValue;
+                  count += jxddlLogic.IntValue;
             }
             
-            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddxc, out var rl121))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlSimpleInt>(StaticDataPkPerk.Cannon_Jxddxc, out var jxddxcLogic))
             {
-                  count += rl121.IntValue;
+                  count += jxddxcLogic.IntValue;
             }
             
             DebrisCreateLogic.OverrideItemCount(count);

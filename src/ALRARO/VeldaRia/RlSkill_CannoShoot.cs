@@ -268,16 +268,16 @@ namespace ALRARO.VeldaRia
             // This only triggers when the shot spends the last shell exactly. If the cost is above
             // 1 and overshoots below zero, it does not trigger.
             if (_weaponCannonReloadingBuff.CurrentShellCount == 0 && 
-                PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Tsme, out var rl127Logic) &&
-                RandomUtil.Check(rl127Logic.GetValue("Random")))
+                PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Tsme, out var tsmeLogic) &&
+                RandomUtil.Check(tsmeLogic.GetValue("Random")))
             {
-                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.SneezingSpeedUpPerk, rl127Logic.GetValue("SpeedUpTime"));
+                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.SneezingSpeedUpPerk, tsmeLogic.GetValue("SpeedUpTime"));
             }
 
-            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Hlj, out var rl118Logic) &&
-                RandomUtil.Check(rl118Logic.GetValue("Random")))
+            if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.Cannon_Hlj, out var hljLogic) &&
+                RandomUtil.Check(hljLogic.GetValue("Random")))
             {
-                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.Hlj, rl118Logic.GetValue("Duration"));
+                Hlb.AcBuff.AddBuffWithOverrideDuration(StaticDataPkBuff.Hlj, hljLogic.GetValue("Duration"));
             }
         }
 
