@@ -357,7 +357,7 @@ public class ActorComponentNanShou : MonoBehaviour
         {
             _currentLockCount--;
             VfxManager.SpawnEffect(VfxManager.PtrLib.LockBreak, _acBase.EffectSocket.position, Quaternion.identity, _acBase.EffectSocket);
-            HyAudio.PostEvent(860677420u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_LOCKBREAK, gameObject);
         }
 
         OnNanShouChanged?.Invoke();

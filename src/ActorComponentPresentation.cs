@@ -443,7 +443,7 @@ public class ActorComponentPresentation : MonoBehaviour
             if (type == SetupTypeEnum.HasSaiyan)
             {
                 Context.PopupSaiyan();
-                HyAudio.PostEvent(3674422418u, Context.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_FLESH_GET_HURT_0, Context.gameObject);
             }
 
             if (type is SetupTypeEnum.HasSaiyan or SetupTypeEnum.HasLock)
@@ -474,7 +474,7 @@ public class ActorComponentPresentation : MonoBehaviour
                     Quaternion.identity,
                     socket);
 
-                HyAudio.PostEvent(3674422418u, Context.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_FLESH_GET_HURT_0, Context.gameObject);
             }
         }
     }
@@ -768,7 +768,7 @@ public class ActorComponentPresentation : MonoBehaviour
             Quaternion.identity,
             p);
         
-        HyAudio.PostEvent(3674422419u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_FLESH_GET_HURT_1, gameObject);
         
         VfxManager.SpawnEffect(
             VfxManager.PtrLib.InkWaterDropBig,

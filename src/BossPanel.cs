@@ -166,7 +166,7 @@ public class BossPanel : MonoBehaviour
         CanvasGroupFadeIn(ScaleType.Moment, durationFadeIn, group, type);
         yield return WaitForSeconds(durationFadeIn,ScaleType.Moment);
         CameraManager.Instance.UiShake(@group.transform.position);
-        HyAudio.PostEvent(4110996648u,gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_STAMP_1,gameObject);
         if (showEffect)
         {
             // The copy is a clone of the group, kept in the list so the coroutine can destroy it

@@ -75,7 +75,7 @@ public class BulletMtTai : MonoBehaviour
             }
             
             EffectController.Play(false);
-            HyAudio.PostEvent(1447697437, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_SHAKESMALL, gameObject);
             if (CameraShake)
             {
                   CameraManager.Instance.ShakeBig(transform.position);

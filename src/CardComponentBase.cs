@@ -264,7 +264,7 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
             else
             {
                 Context.OnStampHeavyStart?.Invoke();
-                HyAudio.PostEventGlobal(1172523633);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_PURCHASE);
                 CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, false);
 
                 // Heavy stamp: the label drops over 0.5 s from 2x, and the squash is quicker at
@@ -301,7 +301,7 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
             Tweener tw = WbtDOTween.DOFade(WbtTree.ScaleType.Moment, Context.Black, 0.35f, stampAnimDuration).SetEase(Ease.Linear);
             yield return tw.WaitForCompletion();
 
-            HyAudio.PostEventGlobal(2386144421);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_STAMP);
 
             // Impact squash to 0.9. The card springs back to 1 over 0.1 s without waiting, so the
             // completion event fires as the rebound starts.
@@ -423,7 +423,7 @@ public class CardComponentBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
                 .SetEase(Ease.OutCubic);
             yield return tw.WaitForCompletion();
 
-            HyAudio.PostEventGlobal(2239353853);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_CHEW);
             CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, lightOrHeavy: true);
             tw = WbtDOTween.DOScale(WbtTree.ScaleType.Moment, Context.transform, jumpScale, 0.07f)
                 .SetEase(Ease.OutCubic);

@@ -419,7 +419,7 @@ public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerE
             else
             {
                 Context.OnStampHeavyStart?.Invoke();
-                HyAudio.PostEventGlobal(1172523633u);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_PURCHASE);
                 CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, false);
                 Context.StartCoroutine(Co(0.5f, 2.0f, 0.034f));
             }
@@ -455,7 +455,7 @@ public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerE
 
             {
                 // 蓝盖扣下响
-                HyAudio.PostEventGlobal(2386144421u);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_STAMP);
                 // 位移
                 tween = WbtDOTween.DOScale(WbtTree.ScaleType.Moment, Context.transform, Vector3.one * 0.9f, bounceAnimDuration);
                 yield return tween.WaitForCompletion();  // 等待动画完成
@@ -577,7 +577,7 @@ public class CardComponentBase2 : MonoBehaviour, IPointerEnterHandler, IPointerE
                         .SetEase(Ease.OutCubic);
             yield return tweener.WaitForCompletion();
             // Sound and camera punch are timed to the end of the squash, the bite moment.
-            HyAudio.PostEventGlobal(2239353853u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_CHEW);
             CameraManager.Instance.PunchFriendUiCeremony(Context.transform.position, true);
 
             tweener = WbtDOTween

@@ -38,7 +38,7 @@ public class CardTweener : MonoBehaviour
         // Any centred copy left over from a purchase is blown out first, so it does not sit on top
         // of the stamp.
         DestroyTempGoCenterPart();
-        HyAudio.PostEventGlobal(1172523633u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_PURCHASE);
         CameraManager.Instance.PunchFriendUiCeremony(transform.position, false);
         // This is a heavier stamp than the one Chew uses: 0.5 s fade-in, label starting at 2x
         // scale, and a 0.034 s bounce.
@@ -82,7 +82,7 @@ public class CardTweener : MonoBehaviour
     public IEnumerator ChewNoStamp()
     {
         DestroyTempGoCenterPart();
-        HyAudio.PostEventGlobal(2239353853u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_CHEW);
         CameraManager.Instance.PunchFriendUiCeremony(transform.position, true);
 
         var startValue = new Vector2(1.2f, 0.8f);
@@ -110,7 +110,7 @@ public class CardTweener : MonoBehaviour
 
     public IEnumerator CanOver()
     {
-        HyAudio.PostEventGlobal(2386144421u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_STAMP);
         CameraManager.Instance.PunchFriendUiCeremony(transform.position, true);
         transform.localScale = Vector3.one * 0.9f;
         // This tween is not awaited, so the coroutine ends while the card is still growing back
@@ -138,7 +138,7 @@ public class CardTweener : MonoBehaviour
 
         // The sound and the squash to 0.9 land together once the label has arrived, followed by a
         // 0.1 s return to 1 that is not awaited.
-        HyAudio.PostEventGlobal(2386144421u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_STAMP);
         tweener = WbtDOTween.DOScale(WbtTree.ScaleType.Moment, transform, Vector3.one * 0.9f, bounceAnimDuration);
         yield return tweener.WaitForCompletion();
 
@@ -154,7 +154,7 @@ public class CardTweener : MonoBehaviour
 
     public IEnumerator PurchasePanelFadeIn()
     {
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
         // Only the card's bounce is awaited. The purchase panel bounces in parallel with the same
         // 0.2 s timing: 15 units down in 0.1 s, then back in 0.1 s.
         var sequence = RepositionCard((RectTransform)CardCanvasGroup.transform, 0.2f);
@@ -183,14 +183,14 @@ public class CardTweener : MonoBehaviour
 
     public void BuyPartGoToCenter()
     {
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
         // Any previous copy held in _tempGoCenterPart is overwritten without being destroyed.
         _tempGoCenterPart = CreateTempGoCenterPart(BuyPart);
     }
 
     public void MaiCanPartGoToCenter()
     {
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
         _tempGoCenterPart = CreateTempGoCenterPart(MaiCanPart);
     }
 

@@ -10,7 +10,7 @@ public class CeremonyClickCardTool : Ceremony
 
     protected override IEnumerator HoldCeremony_Co(Transform ceremonyTransform, System.Action onCommit)
     {
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
 
         // Tweens from an earlier run are killed before the mask is reset, so a rapid second click
         // restarts the animation cleanly.
@@ -30,7 +30,7 @@ public class CeremonyClickCardTool : Ceremony
         // happens after about 0.5 s.
         for (var i = 0; i < 2; i++)
         {
-            HyAudio.PostEventGlobal(936047053u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
             MaskCanvasGroup.transform.localScale = Vector3.one * 1.1f;
             var tweener =
                 WbtDOTween.DOScale(WbtTree.ScaleType.Moment, MaskCanvasGroup.transform, Vector3.one * 0.8f, oneTweenDuration)
@@ -47,7 +47,7 @@ public class CeremonyClickCardTool : Ceremony
         // playing. The panel stays non-interactable until the wait below has passed.
         onCommit();
 
-        HyAudio.PostEventGlobal(749307104u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDONE);
         // ceremonyTransform must carry a CardTweener. The shake is started on this component, not
         // on the card.
         StartCoroutine(ceremonyTransform.GetComponent<CardTweener>().Shake());

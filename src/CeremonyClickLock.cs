@@ -9,7 +9,7 @@ public class CeremonyClickLock : Ceremony
 
     protected override IEnumerator HoldCeremony_Co(Transform ceremonyTransform, System.Action onCommit)
     {
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
 
         // Tweens left from a previous lock click are killed so that the state reset below is not
         // overwritten.
@@ -28,7 +28,7 @@ public class CeremonyClickLock : Ceremony
         // each.
         for (var i = 0; i < 2; i++)
         {
-            HyAudio.PostEventGlobal(936047053u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
             PanelMaskCanvasGroup.transform.localScale = Vector3.one * 1.1f;
             var tweener =
                 WbtDOTween.DOScale(WbtTree.ScaleType.Moment, PanelMaskCanvasGroup.transform, Vector3.one * 0.8f,
@@ -46,7 +46,7 @@ public class CeremonyClickLock : Ceremony
         // input stays live during the pause.
         onCommit();
 
-        HyAudio.PostEventGlobal(749307104u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDONE);
         // Waiting 0.5 s lets the 0.5 s mask fade finish before the mask is hidden and the pause
         // ends.
         yield return WbtTree.WaitForSeconds(0.5f, WbtTree.ScaleType.Moment);

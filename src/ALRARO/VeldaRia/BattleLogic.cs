@@ -63,7 +63,7 @@ namespace ALRARO.VeldaRia
 
             _stateMachine.ChangeState<BattleState_Title>();
 
-            HyAudio.PostEventGlobal(3410656877u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_BGM_LOBBY);
         }
 
         private void Update()
@@ -77,13 +77,13 @@ namespace ALRARO.VeldaRia
         /// </summary>
         public void TransitionTo(RuntimeMapNode mapNode)
         {
-            HyAudio.PostEventGlobal(4254187606u);
+            HyAudio.PostEventGlobal(AK.EVENTS.STOP_BGM_ALL);
             var bgmEvent = RunManager.Instance.GetCurrentLevel().ThemeSO.BgmEvent;
             if (bgmEvent.IsValid())
             {
                 HyAudio.PostEventGlobal(bgmEvent);
             }
-            HyAudio.SetState(928111033u, 1281810935u);
+            HyAudio.SetState(AK.STATES.BGM_COMBAT_STAGE_STATE.GROUP, AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.START);
             _pendingLoadStagePrefab = mapNode.StagePrefab;
             _stateMachine.ChangeState<BattleState_Intermission>();
         }
@@ -169,7 +169,7 @@ namespace ALRARO.VeldaRia
 
                 HyAudio.Instance.BgmFactor = 1f;
 
-                HyAudio.SetState(2693177681u, 1100754030u);
+                HyAudio.SetState(AK.STATES.BGM_LOBBY_STAGE_STATE.GROUP, AK.STATES.BGM_LOBBY_STAGE_STATE.STATE.ALL);
             }
 
             IEnumerator DelayLoadData_Co()
@@ -349,10 +349,10 @@ namespace ALRARO.VeldaRia
                 var hlbTrans = hlb.transform;
                 var teleportFriend = FriendManager.Instance.GetFriend(FriendType.MapMan);
                 teleportFriend.FriendPawn.ShowBrainWaveEffect = true;
-                HyAudio.PostEventGlobal(2156308673u);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_FRIEND_MEDITATION);
                 CameraManager.Instance.Layer2_ToCloseUp(teleportFriend.FriendPawn.transform, .7f);
 
-                HyAudio.PostEventGlobal(347046926u);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_INTERMISSION);
                 yield return new WaitForSeconds(.5f);
 
                 // Runs on the Moment time scale and animates the transition from 0 to 1 over 0.5
@@ -369,7 +369,7 @@ namespace ALRARO.VeldaRia
                 // destroy
                 EventChannelBus.Lib.OnStageDestroy.Trigger(battleLogic.CurrentStage);
 
-                HyAudio.PostEventGlobal(1398783755u);
+                HyAudio.PostEventGlobal(AK.EVENTS.STOP_FRIEND_MEDITATION);
                 teleportFriend.FriendPawn.ShowBrainWaveEffect = false;
 
                 if (battleLogic.CurrentStage)

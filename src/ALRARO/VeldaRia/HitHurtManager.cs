@@ -52,7 +52,7 @@ namespace ALRARO.VeldaRia
             /* Check all the hit FX we know */
             if (_comp.Is(BoxSurfaceType.Metal, BoxSurfaceType.Metal))
             {
-                HyAudio.PostEvent(3516570578u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_METAL_METAL, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,
@@ -60,7 +60,7 @@ namespace ALRARO.VeldaRia
             }
             if (_comp.Is(BoxSurfaceType.Metal, BoxSurfaceType.Wood))
             {
-                HyAudio.PostEvent(2888550550u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_METAL_WOOD, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,
@@ -68,7 +68,7 @@ namespace ALRARO.VeldaRia
             }
             if (_comp.Is(BoxSurfaceType.Metal, BoxSurfaceType.Flesh))
             {
-                HyAudio.PostEvent(2633744509u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_METAL_FLESH, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,
@@ -76,7 +76,7 @@ namespace ALRARO.VeldaRia
             }
             if (_comp.Is(BoxSurfaceType.Metal, BoxSurfaceType.Ground))
             {
-                HyAudio.PostEvent(847670180u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_METAL_GROUND, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,
@@ -85,7 +85,7 @@ namespace ALRARO.VeldaRia
 
             if (_comp.Is(BoxSurfaceType.Wood, BoxSurfaceType.Flesh))
             {
-                HyAudio.PostEvent(4183718007u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_FLESH_WOOD, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,
@@ -95,12 +95,12 @@ namespace ALRARO.VeldaRia
             // Flesh on Flesh plays sound only, with no visual effect.
             if (_comp.Is(BoxSurfaceType.Flesh, BoxSurfaceType.Flesh))
             {
-                HyAudio.PostEvent(412870258u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_FLESH_FLESH, hitXf);
             }
             if (_comp.Is(BoxSurfaceType.Flesh, BoxSurfaceType.Air))
             {
                 // Reuses the Metal and Flesh sound event.
-                HyAudio.PostEvent(2633744509u, hitXf);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_HH_METAL_FLESH, hitXf);
                 VfxManager.SpawnEffect(
                     VfxManager.PtrLib.BlackExplosionSmall,
                     worldPos, Quaternion.identity,

@@ -227,7 +227,7 @@ namespace ALRARO.VeldaRia
             mov.SetVelocity(vel);
             if (playSfx)
             {
-                HyAudio.PostEvent(1460661813u, gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_CHESTCREATE, gameObject);
             }
         }
 

@@ -217,7 +217,7 @@ namespace ALRARO.VeldaRia
                 }
 
                 Context._face = vel.x < 0 ? HlbFaceDirEnum.Right : HlbFaceDirEnum.Left;
-                HyAudio.PostEvent(3674422419u, Context.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_FLESH_GET_HURT_1, Context.gameObject);
                 // The recoverable bar is emptied so the delayed health display does not linger
                 // after death.
                 Context.SetTargetRecoveryHp(0);
@@ -817,7 +817,7 @@ namespace ALRARO.VeldaRia
             {
                 BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_gethurt");
             }
-            HyAudio.PostEvent(3674422419u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_FLESH_GET_HURT_1, gameObject);
             EventChannelBus.Lib.OnHlbGotHurt.Trigger(eventData);
             MomentController.Instance.ChangeToHurt(eventData);
             _damageProtectTime = WbtTree.GeneralTimeSinceLoad;

@@ -69,7 +69,7 @@ namespace ALRARO.VeldaRia
             
             _stateMachine.ChangeState<State_Active>();
 
-            HyAudio.PostEvent(1107008049, Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HATDASH, Hlb.gameObject);
         }
 
         public override void Tick(float deltaTime)

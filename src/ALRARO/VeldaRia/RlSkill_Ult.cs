@@ -39,7 +39,7 @@ namespace ALRARO.VeldaRia
 
         private void OnHlbCrouch()
         {
-            HyAudio.PostEvent(3747231732, Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_ULT_SQUAT, Hlb.gameObject);
         }
 
         protected override void OnWashOff()
@@ -153,8 +153,8 @@ namespace ALRARO.VeldaRia
                 // The state is left only through this callback; Tick does nothing, so the skill
                 // waits on MomentController.
                 MomentController.Instance.ChangeToUltState(MomentOver);
-                HyAudio.PostEvent(2330011742, Context.Hlb.gameObject);
-                HyAudio.PostEvent(3747231732, Context.Hlb.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_ULT_CHARGE, Context.Hlb.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_ULT_SQUAT, Context.Hlb.gameObject);
             }
 
             public override void Exit()
@@ -167,7 +167,7 @@ namespace ALRARO.VeldaRia
 
             private void MomentOver()
             {
-                HyAudio.PostEvent(2948657704, Context.Hlb.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_ULT_OVER, Context.Hlb.gameObject);
                 Context.Over();
                 // Over runs before the state change, so IsRunning stays true while the launch is
                 // applied.
