@@ -134,7 +134,7 @@ public class CosplayPanel : MonoBehaviour, IHyPanel
         LockState state = LockUtil.GetLockState(costume);
         RefreshPanelText(costume, state);
         
-        HyAudio.PostEventGlobal(2320305464u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON1);
         
         // Only unlocked costumes may be put into a slot.
         if (state != LockState.Normal)

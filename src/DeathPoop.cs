@@ -65,13 +65,13 @@ public class DeathPoop: MonoBehaviour
 
     public void PlayFx()
     {
-        HyAudio.PostEvent(2817589652, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_LIGHTNING, gameObject);
         VfxManager.SpawnEffect(
             VfxManager.PtrLib.PoopBounce,
             transform.position,
             Quaternion.identity
         );
         CameraManager.Instance.ShakeSmall(transform.position);
-        HyAudio.PostEvent(1447697437, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_SHAKESMALL, gameObject);
     }
 }

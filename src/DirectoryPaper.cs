@@ -136,7 +136,7 @@ public class DirectoryPaper : MonoBehaviour
             return;
         }
 
-        HyAudio.PostEventGlobal(2320305465u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON0);
         StartCoroutine(AfterChoosingNode_Co(node));
     }
 

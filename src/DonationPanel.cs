@@ -121,7 +121,7 @@ public class DonationPanel : MonoBehaviour, IHyPanel
             MomentController.Instance.CeremonyPauseStart();
             CeremonyMask.SetActive(true);
 
-            HyAudio.PostEventGlobal(447595254);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_DONATE);
             Talk(TextSelfPrefab, HlbTextKey, _donationAmount);
 
             // Second: Show gauge animation

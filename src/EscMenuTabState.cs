@@ -191,7 +191,7 @@ public class EscMenuTabState : MonoBehaviour
     public void Show(bool show)
     {
         if (show)
-            HyAudio.PostEvent(2756643284u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
 
         if (gameObject.activeSelf == show) // skip repeatedly setting; otherwise, the animation won't work
             return;

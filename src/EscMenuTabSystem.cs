@@ -106,7 +106,7 @@ public class EscMenuTabSystem : MonoBehaviour
             QuestionMark.transform.position = RetryButton.transform.position;
         }
         
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
     }
 
     private void OnClickMainMenuButton()
@@ -127,7 +127,7 @@ public class EscMenuTabSystem : MonoBehaviour
             QuestionMark.transform.position = MainMenuButton.transform.position;
         }
         
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
     }
 
     private void ResetQuestionMark()
@@ -140,7 +140,7 @@ public class EscMenuTabSystem : MonoBehaviour
     public void Show(bool show)
     {
         if (show)
-            HyAudio.PostEvent(2756643284u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
 
         if (gameObject.activeSelf == show) // skip repeatedly setting; otherwise, the animation won't work
             return;

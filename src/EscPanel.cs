@@ -52,7 +52,7 @@ public class EscPanel : MonoBehaviour
     
     public void Show(bool show)
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         if (show)
             RootGo.SetActive(true);
         else

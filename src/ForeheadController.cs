@@ -43,7 +43,7 @@ public class ForeheadController : MonoBehaviour, IPoolable
             LbRenderer.gameObject.SetActive(true);
         }
         
-        HyAudio.PostEvent(1827528238u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_FOREHEADCHARGE, gameObject);
         
         var foreheadTrans = transform;
         var hlbTrans = BattleLogic.Instance.HuangLaoBing.CenterSocket;
@@ -80,7 +80,7 @@ public class ForeheadController : MonoBehaviour, IPoolable
             yield return null;
         }
 
-        HyAudio.PostEvent(2738540504u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_FOREHEADGO, gameObject);
 
         while (true)
         {
@@ -123,7 +123,7 @@ public class ForeheadController : MonoBehaviour, IPoolable
         hurtComponent.ManuallyGetHurt(eventData);
         LbRenderer.gameObject.SetActive(false);
         
-        HyAudio.PostEvent(412870258u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HH_FLESH_FLESH, gameObject);
 
         yield return Disappear();
     }

@@ -15,7 +15,7 @@ public class FriendPawnMusicMen : MonoBehaviour
         if (BattleLogic.Instance.IsStateTitleState())
         {
             this.QinWeaponGo.SetActive(true);
-            HyAudio.SetState(2693177681u, 1100754030u);
+            HyAudio.SetState(AK.STATES.BGM_LOBBY_STAGE_STATE.GROUP, AK.STATES.BGM_LOBBY_STAGE_STATE.STATE.ALL);
             return;
         }
         
@@ -24,12 +24,12 @@ public class FriendPawnMusicMen : MonoBehaviour
         if (BattleLogic.Instance.HuangLaoBing.HandleWeapon.CurrentWeaponCommon.StaticData.Id == 4)
         {
             this.QinWeaponGo.SetActive(false);
-            HyAudio.SetState(2693177681u, 3537977474u);
+            HyAudio.SetState(AK.STATES.BGM_LOBBY_STAGE_STATE.GROUP, AK.STATES.BGM_LOBBY_STAGE_STATE.STATE.NOGUZHENG);
         }
         else
         {
             this.QinWeaponGo.SetActive(true);
-            HyAudio.SetState(2693177681u, 1100754030u);
+            HyAudio.SetState(AK.STATES.BGM_LOBBY_STAGE_STATE.GROUP, AK.STATES.BGM_LOBBY_STAGE_STATE.STATE.ALL);
         }
     }
 }

@@ -62,14 +62,14 @@ public class GameClearedPanel : MonoBehaviour
         });
         // The beat callback drives Stress, so page switching and credits changes follow the music
         // rather than frame time.
-        HyAudio.PostEventGlobal(370979079u, 256u, BgmBeatCallBack, this);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_BGM_GAMECLEARED, 256u, BgmBeatCallBack, this);
         _waitingSpaceReturn = false;
         _onComplete = onComplete;
     }
 
     public void Hide()
     {
-        HyAudio.PostEventGlobal(4254187606u);
+        HyAudio.PostEventGlobal(AK.EVENTS.STOP_BGM_ALL);
         _show = false;
     }
 

@@ -297,7 +297,7 @@ public class HuangAxe : MonoBehaviour , IPoolable
       // they are summed, not multiplied.
       _acHit.SetMinHitIntervalForEachActor(DefaultMinHitInterval - hitInterval);
       _rotate.RotationSpeed = new Vector3(0, 0, _rotateSpeed * rotFactor);
-      HyAudio.PostEvent(1533880333, gameObject);
+      HyAudio.PostEvent(AK.EVENTS.PLAY_AXEFLY, gameObject);
    }
 
    private void RefreshScale(float scale)
@@ -310,7 +310,7 @@ public class HuangAxe : MonoBehaviour , IPoolable
    public void OnDespawn()
    {
       _trailVfx.StopAll();
-      HyAudio.PostEvent(3790860423, gameObject);
+      HyAudio.PostEvent(AK.EVENTS.STOP_AXEFLY, gameObject);
    }
 
    public void Despawn()
@@ -320,6 +320,6 @@ public class HuangAxe : MonoBehaviour , IPoolable
 
    private void OnDestroy()
    {
-      HyAudio.PostEvent(3790860423, gameObject);
+      HyAudio.PostEvent(AK.EVENTS.STOP_AXEFLY, gameObject);
    }
 }

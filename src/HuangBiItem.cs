@@ -138,13 +138,13 @@ public class HuangBiItem : MonoBehaviour
          JiongSystem.Instance.ChangeJiongManually(_poopJiongDelta);
          hlb.HlbPresentation.AnimationBounceOnce(1f,1f);
          VfxManager.SpawnEffect(VfxManager.PtrLib.EatCoin, transform.position, Quaternion.identity);
-         HyAudio.PostEvent(1305661871, gameObject);
+         HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_PICK_EAT, gameObject);
          return;
       }
       
       HuangBiSystem.Instance.Coin += Value;
       VfxManager.SpawnEffect(VfxManager.PtrLib.EatCoin, transform.position, Quaternion.identity);
-      HyAudio.PostEvent(2885047680, gameObject);
+      HyAudio.PostEvent(AK.EVENTS.PLAY_COLLECTHUANGBI, gameObject);
    }
 
    private void HandleKnockBack(Vector2 dir)

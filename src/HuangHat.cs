@@ -242,7 +242,7 @@ public class HuangHat : MonoBehaviour, IPoolable
                     // step so no velocity is set on a pooled object.
                     AlraroPool.Despawn(gameObject);
                     creator.HandleSkill.SetHat(null);
-                    HyAudio.PostEvent(1368093089u, gameObject);
+                    HyAudio.PostEvent(AK.EVENTS.PLAY_HATGOT, gameObject);
                     return;
                 }
 
@@ -256,7 +256,7 @@ public class HuangHat : MonoBehaviour, IPoolable
                 {
                     AlraroPool.Despawn(gameObject);
                     creator.HandleSkill.SetHat(null);
-                    HyAudio.PostEvent(1368093089u, gameObject);
+                    HyAudio.PostEvent(AK.EVENTS.PLAY_HATGOT, gameObject);
                     return;
                 }
                 // Return speed starts at 1 (set in ToReturnState) and gains ReturnAcc per second
@@ -396,7 +396,7 @@ public class HuangHat : MonoBehaviour, IPoolable
             _goAcc *= multiFloat.GetValue("Acc");
         }
 
-        HyAudio.PostEvent(4266900043u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HATTHROW, gameObject);
     }
 
     /// <summary>

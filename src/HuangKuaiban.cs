@@ -63,7 +63,7 @@ public class HuangKuaiban : MonoBehaviour, IPoolable
 
     private void Shoot()
     {
-        HyAudio.PostEvent(995491735u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_KBZH, gameObject);
         CreateLogic.SetMuzzle(Muzzle);
         CreateLogic.Run(_acBase, Muzzle.position, Vector2.right, OnCreated);
     }

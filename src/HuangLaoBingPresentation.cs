@@ -378,7 +378,7 @@ public class HuangLaoBingPresentation : MonoBehaviour
     private void OnHlbJump(EventChannelSO eventChannelSO)
     {
         VfxManager.SpawnEffect(VfxManager.PtrLib.Jump, transform.position, Quaternion.identity, transform);
-        HyAudio.PostEvent(2505872087, base.gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_JUMP, base.gameObject);
     }
 
     private void OnHlbGotGround(float speed)
@@ -392,8 +392,8 @@ public class HuangLaoBingPresentation : MonoBehaviour
         // Landing sound parameter: impact speed 5 or less gives 0, 15 or more gives 1, linear in
         // between.
         float groundBounceRTPC = EvroVel.Tool.Utility.ClampRemap(speed, 5, 15, 0f, 1f);
-        HyAudio.SetRTPC(4125882299, groundBounceRTPC, base.gameObject);
-        HyAudio.PostEvent(2880663849, base.gameObject);
+        HyAudio.SetRTPC(AK.GAME_PARAMETERS.GP_HLB_GETGROUND, groundBounceRTPC, base.gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_GET_GROUND, base.gameObject);
     }
 
 
