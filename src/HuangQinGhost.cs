@@ -307,7 +307,7 @@ public class HuangQinGhost : MonoBehaviour, IPoolable
 
     public void OnSpawn()
     {
-        HyAudio.PostEvent(504322064, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_QINMUSICGHOST, gameObject);
         _hlb = BattleLogic.Instance.HuangLaoBing;
         Bounds bound = BattleLogic.Instance.CurrentStageBound;
         _horizontalBoundary = new Vector2(bound.min.x, bound.max.x);

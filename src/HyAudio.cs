@@ -58,7 +58,7 @@ public class HyAudio : MonoBehaviour
         
         // BgmFactor is pushed every frame, so writing to the property is enough and no separate
         // apply call is needed.
-        SetRTPCGlobal(3457458384u, BgmFactor);
+        SetRTPCGlobal(AK.GAME_PARAMETERS.BGM_FACTOR01, BgmFactor);
     }
 
     private void Load()
@@ -78,8 +78,8 @@ public class HyAudio : MonoBehaviour
     {
         // The raw percentage (0 to 100) is sent as the RTPC value, so the Wwise parameters must
         // use that range.
-        SetRTPCGlobal(3043206523u, CurrentBgmVolumePercent);
-        SetRTPCGlobal(988953028u, CurrentSfxVolumePercent);
+        SetRTPCGlobal(AK.GAME_PARAMETERS.BGMVOLUME, CurrentBgmVolumePercent);
+        SetRTPCGlobal(AK.GAME_PARAMETERS.SFXVOLUME, CurrentSfxVolumePercent);
     }
 
     private void TryGetMainCam()

@@ -60,6 +60,6 @@ public class InitialCanController : MonoBehaviour
         var newCan = _deck.Draw();
         PerkSystem.Instance.AcquirePerk(newCan);
 
-        HyAudio.PostEventGlobal(936047053u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
     }
 }

@@ -182,7 +182,7 @@ public class JiongSystem : MonoBehaviour
 
             BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_hate_out");
             outCount++;
-            HyAudio.PostEventGlobal(4205136588u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_SPRING);
         }
 
         return outCount;

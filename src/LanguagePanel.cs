@@ -96,7 +96,7 @@ public class LanguagePanel : MonoBehaviour
             HyInputManager.Instance.SetAllActionEnable(true);
         }
 
-        HyAudio.PostEvent(2756643284U, this.gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, this.gameObject);
         _isShowing = value;
     }
 

@@ -24,19 +24,19 @@ public class LeihouMountain2 : MonoBehaviour
 
     private void OnEnable()
     {
-        HyAudio.PostEvent(2838936948u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_RAIN, gameObject);
         EventChannelBus.Lib.OnMountain2Lightning.AddListener(OnMountain2Lightning);
     }
 
     private void OnDisable()
     {
-        HyAudio.PostEvent(3206237490u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.STOP_RAIN, gameObject);
         EventChannelBus.Lib.OnMountain2Lightning.RemoveListener(OnMountain2Lightning);
     }
 
     private void OnMountain2Lightning(EventChannelSO obj)
     {
-        HyAudio.PostEvent(3870462868u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_THUNDER, gameObject);
         _rainColor = HighLightColor;
     }
 

@@ -63,7 +63,7 @@ public class LevelPaper : MonoBehaviour
 
     private void OnClickReturnButton()
     {
-        HyAudio.PostEventGlobal(2320305464);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON1);
         _ignoreClick = true;
         OnReturn?.Invoke();
     }
@@ -227,7 +227,7 @@ public class LevelPaper : MonoBehaviour
             return;
         }
         
-        HyAudio.PostEventGlobal(2320305465);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON0);
         StartCoroutine(AfterChoosingNode_Co(mapNodeController));
     }
     

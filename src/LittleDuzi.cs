@@ -127,7 +127,7 @@ public class LittleDuzi : MonoBehaviour, Lean.Pool.IPoolable
             AddStamina(StRecoverPercentOnGetHurt * 10);
         }
         
-        HyAudio.PostEvent(2222383067u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_STOMPDUZI, gameObject);
     }
 
     private void AddStamina(float percent01)

@@ -28,7 +28,7 @@ public class LobbyGate : MonoBehaviour
 
     private void OnDestroy()
     {
-        HyAudio.PostEvent(3658179718u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.STOP_LOBBYGATEOPEN_LOOP, gameObject);
     }
 
     private void Start()
@@ -89,8 +89,8 @@ public class LobbyGate : MonoBehaviour
         _runSO = runSO;
         RefreshVortex();
         
-        HyAudio.PostEvent(2083656143u, gameObject);
-        HyAudio.PostEvent(3351609908u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_LOBBYGATEOPEN, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_LOBBYGATEOPEN_LOOP, gameObject);
         
         EventChannelBus.Lib.OnGateOpen.Trigger();
     }
@@ -102,8 +102,8 @@ public class LobbyGate : MonoBehaviour
     {
         _animator.SetBool("Open", false);
         _doorOpen = false;
-        HyAudio.PostEvent(3777224005u, gameObject);
-        HyAudio.PostEvent(3658179718u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_LOBBYGATECLOSE, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.STOP_LOBBYGATEOPEN_LOOP, gameObject);
         
         EventChannelBus.Lib.OnGateClose.Trigger();
     }

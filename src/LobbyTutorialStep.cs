@@ -88,7 +88,7 @@ public class LobbyTutorialStep : MonoBehaviour
         // Set before the broadcast, so the parent's All check sees this step as finished.
         _finish = true;
 
-        HyAudio.PostEventGlobal(1510423679u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_LOBBYTUTORIAL);
 
         EventChannelBus.Instance.EventChannelLib.OnTutorialFinishStep.Trigger();
     }

@@ -144,7 +144,7 @@ public class LongBarPanel : MonoBehaviour, IHyPanel
     /// </summary>
     public void Refund()
     {
-        HyAudio.PostEventGlobal(2320305464u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON1);
 
         LongBarSystem.Instance.ResetBar();
         LongBarSystem.Instance.ResetBing();

@@ -52,12 +52,12 @@ public class LongBugHelper : MonoBehaviour
         {
             var hlbPosition = BattleLogic.Instance.HuangLaoBing.CenterPosition;
             var centerDist = Vector2.Distance(Incubator.HeadTransform.position, hlbPosition);
-            HyAudio.SetRTPC(2302454694u, centerDist, gameObject);
+            HyAudio.SetRTPC(AK.GAME_PARAMETERS.LONGBUGHLBDISTANCE, centerDist, gameObject);
 
             _audioTimer -= WbtTree.GeneralDeltaTime;
             if (_audioTimer <= 0)
             {
-                HyAudio.PostEvent(2519557232u, gameObject);
+                HyAudio.PostEvent(AK.EVENTS.PLAY_LONGBUGBITE, gameObject);
                 // Posts the looping sound about three times a second, timed by game delta time.
                 _audioTimer = 0.333f;
             }

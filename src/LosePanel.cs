@@ -91,7 +91,7 @@ public class LosePanel : MonoBehaviour
 
         var hlbPos = hlb.transform.position;
         CameraManager.Instance.ShakeBig(hlbPos);
-        HyAudio.PostEvent(4110996649u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_STAMP_0, gameObject);
         // A copy of the name group expands and fades as a burst, while the original stays shown.
         var nameEffect = Instantiate(NameGroup, NameGroup.transform.parent);
         WbtDOTween.CanvasGroupFadeOut(WbtTree.ScaleType.Moment, 1f,
@@ -105,7 +105,7 @@ public class LosePanel : MonoBehaviour
         yield return WbtTree.WaitForSeconds(DurationZuGroupIn, WbtTree.ScaleType.Moment);
         
         CameraManager.Instance.ShakeBig(hlbPos);
-        HyAudio.PostEvent(4110996648u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_STAMP_1, gameObject);
         var zuEffect = Instantiate(ZuGroup, ZuGroup.transform.parent);
         WbtDOTween.CanvasGroupFadeOut(WbtTree.ScaleType.Moment, 1f,
             zuEffect, WbtDOTween.CanvasFadeOutType.Expand);

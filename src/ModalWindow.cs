@@ -27,13 +27,13 @@ public class ModalWindow : MonoBehaviour
         HyInputManager.Instance.SetAllActionEnable(false);
         RootGo.SetActive(true);
         OnShow.Invoke();
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         IsShowing = true;
     }
 
     public void ExitModal()
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         RootGo.SetActive(false);
         HyInputManager.Instance.SetAllActionEnable(true);
         IsShowing = false;

@@ -111,7 +111,7 @@ public class MomentController : MonoBehaviour
     {
         // This pushes last frame's scale to audio, because it runs before this frame's scale is
         // written below.
-        HyAudio.SetRTPCGlobal(2806463162u, WbtTree.GeneralScale);
+        HyAudio.SetRTPCGlobal(AK.GAME_PARAMETERS.GENERALTIMESCALE, WbtTree.GeneralScale);
         // Pause beats the ceremony pause, and both skip the state Tick, so state timers stop.
         if (_gamePause)
         {
@@ -374,7 +374,7 @@ public class MomentController : MonoBehaviour
             CameraManager.Instance.Layer2_ToExecute(Context.Helper, fast);
             CameraManager.Instance.SetVignette(true, 1.33f);
             CameraManager.Instance.SetVignetteCenter(Context.Helper.position);
-            HyAudio.PostEventGlobal(2614263161u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_HLBSTARTEXECUTE);
             CameraManager.Instance.StartExecutedEffect(Context.Helper.position);
         }
 
@@ -439,8 +439,8 @@ public class MomentController : MonoBehaviour
             CameraManager.Instance.Layer2_ToCloseUp(tf, 0.2f, 5f);
             CameraManager.Instance.SetVignette(true, 1);
             CameraManager.Instance.SetVignetteCenter(tf.position);
-            HyAudio.PostEventGlobal(4254187606u);
-            HyAudio.PostEvent(1247470525u, Context.gameObject);
+            HyAudio.PostEventGlobal(AK.EVENTS.STOP_BGM_ALL);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_DIED, Context.gameObject);
             _spaceToRestart = false;
             _isClearRun = isClearRun;
             if (_isClearRun)
@@ -526,7 +526,7 @@ public class MomentController : MonoBehaviour
 
         public override void Enter()
         {
-            HyAudio.PostEvent(1227235803u, Context.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_GET_HURT, Context.gameObject);
             var pr = BattleLogic.Instance.HuangLaoBing.HlbPresentation;
             pr.WbtAnimator.TimeScaleType = WbtTree.ScaleType.Moment;
             Context._generalScale = 0;
@@ -645,7 +645,7 @@ public class MomentController : MonoBehaviour
         {
             _acEnemy = acEnemy;
             BossPanel.Instance.BossHello(_acEnemy, 0.3f, Context.BossHelloFast);
-            HyAudio.PostEventGlobal(1395174246u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BOSSENTER);
             Context._generalScale = 0f;
             Vector2 targetPos = _acEnemy.AcBase.EffectSocket.position;
             CameraManager.Instance.FocusStart(targetPos, _acEnemy.AcBase.VisualRadius * Vector2.one);
@@ -689,7 +689,7 @@ public class MomentController : MonoBehaviour
             _acEnemy = acEnemy;
             _onComplete = onComplete;
             BossPanel.Instance.BossBye(_acEnemy);
-            HyAudio.PostEventGlobal(4110996648u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_STAMP_1);
             Context._generalScale = 0f;
             Vector2 targetPos = _acEnemy.AcBase.EffectSocket.position;
             CameraManager.Instance.FocusStart(targetPos, _acEnemy.AcBase.VisualRadius * Vector2.one);
