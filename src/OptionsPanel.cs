@@ -70,7 +70,7 @@ public class OptionsPanel : MonoBehaviour
         _isShowing = show;
         WrapperAudio.Toggle.isOn = true;
         WrapperAudio.Tab.Show(_isShowing);
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         
         if (show)
         {

@@ -9,7 +9,7 @@ public class OptionsTab : MonoBehaviour
     {
         if (show)
         {
-            HyAudio.PostEvent(2756643284u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         }
         gameObject.SetActive(show);
     }

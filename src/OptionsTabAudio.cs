@@ -39,7 +39,7 @@ public class OptionsTabAudio : MonoBehaviour
         BgmPercentText.text = string.Format("{0}%", HyAudio.Instance.CurrentBgmVolumePercent);
         // Saved before the click sound is posted, so that sound already plays at the new level.
         HyAudio.Instance.ApplyAndSave();
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
     }
 
     /// <summary>
@@ -55,6 +55,6 @@ public class OptionsTabAudio : MonoBehaviour
 
         SfxPercentText.text = string.Format("{0}%", HyAudio.Instance.CurrentSfxVolumePercent);
         HyAudio.Instance.ApplyAndSave();
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
     }
 }

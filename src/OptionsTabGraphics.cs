@@ -29,7 +29,7 @@ public class OptionsTabGraphics : MonoBehaviour
     /// </summary>
     public void SetFullScreen(bool b)
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
 
         Resolution currentResolution = Screen.currentResolution; //屏幕当前分辨率
         Screen.SetResolution(currentResolution.width, currentResolution.height,
@@ -39,7 +39,7 @@ public class OptionsTabGraphics : MonoBehaviour
 
     public void SetVSync(bool b)
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
 
         HyGraphics.Instance.SetVSync(b);
         RefreshVSyncMark();
@@ -70,7 +70,7 @@ public class OptionsTabGraphics : MonoBehaviour
     /// </summary>
     void SetResolution(int width, int height)
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         Resolution currentResolution = Screen.currentResolution; //屏幕当前分辨率
         Screen.SetResolution(width, height,
             Screen.fullScreenMode,

@@ -37,7 +37,7 @@ public class OptionsTabMisc : MonoBehaviour
 
     public void ChangeReticle(int index)
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         HyCursor.Instance.CursorIndex = index;
         HyCursor.Instance.ApplyAndSave();
     }
@@ -47,7 +47,7 @@ public class OptionsTabMisc : MonoBehaviour
     /// </summary>
     public void ChangeAlpha()
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         int alpha = HyCursor.Instance.CursorAlpha;
         alpha -= 20;
         if (alpha < 0)
@@ -65,7 +65,7 @@ public class OptionsTabMisc : MonoBehaviour
     /// </summary>
     public void ChangeBlack()
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         int alpha = HyCursor.Instance.CursorBlack;
         alpha -= 20;
         if (alpha < 0)
@@ -83,7 +83,7 @@ public class OptionsTabMisc : MonoBehaviour
     /// </summary>
     public void ResetAll()
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         HyCursor.Instance.ResetAll();
         HyCursor.Instance.ApplyAndSave();
         AlphaText.text = string.Format("{0}%", HyCursor.Instance.CursorAlpha);

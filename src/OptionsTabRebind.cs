@@ -39,7 +39,7 @@ public class OptionsTabRebind : MonoBehaviour
 
     public void ResetBindings()
     {
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         HyInputManager.Instance.ResetBindings();
     }
 }

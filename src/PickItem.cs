@@ -117,7 +117,7 @@ public class PickItem : MonoBehaviour
     void OnGotGround(int bounceCount)
     {
         _animator.SetTrigger(Bounce);
-        HyAudio.PostEvent(219628789u,gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_PICKBOUNCE,gameObject);
         // Bounces beyond NormalBounceCount trigger warnings. With normal 2 and warning 3, bounce 3
         // leaves 2 remaining and bounce 5 leaves 0, which breaks the pick.
         if (bounceCount>Pick.NormalBounceCount)
@@ -183,6 +183,6 @@ public class PickItem : MonoBehaviour
         // Knockback restarts the hurt flash at full strength.
         _hurtPresentProgress01 = 1f;
         _animator.SetTrigger(Bounce);
-        HyAudio.PostEvent(219628789u,gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_PICKBOUNCE,gameObject);
     }
 }

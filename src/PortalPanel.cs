@@ -21,7 +21,7 @@ public class PortalPanel : MonoBehaviour, IHyPanel
     private void OnClick()
     {
         // Plays the sound by numeric Wwise event id.
-        HyAudio.PostEventGlobal(2320305464u);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON1);
         // Prepares the portal, then fades the panel and disables its input to block repeat clicks.
         FriendManager.Instance.GetFriend(FriendType.Portal).FriendPawn.GetComponent<FriendPawnPortal>().ToPrepare();
         _friendPanel.ToFadeOutState();

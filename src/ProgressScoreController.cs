@@ -102,7 +102,7 @@ public class ProgressScoreController : MonoBehaviour
         }
         else
         {
-            HyAudio.PostEventGlobal(1375407920);
+            HyAudio.PostEventGlobal(AK.EVENTS.STOP_UI_PROGRESSNUM);
             ComingSoonRoot.SetActive(false);
             ComingSoonText1.text = LocalizationManager.Get("progress_tooltip_full");
             ComingSoonText2.gameObject.SetActive(false);
@@ -130,7 +130,7 @@ public class ProgressScoreController : MonoBehaviour
             yield return WaitForSeconds(ScoreInterval, ScaleType.Moment);
         }
 
-        HyAudio.PostEventGlobal(936047053);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDOING);
 
         {
             var seq = Sequence(ScaleType.Moment);
@@ -149,7 +149,7 @@ public class ProgressScoreController : MonoBehaviour
             yield return seq.WaitForCompletion();
             if (_scoreValue > 0 && _currentProgressEntry)
             {
-                HyAudio.PostEventGlobal(2180879906);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_PROGRESSNUM);
             }
         }
 
@@ -193,7 +193,7 @@ public class ProgressScoreController : MonoBehaviour
                     seq.Insert(0.0f, icon.DOFade(0.0f, IconFadeTime));
                     seq.Insert(0.0f, icon.transform.DOScale(2.0f, IconFadeTime));
                     seq.OnComplete(() => { Destroy(icon.gameObject); });
-                    HyAudio.PostEventGlobal(749307104);
+                    HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_TOOLBARDONE);
                     // Excess experience carries into the next tier; it is subtracted before Level
                     // rises so the setter still sees a valid tier.
                     ProgressSystem.Instance.Experience -= _currentProgressEntry.ExperienceDelta;
@@ -210,7 +210,7 @@ public class ProgressScoreController : MonoBehaviour
 
             if (_scoreValue > 0 && _currentProgressEntry)
             {
-                HyAudio.PostEventGlobal(1375407920);
+                HyAudio.PostEventGlobal(AK.EVENTS.STOP_UI_PROGRESSNUM);
                 SumComingSoonText.DOFade(0.0f, 0.1f);
             }
         }

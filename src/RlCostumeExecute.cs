@@ -33,7 +33,7 @@ public class RlCostumeExecute : MonoBehaviour, IPerkAcquireHandler, IPerkRemoveH
         {
             IsEnable = !IsEnable;
             OnChanged?.Invoke(IsEnable);
-            HyAudio.PostEventGlobal(2756643284);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_COMMON);
         }
     }
 }

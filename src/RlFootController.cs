@@ -196,7 +196,7 @@ public class RlFootController : MonoBehaviour, IBuffCreateHandler, IBuffAddHandl
         // Each kick consumes exactly one stack of this buff.
         _buffSubject.RemoveBuff(_buffInstance, false);
         
-        HyAudio.PostEvent(412870258, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HH_FLESH_FLESH, gameObject);
     }
 
     /// <summary>

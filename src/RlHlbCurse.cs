@@ -73,7 +73,7 @@ public class RlHlbCurse : MonoBehaviour
     {
         HuangLaoBing hlb = BattleLogic.Instance.HuangLaoBing;
         VfxManager.SpawnEffect(VfxManager.PtrLib.BlackExplosionSmall, hlb.MouthSocket.position, Quaternion.identity);
-        HyAudio.PostEvent(4124635654, hlb.gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HLBCURSE, hlb.gameObject);
         
         HuangCurse hc = obj.GetComponent<HuangCurse>();
         hc.SetTarget(_target);

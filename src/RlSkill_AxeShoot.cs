@@ -133,7 +133,7 @@ public class RlSkill_AxeShoot : RuntimeLogicSkill
                 {
                     _huangAxe.Despawn();
                     _weaponAxe.SetAxeHeadOn(true);
-                    HyAudio.PostEvent(2559784647u, Hlb.gameObject);
+                    HyAudio.PostEvent(AK.EVENTS.PLAY_AXEBACK, Hlb.gameObject);
                 }
             }
         }
@@ -251,7 +251,7 @@ public class RlSkill_AxeShoot : RuntimeLogicSkill
                 socket.rotation,
                 socket);
 
-            HyAudio.PostEvent(1368102646u, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_WEAPON_BOW_STAB, Context.Hlb.gameObject);
             Context._acWeaponAnimator.PlayAnimationClip(Context.ClipActive);
 
             Context.CreateLogic_Active.Run(

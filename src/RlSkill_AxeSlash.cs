@@ -283,7 +283,7 @@ public class RlSkill_AxeSlash : RuntimeLogicSkill
             Transform effectSocket = Context._acWeaponCommon.AcBase.EffectSocket;
             Context._activeVfx = VfxManager.SpawnEffect(Context.ActiveVfx, effectSocket.position, effectSocket.rotation, effectSocket);
 
-            HyAudio.PostEvent(1368102646u, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_WEAPON_BOW_STAB, Context.Hlb.gameObject);
 
             
             if (PerkSystem.Instance.HasPerk(StaticDataPkPerk.Rts_NoBackswing))

@@ -186,7 +186,7 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
 
             Context.ResetBowParameters();
             
-            HyAudio.PostEvent(282646625u, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_BOW, Context.Hlb.gameObject);
 
             if (Context.BowVfx)
             {
@@ -219,7 +219,7 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             }
             else
             {
-                HyAudio.PostEvent(3710384471u, Context.Hlb.gameObject);
+                HyAudio.PostEvent(AK.EVENTS.STOP_HLB_BOW, Context.Hlb.gameObject);
                 Context.ResetBowParameters();
                 if (Context._bowChargingVfx)
                 {
@@ -273,7 +273,7 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
                 _multiChargeVfx = null;
             }
 
-            HyAudio.PostEvent(3710384471u, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.STOP_HLB_BOW, Context.Hlb.gameObject);
 
             Context.ResetBowParameters();
         }
@@ -401,7 +401,7 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
             BarkSystem.Instance.Bark("huanglaobing", "bark_hlb_perfect");
             _weaponBow.Presentation.PlayCriticalShootPs();
 
-            HyAudio.PostEvent(1894362405u, hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_HIGHLIGHT, hlb.gameObject);
             EventChannelBus.Lib.OnHlbSkillBowCritical.Trigger();
 
             if (PerkSystem.Instance.TryGetPerkLogic(StaticDataPkPerk.Rts100_BigSpeedUp, out RlMultiFloat rlMultiFloat))
@@ -531,9 +531,9 @@ public class RlSkill_BowShoot : RuntimeLogicSkill
         // 12 to 24 speed maps to 0 to 1 for the sound parameter.
         float remappedSpeed = EvroVel.Tool.Utility.Remap(speed, 12f,24f,0,1);
 
-        HyAudio.SetRTPC(1033235131u, remappedSpeed, hlb.gameObject);
+        HyAudio.SetRTPC(AK.GAME_PARAMETERS.GP_HLB_SHOOT, remappedSpeed, hlb.gameObject);
 
-        HyAudio.PostEvent(1963810536u, hlb.gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_SHOOT, hlb.gameObject);
     }
 
     #endregion
