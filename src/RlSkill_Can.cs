@@ -71,7 +71,7 @@ public class RlSkill_Can : RuntimeLogicSkill
         // can 生效逻辑
         can.Object.GetComponent<RlEventCan>().Execute();
         
-        HyAudio.PostEventGlobal(2239353853);
+        HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_CARD_CHEW);
         CameraManager.Instance.EatCan(Hlb.CenterPosition);
         
         EventChannelBus.Lib.OnHlbSkillCan.Trigger(can.StaticData);

@@ -293,7 +293,7 @@ public class RlSkill_QiangShoot : RuntimeLogicSkill
             //SpawnVfx
             Transform vfxSocket = Context._acWeaponCommon.AcBase.EffectSocket;
             Context._activeVfx = VfxManager.SpawnEffect(Context.ActiveVfx, vfxSocket.position, vfxSocket.rotation, vfxSocket);
-            HyAudio.PostEvent(1368102646, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_WEAPON_BOW_STAB, Context.Hlb.gameObject);
 
             Context._acWeaponAnimator.PlayAnimationClip(Context.ClipActive);
             // The projectile direction comes from SpawnSocket.right, which already includes the

@@ -208,7 +208,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             
             Transform socket = Context.Hlb.CenterSocket;
             _chargeVfx = VfxManager.SpawnEffect(Context.StartUpEnterVfx, socket.position, socket.rotation, socket);
-            HyAudio.PostEvent(3039800569, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_STAB0, Context.Hlb.gameObject);
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
             Context._acWeaponAnimator.PlayAnimationClip(Context.ClipActive);
             Context.Hlb.HlbPresentation.ShowTrail(true);
             Context.Hlb.SetEnableStomp(false);
-            HyAudio.PostEvent(3039800568, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_HLB_STAB1, Context.Hlb.gameObject);
 
             // Qi is recovered when the dash starts, and again on leaving Recovery. A full stab
             // grants each owned perk's Qi twice.
@@ -381,7 +381,7 @@ public class RlSkill_QiangStab : RuntimeLogicSkill
 
         public override void Exit()
         {
-            HyAudio.PostEvent(3569004186, Context.Hlb.gameObject);
+            HyAudio.PostEvent(AK.EVENTS.STOP_HLB_STAB1, Context.Hlb.gameObject);
             if (PerkSystem.Instance.TryGetPerkLogic<RlMultiFloat>(StaticDataPkPerk.攻击回气, out var qiRecoverLogic1))
             {
                 Context._reloading.RecoverQi(qiRecoverLogic1.GetValue("Qi"));

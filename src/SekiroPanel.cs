@@ -52,7 +52,7 @@ public class SekiroPanel : MonoBehaviour
         // Set inside the coroutine, so until its first step runs a repeated Show is not yet
         // blocked.
         _showing = true;
-        HyAudio.PostEvent(2383877482, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_MISSION_COMPLETE_0, gameObject);
 
         WbtDOTween.CanvasGroupFadeIn(WbtTree.ScaleType.Moment, DurationBgGroupIn, BgGroup);
         WbtDOTween.CanvasGroupFadeIn(WbtTree.ScaleType.Moment, DurationTitleTextGroupIn, TitleTextGroup);

@@ -12,14 +12,14 @@ using ALRARO.VeldaRia;
 /// </summary>
 public class StageComponentCombat : MonoBehaviour, IStageEventHandler
 {
-    private const uint AudioEventPlayCombatImpactScreenWin = 1986539037u;
-    private const uint AudioEventPlayEnvAllAmbL = 4254187606u;
-    private const uint AudioEventPlayEnvSfxAirshipOneShot = 2691958555u;
-    private const uint AudioStateGroupStageClear = 928111033u;
-    private const uint AudioStateNidhoggFar = 3550808449u;
-    private const uint AudioStateNidhoggNear = 1160234136u;
-    private const uint AudioStateFinal = 3160623154u;
-    private const uint AudioStateStageClear = 529726532u;
+    private const uint AudioEventPlayCombatImpactScreenWin = AK.EVENTS.PLAY_LAST_DIE;
+    private const uint AudioEventPlayEnvAllAmbL = AK.EVENTS.STOP_BGM_ALL;
+    private const uint AudioEventPlayEnvSfxAirshipOneShot = AK.EVENTS.PLAY_BGM_PEACE;
+    private const uint AudioStateGroupStageClear = AK.STATES.BGM_COMBAT_STAGE_STATE.GROUP;
+    private const uint AudioStateNidhoggFar = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.HIGH;
+    private const uint AudioStateNidhoggNear = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.NORMAL;
+    private const uint AudioStateFinal = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.SILENT;
+    private const uint AudioStateStageClear = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.END;
 
     private WaveDirector _waveDirector;
 

@@ -105,7 +105,7 @@ public class TitlePanel : MonoBehaviour
 
     private void TriggerStartGame()
     {
-        HyAudio.PostEvent(2383877482u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_MISSION_COMPLETE_0, gameObject);
         _state = StateEnum.StartedGame;
         StartCoroutine(StartGame_Co());
     }

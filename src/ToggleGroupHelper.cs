@@ -53,7 +53,7 @@ public class ToggleGroupHelper : MonoBehaviour
     {
         if (value)
         {
-            HyAudio.PostEvent(2756643284u, gameObject);
+            HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
             OnGroupChanged.Invoke();
         }
     }

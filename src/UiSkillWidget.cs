@@ -33,7 +33,7 @@ public class UiSkillWidget : MonoBehaviour
             // to zero.
             if (_skillCdProgress > 0 && cdProgress <= 0)
             {
-                HyAudio.PostEventGlobal(287133196);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_HLB_SPECIALSKILLREADY);
                 SkillIcon.Dong();
             }
             _skillCdProgress = cdProgress;

@@ -42,7 +42,7 @@ public class WbDaiKuiAxe : MonoBehaviour
     private void OnDisable()
     {
         // This sound is posted on every disable, including despawns back to the pool.
-        HyAudio.PostEvent(3790860423u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.STOP_AXEFLY, gameObject);
         _creatable.OnCreateFinish -= OnCreateFinish;
         _bullet.OnBulletSpawn -= OnBulletSpawn;
         _bullet.OnHurt -= OnBulletHurt;
@@ -113,7 +113,7 @@ public class WbDaiKuiAxe : MonoBehaviour
         _recalling = false;
         _steeringForce = AttackSteering;
         _speed = AttackSpeed;
-        HyAudio.PostEvent(1533880333u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_AXEFLY, gameObject);
     }
 
     private void OnBulletHurt(HitHurtEventData obj)

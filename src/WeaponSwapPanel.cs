@@ -171,7 +171,7 @@ public class WeaponSwapPanel : MonoBehaviour, IHyPanel
         {
             // Sound, switch and save run only on a real change. Reselecting the current weapon, or
             // the call from InitItems, saves nothing.
-            HyAudio.PostEventGlobal(2320305464u);
+            HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_BUTTON1);
             
             InventorySystem.Instance.ChangeWeapon(weapon);
             HySaveSystem.Instance.SaveCurrentData();

@@ -23,7 +23,7 @@ public class WotouPanel : MonoBehaviour
     {
         var toggleIndex = GroupController.GetActiveIndex();
         WotouSystem.Instance.SetWotouMode(toggleIndex == 1);
-        HyAudio.PostEvent(2756643284u, gameObject);
+        HyAudio.PostEvent(AK.EVENTS.PLAY_UI_COMMON, gameObject);
         HySaveSystem.Instance.SaveCurrentData();
     }
 }

@@ -94,7 +94,7 @@ namespace _VeldaRia.Scripts
                 WbtDOTween.DOFade(WbtTree.ScaleType.Moment, burstIcon, 0, 1.5f);
                 
 
-                HyAudio.PostEventGlobal(137921525u);
+                HyAudio.PostEventGlobal(AK.EVENTS.PLAY_UI_ULTREADY);
             }
         }
 
