@@ -12,12 +12,12 @@ using ALRARO.VeldaRia;
 /// </summary>
 public class StageComponentCombat : MonoBehaviour, IStageEventHandler
 {
-    private const uint AudioEventPlayCombatImpactScreenWin = AK.EVENTS.PLAY_LAST_DIE;
-    private const uint AudioEventPlayEnvAllAmbL = AK.EVENTS.STOP_BGM_ALL;
-    private const uint AudioEventPlayEnvSfxAirshipOneShot = AK.EVENTS.PLAY_BGM_PEACE;
-    private const uint AudioStateGroupStageClear = AK.STATES.BGM_COMBAT_STAGE_STATE.GROUP;
-    private const uint AudioStateNidhoggFar = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.HIGH;
-    private const uint AudioStateNidhoggNear = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.NORMAL;
+    private const uint AudioEventPlayLastDie = AK.EVENTS.PLAY_LAST_DIE;
+    private const uint AudioEventStopBgmAll = AK.EVENTS.STOP_BGM_ALL;
+    private const uint AudioEventPlayBgmPeace = AK.EVENTS.PLAY_BGM_PEACE;
+    private const uint AudioStateGroupCombatStage = AK.STATES.BGM_COMBAT_STAGE_STATE.GROUP;
+    private const uint AudioStateHigh = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.HIGH;
+    private const uint AudioStateNormal = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.NORMAL;
     private const uint AudioStateFinal = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.SILENT;
     private const uint AudioStateStageClear = AK.STATES.BGM_COMBAT_STAGE_STATE.STATE.END;
 
@@ -263,9 +263,9 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
         private void OnEnemyGotHurt(EventChannelSO eventChannelSO)
         {
             // Any remaining guest-tribe enemy selects the far state; none left selects near.
-            var stageClearState = EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.GuestTribe) >= 1 ? AudioStateNidhoggFar : AudioStateNidhoggNear;
+            var stageClearState = EnemyManager.Instance.GetCurrentCount(EnemyManager.WhoCreateTypeEnum.GuestTribe) >= 1 ? AudioStateHigh : AudioStateNormal;
             
-            HyAudio.SetState(AudioStateGroupStageClear, stageClearState);
+            HyAudio.SetState(AudioStateGroupCombatStage, stageClearState);
         }
         
         private void OnBossHello(EventChannelSO obj)
@@ -315,13 +315,13 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
     {
         public override void Enter()
         {
-            HyAudio.PostEvent(AudioEventPlayCombatImpactScreenWin, Context.gameObject);
+            HyAudio.PostEvent(AudioEventPlayLastDie, Context.gameObject);
             
             // A finished level selects the final-clear audio state instead of the normal
             // stage-clear one.
             var stageClearState = RunManager.Instance.CurrentRun.GetCurrentLevel().IsFinish() ? AudioStateFinal : AudioStateStageClear;
             
-            HyAudio.SetState(AudioStateGroupStageClear, stageClearState);
+            HyAudio.SetState(AudioStateGroupCombatStage, stageClearState);
             
             // Listeners such as the updraft stage stop their timed spawns on this event.
             EventChannelBus.Lib.OnStageSekiroStart.Trigger();
@@ -459,8 +459,8 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
     {
         public override void Enter()
         {
-            HyAudio.PostEvent(AudioEventPlayCombatImpactScreenWin, Context.gameObject);
-            HyAudio.SetState(AudioStateGroupStageClear, AudioStateStageClear);
+            HyAudio.PostEvent(AudioEventPlayLastDie, Context.gameObject);
+            HyAudio.SetState(AudioStateGroupCombatStage, AudioStateStageClear);
             
             Context.StartCoroutine(Job_Co());
         }
@@ -529,8 +529,8 @@ public class StageComponentCombat : MonoBehaviour, IStageEventHandler
             if (runTimeLevel.IsFinish() && runtimeRun.IsInLastLevel())
             {
                 
-                HyAudio.PostEventGlobal(AudioEventPlayEnvAllAmbL);
-                HyAudio.PostEventGlobal(AudioEventPlayEnvSfxAirshipOneShot);
+                HyAudio.PostEventGlobal(AudioEventStopBgmAll);
+                HyAudio.PostEventGlobal(AudioEventPlayBgmPeace);
 
             }
         }
