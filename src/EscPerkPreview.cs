@@ -95,13 +95,14 @@ public class EscPerkPreview : MonoBehaviour
             Icon.sprite = _perk.Icon;
         }
 
+        // Ult specified. Hidden before the corner text is refreshed, which shows it again when set.
+        SetUltComponentsVisible(false);
+
         // Refresh corner text.
         IconCorner.gameObject.SetActive(_perk.CornerMarkText != "");
         IconCorner.text = _perk.CornerMarkText;
         IconCorner.color = _perk.CornerMarkColor;
 
-        // Ult specified.
-        SetUltComponentsVisible(false);
         if (StaticDataPerkUtil.IsUlt(Perk))
         {
             SetUltComponentsVisible(true);

@@ -104,6 +104,14 @@ namespace Game.Tests.Fight
             run.Input("wait 20");
             Assert.False(grab.GetGrabObject());
             Assert.True(bomb.transform.position.y < y - 0.5f, "the dropped bomb did not fall");
+
+            // A bomber put away while it carries a bomb lets go of it too, and the bomb falls.
+            Assert.True(Until(run, () => grab.GetGrabObject(), 300));
+            bomb = grab.GetGrabObject();
+            bomber.gameObject.SetActive(false);
+            y = bomb.transform.position.y;
+            run.Input("wait 20");
+            Assert.True(bomb.transform.position.y < y - 0.5f, "the bomb of a bomber put away did not fall");
             Assert.Empty(run.Errors);
         }
 

@@ -124,7 +124,7 @@ namespace Game.Tests.Perks
         /// An ult perk, dealt among its hero's tavern perks and held, shows in the pause menu's preview
         /// (its description takes the ult key's name) at Lv 1, and the tree deals its ult card at the next
         /// level; bought, the ult is at Lv 2 (the preview, the HUD's perk row); at Lv 3 the card is no
-        /// longer dealt.
+        /// longer dealt. A held perk that is not an ult shows its corner mark in the preview.
         /// </summary>
         [Fact]
         public void AHeldUltShowsItsLevelAndTheTreesUltCardRaisesItToThree()
@@ -153,6 +153,14 @@ namespace Game.Tests.Perks
             FriendManager.Instance.GetFriend(FriendType.TreeMan).TurnOffFriendPanel();
             Game.Tests.Vendors.TreeTests.Visit(run, FriendType.TreeMan, 50);
             Assert.DoesNotContain(Object.FindObjectsOfType<PerkCard>(), c => c.name.StartsWith("UltCard"));
+
+            // A held perk that is not an ult shows its corner mark in the preview.
+            FriendManager.Instance.GetFriend(FriendType.TreeMan).TurnOffFriendPanel();
+            var stomp = Perk(StaticDataPkPerk.DzStomp);
+            stomp.CornerMarkText = "II";
+            PerkSystem.Instance.AcquirePerk(stomp);
+            run.Input("Escape", "wait 30");
+            Assert.True(Object.FindObjectsOfType<EscPerkPreview>().Single(p => p.Perk == stomp).IconCorner.gameObject.activeSelf);
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors.Take(5)));
         }
     }

@@ -48,11 +48,12 @@ namespace _VeldaRia.Scripts.Alraro
         }
 
         /// <summary>
-        /// OnGetOff runs before the carrier reference is cleared, so handlers still see the grab in
-        /// place.
+        /// Manual position mode is turned off, so the object moves again once let go. OnGetOff runs
+        /// before the carrier reference is cleared, so handlers still see the grab in place.
         /// </summary>
         public void GetOff()
         {
+            _acMovement.IsManuallyUpdatePosition = false;
             OnGetOff?.Invoke();
             _grabSubject = null;
         }
